@@ -1,0 +1,7 @@
+using BrireTo.Framework.TransferObjects;
+
+namespace BrireTo.Controls.Orders
+{
+    /// <summary>Delegate to manage the ExecutionReports.</summary>
+    public delegate void MyDelegate(ExecutionReport report);
+}

@@ -1,0 +1,1 @@
+using QuickFix; using System; using System.Collections.Generic; using System.Linq; using System.Runtime.CompilerServices; using System.Text; namespace BrireTo.FIXBaseProviders.Sessions { public interface IBaseSessionInfo { bool Enabled { get; set; } string Description { get; set; } QuickFix.SessionID SessionId { get; set; } string[] VerifySettings(); } }

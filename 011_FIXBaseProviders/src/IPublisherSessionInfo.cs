@@ -1,0 +1,1 @@
+using System; using System.Collections.Generic; using System.Text; using BrireTo.FIXBaseProviders.Sessions; namespace BrireTo.FIXBaseProviders.Sessions { public interface IPublisherSessionInfo : IBaseSessionInfo, ISellSideSessionInfo { string SourceUserIds { get; set; } } }

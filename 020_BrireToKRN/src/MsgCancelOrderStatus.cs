@@ -1,0 +1,6 @@
+namespace BrireTo.KRN
+{
+    class MsgCancelOrderStatus : OrderStatusMessageBase
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace BrireTo.Model.Entities.Confirmation
+{
+    /// <summary>
+    /// An entity that can be confirm via email by sending a confirmation link sent to the user
+    /// </summary>
+    public interface IConfirmableByEmail
+    {
+        /// <summary>
+        /// Gets the data about the recipient and included into the email so it can be sent to the user
+        /// </summary>
+        /// <returns>Item1 = RecipientEmail, Item2 = RecipientName, Item3 = RecipientLocale</returns>
+        (string, string, string) GetEmailData();
+    }
+}

@@ -1,0 +1,3 @@
+using System.Reflection;
+
+[assembly: Obfuscation(Feature = "renaming", Exclude = true, StripAfterObfuscation = false)]

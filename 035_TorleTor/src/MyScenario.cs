@@ -1,0 +1,13 @@
+namespace TorleTor
+{
+    /// <summary>
+    /// Empty scenario; Initialize does nothing.
+    /// </summary>
+    public class MyScenario
+    {
+        public void Initialize()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using DevExpress.XtraEditors;
+using BrireTo.Installation;
+using BrireTo.Shared;
+using BrireTo.Shared.QuantController;
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace TorleTor
+{
+    class SplashScreen : BrireTo.Shared.Startup.SplashScreen
+    {
+        public SplashScreen()
+        {
+            InitializeComponent();
+
+            // Tasks run in the order they are added; loggers need the framework, which needs its
+            // assembly and data installed first.
+            AddTask("Installing application data...", Task_InstallAppData);
+            AddTask("Installing samples...", Task_InstallDocuments);
+            AddTask("Installing framework assembly", Task_InstallFrameworkAssembly);
+            AddTask("Initializing framework...", Task_InitFramework);
+            AddTask("Loading loggers...", Task_AddLoggers);
+            AddTask("Setting environment variables...", Task_SetEnvironmentVariables);
+        }
+
+        private void Task_InstallAppData()
+        {
+            // Config and data come from separate setup subfolders and go to separate targets.
+            InstallFiles(
+                new DirectoryInfo(Path.Combine(Global.Setup.Folders.AppDataSetup.ToString(), "config")),
+                Global.Setup.Folders.Config
+            );
+            InstallFiles(
+                new DirectoryInfo(Path.Combine(Global.Setup.Folders.AppDataSetup.ToString(), "data")),
+                CommonAppDataFolders.Data
+            );
+        }
+
+        private void Task_InstallDocuments()
+        {
+            InstallFiles(Global.Setup.Folders.DocumentsSetup, Global.Setup.Folders.Documents);
+        }
+
+        private void Task_InstallFrameworkAssembly()
+        {
+            // The framework and license assemblies are copied next to the user solutions so
+            // solutions build against them.
+            var files = new[] { "BrireTo.dll", "License.dll" }.Select(p => new FileInfo(Global.Setup.Folders.Base.FullName + "\\" + p)).ToArray();
+            // Overwrite keeps the copies in Solutions the same as the installed assemblies after
+            // an upgrade.
+            InstallFiles(files, Global.Setup.Folders.Solutions, overwrite: true);
+        }
+
+        private void Task_InitFramework()
+        {
+            Global.Framework = new BrireTo.Framework("BrireTo", BrireTo.FrameworkMode.Normal, true, "BriretoDB.exe", false);
+            // Stays non-disposable while the application runs; Program turns it back on at exit.
+            Global.Framework.IsDisposable = false;
+        }
+
+        private void Task_AddLoggers()
+        {
+            Global.QuantControllerManager = new QuantControllerManager(
+                "BrireTo",
+                new FileInfo(Path.Combine(Global.Setup.Folders.Config.FullName, "quantcontroller.xml")));
+            // The logger forwards framework events to the controller client made just above, so
+            // that client must exist first.
+            Global.Framework.EventLoggerManager.Add(new BrireTo.PCC.CONTROLLERLogger(Global.Framework, Global.QuantControllerManager.Client));
+        }
+
+        private void Task_SetEnvironmentVariables()
+        {
+            string sdkVersion = Global.AppSettings.SDKVersion;
+
+            bool sdkFound = false;
+            // Only the default 64-bit install path is searched; SDKs installed elsewhere are
+            // reported as missing.
+            var dotnetDir = new DirectoryInfo(@"C:\Program Files\dotnet\sdk");
+            if (dotnetDir.Exists)
+            {
+                // The version setting is used as a search pattern, and the highest matching
+                // version wins: with a pattern such as 3.1.*, folders 3.1.201 and 3.1.426 give
+                // 3.1.426. A folder name that is not a version makes new Version throw.
+                var sdkDir = dotnetDir
+                    .GetDirectories(sdkVersion, SearchOption.TopDirectoryOnly)
+                    .OrderByDescending(p => new Version(p.Name)).FirstOrDefault();
+                if (sdkDir != null && sdkDir.Exists)
+                {
+                    string msbuildPath = Path.Combine(sdkDir.FullName, "MSBuild.dll");
+                    if (File.Exists(msbuildPath))
+                    {
+                        // MSBUILD_EXE_PATH points MSBuild-based tooling in this process at the
+                        // chosen SDK.
+                        Environment.SetEnvironmentVariable(@"MSBUILD_EXE_PATH", msbuildPath);
+                        Global.MSBuildOptions.SDKVersion = sdkDir.Name;
+                        sdkFound = true;
+                    }
+                }
+            }
+
+            // A missing SDK only warns; startup goes on, since only opening and building solutions
+            // need it.
+            if (!sdkFound)
+            {
+                // Tasks do not run on the UI thread, so the dialog goes through InvokeUIAction.
+                InvokeUIAction(() =>
+                {
+                    XtraMessageBox.Show(
+                        this,
+                        $".NET SDK version {sdkVersion} is not installed on the PC.{Environment.NewLine}" +
+                        $"You won't be able to open, build and run the solutions.{Environment.NewLine}{Environment.NewLine}" +
+                        $"Please, download and install appropriate SDK from https://aka.ms/dotnet-download",
+                        "Warning",
+                        MessageBoxButtons.OK,
+                        MessageBoxIcon.Warning
+                    );
+                });
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Text = "Brireto";
+            this.IconOptions.SvgImage = BrireTo.Shared.Properties.Resources.brireto;
+        }
+
+        private IContainer components;
+    }
+}
