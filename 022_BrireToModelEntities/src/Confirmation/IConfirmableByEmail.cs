@@ -8,7 +8,7 @@ namespace BrireTo.Model.Entities.Confirmation
         /// <summary>
         /// Gets the data about the recipient and included into the email so it can be sent to the user
         /// </summary>
-        /// <returns>Item1 = RecipientEmail, Item2 = RecipientName, Item3 = RecipientLocale</returns>
-        (string, string, string) GetEmailData();
+        /// <returns>The subject, the title and the HTML content of the email</returns>
+        (string subject, string title, string content) GetEmailData();
     }
 }

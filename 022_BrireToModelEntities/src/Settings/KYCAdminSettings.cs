@@ -5,7 +5,6 @@ using BrireTo.Model.Entities.Files;
 using BrireTo.Model.Entities.Payments;
 using BrireTo.Model.Entities.Registration;
 using BrireTo.Model.Entities.Users;
-using BrireTo.Model.OAuth;
 using BrireTo.Model.Utils;
 using System;
 using System.Collections.Generic;

@@ -443,9 +443,9 @@ namespace BrireTo.Model.Entities.Users
 
             // Admin role claims may only be added to users who hold the Admin role. Otherwise this
             // throws.
-            if (!HasRole(RoleConsts.Admin))
+            if (!HasRole(Role.KnownRoleNames.Admin))
             {
-                throw new BrireToException($"User must have '{RoleConsts.Admin}' role.");
+                throw new BrireToException($"User must have '{Role.KnownRoleNames.Admin}' role.");
             }
 
             var claim = new Claim(UserClaimTypes.AdminRole, role.Value);

@@ -1,6 +1,5 @@
 using System;
 using EnsureThat;
-using BrireTo.Model.Entities.Events;
 
 namespace BrireTo.Model.Entities.Accounts.Events
 {

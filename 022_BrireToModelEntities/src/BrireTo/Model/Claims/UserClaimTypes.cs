@@ -3,7 +3,7 @@ namespace BrireTo.Model.Claims
     /// <summary>
     /// Provides list of claim type names
     /// </summary>
-    public static class ClaimTypes
+    public static class UserClaimTypes
     {
         /// <summary>
         /// The application's claim type namespace
