@@ -3,9 +3,6 @@ using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using BrireTo.Model.DataAccess.Configurations;
-using BrireTo.Model.DataAccess.Services;
-using BrireTo.Model.DataAccess.Services.Financial;
-using BrireTo.Model.DataAccess.SoftDeletion;
 using BrireTo.Model.Entities;
 using BrireTo.Model.Entities.Accounts;
 using BrireTo.Model.Entities.Banks.Modulr.Accounts;
@@ -48,6 +45,7 @@ using BrireTo.Model.Entities.Transfers;
 using BrireTo.Model.Entities.Users;
 using System;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace BrireTo.Model.DataAccess.DbContexts
 {
@@ -70,8 +68,8 @@ namespace BrireTo.Model.DataAccess.DbContexts
         }
 
         /// <summary>
-        /// Used without DI options. OnConfiguring then builds the SQL Server setup from this
-        /// string.
+        /// Used without DI options. OnConfiguring then builds the SQL Server (or SQLite) setup
+        /// from this string.
         /// </summary>
         public BrireToDbContext(string connectionString)
             : base()
@@ -237,9 +235,12 @@ namespace BrireTo.Model.DataAccess.DbContexts
             // path.
             if (!optionsBuilder.IsConfigured)
             {
-                // Lazy-loading proxies need navigation properties to be virtual, or proxy creation
-                // throws.
-                optionsBuilder.UseLazyLoadingProxies()
+                // A connection string that names a SQLite file (Data Source=....db) opens SQLite,
+                // where SQL Server does not run; any other opens SQL Server.
+                if (Regex.IsMatch(connectionString, @"Data Source=[^;]+\.db\s*(;|$)", RegexOptions.IgnoreCase))
+                    optionsBuilder.UseSqlite(connectionString);
+                else
+                optionsBuilder
                     .UseSqlServer(
                         connectionString,
                         options => options.EnableRetryOnFailureWithLogging());

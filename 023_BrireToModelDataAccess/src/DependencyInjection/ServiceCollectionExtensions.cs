@@ -15,8 +15,7 @@ namespace BrireTo.Model.DataAccess.DependencyInjection
 	{
 		/// <summary>
 		/// Adds the <see cref="BrireToDbContext"/> to the dependency injection
-		/// container with lazy querying (if allowed by poco objects) and auto-retries on
-		/// transient SQL failures.
+		/// container with auto-retries on transient SQL failures.
 		/// </summary>
 		/// <param name="services">Container to add services to.</param>
 		/// <param name="connectionString">MSSQL connection string to use.</param>
@@ -30,7 +29,6 @@ namespace BrireTo.Model.DataAccess.DependencyInjection
 			services.AddDbContext<BrireToDbContext>(options =>
 			{
 				options
-					.UseLazyLoadingProxies()
 					.UseSqlServer(connectionString, sqlOptions =>
 					{
 						sqlOptions.EnableRetryOnFailureWithLogging();

@@ -152,7 +152,6 @@ namespace BrireTo.Tests.Model
         public void PinCode_IsStoredHashedAndVerified()
         {
             var user = ModelFactory.NewUser("u1");
-            ModelFactory.Set(user, nameof(User.Details), new UserDetails("u1"));
 
             user.SetPinCode("123456");
 

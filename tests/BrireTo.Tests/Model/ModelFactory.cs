@@ -1,23 +1,22 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BrireTo.Model.Entities.Banks.Modulr.Users;
 using BrireTo.Model.Entities.Settings;
 using BrireTo.Model.Entities.Users;
+using BrireTo.Model.Services.Cryptography;
 using CSharpFunctionalExtensions;
 
 namespace BrireTo.Tests.Model
 {
     /// <summary>
-    /// Builds entities as the user store loads them (id and name set) and valid KYC settings input.
+    /// Builds users as the user store creates them, and valid KYC settings input.
     /// </summary>
     internal static class ModelFactory
     {
+        public const string Password = "Secret#1";
+
         public static User NewUser(string id, string userName = "user@example.com")
         {
-            var user = new User();
-            Set(user, nameof(User.Id), id);
-            Set(user, nameof(User.UserName), userName);
-            return user;
+            return User.Create(id, userName, userName, new PasswordHasher().HashPassword(Password));
         }
 
         public static User NewKycAdmin(string id)
@@ -26,12 +25,6 @@ namespace BrireTo.Tests.Model
             user.TryAddRole(new Role { Id = "r-admin", Name = Role.KnownRoleNames.Admin });
             user.AddAdminRoleIfNotExists(AdminRoles.Compliance);
             return user;
-        }
-
-        public static void Set(object target, string property, object value)
-        {
-            target.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(target, value);
         }
 
         public static Result<KYCAdminSettings, IReadOnlyDictionary<string, string>> CreateSettings(

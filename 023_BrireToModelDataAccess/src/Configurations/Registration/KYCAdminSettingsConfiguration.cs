@@ -5,7 +5,6 @@ namespace BrireTo.Model.DataAccess.Configurations.Registration
     using BrireTo.Model.Entities.Cards;
     using BrireTo.Model.Entities.Payments;
     using BrireTo.Model.Entities.Settings;
-    using BrireTo.Model.Ids.Entities;
 
     internal sealed partial class KYCAdminSettingsConfiguration : IEntityTypeConfiguration<KYCAdminSettings>
     {
@@ -19,6 +18,8 @@ namespace BrireTo.Model.DataAccess.Configurations.Registration
         /// </summary>
         public void Configure(EntityTypeBuilder<KYCAdminSettings> builder)
         {
+            ConfigureValues(builder);
+
             // Each OwnsOne maps an owned value object into the settings row itself. Without an
             // explicit column name, the owned properties would get names prefixed by the
             // navigation, such as Exchange_ExchangeFee. The explicit names pin the columns, so
@@ -27,7 +28,7 @@ namespace BrireTo.Model.DataAccess.Configurations.Registration
                 .OwnsOne(kycSettings => kycSettings.Exchange, ConfigureExchangeSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.Card, ConfigureCardSettings);
+                .OwnsOne(kycSettings => kycSettings.Cards, ConfigureCardSettings);
 
             builder
                 .OwnsOne(kycSettings => kycSettings.IdentityVerification, ConfigureIdentityVerificationSettings);
@@ -39,22 +40,22 @@ namespace BrireTo.Model.DataAccess.Configurations.Registration
                 .OwnsOne(kycSettings => kycSettings.InternalTransfers, ConfigureInternalTransfersSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.Brand, ConfigureBrandSettings);
+                .OwnsOne(kycSettings => kycSettings.BrandSettings, ConfigureBrandSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.Email, ConfigureEmailSettings);
+                .OwnsOne(kycSettings => kycSettings.EmailSettings, ConfigureEmailSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.BankWithdrawal, ConfigureBankWithdrawalSettings);
+                .OwnsOne(kycSettings => kycSettings.BankWithdrawalSettings, ConfigureBankWithdrawalSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.Mobile, ConfigureMobileSettings);
+                .OwnsOne(kycSettings => kycSettings.MobileSettings, ConfigureMobileSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.Banking, ConfigureBankingSettings);
+                .OwnsOne(kycSettings => kycSettings.BankingSettings, ConfigureBankingSettings);
 
             builder
-                .OwnsOne(kycSettings => kycSettings.UiV2, ConfigureUiV2Settings);
+                .OwnsOne(kycSettings => kycSettings.UiV2Settings, ConfigureUiV2Settings);
         }
 
         /// <summary>
