@@ -60,6 +60,10 @@ namespace BrireTo
                     this.fileId = dataFile.Id;
                 }
 
+                // The default series ("messages") is a row like any other, as omDataObject needs
+                // a series id of 1 or more.
+                this.seriesId = Get(this.seriesName);
+
                 this.isOpen = true;
             }
         }

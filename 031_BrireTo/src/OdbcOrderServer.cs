@@ -45,6 +45,8 @@ namespace BrireTo
         {
             this.connectionString = connectionString;
 
+            // IsTableExist reads the connection's schema, which under Mono needs this.
+            OdbcMetaDataResource.Register();
             connection = new OdbcConnection(connectionString);
 
             // The match is case-sensitive. Any other connection string keeps the default server
@@ -128,8 +130,8 @@ namespace BrireTo
           }
           catch (Exception e)
           {
-            // Check for MySQL connection
-            if (e.Message.Contains("MySQL") && e.Message.Contains("Unknown database"))
+            // Check for MySQL connection (MySQL's driver names itself in the message, MariaDB's does not)
+            if ((e.Message.Contains("MySQL") || serverType == OdbcServerType.MySql) && e.Message.Contains("Unknown database"))
             {
               DeployMySql();
               isOpen = true;

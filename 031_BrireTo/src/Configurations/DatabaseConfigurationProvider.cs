@@ -23,7 +23,7 @@ namespace BrireTo.Configurations
 		{
 			using (var context = new BrireToDbContext(connectionString))
 			{
-				var user = context.Users.AsNoTracking().SingleOrDefault(p => p.NormalizedUserName == username.Normalize());
+				var user = context.Users.AsNoTracking().SingleOrDefault(p => p.NormalizedUserName == username.ToUpper());
 
 				if (user == null)
 					throw new ApplicationException("User '" + username + "' does not exist");

@@ -15,6 +15,14 @@ namespace BrireTo.Users.Cryptography
         private const string RSA_KEY_CONTAINER_NAME = "BriretoKeyContainerName";
         private const string RSA_KEY_NAME = "BriretoKeyName";
 
+        static XmlCryptoService()
+        {
+            // Decrypt finds the AES algorithm by its XML encryption name through CryptoConfig;
+            // Mono's CryptoConfig does not know that name (.NET does), so it is added here.
+            if (CryptoConfig.CreateFromName(EncryptedXml.XmlEncAES256Url) == null)
+                CryptoConfig.AddAlgorithm(typeof(AesManaged), EncryptedXml.XmlEncAES256Url);
+        }
+
         public void Decrypt(XmlDocument document)
         {
             var doc = new EncryptedXml(document);

@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace BrireTo.Tests.Core
+{
+    /// <summary>
+    /// A provider as the parts write them: it quotes a bid on subscribe and answers orders with
+    /// execution reports (fills at once, cancels when asked).
+    /// </summary>
+    internal class TestProvider : Provider, IDataProvider, IExecutionProvider
+    {
+        public TestProvider(Framework framework) : base(framework)
+        {
+            id = 200;
+            name = "Test";
+        }
+
+        public List<ExecutionCommand> Commands { get; } = new List<ExecutionCommand>();
+
+        public bool Fill { get; set; } = true;
+
+        public override void Subscribe(Instrument instrument)
+        {
+            EmitData(new Bid(Now, id, instrument.Id, 1.25, 100));
+        }
+
+        public override void Send(ExecutionCommand command)
+        {
+            Commands.Add(command);
+            var report = new ExecutionReport(command.Order) { ProviderOrderId = "P" + command.OrderId };
+            if (command.Type == ExecutionCommandType.Send)
+            {
+                report.ExecType = ExecType.New;
+                report.OrdStatus = OrderStatus.New;
+                EmitExecutionReport(report);
+                if (!Fill)
+                    return;
+                report = new ExecutionReport(command.Order)
+                {
+                    ExecType = ExecType.Trade,
+                    OrdStatus = OrderStatus.Filled,
+                    LastPx = command.Price,
+                    LastQty = command.Qty,
+                    AvgPx = command.Price,
+                    CumQty = command.Qty,
+                    LeavesQty = 0,
+                };
+            }
+            else if (command.Type == ExecutionCommandType.Cancel)
+            {
+                report.ExecType = ExecType.Cancelled;
+                report.OrdStatus = OrderStatus.Cancelled;
+                report.LeavesQty = 0;
+            }
+            EmitExecutionReport(report);
+        }
+    }
+
+    public class FrameworkTests
+    {
+        private readonly Framework framework = new Framework("Test");
+        private readonly TestProvider provider;
+        private readonly Instrument instrument = new Instrument(InstrumentType.Stock, "ABC");
+
+        public FrameworkTests()
+        {
+            provider = new TestProvider(framework);
+            framework.ProviderManager.AddProvider(provider);
+            framework.InstrumentManager.Add(instrument, false);
+        }
+
+        [Fact]
+        public void ProviderConnects_AndItsBidIsHeldByTheDataManager()
+        {
+            var statuses = new List<ProviderStatus>();
+            framework.EventManager.Dispatcher.ProviderStatusChanged += (s, e) => statuses.Add(e.Provider.Status);
+
+            var data = framework.ProviderManager.GetDataProvider(200);
+            Assert.True(data.Connect(1000));
+            data.Subscribe(instrument);
+
+            Assert.Equal(new[] { ProviderStatus.Connected }, statuses.ToArray());
+            Assert.Equal(1.25, framework.DataManager.GetBid(instrument.Id).Price);
+            Assert.Equal(100m, framework.DataManager.GetBid(instrument.Id, 200).Size);
+            Assert.Null(framework.DataManager.GetAsk(instrument.Id));
+        }
+
+        [Fact]
+        public void SentOrder_ReachesTheProvider_AndItsReportsFillIt()
+        {
+            var order = new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 10, 1.2);
+            var seen = new List<OrderStatus>();
+            framework.EventManager.Dispatcher.OrderUpdated += (s, e) => seen.Add(e.Order.Status);
+
+            framework.OrderManager.Send(order);
+
+            var command = Assert.Single(provider.Commands);
+            Assert.Equal(ExecutionCommandType.Send, command.Type);
+            Assert.Equal(10m, command.Qty);
+            Assert.Equal(new[] { OrderStatus.New, OrderStatus.Filled }, seen.ToArray());
+            Assert.True(order.IsDone);
+            Assert.Equal(10m, order.CumQty);
+            Assert.Equal(0m, order.LeavesQty);
+            Assert.Equal("P0", order.ProviderOrderId);
+        }
+
+        [Fact]
+        public void CancelledOrder_IsDone_AndIsNotCancelledTwice()
+        {
+            provider.Fill = false;
+            var order = new Order(provider, instrument, OrderType.Limit, OrderSide.Sell, 5, 1.3);
+            framework.OrderManager.Send(order);
+            Assert.Equal(OrderStatus.New, order.Status);
+
+            framework.OrderManager.Cancel(order);
+            framework.OrderManager.Cancel(order);
+
+            Assert.Equal(OrderStatus.Cancelled, order.Status);
+            Assert.Equal(new[] { ExecutionCommandType.Send, ExecutionCommandType.Cancel }, provider.Commands.ConvertAll(p => p.Type).ToArray());
+        }
+
+        [Fact]
+        public void CancelReject_LeavesTheOrderAsItWas()
+        {
+            provider.Fill = false;
+            var order = new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 5, 1.1);
+            framework.OrderManager.Send(order);
+
+            provider.Reject(new ExecutionCommand(ExecutionCommandType.Cancel, order), "too late");
+
+            Assert.Equal(OrderStatus.New, order.Status);
+            Assert.Equal(ExecType.CancelReject, order.Reports[order.Reports.Count - 1].ExecType);
+        }
+
+        [Fact]
+        public void ProviderThatDoesNotExecute_RejectsTheOrder()
+        {
+            var order = new Order(new DataOnlyProvider(framework), instrument, OrderType.Market, OrderSide.Buy, 1);
+
+            framework.OrderManager.Send(order);
+
+            Assert.Equal(OrderStatus.Rejected, order.Status);
+            Assert.Equal("The provider does not execute orders", order.Reports[0].Text);
+        }
+
+        private class DataOnlyProvider : Provider, IExecutionProvider
+        {
+            public DataOnlyProvider(Framework framework) : base(framework)
+            {
+                id = 201;
+            }
+        }
+    }
+}
