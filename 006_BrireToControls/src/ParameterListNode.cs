@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BrireTo.Language;
 
 namespace BrireTo.Controls
 {

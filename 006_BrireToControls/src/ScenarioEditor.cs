@@ -1,7 +1,4 @@
-using BrireTo.Controls.BarFactoryDialogs;
 using BrireTo.Controls.Instruments;
-using BrireTo.Controls.StrategyEditor;
-using BrireTo.Controls.Utilities;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

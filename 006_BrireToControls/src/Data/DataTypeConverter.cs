@@ -1,6 +1,5 @@
 using System;
 
-using BrireTo.TradingPlatform;
 
 namespace BrireTo.Controls.Data
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using BrireTo.TradingPlatform;
 
 namespace BrireTo.Controls.Data
 {

@@ -1,4 +1,3 @@
-using BrireTo.Framework.TransferObjects;
 
 namespace BrireTo.Controls.Instruments
 {

@@ -4,7 +4,6 @@ namespace BrireTo.Controls.PersistentChart
 
     using System;
     using System.Xml.Serialization;
-    using BrireTo.Plugins.Interface;
     #endregion
 
     /// <summary>

@@ -13,17 +13,9 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraPrinting;
 
 using BrireTo;
-using BrireTo.Controls.Common;
 using BrireTo.Controls.TradingTools;
 using BrireTo.ExcelLib;
-using BrireTo.Framework;
-using BrireTo.Framework.Common;
-using BrireTo.GridKit;
-using BrireTo.MarketData;
 using BrireTo.PersistentPortfolio;
-using BrireTo.TimeSeriesProcessor;
-using BrireTo.Trading;
-using BrireTo.Trading.OrderEntry;
 
 namespace BrireTo.Controls.PersistentPortfolios
 {

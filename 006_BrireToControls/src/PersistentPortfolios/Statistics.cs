@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using BrireTo.Communication;
 
 using DevExpress.XtraCharts;
 using DevExpress.XtraGrid;
@@ -12,7 +11,7 @@ using BrireTo.ExcelLib;
 using System.Drawing.Printing;
 using DevExpress.Utils;
 
-using PortfolioStatisticsResult = BrireTo.Communication.PersistentPortfolio.Messages.PortfolioStatisticsResult;
+using PortfolioStatisticsResult = BrireTo.Portfolios.PortfolioStatisticsResult;
 
 namespace BrireTo.Controls.PersistentPortfolios
     {

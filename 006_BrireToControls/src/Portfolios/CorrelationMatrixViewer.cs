@@ -7,10 +7,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraVerticalGrid;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList;
-using BrireTo.Controls.Controllers;
-using BrireTo.Quotations.Symbol;
-using BrireTo.Quotations;
-using BrireTo.Analysis.Functions;
 
 namespace BrireTo.Controls.Portfolios
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using BrireTo.Trading;
 using System.Windows.Forms;
 
 namespace BrireTo.Controls.Portfolios

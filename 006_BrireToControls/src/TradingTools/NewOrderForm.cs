@@ -81,7 +81,7 @@ namespace BrireTo.Controls.TradingTools
         {
             initialSize = Parent.Size;
 
-            double fullScreenHeight = System.Windows.SystemParameters.FullPrimaryScreenHeight;
+            double fullScreenHeight = Screen.PrimaryScreen.WorkingArea.Height - SystemInformation.CaptionHeight;
             lcNorm.Size = new Size(lcNorm.Size.Width, (int)fullScreenHeight - 24);
 
             // A blank configuration is set up so handlers that fire during InitParameters can read
@@ -164,7 +164,7 @@ namespace BrireTo.Controls.TradingTools
             p.Dock = DockingStyle.Float;
 
 
-            double fullScreenHeight = System.Windows.SystemParameters.FullPrimaryScreenHeight;
+            double fullScreenHeight = Screen.PrimaryScreen.WorkingArea.Height - SystemInformation.CaptionHeight;
             p.FloatSize = new Size(initialSize.Width, (int)fullScreenHeight);
         }
 

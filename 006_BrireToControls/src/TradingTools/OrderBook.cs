@@ -9,6 +9,8 @@ using Timer = System.Timers.Timer;
 
 namespace BrireTo.Controls.TradingTools
 {
+    using Bar = DevExpress.XtraBars.Bar;
+
     public class OrderBook : FrameworkControl
     {
         #region Fields

@@ -2,7 +2,6 @@ using DevExpress.LookAndFeel;
 using DevExpress.Skins;
 using DevExpress.Utils.Svg;
 using BrireTo.LastPrices;
-using BrireTo.Quotes;
 using System;
 using System.Drawing;
 using System.Globalization;

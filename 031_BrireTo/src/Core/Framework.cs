@@ -9,7 +9,7 @@ namespace BrireTo
     /// The framework: the clock, the managers and the event flow between providers and the
     /// managers.
     /// </summary>
-    public class Framework : IDisposable
+    public partial class Framework : IDisposable
     {
         private static Framework current;
 
@@ -185,6 +185,7 @@ namespace BrireTo
         private readonly Dictionary<(int, int), Ask> providerAsks = new Dictionary<(int, int), Ask>();
         private readonly Dictionary<(int, int), Trade> providerTrades = new Dictionary<(int, int), Trade>();
         private readonly Dictionary<(int, int), OrderBook> books = new Dictionary<(int, int), OrderBook>();
+        private readonly Dictionary<string, DataSeries> series = new Dictionary<string, DataSeries>();
 
         public DataManager(Framework framework)
         {
@@ -230,6 +231,51 @@ namespace BrireTo
             if (!books.TryGetValue((instrumentId, providerId), out OrderBook book))
                 books[(instrumentId, providerId)] = book = new OrderBook(instrumentId, providerId);
             return book;
+        }
+
+        /// <summary>
+        /// The stored series of an instrument's data of one type (bars: of one type and size);
+        /// created empty when asked for with create.
+        /// </summary>
+        public DataSeries GetDataSeries(Instrument instrument, byte dataType, BarType barType = BarType.Time, long barSize = 0, bool create = false)
+        {
+            string name = DataSeriesNameHelper.GetName(instrument, dataType, barType, barSize);
+            lock (series)
+            {
+                if (!series.TryGetValue(name, out DataSeries result) && create)
+                    series[name] = result = new DataSeries(name);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// All stored series, or those of one instrument.
+        /// </summary>
+        public IList<DataSeries> GetDataSeriesList(Instrument instrument = null)
+        {
+            lock (series)
+                return series.Values.Where(s => instrument == null || DataSeriesNameHelper.GetInstrument(s, framework) == instrument).OrderBy(s => s.Name).ToList();
+        }
+
+        /// <summary>
+        /// Stores a data object (tick, bar, news...) in its instrument's series of its type.
+        /// </summary>
+        public void Save(Instrument instrument, DataObject data, BarType barType = BarType.Time, long barSize = 0)
+        {
+            GetDataSeries(instrument, data.TypeId, barType, barSize, true).Add(data);
+        }
+
+        public void DeleteDataSeries(DataSeries dataSeries)
+        {
+            lock (series) series.Remove(dataSeries.Name);
+        }
+
+        /// <summary>
+        /// The order book of an instrument at a provider, at most depth levels a side (0: all).
+        /// </summary>
+        public Level2Snapshot GetLevel2Snapshot(Instrument instrument, int providerId, int depth = 0)
+        {
+            return GetLevel2Snapshot(instrument.Id, providerId, depth);
         }
 
         public Bid GetBid(int instrumentId)
@@ -837,6 +883,8 @@ namespace BrireTo
         public event EventHandler<SimulatorProgressEventArgs> SimulatorProgress;
         public event EventHandler SimulatorStop;
         public event EventHandler<FrameworkEventArgs> FrameworkCleared;
+        public event EventHandler<BrireTo.StreamInfo.StreamOrderInfo> StreamOrderInfo;
+        public event EventHandler<BrireTo.StreamInfo.StreamOrderInfoList> StreamOrderInfoList;
 
         internal void OnEvent(Event e) => NewEvent?.Invoke(framework, e);
         internal void OnBid(Bid bid) => Bid?.Invoke(framework, bid);
@@ -864,6 +912,8 @@ namespace BrireTo
         public void OnSimulatorProgress(long count, int percent) => SimulatorProgress?.Invoke(framework, new SimulatorProgressEventArgs(count, percent));
         public void OnSimulatorStop() => SimulatorStop?.Invoke(framework, EventArgs.Empty);
         internal void OnFrameworkCleared(Framework framework) => FrameworkCleared?.Invoke(framework, new FrameworkEventArgs(framework));
+        public void OnStreamOrderInfo(BrireTo.StreamInfo.StreamOrderInfo info) => StreamOrderInfo?.Invoke(framework, info);
+        public void OnStreamOrderInfoList(BrireTo.StreamInfo.StreamOrderInfoList list) => StreamOrderInfoList?.Invoke(framework, list);
     }
 
     /// <summary>

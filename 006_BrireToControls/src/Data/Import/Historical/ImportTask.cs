@@ -1,6 +1,3 @@
-using BrireTo.Framework;
-using BrireTo.Framework.TransferObjects;
-using BrireTo.Connectivity.Providers;
 
 namespace BrireTo.Controls.Data.Import.Historical
 {

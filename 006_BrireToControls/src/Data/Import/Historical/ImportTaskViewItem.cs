@@ -1,5 +1,4 @@
 using System;
-using BrireTo.Trade.Import.Historical;
 
 namespace BrireTo.Controls.Data.Import.Historical
 {
@@ -38,7 +37,7 @@ namespace BrireTo.Controls.Data.Import.Historical
 						countText = string.Format("{0:n0}", Task.Count);
 					}
 					break;
-				case ImportTaskState.Finished:
+				case ImportTaskState.Completed:
 				case ImportTaskState.Cancelled:
 				case ImportTaskState.Error:
 					countText = string.Format("{0:n0}", Task.Count);

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms.VisualStyles;
-using BrireTo.Trading;
 
 namespace BrireTo.Controls.Data.Import.Instruments
 {

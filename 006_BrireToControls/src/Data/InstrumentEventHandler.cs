@@ -1,0 +1,4 @@
+namespace BrireTo.Controls.Data
+{
+    public delegate void InstrumentEventHandler(object sender, InstrumentEventArgs args);
+}
