@@ -6,7 +6,9 @@ namespace BrireTo.Multi
 	public enum SessionType
 	{
 		Rates,
-		Trades
+		Trades,
+		DATA = Rates,
+		EXECUTION = Trades
 	}
 
 	public class TypedSessionInfo : SessionInfo

@@ -57,7 +57,7 @@ namespace BrireTo
         public FrameworkMode Mode { get; set; }
         public bool CreateServers { get; private set; }
         public string ServerName { get; private set; }
-        public bool IsDisposable { get; private set; }
+        public bool IsDisposable { get; set; }
         public bool IsDisposed { get; private set; }
 
         public BrireTo.Configurations.ConfigurationMode ConfigurationMode { get; set; }
@@ -108,7 +108,8 @@ namespace BrireTo
 
         public void Dispose()
         {
-            if (IsDisposed)
+            // A framework made not disposable (the program's, while it starts) ignores disposal.
+            if (IsDisposed || !IsDisposable)
                 return;
             IsDisposed = true;
             ProviderManager.DisconnectAll();
