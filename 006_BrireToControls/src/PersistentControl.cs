@@ -94,7 +94,7 @@ namespace BrireTo.Controls
                 new XmlSerializer(typeof(T)).Serialize(stream, configuration);
         }
 
-        protected void RaiseArgsChanged(IPersistentArgs args)
+        protected void ChangeArgs(IPersistentArgs args)
         {
             OnArgsChanged?.Invoke(args);
         }

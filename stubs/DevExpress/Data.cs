@@ -42,9 +42,12 @@ namespace DevExpress.Data
     /// A data source with a row count and named columns whose values are asked for through
     /// ValueNeeded. It is a list of rows with a typed property per column, so a grid can bind it.
     /// </summary>
-    public class UnboundSource : Component, IListSource
+    public class UnboundSource : Component, IListSource, ISupportInitialize
     {
         readonly RowList rows;
+
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
 
         public UnboundSource() { rows = new RowList(this); }
         public UnboundSource(IContainer container) : this() { container?.Add(this); }

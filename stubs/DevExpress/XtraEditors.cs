@@ -918,7 +918,7 @@ namespace DevExpress.XtraEditors.Repository
 
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnChanged(); } }
         public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
-        public int ZoomPercent { get; set; } = 100;
+        public double ZoomPercent { get; set; } = 100;
         public bool ShowMenu { get; set; } = true;
     }
 

@@ -475,6 +475,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event MasterRowGetChildListEventHandler MasterRowGetChildList;
         public event MasterRowGetRelationNameEventHandler MasterRowGetRelationName;
         public event MasterRowGetRelationCountEventHandler MasterRowGetRelationCount;
+        public event EventHandler DoubleClick;
 
         DataGridView Grid => GridControl?.grid;
 
@@ -642,9 +643,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        /// <summary>A double-click on a master row shows its detail rows in a window.</summary>
+        /// <summary>A double-click on a row raises DoubleClick; on a master row it shows its detail rows in a window.</summary>
         void OnCellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex >= 0) DoubleClick?.Invoke(this, EventArgs.Empty);
             if (e.RowIndex < 0 || MasterRowGetChildList == null) return;
             var count = new MasterRowGetRelationCountEventArgs(e.RowIndex);
             MasterRowGetRelationCount?.Invoke(this, count);

@@ -115,7 +115,7 @@ namespace BrireTo.Controls.Orders
 		{
 			// The indexer replaces an existing OrderId in place, keeping its position; a new id is
 			// appended and becomes the top row.
-			orders[order.OrderId] = order;
+			orders[(object)order.OrderId] = order;
 			if (isFreeze == false)
 			{
 				// The unbound source has no rows of its own, so the count must be reset before the

@@ -43,7 +43,7 @@ namespace BrireTo.Controls.Orders
 
             // Keyed by message id: a repeated id replaces its message in place and keeps its first
             // position, while new ids append in arrival order.
-            Messages[orderInfo.MessageId] = orderInfo.Message;
+            Messages[(object)orderInfo.MessageId] = orderInfo.Message;
         }
     }
 }

@@ -241,24 +241,24 @@ namespace BrireTo.Controls.TradingTools
                     {
                         if (configuration.Price != null)
                         {
-                            nudStopPrice.Value = configuration.Price.Value; //For price - Stop loss order price
+                            nudStopPrice.Value = (decimal)configuration.Price.Value; //For price - Stop loss order price
                         }
 
                         if (configuration.StopPx != null)
                         {
-                            nudLimitPrice.Value = configuration.StopPx.Value; //For price - Take profit order price
+                            nudLimitPrice.Value = (decimal)configuration.StopPx.Value; //For price - Take profit order price
                         }
                     }
                     else
                     {
                         if (configuration.Price != null)
                         {
-                            nudLimitPrice.Value = configuration.Price.Value; //For price - Take profit order price
+                            nudLimitPrice.Value = (decimal)configuration.Price.Value; //For price - Take profit order price
                         }
 
                         if (configuration.StopPx != null)
                         {
-                            nudStopPrice.Value = configuration.StopPx.Value; //For price - Stop loss order price
+                            nudStopPrice.Value = (decimal)configuration.StopPx.Value; //For price - Stop loss order price
                         }
                     }
                 }
@@ -411,7 +411,7 @@ namespace BrireTo.Controls.TradingTools
 
             // One-Cancels-All is not handled before this point, so Enum.Parse throws when that
             // entry is selected.
-            switch (Enum.Parse<OrderType>(orderType))
+            switch ((OrderType)Enum.Parse(typeof(OrderType), orderType))
             {
                 case OrderType.Market:
                 {
@@ -616,7 +616,7 @@ namespace BrireTo.Controls.TradingTools
                 layoutControlItem22.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
                 nudLimitPrice.Properties.AdvancedModeOptions.Label = "LimitPrice";
                 nudStopPrice.Properties.AdvancedModeOptions.Label = "StopPrice";
-                switch (Enum.Parse<OrderType>(orderTypeNormMode))
+                switch ((OrderType)Enum.Parse(typeof(OrderType), orderTypeNormMode))
                 {
                     case OrderType.Market:
                     {
@@ -808,7 +808,7 @@ namespace BrireTo.Controls.TradingTools
             }
             else
             {
-                OrderType orderType = Enum.Parse<OrderType>(ordType);
+                OrderType orderType = (OrderType)Enum.Parse(typeof(OrderType), ordType);
                 SendCommonOrder(orderSide, orderType);
             }
         }

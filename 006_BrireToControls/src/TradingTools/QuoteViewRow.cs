@@ -231,6 +231,8 @@ namespace BrireTo.Controls.TradingTools
                 ChangeDayColor = yellow;
         }
 
+        private string FilterZeros(decimal value, string format) => FilterZeros((double)value, format);
+
         private string FilterZeros(double value, string format)
         {
             // Zero is shown as "-", so a real zero price, size or change looks the same as a

@@ -73,7 +73,10 @@ namespace BrireTo
         MarketOnClose = 4,
         MarketWithLeftOverAsLimit = 5,
         Pegged = 6,
+        Peg = Pegged,
         TrailingStop = 7,
+        AtTheLowBid = 8,
+        AtTheHigherOffer = 9,
     }
 
     public enum TimeInForce : byte
@@ -117,6 +120,29 @@ namespace BrireTo
         Replaced = 8,
         Rejected = 9,
         Unknow = 10,
+
+        // the order states the stream server reports (StreamOrderInfo)
+        Pending = PendingNew,
+        Sent = New,
+        PartialExecution = PartiallyFilled,
+        Executed = Filled,
+        ApplicationAssigned = 11,
+        Assigning = 12,
+        OnHold = 13,
+        OpenPending = 14,
+        PartialAndCancelled = 15,
+        ClosePending = 16,
+    }
+
+    /// <summary>
+    /// What a sell or a buy does beyond its side.
+    /// </summary>
+    public enum SubSide : byte
+    {
+        Undefined = 0,
+        SellShort = 1,
+        SellShortExempt = 2,
+        BuyToCover = 3,
     }
 
     public enum ExecType : byte
@@ -205,12 +231,35 @@ namespace BrireTo
         Commodity = 10,
         CFD = 11,
         Crypto = 12,
+        CryptoCurrency = Crypto,
         Fund = 13,
         MutualFund = Fund,
         Forward = 14,
         Cash = 15,
         Country = 16,
         Other = 17,
+        Digital = 18,
+        FutureRoll = 19,
+        SingleFuture = 20,
+        Warrant = 21,
+        InflationLinked = 22,
+        Zero = 23,
+
+        // the upper-case names of the stream server's instrument types
+        EQUITY = Stock,
+        FUTURE = Future,
+        OPTION = Option,
+        FIXEDINCOME = Bond,
+        FOREX = FX,
+        INDEX = Index,
+        COMMODITY = Commodity,
+        COMPOSITE = Synthetic,
+        CURRENCY = Cash,
+        FUTUREROLL = FutureRoll,
+        SINGLEFUTURE = SingleFuture,
+        WARRANT = Warrant,
+        INFLATIONLINKED = InflationLinked,
+        ZERO = Zero,
     }
 
     public enum PutCall : byte
@@ -252,6 +301,7 @@ namespace BrireTo
     {
         Time = 1,
         Time1Min = Time,
+        Minute = Time,
         Tick = 2,
         Volume = 3,
         Range = 4,

@@ -260,6 +260,11 @@ namespace BrireTo
             Direction = direction;
         }
 
+        public Trade(DateTime dateTime, int providerId, int instrumentId, double price, decimal size, sbyte direction)
+            : this(dateTime, dateTime, providerId, instrumentId, price, size, direction)
+        {
+        }
+
         public Trade(Tick tick) : base(TypeId, tick)
         {
             if (tick is Trade trade)
@@ -895,6 +900,15 @@ namespace BrireTo.LastPrices
         public double Bid { get; set; }
         public double Ask { get; set; }
         public double Trade { get; set; }
+
+        /// <summary>
+        /// The day bar so far (null until known) and the time of its last change.
+        /// </summary>
+        public double? Open { get; set; }
+        public double? High { get; set; }
+        public double? Low { get; set; }
+        public double? Close { get; set; }
+        public DateTime BarTimestamp { get; set; }
     }
 
     public class LastPriceEventArgs : EventArgs

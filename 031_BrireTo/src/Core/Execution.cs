@@ -152,6 +152,7 @@ namespace BrireTo
                 minQty = order.MinQty;
                 pegDifference = order.PegDifference;
                 execInst = order.ExecInst;
+                SubSide = order.SubSide;
                 if (order.Fields.Size > 0)
                     Fields = order.Fields.Clone();
             }
@@ -173,6 +174,7 @@ namespace BrireTo
             minQty = command.minQty;
             pegDifference = command.pegDifference;
             execInst = command.execInst;
+            SubSide = command.SubSide;
         }
 
         public ExecutionCommandType Type { get { return type; } set { type = value; } }
@@ -188,6 +190,7 @@ namespace BrireTo
         public decimal MinQty { get { return minQty; } set { minQty = value; } }
         public double PegDifference { get { return pegDifference; } set { pegDifference = value; } }
         public string ExecInst { get { return execInst; } set { execInst = value; } }
+        public SubSide SubSide { get; set; }
 
         public override string ToString()
         {
@@ -253,6 +256,7 @@ namespace BrireTo
                 cumQty = order.CumQty;
                 leavesQty = order.LeavesQty;
                 avgPx = order.AvgPx;
+                SubSide = order.SubSide;
             }
         }
 
@@ -276,6 +280,7 @@ namespace BrireTo
             stopPx = report.stopPx;
             commission = report.commission;
             execId = report.execId;
+            SubSide = report.SubSide;
         }
 
         public ExecType ExecType { get { return execType; } set { execType = value; } }
@@ -295,6 +300,7 @@ namespace BrireTo
         public double StopPx { get { return stopPx; } set { stopPx = value; } }
         public double Commission { get { return commission; } set { commission = value; } }
         public string ExecId { get { return execId; } set { execId = value; } }
+        public SubSide SubSide { get; set; }
 
         /// <summary>
         /// The FIX 4.2 name of LastQty.
@@ -365,6 +371,19 @@ namespace BrireTo
             LeavesQty = qty;
         }
 
+        /// <summary>
+        /// An order of a portfolio, sent on a route (the provider id the order goes to at the
+        /// venue's end, e.g. 47 for the stream server).
+        /// </summary>
+        public Order(IExecutionProvider provider, Portfolio portfolio, Instrument instrument, OrderType type, OrderSide side, decimal qty,
+            double price, double stopPx, TimeInForce timeInForce, int route, string text)
+            : this(provider, instrument, type, side, qty, price, stopPx, timeInForce)
+        {
+            Portfolio = portfolio;
+            RouteId = route;
+            Text = text;
+        }
+
         public int Id { get; set; } = -1;
         public string ClOrderId { get; set; }
         public string ProviderOrderId { get; set; }
@@ -373,6 +392,22 @@ namespace BrireTo
         public int RouteId { get; set; }
         public int AlgoId { get; set; }
         public int PortfolioId { get; set; }
+
+        /// <summary>
+        /// The portfolio the order's fills go to (sets PortfolioId).
+        /// </summary>
+        public Portfolio Portfolio
+        {
+            get { return portfolio; }
+            set
+            {
+                portfolio = value;
+                if (value != null)
+                    PortfolioId = value.Id;
+            }
+        }
+
+        private Portfolio portfolio;
         public int ClientId { get; set; }
         public string ClientID { get; set; }
         public string Account { get; set; }
@@ -391,6 +426,12 @@ namespace BrireTo
         public double PegDifference { get; set; }
         public string ExecInst { get; set; }
         public string Text { get; set; }
+        public SubSide SubSide { get; set; }
+
+        /// <summary>
+        /// Marks a take-profit or stop-loss leg that closes the whole position it was opened for.
+        /// </summary>
+        public bool LTP { get; set; }
 
         public OrderStatus Status { get; set; }
         public double AvgPx { get; set; }
@@ -402,6 +443,15 @@ namespace BrireTo
         public List<ExecutionMessage> Messages { get; private set; }
 
         public ObjectTable Fields { get; } = new ObjectTable();
+
+        /// <summary>
+        /// The order's numbered extra values (Fields), sent with its commands.
+        /// </summary>
+        public object this[int index]
+        {
+            get { return Fields[index]; }
+            set { Fields[index] = value; }
+        }
 
         public bool IsDone => Status == OrderStatus.Filled || Status == OrderStatus.Cancelled || Status == OrderStatus.Rejected || Status == OrderStatus.Expired;
 

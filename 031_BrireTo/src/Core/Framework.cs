@@ -42,6 +42,7 @@ namespace BrireTo
             DataManager = new DataManager(this);
             OrderManager = new OrderManager(this);
             PortfolioManager = new PortfolioManager(this);
+            persistentPortfolioManager = new PersistentPortfolioManager(this);
             LicenseManager = new LicenseManager();
             ProviderStorage = new BrireTo.ProviderStorage.ProviderOrderInfoStorage();
 

@@ -92,6 +92,15 @@ namespace BrireTo
         public double Strike { get; set; }
         public PutCall PutCall { get; set; }
         public string Formula { get; set; }
+
+        /// <summary>
+        /// Order size limits of the venue (0: none): the smallest and largest order and the step
+        /// an order size goes in.
+        /// </summary>
+        public decimal MinimumOrderSize { get; set; }
+        public decimal MaximumOrderSize { get; set; }
+        public decimal MinimumStepSize { get; set; }
+
         public AltIdList AltId { get; private set; }
         public ObjectTable Fields { get; private set; }
 
@@ -238,9 +247,14 @@ namespace BrireTo
 
         public InstrumentServer Server { get; set; }
 
-        public IList<Instrument> Instruments
+        public InstrumentList Instruments
         {
-            get { lock (instruments) return instruments.ToList(); }
+            get
+            {
+                var list = new InstrumentList();
+                lock (instruments) list.AddRange(instruments);
+                return list;
+            }
         }
 
         public int Count

@@ -407,6 +407,17 @@ namespace BrireTo
             get { lock (providers) return providers.ToList(); }
         }
 
+        private IExecutionSimulator executionSimulator;
+
+        /// <summary>
+        /// The provider that fills orders against the framework's own quotes (made on first use).
+        /// </summary>
+        public IExecutionSimulator ExecutionSimulator
+        {
+            get { return executionSimulator ?? (executionSimulator = new BrireTo.ExecutionSimulator(framework)); }
+            set { executionSimulator = value; }
+        }
+
         /// <summary>
         /// Adds a provider; one with the same id is replaced.
         /// </summary>

@@ -20,6 +20,14 @@ namespace BrireTo
             items = new Queue<Event>();
         }
 
+        /// <param name="bus">the event bus whose pipe the queue goes to (may be null)</param>
+        public EventQueue(byte id, byte type, byte priority, int size, EventBus bus) : this(id, type, priority, size)
+        {
+            Bus = bus;
+        }
+
+        public EventBus Bus { get; private set; }
+
         public byte Id { get; private set; }
         public byte Type { get; private set; }
         public byte Priority { get; private set; }

@@ -12,6 +12,8 @@ namespace BrireTo
         {
             return Find(p => p.Symbol == symbol);
         }
+
+        public Instrument this[string symbol] => GetBySymbol(symbol);
     }
 
     /// <summary>
@@ -438,18 +440,30 @@ namespace BrireTo.StreamInfo
     public class StreamOrderInfo
     {
         public int OrderId { get; set; }
-        public string Account { get; set; }
+        public string AccountName { get; set; }
+        public int ClientId { get; set; }
+        public string ClientName { get; set; }
         public string Symbol { get; set; }
-        public OrderSide Side { get; set; }
-        public OrderType Type { get; set; }
-        public decimal Qty { get; set; }
-        public double Price { get; set; }
-        public double StopPx { get; set; }
-        public OrderStatus Status { get; set; }
-        public decimal CumQty { get; set; }
+        public string PriceFormat { get; set; }
+        public OrderSide OrderSide { get; set; }
+        public OrderType OrderType { get; set; }
+        public decimal OrderQty { get; set; }
+        public double OrderPrice { get; set; }
+        public double OrderStopPrice { get; set; }
+        public OrderStatus OrderStatus { get; set; }
+        public decimal OrderCumQty { get; set; }
+        public decimal OrderLeavesQty { get; set; }
         public double AvgPx { get; set; }
+        public decimal Commission { get; set; }
         public DateTime DateTime { get; set; }
         public string Text { get; set; }
+
+        /// <summary>
+        /// The message this info reports (an execution command or report) and its id; a
+        /// repeated id replaces the message it reported before.
+        /// </summary>
+        public int MessageId { get; set; }
+        public object Message { get; set; }
     }
 }
 
@@ -517,6 +531,14 @@ namespace BrireTo.Portfolios
         public double TotalValue { get; set; }
         public double LongValue { get; set; }
         public double ShortValue { get; set; }
+
+        /// <summary>
+        /// The group the figure is listed under, the format of its values and whether it is
+        /// listed at all.
+        /// </summary>
+        public string Category { get; set; }
+        public string Format { get; set; } = "N2";
+        public bool Show { get; set; } = true;
     }
 }
 

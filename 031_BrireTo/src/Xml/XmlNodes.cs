@@ -54,6 +54,19 @@ namespace BrireTo.Xml
         {
             return XmlNodeBase.GetAll<T>(Root, null);
         }
+
+        /// <summary>
+        /// An attribute of the root element; null when it is missing.
+        /// </summary>
+        protected string GetStringAttribute(string name)
+        {
+            return Root.HasAttribute(name) ? Root.GetAttribute(name) : null;
+        }
+
+        protected void SetAttribute(string name, string value)
+        {
+            Root.SetAttribute(name, value ?? string.Empty);
+        }
     }
 
     /// <summary>

@@ -57,6 +57,7 @@ namespace BrireTo.Tests.Controls
         }
     }
 
+    [Collection("Controls")]
     public class ControlsTests : IDisposable
     {
         private readonly Framework framework = new Framework("ControlsTest");
