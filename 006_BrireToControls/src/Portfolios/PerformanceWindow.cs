@@ -6,7 +6,7 @@ namespace BrireTo.Controls.Portfolios;
 
 public class PerformanceWindow : UserControl {
   private string name;
-  private Portfolio portfolio;
+  private BrireTo.Portfolio portfolio;
 
   /// <summary>
   /// Index of the last performance item copied into both data sources; -1 when the equity series
@@ -24,7 +24,7 @@ public class PerformanceWindow : UserControl {
     InitializeComponent();
   }
 
-  public Portfolio Portfolio => portfolio;
+  public BrireTo.Portfolio Portfolio => portfolio;
 
   public void OnInit(Portfolio portfolioControl) {
     name = portfolioControl.PortfolioName;
@@ -39,7 +39,7 @@ public class PerformanceWindow : UserControl {
     Invoke(MethodInvoker);
   }
   private void UpdateGUI_() {
-    Portfolio Portfolio2 = Framework.Current.PortfolioManager.Portfolios[name];
+    BrireTo.Portfolio Portfolio2 = Framework.Current.PortfolioManager.Portfolios[name];
     // The series are built only once per OnInit. If the lookup returns null, nothing is built and
     // a later UpdateGUI call tries again.
     if(portfolio == null && Portfolio2 != null) {

@@ -9,7 +9,7 @@ namespace BrireTo.Controls.Portfolios
     /// </summary>
     public class PortfolioValueViewItem : DataRow
     {
-        public Portfolio Portfolio { get; private set; }
+        public BrireTo.Portfolio Portfolio { get; private set; }
 
 
         public PortfolioValueViewItem(DataRowBuilder builder)
@@ -17,7 +17,7 @@ namespace BrireTo.Controls.Portfolios
         {
         }
 
-        public void SetPortfolio(Portfolio portfolio)
+        public void SetPortfolio(BrireTo.Portfolio portfolio)
         {
             Portfolio = portfolio;
             Update();

@@ -586,7 +586,7 @@ namespace BrireTo
         }
     }
 
-    public class Portfolio
+    public partial class Portfolio
     {
         public Portfolio(string name)
         {
@@ -596,7 +596,7 @@ namespace BrireTo
         public int Id { get; set; } = -1;
         public string Name { get; private set; }
         public string Description { get; set; }
-        public string Account { get; set; }
+        public PortfolioAccount Account { get; set; }
         public byte CurrencyId { get; set; } = BrireTo.CurrencyId.USD;
 
         public override string ToString()
@@ -618,9 +618,9 @@ namespace BrireTo
 
         public PortfolioServer Server { get; set; }
 
-        public IList<Portfolio> Portfolios
+        public PortfolioCollection Portfolios
         {
-            get { lock (portfolios) return portfolios.Values.ToList(); }
+            get { lock (portfolios) return new PortfolioCollection(portfolios.Values); }
         }
 
         public Portfolio this[string name] => GetByName(name);
@@ -649,6 +649,16 @@ namespace BrireTo
                 return;
             foreach (var portfolio in Server.LoadAllUninitialized())
                 Add(portfolio, false);
+        }
+
+        /// <summary>
+        /// A fill goes to the portfolio of its order.
+        /// </summary>
+        internal void OnExecutionReport(ExecutionReport report)
+        {
+            var portfolio = report.Order?.Portfolio;
+            if (portfolio != null && Fill.IsFill(report))
+                portfolio.Add(new Fill(report));
         }
     }
 
@@ -795,6 +805,7 @@ namespace BrireTo
                     break;
                 case ExecutionReport report:
                     framework.OrderManager.OnExecutionReport(report);
+                    framework.PortfolioManager.OnExecutionReport(report);
                     Dispatcher.OnExecutionReport(report);
                     break;
                 case ProviderError error:

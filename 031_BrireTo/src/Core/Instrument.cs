@@ -285,6 +285,14 @@ namespace BrireTo
             framework?.EventManager?.Dispatcher?.OnInstrumentAdded(instrument);
         }
 
+        /// <summary>
+        /// Saves a changed instrument to the instrument server.
+        /// </summary>
+        public void Save(Instrument instrument)
+        {
+            Server?.Save(instrument);
+        }
+
         public void Delete(Instrument instrument)
         {
             lock (instruments)

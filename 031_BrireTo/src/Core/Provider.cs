@@ -481,24 +481,30 @@ namespace BrireTo
         /// </summary>
         public void SaveSettings()
         {
+            foreach (var provider in Providers)
+                SaveSettings(provider);
+        }
+
+        /// <summary>
+        /// Writes one provider's settings (see SaveSettings()).
+        /// </summary>
+        public void SaveSettings(IProvider provider)
+        {
             var folder = BrireTo.Installation.AppDataFolders.Config.FullName;
             System.IO.Directory.CreateDirectory(folder);
-            foreach (var provider in Providers)
+            var document = new BrireTo.Xml.ProviderSettingsXmlDocument();
+            foreach (var property in provider.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
             {
-                var document = new BrireTo.Xml.ProviderSettingsXmlDocument();
-                foreach (var property in provider.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
-                {
-                    if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0)
-                        continue;
-                    var converter = TypeDescriptor.GetConverter(property.PropertyType);
-                    if (converter == null || !converter.CanConvertTo(typeof(string)) || !converter.CanConvertFrom(typeof(string)))
-                        continue;
-                    var value = property.GetValue(provider, null);
-                    if (value != null)
-                        document.Properties.Add(property.Name, property.PropertyType, converter.ConvertToInvariantString(value));
-                }
-                document.Save(System.IO.Path.Combine(folder, "provider." + provider.Id + ".xml"));
+                if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0)
+                    continue;
+                var converter = TypeDescriptor.GetConverter(property.PropertyType);
+                if (converter == null || !converter.CanConvertTo(typeof(string)) || !converter.CanConvertFrom(typeof(string)))
+                    continue;
+                var value = property.GetValue(provider, null);
+                if (value != null)
+                    document.Properties.Add(property.Name, property.PropertyType, converter.ConvertToInvariantString(value));
             }
+            document.Save(System.IO.Path.Combine(folder, "provider." + provider.Id + ".xml"));
         }
 
         /// <summary>

@@ -37,6 +37,14 @@ namespace BrireTo
         public abstract InstrumentList LoadInstruments();
         public abstract void Save(Instrument instrument);
         public abstract void Delete(Instrument instrument);
+
+        /// <summary>
+        /// Writes what the server still holds back; the servers here write at once, so by default
+        /// there is nothing to write.
+        /// </summary>
+        public virtual void Flush()
+        {
+        }
     }
 
     /// <summary>

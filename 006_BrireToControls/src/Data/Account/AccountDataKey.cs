@@ -10,7 +10,7 @@ namespace BrireTo.Controls.Data.Account
     /// </summary>
     class OrderKey:AccountDataKey
     {
-        public OrderKey(AccountData data) : base(data)
+        public OrderKey(BrireTo.AccountData data) : base(data)
         {
             key = GetFieldAsString("Order.ID");
         }
@@ -22,7 +22,7 @@ namespace BrireTo.Controls.Data.Account
     /// </summary>
     class PositionKey : AccountDataKey
     {
-        public PositionKey(AccountData data) : base(data)         {
+        public PositionKey(BrireTo.AccountData data) : base(data)         {
             List<string> tmp = new List<string>();
             tmp.Add(GetFieldAsString("Symbol"));
             tmp.Add(GetFieldAsString("Currency"));

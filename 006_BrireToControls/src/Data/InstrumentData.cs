@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+
+namespace BrireTo.Controls.Data
+{
+    /// <summary>
+    /// The stored series of one instrument: one row per data type (bars by type and size) with
+    /// its count and first and last time. Series can be compressed or exported (through the host)
+    /// or deleted. The instrument is given by Init's first argument or set through Instrument.
+    /// </summary>
+    public class InstrumentData : FrameworkControl
+    {
+        private readonly TreeList trvSeries = new TreeList { Name = "trvSeries", Dock = DockStyle.Fill };
+        private Instrument instrument;
+
+        public event EventHandler<DataSeriesListEventArgs> CompressBars;
+        public event EventHandler<DataSeriesListEventArgs> ExportToCSV;
+
+        public InstrumentData()
+        {
+            foreach (var field in new[] { DataSeriesViewItem.DataSeriesFieldName, DataSeriesViewItem.CountFieldName, DataSeriesViewItem.DateTime1FieldName, DataSeriesViewItem.DateTime2FieldName })
+                trvSeries.Columns.Add(new TreeListColumn { FieldName = field, Caption = field, Visible = true, Width = 120 });
+            trvSeries.OptionsSelection.MultiSelect = true;
+            var menu = new ContextMenuStrip();
+            var miCompress = new ToolStripMenuItem("Compress Bars...", null, (s, e) => CompressBars?.Invoke(this, new DataSeriesListEventArgs(SelectedSeries)));
+            var miExport = new ToolStripMenuItem("Export to CSV...", null, (s, e) => ExportToCSV?.Invoke(this, new DataSeriesListEventArgs(SelectedSeries)));
+            var miDelete = new ToolStripMenuItem("Delete", null, (s, e) => DeleteSelected());
+            menu.Items.AddRange(new ToolStripItem[] { miCompress, miExport, miDelete, new ToolStripSeparator(), new ToolStripMenuItem("Refresh", null, (s, e) => RefreshSeries()) });
+            menu.Opening += (s, e) =>
+            {
+                var selected = trvSeries.Selection.OfType<DataSeriesViewItem>().ToList();
+                miCompress.Enabled = selected.Count > 0 && selected.All(p => p.DataType == DataSeriesNameHelper.BarDataType);
+                miExport.Enabled = miDelete.Enabled = selected.Count > 0;
+            };
+            trvSeries.ContextMenuStrip = menu;
+            Controls.Add(trvSeries);
+        }
+
+        public Instrument Instrument
+        {
+            get { return instrument; }
+            set
+            {
+                instrument = value;
+                if (framework != null)
+                    RefreshSeries();
+            }
+        }
+
+        public DataSeries[] SelectedSeries => trvSeries.Selection.OfType<DataSeriesViewItem>().Select(p => p.DataSeries).ToArray();
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (!IsInitialized && Framework.Current != null && !DesignMode)
+                Init(null, null);
+        }
+
+        protected override void OnInit()
+        {
+            if (args.Length > 0 && args[0] is Instrument given)
+                instrument = given;
+            RefreshSeries();
+        }
+
+        public void RefreshSeries()
+        {
+            trvSeries.BeginUpdate();
+            trvSeries.Nodes.Clear();
+            if (instrument != null)
+            {
+                foreach (var series in framework.DataManager.GetDataSeriesList(instrument))
+                {
+                    byte dataType = DataSeriesNameHelper.GetDataType(series);
+                    if (DataSeriesNameHelper.TryGetBarTypeSize(series, out BarType barType, out long barSize))
+                        trvSeries.Nodes.Add(new DataSeriesViewItem(series, dataType, barType, barSize));
+                    else
+                        trvSeries.Nodes.Add(new DataSeriesViewItem(series, dataType));
+                }
+            }
+            trvSeries.EndUpdate();
+        }
+
+        private void DeleteSelected()
+        {
+            var series = SelectedSeries;
+            if (series.Length == 0 || MessageBox.Show(this, "Delete " + series.Length + " series?", "Instrument Data", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+            foreach (var item in series)
+                framework.DataManager.DeleteDataSeries(item);
+            RefreshSeries();
+        }
+    }
+}
