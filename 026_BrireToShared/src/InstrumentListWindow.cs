@@ -14,7 +14,7 @@ namespace BrireTo.Shared
     public class InstrumentListWindow : DockWindow
     {
         private System.ComponentModel.IContainer components;
-        private InstrumentList instrumentList;
+        private BrireTo.Controls.Instruments.InstrumentList instrumentList;
 
         #region Constructors
         /// <summary>
@@ -64,7 +64,7 @@ namespace BrireTo.Shared
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            instrumentList = new InstrumentList();
+            instrumentList = new BrireTo.Controls.Instruments.InstrumentList();
             SuspendLayout();
             // 
             // instrumentList

@@ -1,11 +1,8 @@
 using System;
-using BrireTo.Skins;
 using DevExpress.XtraEditors;
 using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
-using BrireTo.Controls;
-using BrireTo.Controls.ContentDivider;
 
 namespace BrireTo.Shared.Licensing
 {

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using BrireTo.UnifiedProtocol;
 using BrireTo.PCC;
-using BrireTo.Trading;
 using BrireTo.Xml;
-using BrireTo.QuantFramework;
 
 namespace BrireTo.Shared.QuantController
 {

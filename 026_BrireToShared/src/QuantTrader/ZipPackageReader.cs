@@ -1,5 +1,5 @@
 using System.IO;
-using SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace BrireTo.Shared.QuantTrader
 {

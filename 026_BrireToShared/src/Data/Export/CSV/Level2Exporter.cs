@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using BrireTo.Data;
-using BrireTo.Trading;
 
 namespace BrireTo.Shared.Data.Export.CSV
 {

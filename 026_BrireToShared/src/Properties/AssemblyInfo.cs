@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("BrireTo.Tests")]
+[assembly: InternalsVisibleTo("TorleTor")]
