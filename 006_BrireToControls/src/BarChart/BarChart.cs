@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using DevExpress.Utils;
 using DevExpress.XtraCharts;
+using BrireTo.Groups;
 
 namespace BrireTo.Controls.BarChart
 {

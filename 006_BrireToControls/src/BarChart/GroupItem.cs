@@ -1,3 +1,5 @@
+using BrireTo.Groups;
+
 namespace BrireTo.Controls.BarChart
 {
     /// <summary>

@@ -112,6 +112,8 @@ namespace BrireTo.Controls.PersistentPortfolios
 		/// </summary>
 		public void Init(PermanentQueue<Event> messages)
 		{
+			if (framework == null)
+				Init(null, null);
 			messageQueue = messages;
 			messages.AddReader(this);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BrireTo.Groups;
 
 namespace BrireTo.Controls.StrategyLogs {
     /// <summary>

@@ -1,4 +1,5 @@
-using BrireTo.PCC.Data;
+using BrireTo.Groups;
+using BrireTo.PCC;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -388,6 +388,7 @@ namespace BrireTo
     {
         Stopped = 0,
         Running = 1,
+        NoErrors = Running,
         Paused = 2,
         Stopping = 3,
     }

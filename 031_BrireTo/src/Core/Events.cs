@@ -19,6 +19,8 @@ namespace BrireTo
         public const byte Level2 = 7;
         public const byte Level2Snapshot = 8;
         public const byte Level2Update = 9;
+        public const byte Fill = 11;
+        public const byte TimeSeriesItem = 12;
         public const byte ExecutionReport = 13;
         public const byte ExecutionCommand = 14;
         public const byte ProviderError = 21;
@@ -29,6 +31,8 @@ namespace BrireTo
         public const byte HistoricalDataEnd = 26;
         public const byte InstrumentDefinition = 27;
         public const byte InstrumentDefinitionEnd = 28;
+        public const byte GroupEvent = 50;
+        public const byte Clear = 53;
         public const byte Command_ = 54;
         public const byte Response_ = 55;
         public const byte OnSubscribe = 56;

@@ -896,6 +896,7 @@ namespace BrireTo
         public event EventHandler<SimulatorProgressEventArgs> SimulatorProgress;
         public event EventHandler SimulatorStop;
         public event EventHandler<FrameworkEventArgs> FrameworkCleared;
+        public event EventHandler<BrireTo.Groups.GroupEventEventAgrs> NewGroupEvent;
         public event EventHandler<BrireTo.StreamInfo.StreamOrderInfo> StreamOrderInfo;
         public event EventHandler<BrireTo.StreamInfo.StreamOrderInfoList> StreamOrderInfoList;
 
@@ -925,6 +926,7 @@ namespace BrireTo
         public void OnSimulatorProgress(long count, int percent) => SimulatorProgress?.Invoke(framework, new SimulatorProgressEventArgs(count, percent));
         public void OnSimulatorStop() => SimulatorStop?.Invoke(framework, EventArgs.Empty);
         internal void OnFrameworkCleared(Framework framework) => FrameworkCleared?.Invoke(framework, new FrameworkEventArgs(framework));
+        internal void OnNewGroupEvent(BrireTo.Groups.GroupEvent groupEvent) => NewGroupEvent?.Invoke(framework, new BrireTo.Groups.GroupEventEventAgrs(groupEvent));
         public void OnStreamOrderInfo(BrireTo.StreamInfo.StreamOrderInfo info) => StreamOrderInfo?.Invoke(framework, info);
         public void OnStreamOrderInfoList(BrireTo.StreamInfo.StreamOrderInfoList list) => StreamOrderInfoList?.Invoke(framework, list);
     }

@@ -7,9 +7,10 @@ namespace BrireTo
     /// <summary>
     /// One execution of an order: what was bought or sold, at what price and commission.
     /// </summary>
-    public class Fill
+    public class Fill : Event
     {
         public Fill(DateTime dateTime, Order order, Instrument instrument, OrderSide side, decimal qty, double price, double commission = 0, string text = null)
+            : base(EventTypeId.Fill)
         {
             DateTime = dateTime;
             Order = order;

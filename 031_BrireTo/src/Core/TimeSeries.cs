@@ -6,9 +6,10 @@ namespace BrireTo
     /// <summary>
     /// One value of a time series.
     /// </summary>
-    public class TimeSeriesItem
+    public class TimeSeriesItem : Event
     {
         public TimeSeriesItem(DateTime dateTime, double value)
+            : base(EventTypeId.TimeSeriesItem)
         {
             DateTime = dateTime;
             Value = value;

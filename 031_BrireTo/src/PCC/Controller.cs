@@ -185,6 +185,16 @@ namespace BrireTo.PCC
                 return TrySend(string.Join("\t", "EVENT", e.TypeId.ToString(), time, Escape(e.ToString())));
         }
 
+        /// <summary>
+        /// Sends a command for another controlled program (COMMAND id destinationId text); false
+        /// when not logged in.
+        /// </summary>
+        public bool SendCommand(CommandEvent command)
+        {
+            lock (sync)
+                return TrySend(string.Join("\t", "COMMAND", command.Id.ToString(), command.DestinationId.ToString(), Escape(Convert.ToString(command.Obj))));
+        }
+
         private bool TrySend(string line)
         {
             if (writer == null)

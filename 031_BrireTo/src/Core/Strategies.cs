@@ -1,0 +1,155 @@
+using System;
+
+namespace BrireTo
+{
+    /// <summary>
+    /// The events a paused run can be stepped to (EventManager.Step): the market data and
+    /// execution events carry their event type id; the order and position events of the
+    /// strategies have ids of their own. OnEvent (0) is any event.
+    /// </summary>
+    public enum EventType : byte
+    {
+        OnEvent = 0,
+        OnBid = EventTypeId.Bid,
+        OnAsk = EventTypeId.Ask,
+        OnTrade = EventTypeId.Trade,
+        OnBar = EventTypeId.Bar,
+        OnLevel2 = EventTypeId.Level2,
+        OnExecutionReport = EventTypeId.ExecutionReport,
+        OnFundamental = EventTypeId.Fundamental,
+        OnNews = EventTypeId.News,
+        OnOrderFilled = 240,
+        OnOrderPartiallyFilled = 241,
+        OnOrderCancelled = 242,
+        OnOrderDone = 243,
+        OnOrderReplaced = 244,
+        OnOrderStatusChanged = 245,
+        OnFill = 246,
+        OnPositionOpened = 247,
+        OnPositionClosed = 248,
+        OnPositionChanged = 249,
+    }
+
+    public enum ScenarioStatus : byte
+    {
+        Idle = 0,
+        Running = 1,
+        Closing = 2,
+    }
+
+    /// <summary>
+    /// The strategies' side of the framework: the mode the next run starts in (live, back test,
+    /// optimization).
+    /// </summary>
+    public class StrategyManager
+    {
+        public StrategyManager(Framework framework)
+        {
+            Framework = framework;
+        }
+
+        public Framework Framework { get; private set; }
+        public StrategyMode Mode { get; set; }
+    }
+
+    /// <summary>
+    /// The running scenario's status, told to whoever listens (e.g. Closing when a run stops).
+    /// </summary>
+    public class ScenarioManager
+    {
+        public ScenarioManager(Framework framework)
+        {
+            Framework = framework;
+        }
+
+        public Framework Framework { get; private set; }
+        public ScenarioStatus Status { get; private set; }
+
+        public event EventHandler StatusChanged;
+
+        public void OnScenarioStatusChanged(ScenarioStatus status)
+        {
+            Status = status;
+            StatusChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>
+    /// Hands the strategies' groups (series drawn by the charts) to their listeners; the program
+    /// sets one on its framework when the main form loads.
+    /// </summary>
+    public partial class GroupDispatcher
+    {
+        public GroupDispatcher(Framework framework)
+        {
+            Framework = framework;
+        }
+
+        public Framework Framework { get; private set; }
+    }
+
+    public partial class Framework
+    {
+        private StrategyManager strategyManager;
+        private ScenarioManager scenarioManager;
+        private BrireTo.Strategy_.StrategyManager_ strategyManager_;
+        private BrireTo.Strategy_.ScenarioManager_ scenarioManager_;
+
+        public StrategyManager StrategyManager => strategyManager ?? (strategyManager = new StrategyManager(this));
+        public ScenarioManager ScenarioManager => scenarioManager ?? (scenarioManager = new ScenarioManager(this));
+
+        /// <summary>
+        /// The managers of the second strategy framework (BrireTo.Strategy_).
+        /// </summary>
+        public BrireTo.Strategy_.StrategyManager_ StrategyManager_ => strategyManager_ ?? (strategyManager_ = new BrireTo.Strategy_.StrategyManager_(this));
+        public BrireTo.Strategy_.ScenarioManager_ ScenarioManager_ => scenarioManager_ ?? (scenarioManager_ = new BrireTo.Strategy_.ScenarioManager_(this));
+
+        public GroupDispatcher GroupDispatcher { get; set; }
+    }
+}
+
+namespace BrireTo.Strategy_
+{
+    /// <summary>
+    /// Base of the strategies of the second strategy framework.
+    /// </summary>
+    public abstract class Strategy_
+    {
+        protected Strategy_(Framework framework, string name)
+        {
+            Framework = framework;
+            Name = name;
+        }
+
+        public Framework Framework { get; private set; }
+        public string Name { get; private set; }
+    }
+
+    /// <summary>
+    /// A strategy that takes the orders of other strategies (its assembly can be exported alone
+    /// from the Solution Explorer).
+    /// </summary>
+    public abstract class SellSideStrategy_ : Strategy_
+    {
+        protected SellSideStrategy_(Framework framework, string name)
+            : base(framework, name)
+        {
+        }
+    }
+
+    public class StrategyManager_ : StrategyManager
+    {
+        public StrategyManager_(Framework framework)
+            : base(framework)
+        {
+        }
+    }
+
+    public class ScenarioManager_ : ScenarioManager
+    {
+        public ScenarioManager_(Framework framework)
+            : base(framework)
+        {
+        }
+    }
+}
