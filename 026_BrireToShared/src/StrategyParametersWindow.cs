@@ -1,6 +1,5 @@
 using BrireTo.Controls;
 using BrireTo.Controls.StrategyLogs;
-using Shared;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -522,7 +522,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             foreach (var column in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
             {
                 DataGridViewColumn gc = column.ColumnEdit is RepositoryItemHyperLinkEdit
-                    ? new DataGridViewLinkColumn { TrackVisitedState = false }
+                    // set on the cell template: Mono's column setter needs a grid the column is in
+                    ? new DataGridViewLinkColumn { CellTemplate = new DataGridViewLinkCell { TrackVisitedState = false } }
                     : (DataGridViewColumn)new DataGridViewTextBoxColumn();
                 gc.Name = column.Name ?? column.FieldName;
                 gc.DataPropertyName = column.FieldName;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace BrireTo
 {
@@ -50,6 +51,55 @@ namespace BrireTo
 
         public Framework Framework { get; private set; }
         public StrategyMode Mode { get; set; }
+
+        /// <summary>
+        /// The root of the strategies the current run started (null when none has).
+        /// </summary>
+        public Strategy Strategy { get; set; }
+        public StrategyStatus Status { get; set; } = StrategyStatus.Stopped;
+    }
+
+    public enum StrategyStatus : byte
+    {
+        Running = 0,
+        Stopped = 1,
+    }
+
+    /// <summary>
+    /// Base of the strategies: the providers, portfolio and instruments it trades, and the
+    /// strategies under it.
+    /// </summary>
+    public abstract class Strategy
+    {
+        protected Strategy(Framework framework, string name)
+        {
+            Framework = framework;
+            Name = name;
+        }
+
+        public Framework Framework { get; private set; }
+        public string Name { get; private set; }
+        public IDataProvider DataProvider { get; set; }
+        public IExecutionProvider ExecutionProvider { get; set; }
+        public Portfolio Portfolio { get; set; }
+        public InstrumentList Instruments { get; } = new InstrumentList();
+        public List<Strategy> Strategies { get; } = new List<Strategy>();
+
+        /// <summary>
+        /// This strategy or the first under it (depth first) with that name; null if none.
+        /// </summary>
+        public Strategy GetStrategy(string name)
+        {
+            if (Name == name)
+                return this;
+            foreach (Strategy strategy in Strategies)
+            {
+                Strategy found = strategy.GetStrategy(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
     }
 
     /// <summary>
@@ -123,6 +173,38 @@ namespace BrireTo.Strategy_
 
         public Framework Framework { get; private set; }
         public string Name { get; private set; }
+        public IDataProvider DataProvider { get; set; }
+        public IExecutionProvider ExecutionProvider { get; set; }
+        public Portfolio Portfolio { get; set; }
+        public List<Subscription> Subscriptions { get; } = new List<Subscription>();
+        public List<Strategy_> Strategies { get; } = new List<Strategy_>();
+
+        /// <summary>
+        /// This strategy or the first under it (depth first) with that name; null if none.
+        /// </summary>
+        public Strategy_ GetStrategy(string name)
+        {
+            if (Name == name)
+                return this;
+            foreach (Strategy_ strategy in Strategies)
+            {
+                Strategy_ found = strategy.GetStrategy(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// A strategy that trades through the strategies under it, one per instrument.
+    /// </summary>
+    public abstract class InstrumentStrategy_ : Strategy_
+    {
+        protected InstrumentStrategy_(Framework framework, string name)
+            : base(framework, name)
+        {
+        }
     }
 
     /// <summary>
@@ -143,6 +225,11 @@ namespace BrireTo.Strategy_
             : base(framework)
         {
         }
+
+        /// <summary>
+        /// The root of the strategies the current run started (null when none has).
+        /// </summary>
+        public new Strategy_ Strategy { get; set; }
     }
 
     public class ScenarioManager_ : ScenarioManager

@@ -82,7 +82,7 @@ namespace BrireTo.Docking.WinForms
                 panel.ID = guid;
             control.Panel = panel;
             control.Dock = DockStyle.Fill;
-            panel.Controls.Add(control);
+            panel.ControlContainer.Controls.Add(control);
             root.Controls.Add(panel);
             panel.Dock = control.InitialDockLocation;
             if (control.InitialDockLocation == DockingStyle.Left || control.InitialDockLocation == DockingStyle.Right)
@@ -91,7 +91,8 @@ namespace BrireTo.Docking.WinForms
                 panel.Height = Math.Max(control.Height, 150);
             panel.BringToFront();
 
-            if (settings.TryGetValue(GetSettingsKey(control), out ControlSettings saved))
+            string settingsKey = GetSettingsKey(control);
+            if (settingsKey != null && settings.TryGetValue(settingsKey, out ControlSettings saved))
                 control.Settings = Copy(saved);
 
             controls.Add(control);
@@ -111,14 +112,14 @@ namespace BrireTo.Docking.WinForms
             control.Closing();
 
             string settingsKey = GetSettingsKey(control);
-            if (removeSettings)
+            if (removeSettings && settingsKey != null)
                 settings.Remove(settingsKey);
             else if (settingsKey != null)
                 settings[settingsKey] = Copy(control.Settings);
 
             controls.Remove(control);
             DockPanel panel = control.Panel;
-            panel?.Controls.Remove(control);
+            panel?.ControlContainer.Controls.Remove(control);
             if (panel != null)
             {
                 root.Controls.Remove(panel);

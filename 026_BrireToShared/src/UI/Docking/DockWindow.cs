@@ -22,6 +22,15 @@ namespace BrireTo.Shared
         {
             IsUpdateSuspended = UpdateSuspended;
             base.OnInit();
+
+            // the hosted control gets the framework, this window as its owner and the key as its argument
+            (Control as BrireTo.Controls.FrameworkControl)?.Init(Global.Framework, this, Key == null ? new object[0] : new[] { Key });
+        }
+
+        protected override void OnClosing()
+        {
+            (Control as BrireTo.Controls.FrameworkControl)?.Close(new System.ComponentModel.CancelEventArgs());
+            base.OnClosing();
         }
 
         public virtual void SuspendUpdates()
