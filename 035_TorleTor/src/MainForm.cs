@@ -766,6 +766,20 @@ namespace TorleTor
 			this.menuCustomWindow_Group.ItemLinks.Clear();
 		}
 
+		private void menuCustomWindow_Item_Click(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+		{
+			// The item carries the custom window it was made for (menuCustomWindow_OnWindowAdded).
+			CustomWindow customWindow = (CustomWindow)e.Item.Tag;
+			Type type = customWindow.GetWindowType();
+			if (type == null)
+			{
+				XtraMessageBox.Show(this, string.Format("The window {0} ({1}) cannot be loaded.", customWindow.Name, customWindow.TypeName), "Custom Window", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
+
+			Global.DockManager.Open(type);
+		}
+
 		private void menu_SolutionMode_ComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			CheckStrategyMode();

@@ -22,6 +22,7 @@ namespace TorleTor
             AddTask("Installing samples...", Task_InstallDocuments);
             AddTask("Installing framework assembly", Task_InstallFrameworkAssembly);
             AddTask("Initializing framework...", Task_InitFramework);
+            AddTask("Loading providers...", Task_AddProviders);
             AddTask("Loading loggers...", Task_AddLoggers);
             AddTask("Setting environment variables...", Task_SetEnvironmentVariables);
         }
@@ -59,6 +60,21 @@ namespace TorleTor
             Global.Framework = new BrireTo.Framework("BrireTo", BrireTo.FrameworkMode.Normal, true, "BriretoDB.exe", false);
             // Stays non-disposable while the application runs; Program turns it back on at exit.
             Global.Framework.IsDisposable = false;
+        }
+
+        /// <summary>
+        /// Registers the stream provider (47) with its saved settings; the stream server's host and
+        /// port in the program's settings, when given, point it at that server.
+        /// </summary>
+        private void Task_AddProviders()
+        {
+            var stream = new BrireTo.ST.BriretoStream(Global.Framework);
+            Global.Framework.ProviderManager.LoadSettings(stream);
+            if (!string.IsNullOrEmpty(Global.AppSettings.StreamHost))
+                stream.Host = Global.AppSettings.StreamHost;
+            if (Global.AppSettings.StreamPort > 0)
+                stream.Port = Global.AppSettings.StreamPort;
+            Global.Framework.ProviderManager.AddProvider(stream);
         }
 
         private void Task_AddLoggers()

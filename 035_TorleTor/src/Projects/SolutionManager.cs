@@ -226,7 +226,7 @@ namespace TorleTor.Projects
                         {
                             // The reference path is relative to the referencing project's folder,
                             // so the solution folder can be moved without breaking it.
-                            string relativePathOfSelectedProject = Path.GetRelativePath(project.File.DirectoryName, selectedProject.File.FullName);
+                            string relativePathOfSelectedProject = GetRelativePath(project.File.DirectoryName, selectedProject.File.FullName);
 
                             IList<ProjectItem> items = project.AddItem(
                                 "ProjectReference",
@@ -649,6 +649,15 @@ namespace TorleTor.Projects
                 RecentSolutionListUtil.Load(fileName, recentSolutions);
                 recentSolutions.SortByDates();
             }
+        }
+
+        /// <summary>
+        /// The path of a file relative to a folder (Path.GetRelativePath, which .NET Framework lacks).
+        /// </summary>
+        private static string GetRelativePath(string folder, string file)
+        {
+            var folderUri = new Uri(folder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
+            return Uri.UnescapeDataString(folderUri.MakeRelativeUri(new Uri(file)).ToString()).Replace('/', Path.DirectorySeparatorChar);
         }
 
         private string GetRecentSolutionsFileName()

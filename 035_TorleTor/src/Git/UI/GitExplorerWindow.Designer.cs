@@ -1,5 +1,4 @@
 using DevExpress.XtraBars;
-using BrireTo.WinForms;
 using BrireTo.Controls;
 
 namespace TorleTor.Git.UI

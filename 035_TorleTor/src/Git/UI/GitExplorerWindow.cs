@@ -10,7 +10,6 @@ namespace TorleTor.Git.UI
     using DevExpress.XtraTreeList.Nodes;
     using LibGit2Sharp;
     using BrireTo.Docking.WinForms;
-    using BrireTo.WinForms;
     using BrireTo.Controls;
 
     internal partial class GitExplorerWindow : DockControl
