@@ -17,15 +17,6 @@ namespace BrireTo.Controls
         public ObjectNode(string text) : base()
         {
         }
-
-        /// <summary>
-        /// Hides the base Nodes with its own property, which starts null.
-        /// </summary>
-        protected TreeListNodes Nodes
-        {
-            get;
-            set;
-        }
     }
 
     /// <summary>

@@ -407,6 +407,11 @@ namespace BrireTo
             get { lock (providers) return providers.ToList(); }
         }
 
+        /// <summary>
+        /// The provider that plays stored data back in a simulated run (null until one is set).
+        /// </summary>
+        public IDataSimulator DataSimulator { get; set; }
+
         private IExecutionSimulator executionSimulator;
 
         /// <summary>

@@ -78,12 +78,33 @@ namespace BrireTo
         }
 
         public Framework Framework { get; private set; }
-        public string Name { get; private set; }
+        public string Name { get; protected set; }
         public IDataProvider DataProvider { get; set; }
         public IExecutionProvider ExecutionProvider { get; set; }
         public Portfolio Portfolio { get; set; }
-        public InstrumentList Instruments { get; } = new InstrumentList();
-        public List<Strategy> Strategies { get; } = new List<Strategy>();
+        public InstrumentList Instruments { get; protected set; } = new InstrumentList();
+        public LinkedList<Strategy> Strategies { get; protected set; } = new LinkedList<Strategy>();
+        public InstrumentManager InstrumentManager => Framework.InstrumentManager;
+
+        /// <summary>
+        /// Adds the instrument of the framework with that symbol, once; an unknown symbol adds
+        /// nothing.
+        /// </summary>
+        public void AddInstrument(string symbol)
+        {
+            Instrument instrument = Framework.InstrumentManager.Get(symbol);
+            if (instrument != null && !Instruments.Contains(instrument))
+                Instruments.Add(instrument);
+        }
+
+        /// <summary>
+        /// Readies this strategy and the strategies under it before a run.
+        /// </summary>
+        public virtual void Init()
+        {
+            foreach (Strategy strategy in Strategies)
+                strategy.Init();
+        }
 
         /// <summary>
         /// This strategy or the first under it (depth first) with that name; null if none.
@@ -100,6 +121,115 @@ namespace BrireTo
             }
             return null;
         }
+    }
+
+    /// <summary>
+    /// Marks a public field of a strategy as a parameter the scenario editor shows and sets.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class ParameterAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// A strategy that trades each of its instruments through a copy of itself: Init makes one
+    /// copy per instrument under it, named "Name (SYM)", starting with this strategy's field
+    /// values.
+    /// </summary>
+    public abstract class InstrumentStrategy : Strategy
+    {
+        protected InstrumentStrategy(Framework framework, string name)
+            : base(framework, name)
+        {
+        }
+
+        /// <summary>
+        /// The instrument a copy trades; null on the strategy the copies are made from.
+        /// </summary>
+        public Instrument Instrument { get; private set; }
+
+        /// <summary>
+        /// Copies made by an earlier Init are replaced; a copy makes none of its own.
+        /// </summary>
+        public override void Init()
+        {
+            if (Instrument != null)
+                return;
+            Strategies.Clear();
+            foreach (Instrument instrument in Instruments)
+            {
+                var copy = (InstrumentStrategy)MemberwiseClone();
+                copy.Name = Name + " (" + instrument.Symbol + ")";
+                copy.Instrument = instrument;
+                copy.Instruments = new InstrumentList { instrument };
+                copy.Strategies = new LinkedList<Strategy>();
+                Strategies.Add(copy);
+            }
+            base.Init();
+        }
+    }
+
+    /// <summary>
+    /// The bars a run asks for: one item per instrument, bar type and bar size. ItemLists is
+    /// indexed by instrument id (null where an instrument has none).
+    /// </summary>
+    public class BarFactory
+    {
+        public IdArray<List<BarFactoryItem>> ItemLists { get; } = new IdArray<List<BarFactoryItem>>();
+
+        /// <summary>
+        /// Adds the request once; the same instrument, type and size again adds nothing.
+        /// </summary>
+        public void Add(Instrument instrument, BarType barType, long barSize)
+        {
+            List<BarFactoryItem> items = ItemLists[instrument.Id];
+            if (items == null)
+                ItemLists[instrument.Id] = items = new List<BarFactoryItem>();
+            if (!items.Exists(p => p.BarType == barType && p.BarSize == barSize))
+                items.Add(new BarFactoryItem(instrument, barType, barSize));
+        }
+
+        public void Clear()
+        {
+            ItemLists.Clear();
+        }
+    }
+
+    public class BarFactoryItem
+    {
+        public BarFactoryItem(Instrument instrument, BarType barType, long barSize)
+        {
+            Instrument = instrument;
+            BarType = barType;
+            BarSize = barSize;
+        }
+
+        public Instrument Instrument { get; private set; }
+        public BarType BarType { get; private set; }
+        public long BarSize { get; private set; }
+    }
+
+    /// <summary>
+    /// A run set up in code: Run makes the strategy (the strategy field) and sets up the
+    /// instruments, bars and simulators of the framework it runs on.
+    /// </summary>
+    public abstract class Scenario
+    {
+        protected Strategy strategy;
+
+        protected Scenario(Framework framework)
+        {
+            Framework = framework;
+        }
+
+        public Framework Framework { get; private set; }
+        public Strategy Strategy => strategy;
+        public InstrumentManager InstrumentManager => Framework.InstrumentManager;
+        public BarFactory BarFactory => Framework.BarFactory;
+        public IDataSimulator DataSimulator => Framework.ProviderManager.DataSimulator;
+        public IExecutionSimulator ExecutionSimulator => Framework.ProviderManager.ExecutionSimulator;
+
+        public abstract void Run();
     }
 
     /// <summary>
@@ -155,6 +285,10 @@ namespace BrireTo
         public BrireTo.Strategy_.ScenarioManager_ ScenarioManager_ => scenarioManager_ ?? (scenarioManager_ = new BrireTo.Strategy_.ScenarioManager_(this));
 
         public GroupDispatcher GroupDispatcher { get; set; }
+
+        private BarFactory barFactory;
+
+        public BarFactory BarFactory => barFactory ?? (barFactory = new BarFactory());
     }
 }
 
