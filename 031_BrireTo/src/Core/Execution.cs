@@ -38,6 +38,26 @@ namespace BrireTo
         }
 
         /// <summary>
+        /// The order's ids, route, account and instrument, as commands and reports both carry them.
+        /// </summary>
+        protected void CopyOrder(Order order)
+        {
+            orderId = order.Id;
+            clOrderId = order.ClOrderId;
+            providerOrderId = order.ProviderOrderId;
+            providerId = order.ProviderId;
+            routeId = order.RouteId;
+            algoId = order.AlgoId;
+            portfolioId = order.PortfolioId;
+            clientId = order.ClientId;
+            clientID = order.ClientID;
+            account = order.Account;
+            Instrument = order.Instrument;
+            if (order.Instrument != null)
+                currencyId = order.Instrument.CurrencyId;
+        }
+
+        /// <summary>
         /// True for messages read back from an order server.
         /// </summary>
         public bool IsLoaded { get; set; }
@@ -126,20 +146,8 @@ namespace BrireTo
             if (order != null)
             {
                 id = order.Id;
-                orderId = order.Id;
-                clOrderId = order.ClOrderId;
-                providerOrderId = order.ProviderOrderId;
-                providerId = order.ProviderId;
-                routeId = order.RouteId;
-                algoId = order.AlgoId;
-                portfolioId = order.PortfolioId;
-                clientId = order.ClientId;
-                clientID = order.ClientID;
-                account = order.Account;
+                CopyOrder(order);
                 text = order.Text;
-                Instrument = order.Instrument;
-                if (order.Instrument != null)
-                    currencyId = order.Instrument.CurrencyId;
                 ordType = order.Type;
                 side = order.Side;
                 qty = order.Qty;
@@ -232,19 +240,7 @@ namespace BrireTo
             Order = order;
             if (order != null)
             {
-                orderId = order.Id;
-                clOrderId = order.ClOrderId;
-                providerOrderId = order.ProviderOrderId;
-                providerId = order.ProviderId;
-                routeId = order.RouteId;
-                algoId = order.AlgoId;
-                portfolioId = order.PortfolioId;
-                clientId = order.ClientId;
-                clientID = order.ClientID;
-                account = order.Account;
-                Instrument = order.Instrument;
-                if (order.Instrument != null)
-                    currencyId = order.Instrument.CurrencyId;
+                CopyOrder(order);
                 ordStatus = order.Status;
                 ordType = order.Type;
                 side = order.Side;

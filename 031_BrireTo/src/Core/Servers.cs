@@ -501,25 +501,13 @@ namespace BrireTo.PersistentPortfolio
 
 namespace BrireTo.Transactions
 {
-    public class Transaction
+    // The same records under the names the account's callers use.
+    public class Transaction : PersistentPortfolio.PortfolioTransaction
     {
-        public DateTime DateTime { get; set; }
-        public int OrderId { get; set; }
-        public string Symbol { get; set; }
-        public OrderSide Side { get; set; }
-        public decimal Qty { get; set; }
-        public double Price { get; set; }
-        public double Commission { get; set; }
-        public string Text { get; set; }
     }
 
-    public class AccountTransaction
+    public class AccountTransaction : PersistentPortfolio.PortfolioAccountTransaction
     {
-        public DateTime DateTime { get; set; }
-        public TxType TxType { get; set; }
-        public int CurrencyId { get; set; }
-        public decimal Amount { get; set; }
-        public string Text { get; set; }
     }
 }
 
