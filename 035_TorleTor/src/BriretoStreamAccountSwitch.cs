@@ -109,11 +109,12 @@ namespace TorleTor
 
         /// <summary>
         /// Runs directly when already on the UI thread, since provider events can arrive on any
-        /// thread.
+        /// thread. A main form without a handle (closed at exit) runs it directly too, as .NET
+        /// answers InvokeRequired there; Mono answers true and its Invoke throws.
         /// </summary>
         private void Invoke(Action action)
         {
-            if (BrireTo.Shared.Global.MainForm.InvokeRequired)
+            if (BrireTo.Shared.Global.MainForm.InvokeRequired && BrireTo.Shared.Global.MainForm.IsHandleCreated)
             {
                 BrireTo.Shared.Global.MainForm.Invoke(action);
             }

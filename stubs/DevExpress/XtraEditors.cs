@@ -868,7 +868,9 @@ namespace DevExpress.XtraEditors.Repository
 
         internal override Control CreateEditor()
         {
-            var combo = new ComboBox { DropDownStyle = TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList };
+            // A value that is not in the list still shows as text, so the text box stays and only typing is refused.
+            var combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDown };
+            if (TextEditStyle != TextEditStyles.Standard) combo.KeyPress += (s, e) => e.Handled = true;
             foreach (var item in Items) combo.Items.Add(item);
             return combo;
         }

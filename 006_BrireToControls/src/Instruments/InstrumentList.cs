@@ -36,6 +36,7 @@ namespace BrireTo.Controls.Instruments
             menu.Opening += (s, e) => e.Cancel = SelectedInstrument == null;
             listView.ContextMenuStrip = menu;
             listView.DoubleClick += (s, e) => OnViewData();
+            listView.ItemDrag += (s, e) => DoDragDrop(((ListViewItem)e.Item).Tag, DragDropEffects.Copy);
             Controls.Add(listView);
         }
 

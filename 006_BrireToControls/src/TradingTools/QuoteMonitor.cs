@@ -38,8 +38,15 @@ namespace BrireTo.Controls.TradingTools
             menu.Items.Add("Remove", null, (s, e) => { if (SelectedInstrument != null && RemoveInstrumentsEnabled) RemoveInstrument(SelectedInstrument); });
             menu.Opening += (s, e) => e.Cancel = SelectedInstrument == null;
             listView.ContextMenuStrip = menu;
+            listView.DragEnter += (s, e) => e.Effect = e.Data.GetDataPresent(typeof(Instrument)) ? DragDropEffects.Copy : DragDropEffects.None;
+            listView.DragDrop += (s, e) => { if (e.Data.GetData(typeof(Instrument)) is Instrument instrument) AddInstrument(instrument); };
             Controls.Add(listView);
         }
+
+        /// <summary>
+        /// Instruments dragged from an instrument list are dropped on the rows.
+        /// </summary>
+        public override bool AllowDrop { get => listView.AllowDrop; set => listView.AllowDrop = value; }
 
         public bool SendOrdersEnabled { get; set; }
         public bool RemoveInstrumentsEnabled { get; set; } = true;
@@ -67,6 +74,7 @@ namespace BrireTo.Controls.TradingTools
             framework.EventManager.Dispatcher.Bid += Dispatcher_Bid;
             framework.EventManager.Dispatcher.Ask += Dispatcher_Ask;
             framework.EventManager.Dispatcher.Trade += Dispatcher_Trade;
+            framework.EventManager.Dispatcher.ProviderConnected += Dispatcher_ProviderConnected;
             if (instruments != null)
                 foreach (var instrument in instruments)
                     AddInstrument(instrument);
@@ -77,6 +85,7 @@ namespace BrireTo.Controls.TradingTools
             framework.EventManager.Dispatcher.Bid -= Dispatcher_Bid;
             framework.EventManager.Dispatcher.Ask -= Dispatcher_Ask;
             framework.EventManager.Dispatcher.Trade -= Dispatcher_Trade;
+            framework.EventManager.Dispatcher.ProviderConnected -= Dispatcher_ProviderConnected;
             // a strategy subscribes its own instruments
             if (!isStrategy && dataProvider != null)
                 foreach (var instrument in Instruments)
@@ -137,6 +146,17 @@ namespace BrireTo.Controls.TradingTools
         {
             Directory.CreateDirectory(Path.GetDirectoryName(InstrumentsFile));
             File.WriteAllLines(InstrumentsFile, Instruments.Select(p => p.Symbol));
+        }
+
+        /// <summary>
+        /// A provider that connects after the rows were shown (a window restored at start, an
+        /// account switch) gets their subscriptions then.
+        /// </summary>
+        private void Dispatcher_ProviderConnected(object sender, ProviderEventArgs args)
+        {
+            if (!isStrategy && dataProvider != null && args.Provider == (IProvider)dataProvider)
+                foreach (var instrument in Instruments)
+                    dataProvider.Subscribe(instrument);
         }
 
         private bool IsMine(Tick tick) => dataProvider != null && tick.ProviderId == dataProvider.Id && rows.ContainsKey(tick.InstrumentId);

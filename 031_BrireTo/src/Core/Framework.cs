@@ -20,8 +20,8 @@ namespace BrireTo
 
         /// <param name="name">the framework's name</param>
         /// <param name="mode">live or simulation</param>
-        /// <param name="createServers">open the instrument, order and portfolio servers given
-        /// later through SetServers</param>
+        /// <param name="createServers">open the instrument, order and portfolio servers: those
+        /// given later through SetServers, or with a server name the framework's own</param>
         /// <param name="serverName">the name of the server program the servers work with</param>
         /// <param name="isDisposable">whether the program should dispose the framework on exit</param>
         public Framework(string name, FrameworkMode mode, bool createServers, string serverName, bool isDisposable)
@@ -47,6 +47,29 @@ namespace BrireTo
             ProviderStorage = new BrireTo.ProviderStorage.ProviderOrderInfoStorage();
 
             current = this;
+            if (createServers && serverName != null)
+                CreateDatabaseServers();
+        }
+
+        /// <summary>
+        /// Takes the configuration mode of the saved connection settings and opens the servers on
+        /// the database they name; in Open and ConfigurationFile mode that is a local database
+        /// named after the server (BriretoDB.exe keeps BriretoDB.db in the data folder), made
+        /// on first use.
+        /// </summary>
+        private void CreateDatabaseServers()
+        {
+            var settings = new BrireTo.Configurations.ConfigurationManager(false).Settings;
+            ConfigurationMode = settings.ConfigurationMode;
+            string connectionString = settings.DatabaseConnectionString;
+            if (ConfigurationMode != BrireTo.Configurations.ConfigurationMode.Database)
+            {
+                connectionString = "Data Source=" + Path.Combine(BrireTo.Installation.CommonAppDataFolders.Data.FullName, Path.ChangeExtension(ServerName, ".db"));
+                Directory.CreateDirectory(BrireTo.Installation.CommonAppDataFolders.Data.FullName);
+                using (var context = new BrireTo.Model.DataAccess.DbContexts.BrireToDbContext(connectionString))
+                    context.Database.EnsureCreated();
+            }
+            SetServers(new DatabaseInstrumentServer(this, connectionString), new DatabaseOrderServer(this, connectionString), new DatabasePortfolioServer(this, connectionString));
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
+using BrireTo.Installation;
 using BrireTo.Shared;
 using BrireTo.Tests.Shell;
 using StreamServer;
@@ -13,8 +16,10 @@ namespace BrireTo.Tests.Program
     public class StartTests
     {
         /// <summary>
-        /// The splash screen's framework and provider tasks, then the main form: it opens the six
-        /// default windows and connects provider 47 to the stream server stand-in.
+        /// The splash screen's install, framework and provider tasks, then the main form: it opens
+        /// the six default windows of the installed layout, connects provider 47 to the stream
+        /// server stand-in, and the Stream window, restored before the connection, shows quotes of
+        /// its saved instrument.
         /// </summary>
         [Fact]
         public void MainFormOpensTheDefaultWindowsWithTheStreamProviderConnected()
@@ -27,11 +32,17 @@ namespace BrireTo.Tests.Program
                 TorleTor.Global.Setup = new TorleTor.SetupInfo();
                 TorleTor.Global.AppSettings = new AppSettings { StreamHost = "127.0.0.1", StreamPort = server.Port };
                 TorleTor.Global.MSBuildOptions = new MSBuildOptions();
-                System.IO.Directory.CreateDirectory(TorleTor.Global.Setup.Folders.Config.FullName);
+                Directory.CreateDirectory(TorleTor.Global.Setup.Folders.Config.FullName);
+                Directory.CreateDirectory(Path.Combine(TorleTor.Global.Setup.Folders.AppDataSetup.FullName, "data"));
                 var splash = new TorleTor.SplashScreen();
-                foreach (var task in new[] { "Task_InitFramework", "Task_AddProviders" })
+                foreach (var task in new[] { "Task_InstallAppData", "Task_InitFramework", "Task_AddProviders" })
                     typeof(TorleTor.SplashScreen).GetMethod(task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(splash, null);
                 splash.Dispose();
+                var instruments = TorleTor.Global.Framework.InstrumentManager;
+                Assert.IsType<DatabaseInstrumentServer>(instruments.Server);
+                if (instruments.Get("GBPUSD") == null)
+                    instruments.Add(new Instrument(InstrumentType.FX, "GBPUSD"));
+                File.WriteAllText(Path.Combine(AppDataFolders.Config.FullName, "QuoteMonitor_Brireto Stream.txt"), "GBPUSD");
 
                 form = new MainForm();
                 form.Show();
@@ -43,6 +54,8 @@ namespace BrireTo.Tests.Program
                 Assert.Equal(ProviderStatus.Connected, TorleTor.Global.Framework.ProviderManager.GetProvider(47).Status);
                 var providers = (ProviderListWindow)TorleTor.Global.DockManager.GetDockControls().Single(p => p is ProviderListWindow);
                 Assert.True(ShellTestSupport.WaitFor(() => providers.GetStatusText(47) == "Connected", 5));
+                var stream = (ListView)TorleTor.Global.DockManager.GetDockControls().Single(p => p is TorleTor.QuoteMonitors.BriretoStream).Control.Controls[0];
+                Assert.True(ShellTestSupport.WaitFor(() => stream.Items.Count == 1 && stream.Items[0].SubItems[2].Text != "", 10));
             }
             finally
             {
