@@ -113,6 +113,8 @@ namespace BrireTo.ST {
                         Response_ response = (Response_)e;
                         if (response.Type == 1)
                             OnInstrumentList(response);
+                        else if (response.Type == 20 || response.Type == 21)
+                            OnOrderInfo(response);
                         else
                             framework.EventManager.OnEvent(response);
                         break;
@@ -122,6 +124,19 @@ namespace BrireTo.ST {
                     break;
             }
             return true;
+        }
+
+        /// <summary>
+        /// The account's orders (20, the reply to command 48) or one order's change (21, after
+        /// command 49), items in slots 1..count.
+        /// </summary>
+        private void OnOrderInfo(Response_ response) {
+            var infos = Enumerable.Range(1, (int)response[0]).Select(i => (BrireTo.StreamInfo.StreamOrderInfo)response[i]);
+            if (response.Type == 20)
+                framework.EventManager.Dispatcher.OnStreamOrderInfoList(new BrireTo.StreamInfo.StreamOrderInfoList(infos));
+            else
+                foreach (var info in infos)
+                    framework.EventManager.Dispatcher.OnStreamOrderInfo(info);
         }
 
         /// <summary>

@@ -96,11 +96,13 @@ namespace BrireTo.Controls.Tools
         }
 
         /// <summary>
-        /// Runs the action on the owner control's thread, calling it directly when already there.
+        /// Runs the action on the owner control's thread, calling it directly when already there or
+        /// when the control has no handle (closed at exit), as .NET answers InvokeRequired there;
+        /// Mono answers true and its Invoke throws.
         /// </summary>
         private void Invoke(System.Action action)
         {
-            if (ownerControl.InvokeRequired)
+            if (ownerControl.InvokeRequired && ownerControl.IsHandleCreated)
                 ownerControl.Invoke(action);
             else
                 action.Invoke();

@@ -115,6 +115,40 @@ namespace BrireTo.Tests.Stream
             Assert.Equal(0m, order.LeavesQty);
         }
 
+        /// <summary>
+        /// The orders window's commands: 48 lists the account's working orders or those of a
+        /// range, 49 subscribes to each change of them.
+        /// </summary>
+        [Fact]
+        public void OrderInfoListsTheAccountsOrdersAndFollowsTheirChanges()
+        {
+            var lists = new BlockingCollection<BrireTo.StreamInfo.StreamOrderInfoList>();
+            var changes = new BlockingCollection<BrireTo.StreamInfo.StreamOrderInfo>();
+            Framework.EventManager.Dispatcher.StreamOrderInfoList += (sender, list) => lists.Add(list);
+            Framework.EventManager.Dispatcher.StreamOrderInfo += (sender, info) => changes.Add(info);
+            var provider = Connect();
+            var order = new Order(provider, new Instrument(InstrumentType.Stock, "AAPL"), OrderType.Limit, OrderSide.Buy, 10, 1.00);
+            Framework.OrderManager.Send(order);
+
+            provider.Send(new Command_(48) { [2] = true });
+            var working = lists.Next().OrderInfo.Single();
+            Assert.Equal(("AAPL", "BRT-001", OrderStatus.Sent, 10m), (working.Symbol, working.AccountName, working.OrderStatus, working.OrderLeavesQty));
+
+            provider.Send(new Command_(49) { [0] = false });
+            provider.Send(new Command_(48) { [2] = true });
+            lists.Next();
+            Framework.OrderManager.Cancel(order);
+            var cancelled = changes.Next();
+            Assert.Equal((working.OrderId, OrderStatus.Cancelled), (cancelled.OrderId, cancelled.OrderStatus));
+            Assert.Equal(ExecType.Cancelled, ((ExecutionReport)cancelled.Message).ExecType);
+
+            provider.Send(new Command_(48) { [2] = true });
+            Assert.Empty(lists.Next().OrderInfo);
+            provider.Send(new Command_(48) { [0] = DateTime.Today, [1] = DateTime.Today.AddDays(1), [2] = false });
+            Assert.Equal(OrderStatus.Cancelled, lists.Next().OrderInfo.Single().OrderStatus);
+            Assert.Empty(changes);
+        }
+
         [Fact]
         public void MarketOrderFillsAtTheAskAndMovesTheAccount()
         {

@@ -19,6 +19,7 @@ namespace StreamServer
         private TcpListener listener;
         private volatile bool running;
         private int lastServerOrderId;
+        private int lastMessageId;
 
         public Server(Settings settings)
         {
@@ -299,6 +300,15 @@ namespace StreamServer
                     foreach (var order in orders.Values.Where(p => p.Session == session && !p.IsDone && (symbol == null || p.Instrument.Symbol == symbol)).ToList())
                         Cancel(session, order.Id, command[1] as string);
                     break;
+                case 48:
+                    // The account's orders: the working ones (slot 2 true) or those placed in the range.
+                    bool working = command[2] as bool? == true;
+                    session.Send(List(20, orders.Values.Where(p => p.Account == account && (working ? !p.IsDone : p.DateTime >= from && p.DateTime <= to)).Select(p => p.Info)));
+                    break;
+                case 49:
+                    // Slot 0 true ends the subscription.
+                    session.OrderInfoSubscribed = command[0] as bool? != true;
+                    break;
                 case 42:
                     session.Send(List(16, account.Fills.Where(p => p.DateTime >= from && p.DateTime <= to)));
                     break;
@@ -423,6 +433,7 @@ namespace StreamServer
                 Price = command.Price,
                 StopPx = command.StopPx,
                 Status = OrderStatus.New,
+                DateTime = DateTime.Now,
             };
             orders[Key(session.User, order.Id)] = order;
             session.User.NextOrderId = Math.Max(session.User.NextOrderId, order.Id + 1);
@@ -487,6 +498,7 @@ namespace StreamServer
             report.LastPx = price;
             report.ExecId = order.ServerId + "-1";
             order.Session.Send(report);
+            PublishOrder(order, report);
             PublishAccount(account);
 
             foreach (var session in StreamSessions)
@@ -582,8 +594,43 @@ namespace StreamServer
                 Text = text,
             };
             if (send)
+            {
                 order.Session.Send(report);
+                PublishOrder(order, report);
+            }
             return report;
+        }
+
+        /// <summary>
+        /// Keeps the order's info and sends it to the user's sessions that subscribed to their
+        /// orders (response 21; response 20 lists them on request).
+        /// </summary>
+        private void PublishOrder(ServerOrder order, ExecutionReport report)
+        {
+            order.Info = new BrireTo.StreamInfo.StreamOrderInfo
+            {
+                OrderId = order.Id,
+                AccountName = order.Account.Name,
+                ClientId = order.Session.Id,
+                ClientName = order.Session.User.Name,
+                Symbol = order.Instrument.Symbol,
+                PriceFormat = order.Instrument.PriceFormat,
+                OrderSide = order.Side,
+                OrderType = order.Type,
+                OrderQty = order.Qty,
+                OrderPrice = order.Price,
+                OrderStopPrice = order.StopPx,
+                OrderStatus = order.Status,
+                OrderCumQty = order.CumQty,
+                OrderLeavesQty = report.LeavesQty,
+                AvgPx = order.AvgPx,
+                DateTime = report.DateTime,
+                Text = report.Text,
+                MessageId = ++lastMessageId,
+                Message = report,
+            };
+            foreach (var session in StreamSessions.Where(p => p.OrderInfoSubscribed && p.User == order.Session.User))
+                session.Send(List(21, new[] { order.Info }));
         }
 
         #endregion

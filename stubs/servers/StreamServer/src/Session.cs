@@ -38,6 +38,9 @@ namespace StreamServer
         public Account Account { get; set; }
         public string ProductName { get; set; }
         public DateTime LoginTime { get; set; }
+
+        /// <summary>Whether the client asked for each change of its user's orders (command 49).</summary>
+        public bool OrderInfoSubscribed { get; set; }
         public bool IsAdmin { get; set; }
         public bool IsLoggedIn => User != null;
 

@@ -51,6 +51,10 @@ namespace StreamServer
         public OrderStatus Status { get; set; }
         public decimal CumQty { get; set; }
         public double AvgPx { get; set; }
+        public DateTime DateTime { get; set; }
+
+        /// <summary>The order as the last change reported it to the order windows.</summary>
+        public BrireTo.StreamInfo.StreamOrderInfo Info { get; set; }
         public bool IsDone => Status == OrderStatus.Filled || Status == OrderStatus.Cancelled || Status == OrderStatus.Rejected;
     }
 
