@@ -64,8 +64,9 @@ namespace BrireTo
             string connectionString = settings.DatabaseConnectionString;
             if (ConfigurationMode != BrireTo.Configurations.ConfigurationMode.Database)
             {
-                connectionString = "Data Source=" + Path.Combine(BrireTo.Installation.CommonAppDataFolders.Data.FullName, Path.ChangeExtension(ServerName, ".db"));
-                Directory.CreateDirectory(BrireTo.Installation.CommonAppDataFolders.Data.FullName);
+                string folder = BrireTo.Installation.CommonAppDataFolders.Data.FullName;
+                Directory.CreateDirectory(folder);
+                connectionString = "Data Source=" + Path.Combine(folder, Path.ChangeExtension(ServerName, ".db"));
                 using (var context = new BrireTo.Model.DataAccess.DbContexts.BrireToDbContext(connectionString))
                     context.Database.EnsureCreated();
             }
