@@ -27,12 +27,15 @@ namespace BrireTo.Tests.Program
             var server = new Server(new Settings { Port = 0, QuoteIntervalMs = 50 });
             server.Start();
             MainForm form = null;
+            // a user's config folder of its own (Mono takes ApplicationData from XDG_CONFIG_HOME),
+            // so that no settings, layout or monitor file of an earlier run is read
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ShellTestSupport.NewTempFolder().FullName);
             try
             {
                 TorleTor.Global.Setup = new TorleTor.SetupInfo();
                 TorleTor.Global.AppSettings = new AppSettings { StreamHost = "127.0.0.1", StreamPort = server.Port };
                 TorleTor.Global.MSBuildOptions = new MSBuildOptions();
-                Directory.CreateDirectory(TorleTor.Global.Setup.Folders.Config.FullName);
                 Directory.CreateDirectory(Path.Combine(TorleTor.Global.Setup.Folders.AppDataSetup.FullName, "data"));
                 var splash = new TorleTor.SplashScreen();
                 foreach (var task in new[] { "Task_InstallAppData", "Task_InitFramework", "Task_AddProviders" })
@@ -42,6 +45,7 @@ namespace BrireTo.Tests.Program
                 Assert.IsType<DatabaseInstrumentServer>(instruments.Server);
                 if (instruments.Get("GBPUSD") == null)
                     instruments.Add(new Instrument(InstrumentType.FX, "GBPUSD"));
+                Directory.CreateDirectory(AppDataFolders.Config.FullName);
                 File.WriteAllText(Path.Combine(AppDataFolders.Config.FullName, "QuoteMonitor_Brireto Stream.txt"), "GBPUSD");
 
                 form = new MainForm();
@@ -67,6 +71,7 @@ namespace BrireTo.Tests.Program
                     TorleTor.Global.Framework.Dispose();
                 }
                 server.Stop();
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
             }
         }
     }
