@@ -126,13 +126,13 @@ namespace TorleTor
 
         private void btnImport_Click(object sender, EventArgs e)
         {
-            var file = new FileInfo(txtFile.Text);
             string symbol = cbxInstrument.Text.Trim();
-            if (!file.Exists || SelectedTemplate == null || symbol.Length == 0)
+            if (!System.IO.File.Exists(txtFile.Text) || SelectedTemplate == null || symbol.Length == 0)
             {
                 XtraMessageBox.Show(this, "Choose an existing file, a template and an instrument.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
+            var file = new FileInfo(txtFile.Text);
             Instrument instrument = Global.Framework.InstrumentManager.Get(symbol);
             if (instrument == null)
             {
