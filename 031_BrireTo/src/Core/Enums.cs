@@ -4,46 +4,49 @@ namespace BrireTo
 {
     // The parts spell some members differently; each spelling is an alias of one value.
     // Enums stored by OdbcOrderServer are byte-based, as it unboxes them to byte.
+    // A value's name (ToString) is found, under Mono, by a binary search over the values in
+    // ascending order: the names of a value stand together, values ascending, and the name to
+    // show stands where that search lands, which is not always first (EnumNameTests).
 
     public enum ProviderStatus : byte
     {
-        Disconnected = 0,
         DISCONNECTED = Disconnected,
         LoggedOut = Disconnected,
+        Disconnected = 0,
         CONNECTING_FAILED = Disconnected,
 
-        Connecting = 1,
         CONNECTING = Connecting,
         LoggingIn = Connecting,
+        Connecting = 1,
 
-        Connected = 2,
         CONNECTED = Connected,
         LoggedIn = Connected,
         Active = Connected,
+        Connected = 2,
 
-        Disconnecting = 3,
         DISCONNECTING = Disconnecting,
+        Disconnecting = 3,
         LoggingOut = Disconnecting,
     }
 
     public enum RequestResult : byte
     {
-        Completed = 0,
         Success = Completed,
         Succeeded = Completed,
         Successful = Completed,
+        Completed = 0,
         Ok = Completed,
         OK = Completed,
         NormalCompletion = Completed,
 
-        Cancelled = 1,
         Canceled = Cancelled,
+        Cancelled = 1,
 
-        Rejected = 2,
         Failed = Rejected,
         Failure = Rejected,
         Fail = Rejected,
         FAILED = Rejected,
+        Rejected = 2,
         Error = Rejected,
         Negative = Rejected,
         InvalidRequest = Rejected,
@@ -86,17 +89,17 @@ namespace BrireTo
         GTC = GoodTillCancel,
         Gtc = GoodTillCancel,
         AtTheOpening = 2,
-        ImmediateOrCancel = 3,
         IOC = ImmediateOrCancel,
         Ioc = ImmediateOrCancel,
-        FillOrKill = 4,
+        ImmediateOrCancel = 3,
         FOK = FillOrKill,
         Fok = FillOrKill,
-        GoodTillDate = 5,
+        FillOrKill = 4,
         GTD = GoodTillDate,
+        GoodTillDate = 5,
         Gtd = GoodTillDate,
-        AtTheClose = 6,
         AtClose = AtTheClose,
+        AtTheClose = 6,
         GoodTillTime = 7,
         Gtt = GoodTillTime,
         GoodClose = 8,
@@ -147,26 +150,26 @@ namespace BrireTo
 
     public enum ExecType : byte
     {
-        New = 0,
         ExecNew = New,
+        New = 0,
         PendingNew = 1,
         Trade = 2,
         Fill = Trade,
         PendingCancel = 3,
-        Cancelled = 4,
         Canceled = Cancelled,
+        Cancelled = 4,
         PendingReplace = 5,
         Replaced = 6,
         ExecReplace = Replaced,
         Rejected = 7,
         ExecRejected = Rejected,
-        CancelReject = 8,
         CancelRejected = CancelReject,
         Cancel_Rejected = CancelReject,
+        CancelReject = 8,
         ExecCancelReject = CancelReject,
         OrderCancelReject = CancelReject,
-        ReplaceReject = 9,
         ReplaceRejected = ReplaceReject,
+        ReplaceReject = 9,
         Replace_Rejected = ReplaceReject,
         ExecReplaceReject = ReplaceReject,
         OrderReplaceReject = ReplaceReject,
@@ -182,10 +185,10 @@ namespace BrireTo
 
     public enum ExecutionCommandType : byte
     {
-        Send = 0,
         NewOrder = Send,
         NewOrderSingle = Send,
         OrderNew = Send,
+        Send = 0,
         OrderSend = Send,
         SendOrder = Send,
         Order = Send,
@@ -196,8 +199,8 @@ namespace BrireTo
         OrderCancel = Cancel,
         CancelOrderRequest = Cancel,
 
-        Replace = 2,
         ReplaceOrder = Replace,
+        Replace = 2,
         OrderReplace = Replace,
         OrderModify = Replace,
         ChangeOrder = Replace,
@@ -206,59 +209,58 @@ namespace BrireTo
 
     public enum InstrumentType : byte
     {
-        Stock = 0,
+        // the upper-case names are the stream server's instrument types
         CommonStock = Stock,
         Equity = Stock,
+        Stock = 0,
+        EQUITY = Stock,
+        FUTURE = Future,
         Future = 1,
         Option = 2,
+        OPTION = Option,
         FutureOption = 3,
-        Bond = 4,
         FixedIncome = Bond,
         FixedInc = Bond,
-        FX = 5,
+        FIXEDINCOME = Bond,
+        Bond = 4,
         Currency = FX,
         CurrencyForex = FX,
         CurrencySpot = FX,
         CurrencyPair = FX,
         FXSpot = FX,
+        FX = 5,
         Spot = FX,
+        FOREX = FX,
         Index = 6,
+        INDEX = Index,
         ETF = 7,
-        MultiLeg = 8,
         COMBO = MultiLeg,
+        MultiLeg = 8,
         Spread = MultiLeg,
+        COMPOSITE = Synthetic,
         Synthetic = 9,
         Commodity = 10,
+        COMMODITY = Commodity,
         CFD = 11,
         Crypto = 12,
         CryptoCurrency = Crypto,
         Fund = 13,
         MutualFund = Fund,
         Forward = 14,
+        CURRENCY = Cash,
         Cash = 15,
         Country = 16,
         Other = 17,
         Digital = 18,
+        FUTUREROLL = FutureRoll,
         FutureRoll = 19,
+        SINGLEFUTURE = SingleFuture,
         SingleFuture = 20,
         Warrant = 21,
-        InflationLinked = 22,
-        Zero = 23,
-
-        // the upper-case names of the stream server's instrument types
-        EQUITY = Stock,
-        FUTURE = Future,
-        OPTION = Option,
-        FIXEDINCOME = Bond,
-        FOREX = FX,
-        INDEX = Index,
-        COMMODITY = Commodity,
-        COMPOSITE = Synthetic,
-        CURRENCY = Cash,
-        FUTUREROLL = FutureRoll,
-        SINGLEFUTURE = SingleFuture,
         WARRANT = Warrant,
+        InflationLinked = 22,
         INFLATIONLINKED = InflationLinked,
+        Zero = 23,
         ZERO = Zero,
     }
 
@@ -285,8 +287,8 @@ namespace BrireTo
 
     public enum Level2UpdateAction : byte
     {
-        New = 0,
         Insert = New,
+        New = 0,
         Change = 1,
         Update = Change,
         Delete = 2,
@@ -299,8 +301,8 @@ namespace BrireTo
 
     public enum BarType : byte
     {
-        Time = 1,
         Time1Min = Time,
+        Time = 1,
         Minute = Time,
         Tick = 2,
         Volume = 3,
@@ -341,8 +343,8 @@ namespace BrireTo
         Account = AccountValue,
         AccountPosition = 1,
         Position = AccountPosition,
-        AccountOrder = 2,
         Order = AccountOrder,
+        AccountOrder = 2,
         Cash = 3,
         State = 4,
         Currency = 5,
@@ -363,9 +365,9 @@ namespace BrireTo
 
     public enum FrameworkMode : byte
     {
-        Normal = 0,
         Live = Normal,
         Online = Normal,
+        Normal = 0,
         REALTIME = Normal,
         Simulation = 1,
     }
@@ -387,8 +389,8 @@ namespace BrireTo
     public enum EventManagerStatus : byte
     {
         Stopped = 0,
-        Running = 1,
         NoErrors = Running,
+        Running = 1,
         Paused = 2,
         Stopping = 3,
     }
@@ -399,8 +401,8 @@ namespace BrireTo
     public enum TxType : byte
     {
         Deposit = 0,
-        Withdraw = 1,
         Withdrawal = Withdraw,
+        Withdraw = 1,
         Fee = 2,
         Transfer = 3,
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Xunit;
 
@@ -69,6 +70,24 @@ namespace BrireTo.Tests.Core
             framework.InstrumentManager.Add(instrument, false);
         }
 
+        /// <summary>
+        /// A value of several names shows the name the windows expect (Mono finds it by a binary
+        /// search over the sorted values: see Enums.cs).
+        /// </summary>
+        [Fact]
+        public void ValuesOfSeveralNames_ShowTheirMainName()
+        {
+            var values = new System.Enum[] { OrderStatus.New, OrderStatus.PartiallyFilled, OrderStatus.Filled, OrderStatus.Cancelled, BarType.Time,
+                ProviderStatus.Disconnected, ProviderStatus.Connecting, ProviderStatus.Connected, ProviderStatus.Disconnecting,
+                TimeInForce.GoodTillCancel, TimeInForce.ImmediateOrCancel, TimeInForce.FillOrKill, TimeInForce.GoodTillDate, TimeInForce.AtTheClose,
+                ExecType.New, ExecType.Trade, ExecType.Cancelled, ExecType.CancelReject, ExecType.ReplaceReject, ExecutionCommandType.Send, ExecutionCommandType.Replace,
+                InstrumentType.Stock, InstrumentType.Future, InstrumentType.Bond, InstrumentType.FX, InstrumentType.MultiLeg, InstrumentType.Commodity, InstrumentType.Crypto,
+                RequestResult.Completed, RequestResult.Rejected, AccountDataType.AccountOrder, TxType.Withdraw };
+            Assert.Equal("New PartiallyFilled Filled Cancelled Time Disconnected Connecting Connected Disconnecting GoodTillCancel ImmediateOrCancel FillOrKill GoodTillDate AtTheClose " +
+                "New Trade Cancelled CancelReject ReplaceReject Send Replace Stock Future Bond FX MultiLeg Commodity Crypto Completed Rejected AccountOrder Withdraw",
+                string.Join(" ", values.Select(p => p.ToString())));
+        }
+
         [Fact]
         public void ProviderConnects_AndItsBidIsHeldByTheDataManager()
         {
@@ -101,7 +120,7 @@ namespace BrireTo.Tests.Core
             Assert.True(order.IsDone);
             Assert.Equal(10m, order.CumQty);
             Assert.Equal(0m, order.LeavesQty);
-            Assert.Equal("P0", order.ProviderOrderId);
+            Assert.Equal("P" + order.Id, order.ProviderOrderId);
         }
 
         [Fact]
