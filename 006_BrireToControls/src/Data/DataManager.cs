@@ -18,6 +18,8 @@ namespace BrireTo.Controls.Data
         private readonly ListView lvSeries = new ListView { Name = "lvSeries", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
         private readonly ToolStripMenuItem miCompress;
         private DataTypeItem shownType;
+        private readonly Timer refreshTimer = new Timer { Interval = 500 };
+        private volatile bool seriesChanged;
 
         public event InstrumentEventHandler ViewData;
         public event EventHandler<DataSeriesListEventArgs> CompressBars;
@@ -59,9 +61,37 @@ namespace BrireTo.Controls.Data
                 Init(null, null);
         }
 
+        /// <summary>
+        /// Shows the series, and again half a second after they change (an import adds them on
+        /// another thread).
+        /// </summary>
         protected override void OnInit()
         {
             RefreshSeries();
+            framework.DataManager.DataSeriesChanged += DataManager_DataSeriesChanged;
+            refreshTimer.Tick += (s, e) =>
+            {
+                if (!seriesChanged)
+                    return;
+                seriesChanged = false;
+                RefreshSeries();
+            };
+            refreshTimer.Start();
+        }
+
+        private void DataManager_DataSeriesChanged(object sender, EventArgs e)
+        {
+            seriesChanged = true;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && framework != null)
+            {
+                framework.DataManager.DataSeriesChanged -= DataManager_DataSeriesChanged;
+                refreshTimer.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>

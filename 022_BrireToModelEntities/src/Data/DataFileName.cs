@@ -16,5 +16,6 @@ namespace BrireTo.Model.Entities.Data
         public static readonly DataFileName Orders = new DataFileName("Orders", "ORDERS");
         public static readonly DataFileName Portfolios = new DataFileName("Portfolios", "PORTFOLIOS");
         public static readonly DataFileName Instruments = new DataFileName("Instruments", "INSTRUMENTS");
+        public static readonly DataFileName Data = new DataFileName("Data", "DATA");
     }
 }

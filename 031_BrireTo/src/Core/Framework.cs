@@ -71,6 +71,8 @@ namespace BrireTo
                     context.Database.EnsureCreated();
             }
             SetServers(new DatabaseInstrumentServer(this, connectionString), new DatabaseOrderServer(this, connectionString), new DatabasePortfolioServer(this, connectionString));
+            DataManager.Server = new DatabaseDataServer(this, connectionString);
+            DataManager.Load();
         }
 
         /// <summary>
@@ -114,6 +116,8 @@ namespace BrireTo
             instrumentServer?.Open();
             orderServer?.Open();
             portfolioServer?.Open();
+            if (orderServer != null)
+                OrderManager.Continue(orderServer.Load());
             InstrumentManager.Load();
             PortfolioManager.Load();
         }
@@ -138,6 +142,7 @@ namespace BrireTo
                 return;
             IsDisposed = true;
             ProviderManager.DisconnectAll();
+            DataManager.Flush();
             InstrumentManager.Server?.Close();
             OrderManager.Server?.Close();
             PortfolioManager.Server?.Close();
@@ -212,10 +217,55 @@ namespace BrireTo
         private readonly Dictionary<(int, int), Trade> providerTrades = new Dictionary<(int, int), Trade>();
         private readonly Dictionary<(int, int), OrderBook> books = new Dictionary<(int, int), OrderBook>();
         private readonly Dictionary<string, DataSeries> series = new Dictionary<string, DataSeries>();
+        private readonly HashSet<DataSeries> changed = new HashSet<DataSeries>();
 
         public DataManager(Framework framework)
         {
             this.framework = framework;
+        }
+
+        /// <summary>
+        /// Where the series are kept between runs; without it they live in memory only.
+        /// </summary>
+        public DatabaseDataServer Server { get; set; }
+
+        /// <summary>
+        /// Raised when a series is made, changed or deleted.
+        /// </summary>
+        public event EventHandler DataSeriesChanged;
+
+        /// <summary>
+        /// Reads the series the server keeps.
+        /// </summary>
+        public void Load()
+        {
+            foreach (var loaded in Server.Load())
+            {
+                loaded.Changed = OnChanged;
+                lock (series) series[loaded.Name] = loaded;
+            }
+            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Writes the series changed since they were read or last written.
+        /// </summary>
+        public void Flush()
+        {
+            DataSeries[] list;
+            lock (changed)
+            {
+                list = changed.ToArray();
+                changed.Clear();
+            }
+            foreach (var item in list)
+                Server?.Save(item);
+        }
+
+        private void OnChanged(DataSeries dataSeries)
+        {
+            lock (changed) changed.Add(dataSeries);
+            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
         }
 
         internal void OnData(DataObject data)
@@ -269,7 +319,10 @@ namespace BrireTo
             lock (series)
             {
                 if (!series.TryGetValue(name, out DataSeries result) && create)
-                    series[name] = result = new DataSeries(name);
+                {
+                    series[name] = result = new DataSeries(name) { Changed = OnChanged };
+                    OnChanged(result);
+                }
                 return result;
             }
         }
@@ -294,6 +347,9 @@ namespace BrireTo
         public void DeleteDataSeries(DataSeries dataSeries)
         {
             lock (series) series.Remove(dataSeries.Name);
+            lock (changed) changed.Remove(dataSeries);
+            Server?.Delete(dataSeries.Name);
+            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -502,7 +558,8 @@ namespace BrireTo
         private readonly Framework framework;
         private readonly List<Order> orders = new List<Order>();
         private readonly Dictionary<int, Order> byId = new Dictionary<int, Order>();
-        private int nextId;
+        // order ids count from 1, as the stream server's do, and go on over runs
+        private int nextId = 1;
 
         public OrderManager(Framework framework)
         {
@@ -538,6 +595,14 @@ namespace BrireTo
                 orders.Add(order);
                 byId[order.Id] = order;
             }
+        }
+
+        /// <summary>
+        /// Numbers new orders after those of the stored messages, so that no id is used twice.
+        /// </summary>
+        internal void Continue(IEnumerable<ExecutionMessage> stored)
+        {
+            lock (orders) nextId = Math.Max(nextId, stored.Select(m => m.OrderId + 1).DefaultIfEmpty(1).Max());
         }
 
         public void Send(Order order)
@@ -605,7 +670,6 @@ namespace BrireTo
             {
                 orders.Clear();
                 byId.Clear();
-                nextId = 0;
             }
         }
     }

@@ -20,6 +20,11 @@ namespace BrireTo
         public string Name { get; private set; }
         public string Description { get; set; }
 
+        /// <summary>
+        /// Told of each change (the data manager, which keeps the series).
+        /// </summary>
+        internal Action<DataSeries> Changed { get; set; }
+
         public long Count
         {
             get { lock (items) return items.Count; }
@@ -51,16 +56,19 @@ namespace BrireTo
                     index--;
                 items.Insert(index, obj);
             }
+            Changed?.Invoke(this);
         }
 
         public void Remove(long index)
         {
             lock (items) items.RemoveAt((int)index);
+            Changed?.Invoke(this);
         }
 
         public void Clear()
         {
             lock (items) items.Clear();
+            Changed?.Invoke(this);
         }
 
         public override string ToString()

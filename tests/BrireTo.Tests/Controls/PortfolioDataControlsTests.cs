@@ -127,7 +127,7 @@ namespace BrireTo.Tests.Controls
             var control = new DataManager();
             control.Init(framework, null);
             var types = Find<TreeList>(control, "trvDataTypes");
-            Assert.Equal(new[] { "Trade", DataTypeConverter.Convert(DataSeriesNameHelper.BarDataType, BarType.Time, 60) }, types.Nodes.Cast<BrireTo.Controls.TreeNodeBase>().Select(p => p.Text));
+            Assert.Equal(new[] { "Trade", "Bar Time 60" }, types.Nodes.Cast<BrireTo.Controls.TreeNodeBase>().Select(p => p.Text));
             Assert.Equal(new[] { "IBM|1", "MSFT|2" }, Rows(Find<ListView>(control, "lvSeries")).Select(p => string.Join("|", p.Split('|').Take(2))).OrderBy(p => p));
 
             host.Controls.Add(control);
@@ -140,6 +140,10 @@ namespace BrireTo.Tests.Controls
             series.Items[0].Selected = true;
             Raise(series, "OnDoubleClick");
             Assert.Same(msft, viewed);
+
+            // a series stored while the manager is open shows
+            framework.DataManager.Save(ibm, new Bid(time, venue.Id, ibm.Id, 149, 5));
+            Assert.True(BrireTo.Tests.Shell.ShellTestSupport.WaitFor(() => types.Nodes.Count == 3, 5));
         }
     }
 }

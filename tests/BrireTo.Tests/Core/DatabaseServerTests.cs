@@ -66,6 +66,11 @@ namespace BrireTo.Tests.Core
                 Assert.Equal("ABC", command.Symbol);
                 Assert.Equal(new[] { OrderStatus.New, OrderStatus.Filled }, messages.Skip(1).Cast<ExecutionReport>().Select(p => p.OrdStatus).ToArray());
                 Assert.Empty(framework.OrderManager.Server.Load("other"));
+
+                // the orders of this run are numbered after the stored ones
+                var order = new Order(new TestProvider(framework), framework.InstrumentManager.Get("ABC"), OrderType.Market, OrderSide.Sell, 10);
+                framework.OrderManager.Send(order);
+                Assert.Equal(command.OrderId + 1, order.Id);
             }
         }
 

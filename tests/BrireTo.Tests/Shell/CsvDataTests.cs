@@ -77,5 +77,38 @@ namespace BrireTo.Tests.Shell
             barTask.Run();
             Assert.Equal(ExportTaskState.Error, barTask.State);
         }
+
+        /// <summary>
+        /// The framework the program starts (the splash's) keeps imported bars in its database:
+        /// the next framework on it reads them back.
+        /// </summary>
+        [Fact]
+        public void ImportedBarsAreThereAfterARestart()
+        {
+            string configHome = System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ShellTestSupport.NewTempFolder().FullName);
+            string server = "DataTest" + System.Guid.NewGuid().ToString("N") + ".exe";
+            try
+            {
+                var framework = new Framework("BrireTo", FrameworkMode.Normal, true, server, true);
+                var instrument = new Instrument(InstrumentType.Stock, "MSFT");
+                framework.InstrumentManager.Add(instrument);
+                Template bars = NewTemplate(DataType.Bar, new Column(ColumnType.DateTime), new Column(ColumnType.Open), new Column(ColumnType.High), new Column(ColumnType.Low), new Column(ColumnType.Close), new Column(ColumnType.Volume));
+                bars.DataOptions.BarSize = 86400;
+                Assert.Equal(2, Engine.Create(bars).Import(WriteFile("t,o,h,l,c,v", "2024-01-02 00:00:00,10,12,9,11,500", "2024-01-03 00:00:00,11,13,10,12,600"), instrument, framework));
+                framework.Dispose();
+
+                framework = new Framework("BrireTo", FrameworkMode.Normal, true, server, true);
+                var series = framework.DataManager.GetDataSeries(framework.InstrumentManager.Get("MSFT"), DataType.Bar, BarType.Time, 86400);
+                Assert.Equal(2, series.Count);
+                Assert.Equal(12.0, ((Bar)series[1]).Close);
+                framework.Dispose();
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                File.Delete(Path.Combine(BrireTo.Installation.CommonAppDataFolders.Data.FullName, Path.ChangeExtension(server, ".db")));
+            }
+        }
     }
 }

@@ -123,6 +123,8 @@ namespace BrireTo.Tests.Shell
             Assert.True(ShellTestSupport.WaitFor(() => Items(orderList).Any(p => p.Tag == order && Cell(p, 9) == "Filled"), 5));
             var history = (GridView)Find<GridControl>(Find<OrderList>(accountOrders.Control, "ctrOrdersHistory")).MainView;
             Assert.Equal((object)order.Id, history.GetRowCellValue(0, "OrderId"));
+            // the order manager shows the id the stream server gives the order
+            Assert.Equal(history.GetRowCellValue(0, "OrderId").ToString(), Cell(Items(orderList).Single(p => p.Tag == order), 0));
 
             // the fill shows in the account window as a position and a transaction
             var composition = Find<Composition>(portfolio.Control, "composition");
