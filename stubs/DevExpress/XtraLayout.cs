@@ -137,7 +137,7 @@ namespace DevExpress.XtraLayout
             captions.Clear();
             var all = root.AllItems().ToList();
             foreach (var item in all.Where(i => !i.Visible && i.Control != null)) item.Control.Visible = false;
-            int y = 2;
+            int y = 2, right = 0;
             foreach (var row in all.Where(i => i.Visible).GroupBy(i => i.Location.Y).OrderBy(r => r.Key))
             {
                 int height = 0;
@@ -146,6 +146,7 @@ namespace DevExpress.XtraLayout
                     int h = Math.Max(item.Size.Height, 20);
                     int textWidth = item.TextVisible && item.Text.Length > 0 ? Math.Max(item.TextSize.Width, TextRenderer.MeasureText(item.Text, Font).Width) + 4 : 0;
                     int width = item.Size.Width > 0 ? item.Size.Width : Width - item.Location.X;
+                    if (item.Size.Width > 0) right = Math.Max(right, item.Location.X + width);
                     if (textWidth > 0) captions.Add((item.Text, new Rectangle(item.Location.X + 2, y, textWidth, h)));
                     if (item.Control != null)
                     {
@@ -158,6 +159,8 @@ namespace DevExpress.XtraLayout
                 }
                 y += height;
             }
+            // never narrower than the items' designed places
+            MinimumSize = new Size(right + 4, 0);
             Invalidate();
         }
 

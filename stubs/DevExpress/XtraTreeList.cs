@@ -134,6 +134,14 @@ namespace DevExpress.XtraTreeList
             Columns = new TreeListColumnCollection(this);
 
             tree.AfterSelect += (s, e) => SetFocused(e.Node?.Tag as TreeListNode, Control.ModifierKeys == Keys.Control);
+            // the inner tree highlights one node, and that one only while it has the focus: the nodes of the selection are drawn here
+            tree.DrawMode = TreeViewDrawMode.OwnerDrawText;
+            tree.DrawNode += (s, e) =>
+            {
+                if (!(e.Node.Tag is TreeListNode n && selection.nodes.Contains(n))) { e.DrawDefault = true; return; }
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
+                TextRenderer.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? tree.Font, e.Bounds, SystemColors.HighlightText, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            };
             tree.AfterExpand += (s, e) => { if (e.Node.Tag is TreeListNode n) AfterExpand?.Invoke(this, new NodeEventArgs(n)); };
             tree.AfterCollapse += (s, e) => { if (e.Node.Tag is TreeListNode n) AfterCollapse?.Invoke(this, new NodeEventArgs(n)); };
             tree.BeforeExpand += (s, e) => { if (e.Node.Tag is TreeListNode n) BeforeExpand?.Invoke(this, new NodeEventArgs(n)); };
