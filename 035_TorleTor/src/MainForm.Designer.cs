@@ -91,6 +91,7 @@ namespace TorleTor
 			this.ribbonPageGroup6 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
 			this.menuView_SolutionExplorer = new DevExpress.XtraBars.BarButtonItem();
 			this.menuView_GitExplorer = new DevExpress.XtraBars.BarButtonItem();
+			this.menuTools_QuantController = new DevExpress.XtraBars.BarButtonItem();
 			this.ribbonPageGroup8 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
 			this.menuView_Instruments = new DevExpress.XtraBars.BarButtonItem();
 			this.menuView_Providers = new DevExpress.XtraBars.BarButtonItem();
@@ -274,6 +275,7 @@ namespace TorleTor
 				this.menuSolution_Step,
 				this.menuSolution_SuspendUIUpdates,
 				this.menuView_GitExplorer,
+				this.menuTools_QuantController,
 				this.menuView_StrategyMonitor,
 				this.menuView_StrategyManager,
 				this.menuView_OptimizationManager,
@@ -875,6 +877,14 @@ namespace TorleTor
 			this.menuView_GitExplorer.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this.menuView_GitExplorer.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.menuView_GitExplorer_ItemClick);
 			// 
+			// menuTools_QuantController
+			// 
+			this.menuTools_QuantController.Caption = "Quant Controller";
+			this.menuTools_QuantController.Id = 151;
+			this.menuTools_QuantController.Name = "menuTools_QuantController";
+			this.menuTools_QuantController.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
+			this.menuTools_QuantController.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.menuTools_QuantController_ItemClick);
+			// 
 			// ribbonPageGroup8
 			// 
 			this.ribbonPageGroup8.ItemLinks.Add(this.menuView_Instruments);
@@ -1359,6 +1369,7 @@ namespace TorleTor
 			// ribbonPageGroup17
 			// 
 			this.ribbonPageGroup17.ItemLinks.Add(this.menuView_GitExplorer);
+			this.ribbonPageGroup17.ItemLinks.Add(this.menuTools_QuantController);
 			this.ribbonPageGroup17.Name = "ribbonPageGroup17";
 			this.ribbonPageGroup17.Text = "ribbonPageGroup17";
 			// 
@@ -1411,6 +1422,7 @@ namespace TorleTor
 		private DevExpress.XtraBars.BarButtonItem menuView_StartPage;
 		private DevExpress.XtraBars.BarButtonItem menuView_SolutionExplorer;
 		private DevExpress.XtraBars.BarButtonItem menuView_GitExplorer;
+		private DevExpress.XtraBars.BarButtonItem menuTools_QuantController;
 		private DevExpress.XtraBars.BarButtonItem menuView_Instruments;
 		private DevExpress.XtraBars.BarSubItem menuView_QuoteMonitor;
 		private DevExpress.XtraBars.BarButtonItem menuView_Stream_MarketData;
