@@ -126,6 +126,9 @@ namespace Veldevik.Syntax.Parsers.Python
         Type_Literal,
         Comment_Literal,
         Whitespace_Literal,
+
+        // The parser's name for the comment token.
+        SingleLineComment_Literal = Comment_Literal,
     }
 
     /// <summary>
@@ -225,5 +228,66 @@ namespace Veldevik.Syntax.Parsers.Python
         StringConversionExpression,
         YieldExpression,
         MemberAccessExpression,
+
+        // The parser's names for the members above.
+        Arguments = ArgumentList,
+        Parameters = ParameterList,
+        LambdaParameters = LambdaParameterList,
+        Imports = UsingList,
+        Import = Using,
+        ImportAlias = UsingAlias,
+        ExceptStatement = CatchStatement,
+        ForInitializer = ForInitializerStatement,
+        SingleLineComment = Comment,
+        TupleExpression = TupleMembersList,
+        UnaryExpression = PrefixedUnaryExpression,
+        SliceItem = SliceExpression,
+        VariableDeclarator = VariableInitializer,
+        WithItem = WithStatementMember,
+        IsExpression = AsIsExpression,
+        Qualifier = Identifier,
+        BaseList = TypeList,
+        BaseSpecifier = BaseType,
+
+        // The semantic model's names for the nodes the parser makes.
+        File = Unit,
+        NamespaceDefinition = Namespace,
+        ClassDefinition = Class,
+        Variable = LocalVariable,
+        ImportStatement = Import,
+        AssignExpression = AssignmentStatement,
+        AttributeReference = MemberAccessExpression,
+        CallExpression = InvocationExpression,
+        Subscription = SubscriptionExpression,
+        Slicing = SlicingExpression,
+        OrTest = ConditionalOrExpression,
+        AndTest = ConditionalAndExpression,
+        ComparisonOperator = RelationalExpression,
+        TypeComparisonExpression = IsExpression,
+        BitOperation = InclusiveOrExpression,
+        Lambda = LambdaExpression,
+        ListExpression = ListDisplayExpression,
+        SetExpression = SetDisplayExpression,
+        DictExpression = DictDisplayExpression,
+        ElIfStatement = ElseIfStatement,
+
+        // The completion service's names for the nodes the parser makes: a member access is the
+        // context whose first child gives the members.
+        ClassDef = Class,
+        MethodDef = Method,
+        Suite = MemberAccessExpression,
+        Block = BlockStatement,
+        Statement = ExpressionStatement,
+        SimpleStatement = AssignmentStatement,
+        ImportFrom = Imports,
+
+        // Names of the semantic model and the completion service that the parser does not make;
+        // they stand after the others, whose numbering is relied on.
+        FunctionDefinition = MemberAccessExpression + 1,
+        NotTest,
+        CompareExpression,
+        ExponentExpression,
+        DottedName,
+        CompoundStatement,
     }
 }

@@ -336,7 +336,7 @@ namespace Veldevik.Syntax.Parsers.Python.CodeCompletion
                 case (int)PythonNodeType.Suite:
                     // For a Suite, the type of its first child supplies the members, and
                     // GetSymbolType reports whether that reference is static.
-                    return node.HasChildren ? model.GetSymbolType(contextNode.ChildList[0], out isStatic) : null;
+                    return contextNode.HasChildren ? model.GetSymbolType(contextNode.ChildList[0], out isStatic) : null;
                 default:
                     return model.GetSymbol(contextNode);
             }

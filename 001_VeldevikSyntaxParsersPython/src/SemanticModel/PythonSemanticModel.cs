@@ -183,9 +183,9 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
                     if (node.HasChildren)
                     {
                         var child = node.ChildList[0];
-                        // A parenthesized expression can wrap an Expression node, so the search
+                        // A parenthesized expression can wrap an expression list, so the search
                         // goes one level deeper to reach the actual operand.
-                        if (child.NodeType == (int)PythonNodeType.Expression
+                        if (child.NodeType == (int)PythonNodeType.ExpressionList
                             && child.HasChildren)
                         {
                             child = child.ChildList[0];
@@ -1055,7 +1055,7 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
         protected bool IsAssignmentStatement(ISyntaxNode? node)
         {
             return node != null &&
-                node.NodeType == (int)PythonNodeType.Expression
+                node.NodeType == (int)PythonNodeType.ExpressionList
                 && node.Parent != null
                 && node.Parent.NodeType == (int)PythonNodeType.AssignExpression
                 && node.Index == 0;

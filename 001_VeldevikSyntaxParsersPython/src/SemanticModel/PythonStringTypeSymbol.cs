@@ -108,10 +108,6 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
                 new[] { "x", "y", "z" },
                 new[] { PythonPrimitiveTypeSymbol.StringType, PythonPrimitiveTypeSymbol.StringType,
                 PythonPrimitiveTypeSymbol.StringType }));
-            Members.Add(new PythonMethodSymbol("replace", this, PythonPrimitiveTypeSymbol.StringType,
-                new[] { "oldvalue", "newvalue", "count" },
-                new[] { PythonPrimitiveTypeSymbol.StringType, PythonPrimitiveTypeSymbol.StringType,
-                PythonPrimitiveTypeSymbol.IntType }, 2));
             Members.Add(new PythonMethodSymbol("rfind", this, PythonPrimitiveTypeSymbol.IntType,
                 new[] { "value", "start", "end" },
                 new[] { PythonPrimitiveTypeSymbol.StringType, PythonPrimitiveTypeSymbol.IntType,
