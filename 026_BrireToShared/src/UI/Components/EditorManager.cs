@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using BrireTo.Docking.WinForms;
+using Veldevik.Editor;
+using Veldevik.Syntax.Parsers.Python;
 
 namespace BrireTo.Shared.UI.Components
 {
@@ -123,13 +125,14 @@ namespace BrireTo.Shared.UI.Components
     }
 
     /// <summary>
-    /// A document window editing one text file (its key is the file's path).
+    /// A document window editing one text file (its key is the file's path). A Python file is
+    /// edited with the Python parser behind it: coloured by its lexer and with its code completion.
     /// </summary>
     public class EditorWindow : DockControl
     {
         public EditorWindow()
         {
-            TextBox = new RichTextBox { Dock = DockStyle.Fill, AcceptsTab = true, WordWrap = false, Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F) };
+            TextBox = new SyntaxEdit { Dock = DockStyle.Fill, AcceptsTab = true, WordWrap = false, Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F) };
             TextBox.Enter += (sender, e) => Activated?.Invoke(this, EventArgs.Empty);
             Controls.Add(TextBox);
             Control = TextBox;
@@ -140,7 +143,7 @@ namespace BrireTo.Shared.UI.Components
         public event EventHandler Activated;
         public event EventHandler Closed;
 
-        public RichTextBox TextBox { get; private set; }
+        public SyntaxEdit TextBox { get; private set; }
         public FileInfo File { get; private set; }
 
         public void Load(FileInfo file)
@@ -149,6 +152,7 @@ namespace BrireTo.Shared.UI.Components
             Text = file.Name;
             if (Panel != null)
                 Panel.Text = file.Name;
+            TextBox.Parser = string.Equals(file.Extension, ".py", StringComparison.OrdinalIgnoreCase) ? new PythonParser { FileName = file.FullName } : null;
             TextBox.Text = System.IO.File.ReadAllText(file.FullName);
             TextBox.Modified = false;
         }
