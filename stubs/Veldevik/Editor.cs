@@ -15,18 +15,14 @@ namespace Veldevik.Editor
 {
     public class SyntaxEdit : RichTextBox
     {
-        private readonly ToolStripDropDown dropDown = new ToolStripDropDown { AutoSize = false, Padding = Padding.Empty };
-        private readonly ToolTip parameterTip = new ToolTip();
         private ISyntaxParser parser;
         private bool colouring;
 
         public SyntaxEdit()
         {
-            MemberList = new ListBox { IntegralHeight = false, Size = new Size(220, 160) };
+            MemberList = new ListBox { IntegralHeight = false, Size = new Size(220, 160), Visible = false };
             MemberList.DoubleClick += (sender, e) => InsertSelectedMember();
-            MemberList.KeyDown += MemberList_KeyDown;
-            dropDown.Items.Add(new ToolStripControlHost(MemberList) { AutoSize = false, Size = MemberList.Size, Margin = Padding.Empty, Padding = Padding.Empty });
-            dropDown.Size = MemberList.Size;
+            ParameterTip = new Label { AutoSize = true, BorderStyle = BorderStyle.FixedSingle, BackColor = SystemColors.Info, Visible = false };
         }
 
         /// <summary>
@@ -43,16 +39,16 @@ namespace Veldevik.Editor
         }
 
         /// <summary>
-        /// The list the member list shows.
+        /// The member list, shown over the editor below the caret; the keys stay with the editor.
         /// </summary>
         public ListBox MemberList { get; }
 
-        public bool MemberListVisible => dropDown.Visible;
+        public bool MemberListVisible => MemberList.Visible;
 
         /// <summary>
-        /// The signatures shown for the call being typed, empty when none.
+        /// The signatures of the call being typed, shown below the caret.
         /// </summary>
-        public string ParameterText { get; private set; } = string.Empty;
+        public Label ParameterTip { get; }
 
         /// <summary>
         /// Parses the text again and colours every token by its lexer style.
@@ -128,6 +124,40 @@ namespace Veldevik.Editor
             }
         }
 
+        /// <summary>
+        /// While the member list shows, the arrows move in it, Enter or Tab types the chosen member
+        /// and Escape closes it; Escape also closes the signatures.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (MemberList.Visible && MemberList.Items.Count > 0)
+            {
+                switch (e.KeyCode)
+                {
+                    case Keys.Down:
+                    case Keys.Up:
+                        int index = MemberList.SelectedIndex + (e.KeyCode == Keys.Down ? 1 : -1);
+                        MemberList.SelectedIndex = Math.Max(0, Math.Min(MemberList.Items.Count - 1, index));
+                        e.Handled = e.SuppressKeyPress = true;
+                        return;
+                    case Keys.Enter:
+                    case Keys.Tab:
+                        InsertSelectedMember();
+                        e.Handled = e.SuppressKeyPress = true;
+                        return;
+                }
+            }
+            if (e.KeyCode == Keys.Escape)
+                HidePopups();
+            base.OnKeyDown(e);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            HidePopups();
+            base.OnMouseDown(e);
+        }
+
         private void ShowMembers(IListMembers members, int selIndex)
         {
             MemberList.BeginUpdate();
@@ -135,11 +165,8 @@ namespace Veldevik.Editor
             for (int i = 0; i < members.Count; i++)
                 MemberList.Items.Add(members[i]);
             MemberList.EndUpdate();
-            if (MemberList.Items.Count > 0)
-                MemberList.SelectedIndex = selIndex >= 0 && selIndex < MemberList.Items.Count ? selIndex : 0;
-            Point caret = GetPositionFromCharIndex(SelectionStart);
-            dropDown.Show(this, new Point(caret.X, caret.Y + Font.Height + 2));
-            MemberList.Focus();
+            MemberList.SelectedIndex = selIndex >= 0 && selIndex < MemberList.Items.Count ? selIndex : 0;
+            ShowBelowCaret(MemberList);
         }
 
         private void ShowParameters(IParameterInfo info)
@@ -147,23 +174,30 @@ namespace Veldevik.Editor
             var lines = new List<string>();
             for (int i = 0; i < info.Count; i++)
                 lines.Add(info[i].Name + info[i].GetParamText(info.UseHtmlFormatting));
-            ParameterText = string.Join(Environment.NewLine, lines);
-            Point caret = GetPositionFromCharIndex(SelectionStart);
-            parameterTip.Show(ParameterText, this, caret.X, caret.Y + Font.Height + 2, 5000);
+            ParameterTip.Text = string.Join(Environment.NewLine, lines);
+            ShowBelowCaret(ParameterTip);
         }
 
-        private void MemberList_KeyDown(object sender, KeyEventArgs e)
+        /// <summary>
+        /// Shows the control over the editor, on the editor's parent, below the caret.
+        /// </summary>
+        private void ShowBelowCaret(Control control)
         {
-            if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Tab)
-            {
-                InsertSelectedMember();
-                e.Handled = true;
-            }
-            else if (e.KeyCode == Keys.Escape)
-            {
-                dropDown.Close();
-                Focus();
-            }
+            HidePopups();
+            if (Parent == null)
+                return;
+            if (control.Parent != Parent)
+                Parent.Controls.Add(control);
+            Point caret = GetPositionFromCharIndex(SelectionStart);
+            control.Location = Parent.PointToClient(PointToScreen(new Point(caret.X, caret.Y + Font.Height + 2)));
+            control.Visible = true;
+            control.BringToFront();
+        }
+
+        private void HidePopups()
+        {
+            MemberList.Visible = false;
+            ParameterTip.Visible = false;
         }
 
         /// <summary>
@@ -173,7 +207,7 @@ namespace Veldevik.Editor
         {
             if (MemberList.SelectedItem is IListMember member)
                 SelectedText = member.Name;
-            dropDown.Close();
+            HidePopups();
             Focus();
         }
     }
