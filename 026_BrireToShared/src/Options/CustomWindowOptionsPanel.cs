@@ -8,10 +8,8 @@ using System.Reflection;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using BrireTo.Collections.Generic;
 using BrireTo.Controls;
 using Veldevik.Editor;
-using BrireTo.Text;
 using System.Windows.Forms;
 using DevExpress.Utils;
 

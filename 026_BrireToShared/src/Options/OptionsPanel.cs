@@ -8,6 +8,16 @@ namespace BrireTo.Shared.Options
     /// </summary>
     public class OptionsPanel : XtraUserControl
     {
+        /// <summary>
+        /// The options the page edits, set by the dialog that shows it.
+        /// </summary>
+        public object Options { get; set; }
+
+        /// <summary>
+        /// Whether the page changed its options since it was filled.
+        /// </summary>
+        public bool OptionsChanged { get; protected set; }
+
         public void Init()
         {
             OnInit();
