@@ -407,11 +407,11 @@ namespace Veldevik.Syntax
         public static readonly Color DefaultTypeForeColor = Color.Teal;
         public const SyntaxParserOptions DefaultPythonSyntaxOptions = SyntaxParserOptions.SyntaxErrors | SyntaxParserOptions.CodeCompletion | SyntaxParserOptions.Outlining;
         public const string OutlineCommentText = "...";
-        public const string CategoryNamespaces = "Namespaces";
-        public const string CategoryClasses = "Classes";
-        public const string CategoryMethods = "Methods";
-        public const string CategoryFields = "Fields";
-        public const string CategoryLocals = "Locals";
-        public const string CategoryKeywords = "Keywords";
+        public const string CategoryNamespaces = StringConsts.CategoryNamespaces;
+        public const string CategoryClasses = StringConsts.CategoryClasses;
+        public const string CategoryMethods = StringConsts.CategoryMethods;
+        public const string CategoryFields = StringConsts.CategoryFields;
+        public const string CategoryLocals = StringConsts.CategoryLocals;
+        public const string CategoryKeywords = StringConsts.CategoryKeywords;
     }
 }

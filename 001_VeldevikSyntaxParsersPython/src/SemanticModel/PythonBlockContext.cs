@@ -27,18 +27,7 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
         }
 
         /// <inheritdoc/>
-        protected override IPythonSymbol? FindSymbol(string name)
-        {
-            if (Symbol is IPythonBlockSymbol block)
-            {
-                foreach (var member in block.BlockMembers)
-                {
-                    if (member.Name == name)
-                        return member;
-                }
-            }
-
-            return null;
-        }
+        protected override IPythonSymbol? FindSymbol(string name) =>
+            Symbol is IPythonBlockSymbol block ? FindByName(block.BlockMembers, name) : null;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 
 #nullable enable
@@ -133,5 +134,19 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
         /// <param name="name">Name of the symbol.</param>
         /// <returns>The symbol, or null.</returns>
         protected virtual IPythonSymbol? FindSymbol(string name) => null;
+
+        /// <summary>
+        /// The first of the symbols with the name.
+        /// </summary>
+        protected static IPythonSymbol? FindByName(IEnumerable<IPythonSymbol> symbols, string name)
+        {
+            foreach (var symbol in symbols)
+            {
+                if (symbol.Name == name)
+                    return symbol;
+            }
+
+            return null;
+        }
     }
 }

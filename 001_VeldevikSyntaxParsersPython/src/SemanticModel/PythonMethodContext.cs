@@ -72,18 +72,7 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
         }
 
         /// <inheritdoc/>
-        protected override IPythonSymbol? FindSymbol(string name)
-        {
-            if (Symbol is IPythonMethodSymbol symbol)
-            {
-                foreach (var parameter in symbol.Parameters)
-                {
-                    if (parameter.Name == name)
-                        return parameter;
-                }
-            }
-
-            return null;
-        }
+        protected override IPythonSymbol? FindSymbol(string name) =>
+            Symbol is IPythonMethodSymbol symbol ? FindByName(symbol.Parameters, name) : null;
     }
 }

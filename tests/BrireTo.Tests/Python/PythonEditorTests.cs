@@ -24,6 +24,8 @@ namespace BrireTo.Tests.Python
             string file = Path.Combine(folder.FullName, "strategy.py");
             File.WriteAllText(file,
                 "class Greeter(object):\n" +
+                "    \"\"\"Says\n" +
+                "    hello.\"\"\"\n" +
                 "    def greet(self, greeting):\n" +
                 "        return greeting  # said\n" +
                 "\n" +
@@ -56,6 +58,8 @@ namespace BrireTo.Tests.Python
 
                     Assert.Equal(Style("Reswords"), Colour("class"));
                     Assert.Equal(Style("Strings"), Colour("\"world\""));
+                    // the second line of a triple-quoted string, lexed in the state the first left
+                    Assert.Equal(Style("Strings"), Colour("hello."));
                     Assert.Equal(Style("Comments"), Colour("# said"));
                     // names the parser's semantic model bound to a class or a method
                     Assert.Equal(Style("Types"), Colour("Greeter()"));
