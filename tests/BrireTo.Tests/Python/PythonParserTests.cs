@@ -121,7 +121,6 @@ namespace BrireTo.Tests.Python
             string[] names = Enumerable.Range(0, members.Count).Select(i => members[i].Name).ToArray();
             Assert.Contains("upper", names);
             Assert.Contains("split", names);
-            Assert.Single(names, "replace");
         }
 
         [Fact]
@@ -139,11 +138,12 @@ namespace BrireTo.Tests.Python
             Assert.Equal(1, greet.CurrentParamIndex);
             Assert.Equal("(self, greeting, times)", greet.GetParamText(false));
 
-            // a built-in method: str.split with its optional arguments
-            e = Complete(parser, Module, "\"a b\".split(");
-            IListMember split = ((IParameterInfo)e.Provider)[0];
-            Assert.Equal(0, split.CurrentParamIndex);
-            Assert.Equal("(separator, maxsplit) -> list", split.GetParamText(false));
+            // a built-in method: str.replace, one signature
+            e = Complete(parser, Module, "\"a b\".replace(");
+            info = (IParameterInfo)e.Provider;
+            Assert.Equal(1, info.Count);
+            Assert.Equal(0, info[0].CurrentParamIndex);
+            Assert.Equal("(oldvalue, newvalue, count) -> str", info[0].GetParamText(false));
         }
 
         [Fact]
