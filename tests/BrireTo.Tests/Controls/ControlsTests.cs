@@ -98,6 +98,7 @@ namespace BrireTo.Tests.Controls
         public void QuoteMonitorShowsBidsAndAsksAsTheyArrive()
         {
             var monitor = new QuoteMonitor();
+            monitor.Init(framework, null);
             monitor.Init(venue, venue, null, new BrireTo.InstrumentList { msft }, false);
             Assert.Equal(new[] { msft }, venue.Subscribed);
 
