@@ -1,7 +1,6 @@
 namespace BrireTo.IB
 {
     using BrireTo.IB.Logging;
-    using BrireTo.IB.Sockets;
     using BrireTo.ProviderStorage;
     using System;
     using System.Collections.Concurrent;
@@ -13,6 +12,9 @@ namespace BrireTo.IB
     using BrireTo;
     using BrireTo.IB.Design;
     using BrireTo.IB.Messages;
+    using MessageId = BrireTo.IB.IncomingMessageType;
+    using OrderStatus = BrireTo.OrderStatus;
+    using OrderType = BrireTo.OrderType;
 
     public class IBTWS : Provider, IExecutionProvider, IHistoricalDataProvider, IInstrumentProvider
     {
@@ -222,7 +224,7 @@ namespace BrireTo.IB
                     contract.SecType = "STK";
                     break;
             }
-            contract.Multiplier = instrument.GetFactor().ToString(CultureInfo.InvariantCulture);
+            contract.Multiplier = instrument.GetFactor(id).ToString(CultureInfo.InvariantCulture);
             contract.Exchange = instrument.GetExchange(id);
             if (contract.Exchange.Contains("|"))
             {
@@ -1476,7 +1478,7 @@ namespace BrireTo.IB
                 {
                     DateTime dt = DateTime.ParseExact(item.Date, timeFormat, CultureInfo.InvariantCulture);
                     var bar = new Bar(dt, dt.AddSeconds(record.Request.BarSize.Value), record.Request.Instrument.Id, BarType.Time, record.Request.BarSize.Value,
-                        item.Open, item.High, item.Low, item.Close, (decimal)item.Volume, 0);
+                        item.Open, item.High, item.Low, item.Close, item.Volume, 0);
                     objects.Add(bar);
                 }
                 var data = new HistoricalData()

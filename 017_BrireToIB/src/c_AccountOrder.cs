@@ -3,6 +3,8 @@ using BrireTo.IB.Messages;
 
 namespace BrireTo.IB
 {
+	using Order = BrireTo.IB.Messages.Order;
+
 	/// <summary>
 	/// One order reported for an account, with its contract and state.
 	/// </summary>

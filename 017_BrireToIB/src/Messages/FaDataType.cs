@@ -2,8 +2,8 @@ namespace BrireTo.IB.Messages
 {
     internal class FaDataType
     {
-        public const int GROUPS = 1;
-        public const int PROFILES = 2;
-        public const int ALIASES = 3;
+        public const int Groups = 1;
+        public const int Profiles = 2;
+        public const int Aliases = 3;
     }
 }

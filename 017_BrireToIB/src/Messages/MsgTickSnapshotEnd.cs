@@ -4,7 +4,7 @@ namespace BrireTo.IB.Messages
     class MsgTickSnapshotEnd : IncomingMessage
     {
         public MsgTickSnapshotEnd()
-            : base((int)IncomingMessageId.TickSnapshotEnd)
+            : base((int)IB.IncomingMessageType.TickSnapshotEnd)
         { }
 
         public int ReqId { get; private set; }

@@ -6,7 +6,7 @@ namespace BrireTo.IB.Messages
     [System.Reflection.Obfuscation(Exclude = true)]
     class MsgTickString : MsgTickBase
     {
-        public MsgTickString() : base((int)IncomingMessageId.TickString) { }
+        public MsgTickString() : base((int)IB.IncomingMessageType.TickString) { }
 
         /// <summary>
         /// Gets the string value of the tick.

@@ -71,6 +71,7 @@ namespace BrireTo
         Stop = 2,
         StopLimit = 3,
         MarketOnClose = 4,
+        Close = MarketOnClose,
         MarketWithLeftOverAsLimit = 5,
         Pegged = 6,
         Peg = Pegged,
