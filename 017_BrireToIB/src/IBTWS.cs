@@ -593,7 +593,7 @@ namespace BrireTo.IB
                 }
             }
         }
-        bool useMonitoredAccount;
+        bool useMonitoredAccount = true;
         volatile bool ordersDownloaded;
 
         [Category(CATEGORY_ACCOUNT), DefaultValue(false), Description("Wait Account data on connect. Only used with enabled UseMonitoredAccount")]

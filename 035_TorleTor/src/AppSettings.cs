@@ -15,6 +15,9 @@ namespace TorleTor
             StreamHost = settings["StreamHost"];
             if (int.TryParse(settings["StreamPort"], out int port))
                 StreamPort = port;
+            TwsHost = settings["TwsHost"];
+            if (int.TryParse(settings["TwsPort"], out int twsPort))
+                TwsPort = twsPort;
         }
 
         /// <summary>
@@ -27,5 +30,11 @@ namespace TorleTor
         /// </summary>
         public string StreamHost { get; set; }
         public int StreamPort { get; set; }
+
+        /// <summary>
+        /// Host and port of TWS (provider 4); null and 0 leave the provider's own.
+        /// </summary>
+        public string TwsHost { get; set; }
+        public int TwsPort { get; set; }
     }
 }

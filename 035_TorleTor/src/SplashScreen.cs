@@ -75,6 +75,16 @@ namespace TorleTor
             if (Global.AppSettings.StreamPort > 0)
                 stream.Port = Global.AppSettings.StreamPort;
             Global.Framework.ProviderManager.AddProvider(stream);
+
+            // IB (4) beside it, with its saved settings; the TWS host and port in the program's
+            // settings, when given, point it at that TWS.
+            var ib = new BrireTo.IB.IBTWS(Global.Framework);
+            Global.Framework.ProviderManager.LoadSettings(ib);
+            if (!string.IsNullOrEmpty(Global.AppSettings.TwsHost))
+                ib.Host = Global.AppSettings.TwsHost;
+            if (Global.AppSettings.TwsPort > 0)
+                ib.Port = Global.AppSettings.TwsPort;
+            Global.Framework.ProviderManager.AddProvider(ib);
         }
 
         private void Task_AddLoggers()
