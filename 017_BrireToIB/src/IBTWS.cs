@@ -16,7 +16,7 @@ namespace BrireTo.IB
     using OrderStatus = BrireTo.OrderStatus;
     using OrderType = BrireTo.OrderType;
 
-    public class IBTWS : Provider, IExecutionProvider, IHistoricalDataProvider, IInstrumentProvider
+    public class IBTWS : Provider, IDataProvider, IExecutionProvider, IHistoricalDataProvider, IInstrumentProvider
     {
         internal void OnMessage(IncomingMessage message)
         {

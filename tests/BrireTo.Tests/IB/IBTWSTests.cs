@@ -42,7 +42,7 @@ namespace BrireTo.Tests.IB
             Framework.EventManager.Dispatcher.Trade += (sender, trade) => trades.Add(trade);
             var provider = Connect();
 
-            provider.Subscribe(new Instrument(InstrumentType.Stock, "AAPL") { Id = 7 });
+            Framework.SubscriptionManager.Subscribe(provider, new Instrument(InstrumentType.Stock, "AAPL") { Id = 7 });
 
             var bid = bids.Next();
             var ask = asks.Next();
@@ -52,7 +52,7 @@ namespace BrireTo.Tests.IB
             Assert.Equal(bid.Price + 0.01, trade.Price, 6);
             bids.Next();
 
-            provider.Subscribe(new Instrument(InstrumentType.Stock, "NOPE") { Id = 8 });
+            Framework.SubscriptionManager.Subscribe(provider, new Instrument(InstrumentType.Stock, "NOPE") { Id = 8 });
             var error = Errors.Next(p => p.Code == 200);
             Assert.Equal("No security definition has been found for the request", error.Text);
         }
