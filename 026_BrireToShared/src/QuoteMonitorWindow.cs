@@ -10,6 +10,7 @@ namespace BrireTo.Shared
 		  InitializeComponent();
 		  quoteMonitor.ViewChart += new OrderBookEventHandler(QuoteMonitor_ViewChart);
 		  quoteMonitor.ViewOrderBook += new OrderBookEventHandler(QuoteMonitor_ViewOrderBook);
+		  quoteMonitor.ViewNewOrderForm += new NewOrderFormEventHandler(QuoteMonitor_ViewNewOrderForm);
 		}
 
 		protected override void OnInit()
@@ -81,6 +82,11 @@ namespace BrireTo.Shared
 		private void QuoteMonitor_ViewOrderBook(object sender, OrderBookEventArgs args)
 		{
 		  Global.DockManager.Open(typeof(OrderBookWindow), args);
+		}
+
+		private void QuoteMonitor_ViewNewOrderForm(object sender, NewOrderFormEventArgs args)
+		{
+		  ((PersistentWindow)Global.DockManager.Open(typeof(NewOrderWindow), args.GetGUIDstring())).SetArgs(args);
 		}
 
 		private void QuoteMonitor_ViewChart(object sender, OrderBookEventArgs args)

@@ -105,6 +105,10 @@ namespace BrireTo.Tests.Shell
             var view = (GridView)Find<GridControl>(book.Control).MainView;
             Assert.True(ShellTestSupport.WaitFor(() => view.RowCount == 2, 5));
             Assert.Equal(new object[] { 101.0, 99.0 }, new[] { 0, 1 }.Select(i => view.GetRowCellValue(i, "Price")));
+
+            // its New Order item opens the order form for the selected instrument
+            Find<ListView>(quotes).ContextMenuStrip.Items[2].PerformClick();
+            Assert.Equal("MSFT", manager.GetDockControls().OfType<NewOrderWindow>().Single().Text.Split('#')[0]);
         }
 
         [Fact]
