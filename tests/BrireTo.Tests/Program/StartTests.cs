@@ -42,6 +42,7 @@ namespace BrireTo.Tests.Program
                 Assert.IsType<DatabaseInstrumentServer>(instruments.Server);
                 if (instruments.Get("GBPUSD") == null)
                     instruments.Add(new Instrument(InstrumentType.FX, "GBPUSD"));
+                Directory.CreateDirectory(AppDataFolders.Config.FullName);
                 File.WriteAllText(Path.Combine(AppDataFolders.Config.FullName, "QuoteMonitor_Brireto Stream.txt"), "GBPUSD");
 
                 form = new MainForm();
