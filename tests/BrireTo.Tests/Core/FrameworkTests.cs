@@ -82,9 +82,9 @@ namespace BrireTo.Tests.Core
                 TimeInForce.GoodTillCancel, TimeInForce.ImmediateOrCancel, TimeInForce.FillOrKill, TimeInForce.GoodTillDate, TimeInForce.AtTheClose,
                 ExecType.New, ExecType.Trade, ExecType.Cancelled, ExecType.CancelReject, ExecType.ReplaceReject, ExecutionCommandType.Send, ExecutionCommandType.Replace,
                 InstrumentType.Stock, InstrumentType.Future, InstrumentType.Bond, InstrumentType.FX, InstrumentType.MultiLeg, InstrumentType.Commodity, InstrumentType.Crypto,
-                RequestResult.Completed, RequestResult.Rejected, AccountDataType.AccountOrder, TxType.Withdraw };
+                RequestResult.Completed, RequestResult.Rejected, AccountDataType.AccountOrder, TxType.Withdraw, OrderType.MarketOnClose, OrderType.Pegged };
             Assert.Equal("New PartiallyFilled Filled Cancelled Time Disconnected Connecting Connected Disconnecting GoodTillCancel ImmediateOrCancel FillOrKill GoodTillDate AtTheClose " +
-                "New Trade Cancelled CancelReject ReplaceReject Send Replace Stock Future Bond FX MultiLeg Commodity Crypto Completed Rejected AccountOrder Withdraw",
+                "New Trade Cancelled CancelReject ReplaceReject Send Replace Stock Future Bond FX MultiLeg Commodity Crypto Completed Rejected AccountOrder Withdraw MarketOnClose Pegged",
                 string.Join(" ", values.Select(p => p.ToString())));
         }
 
