@@ -18,9 +18,9 @@ namespace TorleTor
         }
 
         /// <summary>
-        /// The .NET SDK folder pattern the splash screen looks for, e.g. 8.0.*.
+        /// The .NET SDK folder pattern the splash screen looks for, e.g. 10.0.*.
         /// </summary>
-        public string SDKVersion { get; set; } = "8.0.*";
+        public string SDKVersion { get; set; } = "10.0.*";
 
         /// <summary>
         /// Host and port of the stream server (provider 47); null and 0 leave the provider's own.

@@ -4,6 +4,7 @@ using BrireTo.Shared;
 using BrireTo.Shared.QuantController;
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -92,10 +93,9 @@ namespace TorleTor
             string sdkVersion = Global.AppSettings.SDKVersion;
 
             bool sdkFound = false;
-            // Only the default 64-bit install path is searched; SDKs installed elsewhere are
-            // reported as missing.
-            var dotnetDir = new DirectoryInfo(@"C:\Program Files\dotnet\sdk");
-            if (dotnetDir.Exists)
+            // The SDK folder of the dotnet command on the path, the one that builds the solutions.
+            var dotnetDir = GetSdkDirectory();
+            if (dotnetDir != null && dotnetDir.Exists)
             {
                 // The version setting is used as a search pattern, and the highest matching
                 // version wins: with a pattern such as 3.1.*, folders 3.1.201 and 3.1.426 give
@@ -134,6 +134,29 @@ namespace TorleTor
                         MessageBoxIcon.Warning
                     );
                 });
+            }
+        }
+
+        /// <summary>
+        /// The folder that dotnet --list-sdks names ("10.0.401 [/usr/share/dotnet/sdk]"); null
+        /// when there is no dotnet command or it lists no SDK.
+        /// </summary>
+        private static DirectoryInfo GetSdkDirectory()
+        {
+            try
+            {
+                var info = new ProcessStartInfo("dotnet", "--list-sdks") { UseShellExecute = false, RedirectStandardOutput = true, CreateNoWindow = true };
+                using (var process = Process.Start(info))
+                {
+                    string line = process.StandardOutput.ReadLine();
+                    process.WaitForExit();
+                    int start = line == null ? -1 : line.IndexOf('[');
+                    return start < 0 ? null : new DirectoryInfo(line.Substring(start + 1).TrimEnd(']'));
+                }
+            }
+            catch (Win32Exception)
+            {
+                return null;
             }
         }
 

@@ -96,10 +96,13 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of SVG images, indexed like an ImageList.</summary>
-    public class SvgImageCollection : System.ComponentModel.Component
+    public class SvgImageCollection : System.ComponentModel.Component, System.ComponentModel.ISupportInitialize
     {
         public SvgImageCollection() { }
         public SvgImageCollection(System.ComponentModel.IContainer container) { container?.Add(this); }
+
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
 
         public Size ImageSize { get; set; } = new Size(16, 16);
         public SvgImageList Images { get; } = new SvgImageList();

@@ -2,17 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Microsoft.Build.Construction;
 
 namespace TorleTor.Projects
 {
     /// <summary>
     /// One project entry of a solution file: its type, name, path and GUID as the solution names
-    /// them, its ProjectSection blocks, and (for C# and Python projects) the project file loaded
-    /// through MSBuild, whose items the Solution Explorer shows.
+    /// them, its ProjectSection blocks, and (for C# and Python projects) the project file opened
+    /// through MSBuild, whose own items the Solution Explorer shows. The file is read as written,
+    /// not evaluated: evaluating an SDK-style project needs the SDK's resolvers, which only load
+    /// in the SDK's own runtime.
     /// </summary>
     class Project
     {
-        private Microsoft.Build.Evaluation.Project msbuildProject;
+        private ProjectRootElement msbuildProject;
 
         public Project(Solution solution, Guid typeGuid, string name, string relativePath, Guid guid)
         {
@@ -57,7 +60,7 @@ namespace TorleTor.Projects
         }
 
         /// <summary>
-        /// The items of the loaded project file (none before Load).
+        /// The items the project file itself lists (none before Load).
         /// </summary>
         public IEnumerable<ProjectItem> ProjectItems
         {
@@ -65,7 +68,7 @@ namespace TorleTor.Projects
             {
                 if (msbuildProject == null)
                     return new ProjectItem[0];
-                return msbuildProject.Items.Where(p => !p.IsImported).Select(p => new ProjectItem(this, p)).ToArray();
+                return msbuildProject.Items.Select(p => new ProjectItem(this, p)).ToArray();
             }
         }
 
@@ -75,15 +78,16 @@ namespace TorleTor.Projects
         public void Load(FileInfo file, Microsoft.Build.Evaluation.ProjectCollection collection)
         {
             File = file;
-            msbuildProject = collection.LoadProject(file.FullName);
-            if (Guid == Guid.Empty && Guid.TryParse(msbuildProject.GetPropertyValue("ProjectGuid"), out Guid guid))
+            msbuildProject = ProjectRootElement.Open(file.FullName, collection);
+            string projectGuid = msbuildProject.Properties.LastOrDefault(p => p.Name == "ProjectGuid")?.Value;
+            if (Guid == Guid.Empty && Guid.TryParse(projectGuid, out Guid guid))
                 Guid = guid;
         }
 
         public void Unload(Microsoft.Build.Evaluation.ProjectCollection collection)
         {
             if (msbuildProject != null)
-                collection.UnloadProject(msbuildProject);
+                collection.TryUnloadProject(msbuildProject);
             msbuildProject = null;
         }
 
@@ -94,12 +98,12 @@ namespace TorleTor.Projects
 
         public IList<ProjectItem> AddItem(string itemType, string include, params KeyValuePair<string, string>[] metadata)
         {
-            return msbuildProject.AddItem(itemType, include, metadata).Select(p => new ProjectItem(this, p)).ToList();
+            return new List<ProjectItem> { new ProjectItem(this, msbuildProject.AddItem(itemType, include, metadata)) };
         }
 
         public void RemoveItem(ProjectItem item)
         {
-            msbuildProject.RemoveItem(item.Item);
+            item.Item.Parent.RemoveChild(item.Item);
         }
 
         public override string ToString()
@@ -113,17 +117,17 @@ namespace TorleTor.Projects
     /// </summary>
     class ProjectItem
     {
-        public ProjectItem(Project project, Microsoft.Build.Evaluation.ProjectItem item)
+        public ProjectItem(Project project, ProjectItemElement item)
         {
             Project = project;
             Item = item;
         }
 
         public Project Project { get; private set; }
-        internal Microsoft.Build.Evaluation.ProjectItem Item { get; private set; }
+        internal ProjectItemElement Item { get; private set; }
 
         public string ItemType => Item.ItemType;
-        public string Include => Item.EvaluatedInclude;
+        public string Include => Item.Include;
 
         /// <summary>
         /// The file name, e.g. "Strategy.cs" for "Strategies\Strategy.cs".
@@ -134,7 +138,7 @@ namespace TorleTor.Projects
 
         public string GetMetadataValue(string name)
         {
-            return Item.GetMetadataValue(name);
+            return Item.Metadata.LastOrDefault(p => p.Name == name)?.Value ?? string.Empty;
         }
 
         /// <summary>

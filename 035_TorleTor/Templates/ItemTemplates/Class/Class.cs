@@ -1,0 +1,6 @@
+namespace $rootnamespace$
+{
+    public class $safeitemname$
+    {
+    }
+}

@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BrireTo.Controls;
+using BrireTo.Docking.WinForms;
+using BrireTo.Shared;
+using BrireTo.Shared.UI.Components;
+using BrireTo.Tests.Shell;
+using DevExpress.XtraTreeList.Nodes;
+using TorleTor;
+using TorleTor.Projects;
+using TorleTor.Projects.UI;
+using Xunit;
+
+namespace BrireTo.Tests.Program
+{
+    using Global = TorleTor.Global;
+
+    /// <summary>
+    /// Issue 14's jobs: solutions made from the shipped templates, changed and built through the
+    /// solution manager and runner as the main form joins them, on the SDK the splash screen finds;
+    /// the dialogs they open are answered as a user would.
+    /// </summary>
+    [Collection("Shell")]
+    public class SolutionTests : IDisposable
+    {
+        private readonly Form host = new Form { Size = new Size(1000, 800) };
+        private readonly string name = "Test" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public SolutionTests()
+        {
+            Global.Setup = new TorleTor.SetupInfo();
+            Global.AppSettings = new AppSettings();
+            Global.MSBuildOptions = new MSBuildOptions();
+            var splash = new TorleTor.SplashScreen();
+            foreach (var task in new[] { "Task_InstallFrameworkAssembly", "Task_SetEnvironmentVariables" })
+                typeof(TorleTor.SplashScreen).GetMethod(task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(splash, null);
+            splash.Dispose();
+            host.Show();
+            Global.MainForm = host;
+            Global.DockManager = new DockManager(host);
+            Global.ToolWindowManager = new ToolWindowManager(Global.DockManager);
+            Global.TimerManager = new TimerManager();
+            Global.SolutionManager = new SolutionManager();
+            Global.SolutionRunner = new SolutionRunner();
+            Global.EditorManager = new EditorManager();
+        }
+
+        public void Dispose()
+        {
+            if (Global.SolutionManager.ActiveSolution != null)
+                Global.SolutionManager.CloseSolution();
+            Global.DockManager.CloseAll(true);
+            host.Dispose();
+            Global.MainForm = null;
+            Global.DockManager = null;
+            var folder = new DirectoryInfo(Path.Combine(Global.Setup.Folders.Solutions.FullName, name));
+            if (folder.Exists)
+                folder.Delete(true);
+        }
+
+        /// <summary>
+        /// Answers the next dialog of type T that shows, from within its modal loop.
+        /// </summary>
+        private static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(p => p.Visible && (ready == null || ready(p)));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Picks a solution template by name in the New Solution dialog and names the solution.
+        /// </summary>
+        private void NewSolution(string template)
+        {
+            Answer<NewSolutionForm>(form =>
+            {
+                var templates = ShellTestSupport.GetField<TreeListBase>(form, "ltvProjectTemplates1");
+                templates.FocusedNode = templates.Nodes.Cast<TreeListNode>().Single(p => ((TreeNodeBase)p).Text == template);
+                ShellTestSupport.GetField<DevExpress.XtraEditors.TextEdit>(form, "tbxSolutionName").Text = name;
+                form.DialogResult = DialogResult.OK;
+            }, form => ShellTestSupport.GetField<TreeListBase>(form, "ltvProjectTemplates1").Nodes.Count > 0);
+            Global.SolutionManager.CreateNewSolution();
+        }
+
+        private static void AnswerListNameForm<T>(string item, string text) where T : ListNameForm
+        {
+            Answer<T>(form =>
+            {
+                var list = ShellTestSupport.GetField<ListBox>(form, "lbxItems");
+                if (item != null)
+                    list.SelectedItem = item;
+                ShellTestSupport.GetField<TextBox>(form, "tbxName").Text = text;
+                form.DialogResult = DialogResult.OK;
+            });
+        }
+
+        /// <summary>
+        /// The nodes of the Solution Explorer, depth first.
+        /// </summary>
+        private static TreeNodeBase[] TreeNodes()
+        {
+            var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
+            var nodes = new List<TreeNodeBase>();
+            void Add(IEnumerable<TreeListNode> children)
+            {
+                foreach (TreeNodeBase node in children)
+                {
+                    nodes.Add(node);
+                    Add(node.Nodes.Cast<TreeListNode>());
+                }
+            }
+            Add(ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").Nodes.Cast<TreeListNode>());
+            return nodes.ToArray();
+        }
+
+        private static string[] TreeTexts() => TreeNodes().Select(p => p.Text).ToArray();
+
+        /// <summary>
+        /// The splash screen finds the SDK dotnet lists; a new solution from the strategy template
+        /// holds the strategy project as its start-up project, builds (the compile table and the
+        /// result name its assembly, which holds the scenario) and reopens, start-up project and
+        /// all, from the recent solutions saved to solutions.recent.xml.
+        /// </summary>
+        [Fact]
+        public void StrategySolutionBuildsAndReopensFromRecentSolutions()
+        {
+            Assert.StartsWith(Global.AppSettings.SDKVersion.TrimEnd('*'), Global.MSBuildOptions.SDKVersion);
+            Assert.True(File.Exists(Environment.GetEnvironmentVariable("MSBUILD_EXE_PATH")));
+
+            NewSolution("Strategy Solution");
+            Solution solution = Global.SolutionManager.ActiveSolution;
+            Assert.Equal(name, solution.Name);
+            Project project = Assert.Single(solution.Projects);
+            Assert.Equal(name, project.Name);
+            Assert.True(project.IsStartUp);
+            Assert.NotEqual(Guid.Empty, project.Guid);
+            Assert.Contains("MyScenario.cs", TreeTexts());
+
+            BuildResult result = Global.SolutionRunner.Build();
+            Assert.NotNull(result);
+            Assert.Equal(name, result.StartupAssembly.GetName().Name);
+            Assert.Equal(Global.SolutionRunner.CompileTable[name], result.StartupAssembly.Location);
+            Type scenario = result.StartupAssembly.GetTypes().Single(p => p.BaseType == typeof(Scenario));
+            Assert.NotNull(scenario.GetConstructor(new[] { typeof(Framework) }));
+
+            Global.SolutionManager.CloseSolution();
+            Assert.Null(Global.SolutionManager.ActiveSolution);
+            RecentSolution recent = new SolutionManager().GetRecentSolutions().First(p => p.Name == name);
+            Global.SolutionManager.OpenSolution(recent);
+            Project reopened = Assert.Single(Global.SolutionManager.ActiveSolution.Projects);
+            Assert.Equal(project.Guid, reopened.Guid);
+            Assert.True(reopened.IsStartUp);
+        }
+
+        /// <summary>
+        /// An empty solution gets a project, a folder and a class in it from the Solution
+        /// Explorer's dialogs, and the project becomes the start-up project; it builds. A broken
+        /// class fails the build: nothing is returned and the error list names the error. Deleting
+        /// the class takes its file and its item away.
+        /// </summary>
+        [Fact]
+        public void ProjectFolderAndClassAddedToAnEmptySolutionBuildUntilTheClassBreaks()
+        {
+            NewSolution("Empty Solution");
+            Solution solution = Global.SolutionManager.ActiveSolution;
+            Assert.Empty(solution.Projects);
+
+            AnswerListNameForm<NewProjectForm>("Strategy", "Alpha");
+            Global.SolutionManager.AddNewProject();
+            Project project = Assert.Single(solution.Projects);
+            Assert.True(project.IsStartUp);
+            Global.SolutionManager.SetAsStartUpProject(project);
+            Assert.Equal(new[] { project.Guid.ToString("B").ToUpper() }, File.ReadAllLines(Path.ChangeExtension(solution.File.FullName, ".Flow.suo")));
+
+            AnswerListNameForm<NewProjectFolderForm>(null, "Signals");
+            Global.SolutionManager.AddNewProjectFolder(project, new string[0]);
+            AnswerListNameForm<NewProjectItemForm>("Class", "Cross.cs");
+            Global.SolutionManager.AddNewProjectItem(project, new[] { "Signals" });
+            string classFile = Path.Combine(project.File.DirectoryName, "Signals", "Cross.cs");
+            Assert.Contains("class Cross", File.ReadAllText(classFile));
+            Assert.Subset(new HashSet<string>(TreeTexts()), new HashSet<string> { "Alpha", "Signals", "Cross.cs" });
+
+            Assert.NotNull(Global.SolutionRunner.Build());
+
+            File.WriteAllText(classFile, File.ReadAllText(classFile).Replace("class Cross", "class Cross : Missing"));
+            Assert.Null(Global.SolutionRunner.Build());
+            var errors = (ErrorListWindow)Global.DockManager.GetDockControls().Single(p => p is ErrorListWindow);
+            ListViewItem error = ShellTestSupport.GetField<ListView>(errors, "listView").Items.Cast<ListViewItem>().First();
+            Assert.Equal(new[] { "Error", "CS0246", "Cross.cs" }, new[] { error.SubItems[0].Text, error.SubItems[1].Text, error.SubItems[3].Text });
+
+            ProjectItem item = TreeNodes().OfType<CompileNode>().Single(p => p.Text == "Cross.cs").Item;
+            Answer<Form>(form => form.DialogResult = DialogResult.Yes, form => form.Text == "Delete");
+            Global.SolutionManager.DeleteProjectItem(item);
+            Assert.False(File.Exists(classFile));
+            Assert.DoesNotContain("Cross.cs", File.ReadAllText(project.File.FullName));
+            Assert.DoesNotContain("Cross.cs", TreeTexts());
+        }
+    }
+}
