@@ -156,6 +156,11 @@ namespace TorleTor.Projects
                 parameters[guid.Key] = guid.Value.ToString("D").ToUpper();
 
             var directory = new DirectoryInfo(Path.Combine(solutionDirectory.FullName, projectName));
+            if (directory.Exists)
+            {
+                results.Errors = new[] { string.Format("The folder {0} already exists.", directory.Name) };
+                return results;
+            }
             try
             {
                 var projectFile = TemplateParameters.Copy(template.File, content.Project.File, projectName + Path.GetExtension(content.Project.File),

@@ -166,8 +166,9 @@ namespace BrireTo.Tests.Program
         }
 
         /// <summary>
-        /// An empty solution gets a project, a folder and a class in it from the Solution
-        /// Explorer's dialogs, and the project becomes the start-up project; it builds. A broken
+        /// An empty solution gets a project (a second one of the same name is refused), a folder
+        /// and a class in it from the Solution Explorer's dialogs, and the project becomes the
+        /// start-up project; it builds. A broken
         /// class fails the build: nothing is returned and the error list names the error. Deleting
         /// the class takes its file and its item away.
         /// </summary>
@@ -182,6 +183,10 @@ namespace BrireTo.Tests.Program
             Global.SolutionManager.AddNewProject();
             Project project = Assert.Single(solution.Projects);
             Assert.True(project.IsStartUp);
+            AnswerListNameForm<NewProjectForm>("Strategy", "Alpha");
+            Answer<Form>(form => form.DialogResult = DialogResult.OK, form => form.Text == "Error");
+            Global.SolutionManager.AddNewProject();
+            Assert.Single(solution.Projects);
             Global.SolutionManager.SetAsStartUpProject(project);
             Assert.Equal(new[] { project.Guid.ToString("B").ToUpper() }, File.ReadAllLines(Path.ChangeExtension(solution.File.FullName, ".Flow.suo")));
 

@@ -128,7 +128,17 @@ namespace TorleTor.Projects.UI
 
         public BrowseAssemblyCacheForm() : base("Add Reference", true, false, true)
         {
-            assemblies = AssemblyCache.GetAssemblies().OrderBy(p => p.Name).ToArray();
+            try
+            {
+                assemblies = AssemblyCache.GetAssemblies().OrderBy(p => p.Name).ToArray();
+            }
+            catch (DllNotFoundException)
+            {
+                // The cache is read through Windows' fusion.dll, which Mono lacks: the list stays
+                // empty, and Browse adds an assembly by its file.
+                assemblies = new AssemblyInfo[0];
+                Text = "Add Reference: the assembly cache cannot be read here";
+            }
             foreach (var assembly in assemblies)
                 lbxItems.Items.Add(assembly.DisplayName);
             UpdateOKButtonStatus();
