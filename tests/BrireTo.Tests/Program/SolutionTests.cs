@@ -166,6 +166,23 @@ namespace BrireTo.Tests.Program
         }
 
         /// <summary>
+        /// The splash screen warns when no SDK that dotnet lists matches the version setting, and
+        /// names none.
+        /// </summary>
+        [Fact]
+        public void SplashWarnsWhenNoListedSdkMatchesTheVersionSetting()
+        {
+            Global.AppSettings = new AppSettings { SDKVersion = "1.0.*" };
+            Global.MSBuildOptions = new MSBuildOptions();
+            bool warned = false;
+            Answer<Form>(form => { warned = true; form.DialogResult = DialogResult.OK; }, form => form.Text == "Warning");
+            using (var splash = new TorleTor.SplashScreen())
+                typeof(TorleTor.SplashScreen).GetMethod("Task_SetEnvironmentVariables", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(splash, null);
+            Assert.True(warned);
+            Assert.Null(Global.MSBuildOptions.SDKVersion);
+        }
+
+        /// <summary>
         /// An empty solution gets a project (a second one of the same name is refused), a folder
         /// and a class in it from the Solution Explorer's dialogs, and the project becomes the
         /// start-up project; it builds. A broken
