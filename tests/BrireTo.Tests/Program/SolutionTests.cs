@@ -58,6 +58,7 @@ namespace BrireTo.Tests.Program
             host.Dispose();
             Global.MainForm = null;
             Global.DockManager = null;
+            Global.ToolWindowManager = null;
             var folder = new DirectoryInfo(Path.Combine(Global.Setup.Folders.Solutions.FullName, name));
             if (folder.Exists)
                 folder.Delete(true);
