@@ -187,7 +187,7 @@ namespace BrireTo.Tests.Program
         /// An empty solution gets a project (a second one of the same name is refused), a folder
         /// and a class in it from the Solution Explorer's dialogs, and the project becomes the
         /// start-up project; it builds. A broken
-        /// class fails the build: nothing is returned and the error list names the error. Deleting
+        /// class fails the build: nothing is returned and the error list names the error, once. Deleting
         /// the class takes its file and its item away.
         /// </summary>
         [Fact]
@@ -221,7 +221,7 @@ namespace BrireTo.Tests.Program
             File.WriteAllText(classFile, File.ReadAllText(classFile).Replace("class Cross", "class Cross : Missing"));
             Assert.Null(Global.SolutionRunner.Build());
             var errors = (ErrorListWindow)Global.DockManager.GetDockControls().Single(p => p is ErrorListWindow);
-            ListViewItem error = ShellTestSupport.GetField<ListView>(errors, "listView").Items.Cast<ListViewItem>().First();
+            ListViewItem error = Assert.Single(ShellTestSupport.GetField<ListView>(errors, "listView").Items.Cast<ListViewItem>());
             Assert.Equal(new[] { "Error", "CS0246", "Cross.cs" }, new[] { error.SubItems[0].Text, error.SubItems[1].Text, error.SubItems[3].Text });
 
             ProjectItem item = TreeNodes().OfType<CompileNode>().Single(p => p.Text == "Cross.cs").Item;
