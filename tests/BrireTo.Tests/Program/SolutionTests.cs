@@ -133,7 +133,7 @@ namespace BrireTo.Tests.Program
         /// The splash screen finds the SDK dotnet lists; a new solution from the strategy template
         /// holds the strategy project as its start-up project, builds (the compile table and the
         /// result name its assembly, which holds the scenario) and reopens, start-up project and
-        /// all, from the recent solutions saved to solutions.recent.xml.
+        /// all, from the recent solutions saved to solutions.recent.xml, and opens by its path.
         /// </summary>
         [Fact]
         public void StrategySolutionBuildsAndReopensFromRecentSolutions()
@@ -164,7 +164,18 @@ namespace BrireTo.Tests.Program
             Project reopened = Assert.Single(Global.SolutionManager.ActiveSolution.Projects);
             Assert.Equal(project.Guid, reopened.Guid);
             Assert.True(reopened.IsStartUp);
+
+            Answer<Form>(form =>
+            {
+                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = solution.File.FullName;
+                Descendants(form).OfType<Button>().First(p => p.Text == "Open").PerformClick();
+            }, form => form.Text == "Open");
+            Global.SolutionManager.OpenSolution();
+            Assert.NotSame(reopened, Assert.Single(Global.SolutionManager.ActiveSolution.Projects));
+            Assert.Equal(solution.File.FullName, Global.SolutionManager.ActiveSolution.File.FullName);
         }
+
+        private static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         /// <summary>
         /// The splash screen warns when no SDK that dotnet lists matches the version setting, and
