@@ -178,6 +178,33 @@ namespace BrireTo.Tests.Program
         private static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         /// <summary>
+        /// Export SellSide on a project that is not the start-up project builds the solution and
+        /// copies that project's assembly, which holds a sell-side strategy, where the user saves it.
+        /// </summary>
+        [Fact]
+        public void ExportSellSideCopiesTheAssemblyOfTheChosenProject()
+        {
+            NewSolution("Strategy Solution");
+            AnswerListNameForm<NewProjectForm>("Strategy", "Seller");
+            Global.SolutionManager.AddNewProject();
+            Project seller = Global.SolutionManager.ActiveSolution.Projects.Single(p => p.Name == "Seller");
+            Assert.False(seller.IsStartUp);
+            File.AppendAllText(Path.Combine(seller.File.DirectoryName, "MyStrategy.cs"),
+                "namespace Seller { public class Quotes : BrireTo.Strategy_.SellSideStrategy_ { public Quotes(BrireTo.Framework f, string n) : base(f, n) { } } }");
+
+            var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
+            ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").SelectedNode = TreeNodes().OfType<ProjectNode>().Single(p => p.Project == seller);
+            string target = Path.Combine(Global.Setup.Folders.Solutions.FullName, name, "Exported.dll");
+            Answer<Form>(form =>
+            {
+                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = target;
+                Descendants(form).OfType<Button>().First(p => p.Text == "Save").PerformClick();
+            }, form => form.Text == "Save As");
+            typeof(SolutionExplorerWindow).GetMethod("ctxProject_ExportSellSide_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+            Assert.Equal("Seller", AssemblyName.GetAssemblyName(target).Name);
+        }
+
+        /// <summary>
         /// The splash screen warns when no SDK that dotnet lists matches the version setting, and
         /// names none.
         /// </summary>
