@@ -96,6 +96,19 @@ namespace BrireTo.Tests.Program
             Global.SolutionManager.CreateNewSolution();
         }
 
+        /// <summary>
+        /// Types a path into the file name box of the next file dialog with that title and
+        /// presses its button.
+        /// </summary>
+        private static void AnswerFileDialog(string title, string button, string path)
+        {
+            Answer<Form>(form =>
+            {
+                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Descendants(form).OfType<Button>().First(p => p.Text == button).PerformClick();
+            }, form => form.Text == title);
+        }
+
         private static void AnswerListNameForm<T>(string item, string text) where T : ListNameForm
         {
             Answer<T>(form =>
@@ -165,11 +178,7 @@ namespace BrireTo.Tests.Program
             Assert.Equal(project.Guid, reopened.Guid);
             Assert.True(reopened.IsStartUp);
 
-            Answer<Form>(form =>
-            {
-                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = solution.File.FullName;
-                Descendants(form).OfType<Button>().First(p => p.Text == "Open").PerformClick();
-            }, form => form.Text == "Open");
+            AnswerFileDialog("Open", "Open", solution.File.FullName);
             Global.SolutionManager.OpenSolution();
             Assert.NotSame(reopened, Assert.Single(Global.SolutionManager.ActiveSolution.Projects));
             Assert.Equal(solution.File.FullName, Global.SolutionManager.ActiveSolution.File.FullName);
@@ -195,11 +204,7 @@ namespace BrireTo.Tests.Program
             var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
             ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").SelectedNode = TreeNodes().OfType<ProjectNode>().Single(p => p.Project == seller);
             string target = Path.Combine(Global.Setup.Folders.Solutions.FullName, name, "Exported.dll");
-            Answer<Form>(form =>
-            {
-                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = target;
-                Descendants(form).OfType<Button>().First(p => p.Text == "Save").PerformClick();
-            }, form => form.Text == "Save As");
+            AnswerFileDialog("Save As", "Save", target);
             typeof(SolutionExplorerWindow).GetMethod("ctxProject_ExportSellSide_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
             Assert.Equal("Seller", AssemblyName.GetAssemblyName(target).Name);
         }
