@@ -1,4 +1,3 @@
-using QuickFix.Fields;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -88,11 +88,11 @@ namespace BrireTo.KRN
             }
             finally
             {
-                WriteToLog(this, Providers.LogType.HTTP, $@"{(int?)code} {uri}");
+                WriteToLog(this, LogType.HTTP, $@"{(int?)code} {uri}");
                 // Response bodies of POST requests are never logged, because they carry balances
                 // and the socket token. Only the status line is written for them.
                 if (content != null && http.Method != HttpMethod.Post.Method)
-                    WriteToLog(this, Providers.LogType.HTTP, content);
+                    WriteToLog(this, LogType.HTTP, content);
             }
         }
         private T HttpGet<T>(string urn) => DeserializeHttpResponse<T>(HttpRequest(urn, HttpMethod.Get.Method));
@@ -990,12 +990,12 @@ namespace BrireTo.KRN
         }
         private void SocketManager_SocketError(object sender, SocketErrorEventArgs e)
         {
-            WriteToLog(e.Socket, Providers.LogType.ERROR, $@"{e.Exception}");
+            WriteToLog(e.Socket, LogType.ERROR, $@"{e.Exception}");
             EmitError(e.Exception);
         }
         private void SocketManager_SocketInformation(object sender, SocketInformationEventArgs e)
         {
-            WriteToLog(e.Socket, Providers.LogType.INFO, e.Text);
+            WriteToLog(e.Socket, LogType.INFO, e.Text);
         }
         private void SocketManager_SocketMessage(object sender, SocketMessageEventArgs e)
         {
@@ -1236,7 +1236,7 @@ namespace BrireTo.KRN
                     }
                     break;
             }
-            WriteToLog(socket, Providers.LogType.IN, messageType, json);
+            WriteToLog(socket, LogType.IN, messageType, json);
             action?.Invoke();
             return action != null;
         }
@@ -1248,7 +1248,7 @@ namespace BrireTo.KRN
         {
             var json = JsonConvert.SerializeObject(message);
             var secret = token?.token;
-            WriteToLog(socket, Providers.LogType.OUT, string.IsNullOrEmpty(secret) ? json : json.Replace(secret, "***"));
+            WriteToLog(socket, LogType.OUT, string.IsNullOrEmpty(secret) ? json : json.Replace(secret, "***"));
             socket.SendMessage(json);
         }
         private SyncQueue_<LogEntry> logQueue;

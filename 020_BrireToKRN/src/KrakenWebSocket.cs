@@ -1,4 +1,3 @@
-using BrireTo.Utilities;
 using System;
 using System.Net.WebSockets;
 using System.Text;

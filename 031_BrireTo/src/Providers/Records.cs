@@ -69,16 +69,4 @@ namespace BrireTo.Providers
             return sortOrder == PriceSortOrder.Ascending ? x.CompareTo(y) : y.CompareTo(x);
         }
     }
-
-    /// <summary>
-    /// Kinds of provider log entries.
-    /// </summary>
-    public enum LogType
-    {
-        INFO,
-        ERROR,
-        HTTP,
-        IN,
-        OUT,
-    }
 }

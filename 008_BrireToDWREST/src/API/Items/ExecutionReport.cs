@@ -1,8 +1,9 @@
-using BrireTo.DW.REST.API.Enums;
 using System.Runtime.Serialization;
 
 namespace BrireTo.DW.REST.API.Items
 {
+    using BrireTo.DW.REST.API.Enums;
+
     /// <summary>
     /// Reply to order placement; quantities are decimal so fractional fills keep their exact value.
     /// </summary>

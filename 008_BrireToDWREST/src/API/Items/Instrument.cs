@@ -1,8 +1,9 @@
-using BrireTo.DW.REST.API.Enums;
 using System.Runtime.Serialization;
 
 namespace BrireTo.DW.REST.API.Items
 {
+    using BrireTo.DW.REST.API.Enums;
+
     /// <summary>
     /// Instrument as listed or searched; the element type of both array responses.
     /// </summary>

@@ -1,8 +1,9 @@
-using BrireTo.DW.REST.API.Enums;
 using System.Runtime.Serialization;
 
 namespace BrireTo.DW.REST.API.Items
 {
+    using BrireTo.DW.REST.API.Enums;
+
     /// <summary>
     /// Order record as returned by a status lookup; it also appears inside an Account.
     /// </summary>

@@ -1,10 +1,11 @@
-using BrireTo.DW.REST.API.Enums;
 using BrireTo.DW.REST.API.Responses;
 using System.Net.Http;
 using System.Runtime.Serialization;
 
 namespace BrireTo.DW.REST.API.Requests
 {
+    using BrireTo.DW.REST.API.Enums;
+
     /// <summary>
     /// Serialized with the JSON names given on each member as the POST body.
     /// </summary>
