@@ -343,7 +343,7 @@ namespace BrireTo.DW.REST
 
         private void OnErrorReceived(IResponse response)
         {
-            if (!(response.ApiObject is API.Items.Error error))
+            if (!(response.ApiError is API.Items.Error error))
             {
                 return;
             }

@@ -935,11 +935,11 @@ namespace BrireTo.KRN
                         }
                         // MaxRequestRate, when set, limits outgoing messages per one-second
                         // window. Null leaves the socket unthrottled.
-                        privateSocket = new KrakenWebSocket(SocketType.Private, PrivateSocketSettings.EndPoint, PrivateSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PrivateSocketSettings.MaxRequestRate.Value));
+                        privateSocket = new KrakenWebSocket(SocketType.Private, SocketScheme, PrivateSocketSettings.EndPoint, PrivateSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PrivateSocketSettings.MaxRequestRate.Value));
                     }
                     if (PublicSocketSettings.Enabled)
                     {
-                        publicSocket = new KrakenWebSocket(SocketType.Public, PublicSocketSettings.EndPoint, PublicSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PublicSocketSettings.MaxRequestRate.Value));
+                        publicSocket = new KrakenWebSocket(SocketType.Public, SocketScheme, PublicSocketSettings.EndPoint, PublicSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PublicSocketSettings.MaxRequestRate.Value));
                     }
                     var sockets = new KrakenWebSocket[] { privateSocket, publicSocket }.Where(p => p != null).ToArray();
 
@@ -1143,6 +1143,13 @@ namespace BrireTo.KRN
         public string PrivateSocketSettingsStr { get => PrivateSocketSettings.ToJson(); set => PrivateSocketSettings.FromJson(value); }
 
         const string CATEGORY_SOCKETS = "Sockets";
+        const string DEFAULT_SOCKET_SCHEME = "wss";
+        /// <summary>
+        /// The scheme the socket end points are opened with; "ws" reaches a plain local server.
+        /// </summary>
+        [Category(CATEGORY_SOCKETS)]
+        [DefaultValue(DEFAULT_SOCKET_SCHEME)]
+        public string SocketScheme { get; set; } = DEFAULT_SOCKET_SCHEME;
         [Category(CATEGORY_SOCKETS)]
         [DisplayName("Public")]
         [TypeConverter(typeof(ExpandableObjectConverter))]

@@ -13,13 +13,15 @@ namespace BrireTo.KRN
     class KrakenWebSocket
     {
         private ClientWebSocket socket;
+        private string scheme;
         private string endPoint;
         private SocketOutletValve outletValve;
         private volatile bool disposed;
 
-        public KrakenWebSocket(SocketType socketType, string endPoint, SocketOutletValve outletValve)
+        public KrakenWebSocket(SocketType socketType, string scheme, string endPoint, SocketOutletValve outletValve)
         {
             SocketType = socketType;
+            this.scheme = scheme;
             this.endPoint = endPoint;
             this.outletValve = outletValve;
             this.disposed = false;
@@ -76,7 +78,7 @@ namespace BrireTo.KRN
                     }
 
                     this.socket = new ClientWebSocket();
-                    var uri = new Uri("wss://" + this.endPoint);
+                    var uri = new Uri(this.scheme + "://" + this.endPoint);
                     OnInformation($"Connecting to {uri}");
                     await socket.ConnectAsync(uri, CancellationToken.None);
 

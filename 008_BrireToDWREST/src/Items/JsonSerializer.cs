@@ -1,35 +1,31 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization.Json;
-using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace BrireTo.DW.REST.Items
 {
     /// <summary>
-    /// JSON for the [DataContract] requests and replies of the REST interface.
+    /// JSON for the [DataContract] requests and replies of the REST interface (their DataMember
+    /// names).
     /// </summary>
     internal static class JsonSerializer
     {
-        public static string SerializeToString(object obj)
-        {
-            using (var stream = new MemoryStream())
-            {
-                new DataContractJsonSerializer(obj.GetType()).WriteObject(stream, obj);
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
-        }
+        public static string SerializeToString(object obj) => JsonConvert.SerializeObject(obj);
 
         /// <summary>
-        /// Gives null when the text is not JSON of that type (an error body, a list, plain text).
+        /// Text that is not JSON of that type gives null; a JSON list read as one object gives an
+        /// empty object, since it holds none of its fields.
         /// </summary>
         public static object Deserialize(Type type, string json)
         {
             try
             {
-                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json ?? string.Empty)))
-                    return new DataContractJsonSerializer(type).ReadObject(stream);
+                var token = JToken.Parse(json ?? string.Empty);
+                if (token.Type == JTokenType.Array && !type.IsArray)
+                    return Activator.CreateInstance(type);
+                return token.ToObject(type);
             }
-            catch (Exception)
+            catch (JsonException)
             {
                 return null;
             }
