@@ -154,6 +154,18 @@ namespace BrireTo.DW.REST
             set;
         }
 
+        /// <summary>
+        /// Whether the login asks public lookup services for this machine's address; without them
+        /// it reports the fallback address.
+        /// </summary>
+        [Category(CategoryConnection)]
+        [DefaultValue(true)]
+        public bool LookupIpAddress
+        {
+            get;
+            set;
+        }
+
         [Category(CategoryLogin)]
         public string Username
         {
@@ -191,6 +203,7 @@ namespace BrireTo.DW.REST
         private void InitSettings()
         {
             Host = string.Empty;
+            LookupIpAddress = true;
             Username = string.Empty;
             Password = string.Empty;
             AccountNo = string.Empty;

@@ -75,7 +75,7 @@ namespace BrireTo.DW.REST
 
                 _client = new HttpClient { BaseAddress = host };
 
-                var message = new CreateSessionRequest
+                var message = new CreateSessionRequest(_provider.LookupIpAddress)
                 {
                     Username = _provider.Username,
                     Password = _provider.Password

@@ -27,7 +27,7 @@ namespace BrireTo.DW.REST.API.Requests
         /// <summary>
         /// The constructor probes the network, so creating this object can block.
         /// </summary>
-        public CreateSessionRequest() : base(HttpMethod.Post)
+        public CreateSessionRequest(bool lookupIpAddress) : base(HttpMethod.Post)
         {
             AppTypeId = "2000";
             // The version of this assembly is reported as the app version.
@@ -37,14 +37,14 @@ namespace BrireTo.DW.REST.API.Requests
             OsVersion = Environment.OSVersion.Version.ToString();
             ScrRes = "1920x1080";
             // Public address lookup happens here, once, at construction.
-            IpAddress = GetIpAddress();
+            IpAddress = GetIpAddress(lookupIpAddress);
         }
 
         /// <summary>
         /// Asks each lookup service in turn and returns the first reply that parses as an IP
         /// address; a failed or malformed reply is skipped.
         /// </summary>
-        private string GetIpAddress()
+        private string GetIpAddress(bool lookup)
         {
             string[] ipServices = {
                                       "https://api.ipify.org/",
@@ -52,10 +52,10 @@ namespace BrireTo.DW.REST.API.Requests
                                       "https://wtfismyip.com/text",
                                   };
             
-            // When no network interface is up, the lookups are skipped and the fallback address is
-            // returned at once.
+            // When no network interface is up, or the lookup is off, the lookups are skipped and the
+            // fallback address is returned at once.
             bool available = System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
-            if (!available) return "1.1.1.1";
+            if (!available || !lookup) return "1.1.1.1";
             
             using (HttpClient client = new HttpClient())
             {

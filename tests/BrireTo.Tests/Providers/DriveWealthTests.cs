@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using BrireTo.DW.REST;
+using BrireTo.Tests.Stream;
+using DriveWealthServer;
+using Xunit;
+
+namespace BrireTo.Tests.Providers
+{
+    /// <summary>
+    /// The provider finds quoted instruments through Framework.Current, so these tests run alone.
+    /// </summary>
+    [CollectionDefinition(nameof(DriveWealthTests), DisableParallelization = true)]
+    public class DriveWealthCollection
+    {
+    }
+
+    /// <summary>
+    /// DriveWealth REST (81) as the framework joins it, against the DriveWealth stand-in on a free
+    /// port.
+    /// </summary>
+    [Collection(nameof(DriveWealthTests))]
+    public class DriveWealthTests : IDisposable
+    {
+        private readonly Server server = new Server(new Settings { Port = 0, QuoteIntervalMs = 50 });
+        private readonly Framework framework;
+        private readonly DriveWealth provider;
+        private readonly BlockingCollection<string> errors = new BlockingCollection<string>();
+        private readonly BlockingCollection<ExecutionReport> reports = new BlockingCollection<ExecutionReport>();
+
+        public DriveWealthTests()
+        {
+            server.Start();
+            framework = new Framework("DriveWealthTests");
+            framework.EventManager.Dispatcher.ProviderError += (sender, error) => errors.Add(error.Text);
+            framework.EventManager.Dispatcher.ExecutionReport += (sender, report) => reports.Add(report);
+            provider = new DriveWealth(framework)
+            {
+                Host = server.BaseAddress,
+                Username = "brireto",
+                Password = "brireto",
+                AccountNo = "DWTE000001",
+                UpdateInterval = 50,
+                LookupIpAddress = false,
+            };
+            framework.ProviderManager.AddProvider(provider);
+        }
+
+        private void Connect()
+        {
+            Assert.True(provider.Connect(5000), "not connected: " + string.Join("; ", errors));
+        }
+
+        private Instrument[] RequestInstruments(string filterSymbol = null)
+        {
+            var definitions = new BlockingCollection<InstrumentDefinition>();
+            var ends = new BlockingCollection<InstrumentDefinitionEnd>();
+            framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
+            framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
+            provider.Send(new InstrumentDefinitionRequest { FilterSymbol = filterSymbol });
+            Assert.Equal(RequestResult.Ok, ends.Next().Result);
+            return definitions.Next().Instruments;
+        }
+
+        private Instrument Stock(string symbol)
+        {
+            var instrument = RequestInstruments(symbol).Single();
+            framework.InstrumentManager.Add(instrument, false);
+            return instrument;
+        }
+
+        [Fact]
+        public void LogsInAndRefusesAWrongPasswordOrAccount()
+        {
+            Connect();
+            provider.Disconnect();
+            WaitFor(() => provider.Status == ProviderStatus.Disconnected);
+
+            provider.Password = "wrong";
+            Assert.False(provider.Connect(1000));
+            Assert.Equal("Invalid username or password", errors.Next());
+            WaitFor(() => provider.Status == ProviderStatus.Disconnected);
+
+            provider.Password = "brireto";
+            provider.AccountNo = "DWTE999999";
+            Assert.False(provider.Connect(1000));
+            Assert.Equal("Wrong AccountNo", errors.Next());
+            WaitFor(() => provider.Status == ProviderStatus.Disconnected);
+
+            provider.Host = "not a host";
+            provider.Username = " ";
+            provider.Connect();
+            Assert.Equal("Host does not contain valid URI", errors.Next());
+            Assert.Equal("Username is not set", errors.Next());
+        }
+
+        [Fact]
+        public void ListsAndSearchesTheInstruments()
+        {
+            Connect();
+
+            var all = RequestInstruments();
+            Assert.Equal(new[] { "AAPL", "MSFT", "SPY", "QQQ" }, all.Select(p => p.Symbol));
+            Assert.Equal(InstrumentType.ETF, all[2].Type);
+            Assert.Equal("AAPL|06926627-e950-48f3-9c53-b679f61120ec", all[0].GetSymbol(81));
+
+            var found = RequestInstruments("spy").Single();
+            Assert.Equal(("SPY", InstrumentType.ETF, "ARCA"), (found.Symbol, found.Type, found.Exchange));
+        }
+
+        [Fact]
+        public void SubscribedInstrumentGetsPolledQuotes()
+        {
+            var quotes = new BlockingCollection<Quote>();
+            framework.EventManager.Dispatcher.NewEvent += (sender, e) => { if (e is Quote quote) quotes.Add(quote); };
+            Connect();
+            var msft = Stock("MSFT");
+
+            provider.Subscribe(msft);
+
+            var first = quotes.Next();
+            Assert.Equal(msft.Id, first.Bid.InstrumentId);
+            Assert.Equal(0.02, first.Ask.Price - first.Bid.Price, 6);
+            quotes.Next();
+        }
+
+        [Fact]
+        public void MarketAndStopOrdersFillAndABuyBeyondTheCashIsRejected()
+        {
+            Connect();
+            var aapl = Stock("AAPL");
+
+            var market = new Order(provider, aapl, OrderType.Market, OrderSide.Buy, 10);
+            framework.OrderManager.Send(market);
+            Assert.Equal(ExecType.New, reports.Next().ExecType);
+            var fill = reports.Next();
+            Assert.Equal((ExecType.Trade, OrderStatus.Filled, 10m), (fill.ExecType, market.Status, market.CumQty));
+            Assert.True(fill.LastPx > 0);
+
+            var stop = new Order(provider, aapl, OrderType.Stop, OrderSide.Sell, 5) { StopPx = 1000 };
+            framework.OrderManager.Send(stop);
+            reports.Next(p => p.OrderId == stop.Id && p.ExecType == ExecType.Trade);
+            Assert.Equal(OrderStatus.Filled, stop.Status);
+
+            var tooLarge = new Order(provider, aapl, OrderType.Market, OrderSide.Buy, 100000);
+            framework.OrderManager.Send(tooLarge);
+            var rejected = reports.Next(p => p.OrderId == tooLarge.Id && p.ExecType == ExecType.Rejected);
+            Assert.Equal("Insufficient funds", rejected.Text);
+            Assert.Equal(OrderStatus.Rejected, tooLarge.Status);
+        }
+
+        [Fact]
+        public void LimitOrderWorksUntilCancelled()
+        {
+            Connect();
+            var order = new Order(provider, Stock("QQQ"), OrderType.Limit, OrderSide.Buy, 3, 1.00);
+
+            framework.OrderManager.Send(order);
+            Assert.Equal(ExecType.New, reports.Next().ExecType);
+            System.Threading.Thread.Sleep(200);
+            Assert.Equal(OrderStatus.New, order.Status);
+
+            framework.OrderManager.Replace(order, 2.00, 0, 3);
+            Assert.Equal("Command Type not supported", errors.Next());
+
+            framework.OrderManager.Cancel(order);
+            reports.Next(p => p.ExecType == ExecType.Cancelled);
+            Assert.Equal(OrderStatus.Cancelled, order.Status);
+
+            framework.OrderManager.Send(new Order(provider, new Instrument(InstrumentType.Stock, "XYZ"), OrderType.Market, OrderSide.Buy, 1));
+            Assert.Equal("InstrumentId required", errors.Next());
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var until = DateTime.Now.AddSeconds(5);
+            while (!condition() && DateTime.Now < until)
+                System.Threading.Thread.Sleep(10);
+            Assert.True(condition());
+        }
+
+        public void Dispose()
+        {
+            framework.Dispose();
+            server.Stop();
+        }
+    }
+}
