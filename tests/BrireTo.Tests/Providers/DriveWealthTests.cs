@@ -21,21 +21,20 @@ namespace BrireTo.Tests.Providers
     /// port.
     /// </summary>
     [Collection(nameof(DriveWealthTests))]
-    public class DriveWealthTests : IDisposable
+    public class DriveWealthTests : ProviderTest
     {
-        private readonly Server server = new Server(new Settings { Port = 0, QuoteIntervalMs = 50 });
-        private readonly Framework framework;
+        private readonly Server server;
         private readonly DriveWealth provider;
-        private readonly BlockingCollection<string> errors = new BlockingCollection<string>();
-        private readonly BlockingCollection<ExecutionReport> reports = new BlockingCollection<ExecutionReport>();
 
-        public DriveWealthTests()
+        public DriveWealthTests() : this(new Server(new Settings { Port = 0, QuoteIntervalMs = 50 }))
         {
+        }
+
+        private DriveWealthTests(Server server) : base("DriveWealthTests", server.Stop)
+        {
+            this.server = server;
             server.Start();
-            framework = new Framework("DriveWealthTests");
-            framework.EventManager.Dispatcher.ProviderError += (sender, error) => errors.Add(error.Text);
-            framework.EventManager.Dispatcher.ExecutionReport += (sender, report) => reports.Add(report);
-            provider = new DriveWealth(framework)
+            provider = new DriveWealth(Framework)
             {
                 Host = server.BaseAddress,
                 Username = "brireto",
@@ -44,20 +43,20 @@ namespace BrireTo.Tests.Providers
                 UpdateInterval = 50,
                 LookupIpAddress = false,
             };
-            framework.ProviderManager.AddProvider(provider);
+            Framework.ProviderManager.AddProvider(provider);
         }
 
         private void Connect()
         {
-            Assert.True(provider.Connect(5000), "not connected: " + string.Join("; ", errors));
+            Assert.True(provider.Connect(5000), "not connected: " + string.Join("; ", Errors));
         }
 
         private Instrument[] RequestInstruments(string filterSymbol = null)
         {
             var definitions = new BlockingCollection<InstrumentDefinition>();
             var ends = new BlockingCollection<InstrumentDefinitionEnd>();
-            framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
-            framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
+            Framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
+            Framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
             provider.Send(new InstrumentDefinitionRequest { FilterSymbol = filterSymbol });
             Assert.Equal(RequestResult.Ok, ends.Next().Result);
             return definitions.Next().Instruments;
@@ -66,7 +65,7 @@ namespace BrireTo.Tests.Providers
         private Instrument Stock(string symbol)
         {
             var instrument = RequestInstruments(symbol).Single();
-            framework.InstrumentManager.Add(instrument, false);
+            Framework.InstrumentManager.Add(instrument, false);
             return instrument;
         }
 
@@ -79,20 +78,20 @@ namespace BrireTo.Tests.Providers
 
             provider.Password = "wrong";
             Assert.False(provider.Connect(1000));
-            Assert.Equal("Invalid username or password", errors.Next());
+            Assert.Equal("Invalid username or password", Errors.Next());
             WaitFor(() => provider.Status == ProviderStatus.Disconnected);
 
             provider.Password = "brireto";
             provider.AccountNo = "DWTE999999";
             Assert.False(provider.Connect(1000));
-            Assert.Equal("Wrong AccountNo", errors.Next());
+            Assert.Equal("Wrong AccountNo", Errors.Next());
             WaitFor(() => provider.Status == ProviderStatus.Disconnected);
 
             provider.Host = "not a host";
             provider.Username = " ";
             provider.Connect();
-            Assert.Equal("Host does not contain valid URI", errors.Next());
-            Assert.Equal("Username is not set", errors.Next());
+            Assert.Equal("Host does not contain valid URI", Errors.Next());
+            Assert.Equal("Username is not set", Errors.Next());
         }
 
         [Fact]
@@ -113,7 +112,7 @@ namespace BrireTo.Tests.Providers
         public void SubscribedInstrumentGetsPolledQuotes()
         {
             var quotes = new BlockingCollection<Quote>();
-            framework.EventManager.Dispatcher.NewEvent += (sender, e) => { if (e is Quote quote) quotes.Add(quote); };
+            Framework.EventManager.Dispatcher.NewEvent += (sender, e) => { if (e is Quote quote) quotes.Add(quote); };
             Connect();
             var msft = Stock("MSFT");
 
@@ -132,20 +131,20 @@ namespace BrireTo.Tests.Providers
             var aapl = Stock("AAPL");
 
             var market = new Order(provider, aapl, OrderType.Market, OrderSide.Buy, 10);
-            framework.OrderManager.Send(market);
-            Assert.Equal(ExecType.New, reports.Next().ExecType);
-            var fill = reports.Next();
+            Framework.OrderManager.Send(market);
+            Assert.Equal(ExecType.New, Reports.Next().ExecType);
+            var fill = Reports.Next();
             Assert.Equal((ExecType.Trade, OrderStatus.Filled, 10m), (fill.ExecType, market.Status, market.CumQty));
             Assert.True(fill.LastPx > 0);
 
             var stop = new Order(provider, aapl, OrderType.Stop, OrderSide.Sell, 5) { StopPx = 1000 };
-            framework.OrderManager.Send(stop);
-            reports.Next(p => p.OrderId == stop.Id && p.ExecType == ExecType.Trade);
+            Framework.OrderManager.Send(stop);
+            Reports.Next(p => p.OrderId == stop.Id && p.ExecType == ExecType.Trade);
             Assert.Equal(OrderStatus.Filled, stop.Status);
 
             var tooLarge = new Order(provider, aapl, OrderType.Market, OrderSide.Buy, 100000);
-            framework.OrderManager.Send(tooLarge);
-            var rejected = reports.Next(p => p.OrderId == tooLarge.Id && p.ExecType == ExecType.Rejected);
+            Framework.OrderManager.Send(tooLarge);
+            var rejected = Reports.Next(p => p.OrderId == tooLarge.Id && p.ExecType == ExecType.Rejected);
             Assert.Equal("Insufficient funds", rejected.Text);
             Assert.Equal(OrderStatus.Rejected, tooLarge.Status);
         }
@@ -156,34 +155,20 @@ namespace BrireTo.Tests.Providers
             Connect();
             var order = new Order(provider, Stock("QQQ"), OrderType.Limit, OrderSide.Buy, 3, 1.00);
 
-            framework.OrderManager.Send(order);
-            Assert.Equal(ExecType.New, reports.Next().ExecType);
+            Framework.OrderManager.Send(order);
+            Assert.Equal(ExecType.New, Reports.Next().ExecType);
             System.Threading.Thread.Sleep(200);
             Assert.Equal(OrderStatus.New, order.Status);
 
-            framework.OrderManager.Replace(order, 2.00, 0, 3);
-            Assert.Equal("Command Type not supported", errors.Next());
+            Framework.OrderManager.Replace(order, 2.00, 0, 3);
+            Assert.Equal("Command Type not supported", Errors.Next());
 
-            framework.OrderManager.Cancel(order);
-            reports.Next(p => p.ExecType == ExecType.Cancelled);
+            Framework.OrderManager.Cancel(order);
+            Reports.Next(p => p.ExecType == ExecType.Cancelled);
             Assert.Equal(OrderStatus.Cancelled, order.Status);
 
-            framework.OrderManager.Send(new Order(provider, new Instrument(InstrumentType.Stock, "XYZ"), OrderType.Market, OrderSide.Buy, 1));
-            Assert.Equal("InstrumentId required", errors.Next());
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            var until = DateTime.Now.AddSeconds(5);
-            while (!condition() && DateTime.Now < until)
-                System.Threading.Thread.Sleep(10);
-            Assert.True(condition());
-        }
-
-        public void Dispose()
-        {
-            framework.Dispose();
-            server.Stop();
+            Framework.OrderManager.Send(new Order(provider, new Instrument(InstrumentType.Stock, "XYZ"), OrderType.Market, OrderSide.Buy, 1));
+            Assert.Equal("InstrumentId required", Errors.Next());
         }
     }
 }

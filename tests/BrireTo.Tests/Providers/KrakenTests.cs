@@ -11,27 +11,27 @@ namespace BrireTo.Tests.Providers
     /// <summary>
     /// Kraken (70) as the framework joins it, against the Kraken stand-in on a free port.
     /// </summary>
-    public class KrakenTests : IDisposable
+    public class KrakenTests : ProviderTest
     {
         private const string Key = "brireto-key";
         private const string Secret = "QnJpcmVUby1zZWNyZXQtZm9yLXRoZS1zdGFuZC1pbg==";
-        private readonly Server server = new Server(new Settings { Port = 0, QuoteIntervalMs = 50 });
-        private readonly Framework framework = new Framework("KrakenTests");
-        private readonly BlockingCollection<string> errors = new BlockingCollection<string>();
-        private readonly BlockingCollection<ExecutionReport> reports = new BlockingCollection<ExecutionReport>();
+        private readonly Server server;
         private readonly Instrument btc = new Instrument(InstrumentType.CurrencySpot, "BTCUSD") { Id = 5 };
 
-        public KrakenTests()
+        public KrakenTests() : this(new Server(new Settings { Port = 0, QuoteIntervalMs = 50 }))
         {
+        }
+
+        private KrakenTests(Server server) : base("KrakenTests", server.Stop)
+        {
+            this.server = server;
             server.Start();
-            framework.EventManager.Dispatcher.ProviderError += (sender, error) => errors.Add(error.Text);
-            framework.EventManager.Dispatcher.ExecutionReport += (sender, report) => reports.Add(report);
             btc.AltId.Add(new AltId(70, "XBT/USD", "Kraken"));
         }
 
         private Kraken CreateProvider(string key = Key, string secret = Secret)
         {
-            var provider = new Kraken(framework)
+            var provider = new Kraken(Framework)
             {
                 BaseUrl = $"http://127.0.0.1:{server.Port}/0",
                 ApiKey = key,
@@ -42,14 +42,14 @@ namespace BrireTo.Tests.Providers
             provider.PublicSocketSettings.EndPoint = $"127.0.0.1:{server.Port}";
             provider.PrivateSocketSettings.EndPoint = $"127.0.0.1:{server.Port}/auth";
             provider.PrivateSocketSettings.Enabled = true;
-            framework.ProviderManager.AddProvider(provider);
+            Framework.ProviderManager.AddProvider(provider);
             return provider;
         }
 
         private Kraken Connect()
         {
             var provider = CreateProvider();
-            Assert.True(provider.Connect(5000), "not connected: " + string.Join("; ", errors));
+            Assert.True(provider.Connect(5000), "not connected: " + string.Join("; ", Errors));
             return provider;
         }
 
@@ -57,7 +57,7 @@ namespace BrireTo.Tests.Providers
         public void ConnectsAndReportsTheBalances()
         {
             var accountData = new BlockingCollection<AccountData>();
-            framework.EventManager.Dispatcher.AccountData += (sender, data) => accountData.Add(data);
+            Framework.EventManager.Dispatcher.AccountData += (sender, data) => accountData.Add(data);
 
             Connect();
 
@@ -73,17 +73,17 @@ namespace BrireTo.Tests.Providers
         {
             var provider = CreateProvider(key: "nobody");
             Assert.False(provider.Connect(1000));
-            Assert.Equal("EAPI:Invalid key", errors.Next());
+            Assert.Equal("EAPI:Invalid key", Errors.Next());
             Assert.Equal(ProviderStatus.Disconnected, provider.Status);
 
             provider.ApiKey = Key;
             provider.ApiSecretKey = Convert.ToBase64String(new byte[] { 1, 2, 3 });
             Assert.False(provider.Connect(1000));
-            Assert.Equal("EAPI:Invalid signature", errors.Next());
+            Assert.Equal("EAPI:Invalid signature", Errors.Next());
 
             provider.ApiSecretKey = string.Empty;
             Assert.False(provider.Connect(200));
-            Assert.Equal("ApiKey and/or ApiSecretKey are not set", errors.Next());
+            Assert.Equal("ApiKey and/or ApiSecretKey are not set", Errors.Next());
         }
 
         [Fact]
@@ -91,8 +91,8 @@ namespace BrireTo.Tests.Providers
         {
             var definitions = new BlockingCollection<InstrumentDefinition>();
             var ends = new BlockingCollection<InstrumentDefinitionEnd>();
-            framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
-            framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
+            Framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
+            Framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
             var provider = CreateProvider();
 
             provider.Send(new InstrumentDefinitionRequest { FilterSymbol = "ETH" });
@@ -110,9 +110,9 @@ namespace BrireTo.Tests.Providers
             var bids = new BlockingCollection<Bid>();
             var trades = new BlockingCollection<Trade>();
             var books = new BlockingCollection<Event>();
-            framework.EventManager.Dispatcher.Bid += (sender, bid) => bids.Add(bid);
-            framework.EventManager.Dispatcher.Trade += (sender, trade) => trades.Add(trade);
-            framework.EventManager.Dispatcher.NewEvent += (sender, e) => { if (e is Level2Snapshot || e is Level2Update) books.Add(e); };
+            Framework.EventManager.Dispatcher.Bid += (sender, bid) => bids.Add(bid);
+            Framework.EventManager.Dispatcher.Trade += (sender, trade) => trades.Add(trade);
+            Framework.EventManager.Dispatcher.NewEvent += (sender, e) => { if (e is Level2Snapshot || e is Level2Update) books.Add(e); };
             var provider = Connect();
 
             provider.Subscribe(btc);
@@ -127,7 +127,7 @@ namespace BrireTo.Tests.Providers
             var unknown = new Instrument(InstrumentType.CurrencySpot, "DOGEUSD") { Id = 6 };
             unknown.AltId.Add(new AltId(70, "XDG/USD", "Kraken"));
             provider.Subscribe(unknown);
-            Assert.Equal("Subscription: trade Error: Currency pair not supported XDG/USD", errors.Next(p => p.StartsWith("Subscription")));
+            Assert.Equal("Subscription: trade Error: Currency pair not supported XDG/USD", Errors.Next(p => p.StartsWith("Subscription")));
         }
 
         [Fact]
@@ -136,10 +136,10 @@ namespace BrireTo.Tests.Providers
             var provider = Connect();
             var order = new Order(provider, btc, OrderType.Market, OrderSide.Buy, 0.5m);
 
-            framework.OrderManager.Send(order);
+            Framework.OrderManager.Send(order);
 
-            Assert.Equal(ExecType.New, reports.Next().ExecType);
-            var fill = reports.Next();
+            Assert.Equal(ExecType.New, Reports.Next().ExecType);
+            var fill = Reports.Next();
             Assert.Equal(ExecType.Trade, fill.ExecType);
             Assert.Equal(OrderStatus.Filled, order.Status);
             Assert.Equal(0.5m, order.CumQty);
@@ -151,17 +151,17 @@ namespace BrireTo.Tests.Providers
         {
             var provider = Connect();
             var order = new Order(provider, btc, OrderType.Limit, OrderSide.Buy, 0.1m, 1000);
-            framework.OrderManager.Send(order);
-            Assert.Equal(ExecType.New, reports.Next().ExecType);
+            Framework.OrderManager.Send(order);
+            Assert.Equal(ExecType.New, Reports.Next().ExecType);
 
-            framework.OrderManager.Replace(order, 1100, 0, 0.1m);
-            var refused = reports.Next();
+            Framework.OrderManager.Replace(order, 1100, 0, 0.1m);
+            var refused = Reports.Next();
             Assert.Equal(ExecType.OrderReplaceReject, refused.ExecType);
             Assert.Equal("Unsupported operation", refused.Text);
             Assert.Equal(OrderStatus.New, order.Status);
 
-            framework.OrderManager.Cancel(order);
-            Assert.Equal(ExecType.Canceled, reports.Next().ExecType);
+            Framework.OrderManager.Cancel(order);
+            Assert.Equal(ExecType.Canceled, Reports.Next().ExecType);
             Assert.Equal(OrderStatus.Cancelled, order.Status);
         }
 
@@ -171,32 +171,18 @@ namespace BrireTo.Tests.Providers
             var provider = Connect();
 
             var tooLarge = new Order(provider, btc, OrderType.Market, OrderSide.Sell, 100);
-            framework.OrderManager.Send(tooLarge);
-            Assert.Equal("EOrder:Insufficient funds", reports.Next().Text);
+            Framework.OrderManager.Send(tooLarge);
+            Assert.Equal("EOrder:Insufficient funds", Reports.Next().Text);
             Assert.Equal(OrderStatus.Rejected, tooLarge.Status);
 
             var stop = new Order(provider, btc, OrderType.Stop, OrderSide.Sell, 1) { StopPx = 100 };
-            framework.OrderManager.Send(stop);
-            Assert.Equal("Unsupported OrdType - Stop", reports.Next().Text);
+            Framework.OrderManager.Send(stop);
+            Assert.Equal("Unsupported OrdType - Stop", Reports.Next().Text);
 
             provider.Disconnect();
             WaitFor(() => provider.Status == ProviderStatus.Disconnected);
-            framework.OrderManager.Send(new Order(provider, btc, OrderType.Market, OrderSide.Buy, 1));
-            Assert.Equal("Private socket is not connected", reports.Next().Text);
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            var until = DateTime.Now.AddSeconds(5);
-            while (!condition() && DateTime.Now < until)
-                System.Threading.Thread.Sleep(10);
-            Assert.True(condition());
-        }
-
-        public void Dispose()
-        {
-            framework.Dispose();
-            server.Stop();
+            Framework.OrderManager.Send(new Order(provider, btc, OrderType.Market, OrderSide.Buy, 1));
+            Assert.Equal("Private socket is not connected", Reports.Next().Text);
         }
     }
 }
