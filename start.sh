@@ -1,7 +1,7 @@
 #!/bin/sh
-# Starts the stream server stand-in (provider 47, 127.0.0.1:2001, as TorleTor.exe.config names it)
-# and then the program under Mono; without a display, under xvfb-run. The server stops with the
-# program. Builds both first when they are not built yet.
+# Starts the stream server stand-in (provider 47, 127.0.0.1:2001, as TorleTor.exe.config names it),
+# the other stand-in servers and then the program under Mono; without a display, under xvfb-run. The
+# servers stop with the program. Builds them first when they are not built yet.
 set -e
 cd "$(dirname "$0")"
 SERVER=stubs/servers/StreamServer/bin/Debug/net48/StreamServer.exe
@@ -10,7 +10,14 @@ PROGRAM=035_TorleTor/bin/Debug/net48/TorleTor.exe
 [ -f "$PROGRAM" ] || dotnet build 035_TorleTor/TorleTor.csproj
 mono "$SERVER" --port 2001 &
 SERVER_PID=$!
-trap 'kill $SERVER_PID 2>/dev/null' EXIT INT TERM
+# The Kraken (127.0.0.1:2070) and DriveWealth (127.0.0.1:2081) stand-ins, where providers 70 and 81
+# connect (their saved settings, Setup/AppData/providers).
+for STANDIN in Kraken/bin/Debug/net48/KrakenServer.exe DriveWealth/bin/Debug/net48/DriveWealthServer.exe; do
+    [ -f "stubs/servers/$STANDIN" ] || dotnet build "stubs/servers/${STANDIN%%/*}/${STANDIN%%/*}.csproj"
+    mono "stubs/servers/$STANDIN" &
+    STANDIN_PIDS="$STANDIN_PIDS $!"
+done
+trap 'kill $SERVER_PID $STANDIN_PIDS 2>/dev/null' EXIT INT TERM
 sleep 1
 cd "$(dirname "$PROGRAM")"
 if [ -n "$DISPLAY" ]; then

@@ -75,6 +75,15 @@ namespace TorleTor
             if (Global.AppSettings.StreamPort > 0)
                 stream.Port = Global.AppSettings.StreamPort;
             Global.Framework.ProviderManager.AddProvider(stream);
+
+            // Kraken (70) and DriveWealth REST (81) with their saved settings; the first start saves
+            // those of Setup/AppData/providers (the stand-ins start.sh starts).
+            InstallFiles(new DirectoryInfo(Path.Combine(Global.Setup.Folders.AppDataSetup.FullName, "providers")), AppDataFolders.Config);
+            foreach (var provider in new BrireTo.IProvider[] { new BrireTo.KRN.Kraken(Global.Framework), new BrireTo.DW.REST.DriveWealth(Global.Framework) })
+            {
+                Global.Framework.ProviderManager.LoadSettings(provider);
+                Global.Framework.ProviderManager.AddProvider(provider);
+            }
         }
 
         private void Task_AddLoggers()
