@@ -10,6 +10,7 @@ namespace BrireTo.Shared
 		  InitializeComponent();
 		  quoteMonitor.ViewChart += new OrderBookEventHandler(QuoteMonitor_ViewChart);
 		  quoteMonitor.ViewOrderBook += new OrderBookEventHandler(QuoteMonitor_ViewOrderBook);
+		  quoteMonitor.ViewNewOrderForm += new NewOrderFormEventHandler(QuoteMonitor_ViewNewOrderForm);
 		}
 
 		protected override void OnInit()
@@ -89,6 +90,11 @@ namespace BrireTo.Shared
 		  // over only after opening.
 		  PersistentChartWindow chartWindow = (PersistentChartWindow)Global.DockManager.Open(typeof(PersistentChartWindow), args.GetGUIDstring());
 		  chartWindow.SetArgs(args);
+		}
+
+		private void QuoteMonitor_ViewNewOrderForm(object sender, NewOrderFormEventArgs args)
+		{
+		  ((PersistentWindow)Global.DockManager.Open(typeof(NewOrderWindow), args.GetGUIDstring())).SetArgs(args);
 		}
 	}
 }
