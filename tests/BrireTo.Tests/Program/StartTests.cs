@@ -38,6 +38,10 @@ namespace BrireTo.Tests.Program
                 foreach (var task in new[] { "Task_InstallAppData", "Task_InitFramework", "Task_AddProviders" })
                     typeof(TorleTor.SplashScreen).GetMethod(task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(splash, null);
                 splash.Dispose();
+                // Kraken (70) and DriveWealth REST (81) start with the settings the first start saves: the stand-ins'
+                var providers70and81 = new[] { 70, 81 }.Select(TorleTor.Global.Framework.ProviderManager.GetProvider).ToArray();
+                Assert.Equal("http://127.0.0.1:2070/0", ((BrireTo.KRN.Kraken)providers70and81[0]).BaseUrl);
+                Assert.Equal(("http://127.0.0.1:2081/v1/", false), (((BrireTo.DW.REST.DriveWealth)providers70and81[1]).Host, ((BrireTo.DW.REST.DriveWealth)providers70and81[1]).LookupIpAddress));
                 var instruments = TorleTor.Global.Framework.InstrumentManager;
                 Assert.IsType<DatabaseInstrumentServer>(instruments.Server);
                 if (instruments.Get("GBPUSD") == null)

@@ -105,6 +105,10 @@ namespace BrireTo.Tests.Shell
             var view = (GridView)Find<GridControl>(book.Control).MainView;
             Assert.True(ShellTestSupport.WaitFor(() => view.RowCount == 2, 5));
             Assert.Equal(new object[] { 101.0, 99.0 }, new[] { 0, 1 }.Select(i => view.GetRowCellValue(i, "Price")));
+
+            // and its New Order item the order window
+            Find<ListView>(quotes).ContextMenuStrip.Items[2].PerformClick();
+            Assert.Single(manager.GetDockControls(), p => p is NewOrderWindow);
         }
 
         [Fact]
