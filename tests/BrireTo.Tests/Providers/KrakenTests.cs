@@ -149,10 +149,14 @@ namespace BrireTo.Tests.Providers
         [Fact]
         public void LimitOrderRestsRefusesReplaceAndCancels()
         {
+            var openOrders = new BlockingCollection<AccountData>();
+            Framework.EventManager.Dispatcher.AccountData += (sender, data) => { if (data.Type == AccountDataType.Order) openOrders.Add(data); };
             var provider = Connect();
             var order = new Order(provider, btc, OrderType.Limit, OrderSide.Buy, 0.1m, 1000);
             Framework.OrderManager.Send(order);
             Assert.Equal(ExecType.New, Reports.Next().ExecType);
+            var open = openOrders.Next();
+            Assert.Equal((OrderStatus.New, 1000m, "XBT/USD"), ((OrderStatus)open.Fields["Order.Status"], (decimal)open.Fields["Order.Price"], open.Fields["Symbol"]));
 
             Framework.OrderManager.Replace(order, 1100, 0, 0.1m);
             var refused = Reports.Next();
@@ -163,6 +167,7 @@ namespace BrireTo.Tests.Providers
             Framework.OrderManager.Cancel(order);
             Assert.Equal(ExecType.Canceled, Reports.Next().ExecType);
             Assert.Equal(OrderStatus.Cancelled, order.Status);
+            Assert.Equal(OrderStatus.Cancelled, openOrders.Next().Fields["Order.Status"]);
         }
 
         [Fact]
