@@ -106,6 +106,12 @@ namespace BrireTo.Tests.Providers
 
             var found = RequestInstruments("spy").Single();
             Assert.Equal(("SPY", InstrumentType.ETF, "ARCA"), (found.Symbol, found.Type, found.Exchange));
+
+            var ends = new BlockingCollection<InstrumentDefinitionEnd>();
+            Framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
+            provider.Cancel("request 1");
+            var cancelled = ends.Next();
+            Assert.Equal(("request 1", RequestResult.Cancelled), (cancelled.RequestId, cancelled.Result));
         }
 
         [Fact]
@@ -169,6 +175,8 @@ namespace BrireTo.Tests.Providers
 
             Framework.OrderManager.Send(new Order(provider, new Instrument(InstrumentType.Stock, "XYZ"), OrderType.Market, OrderSide.Buy, 1));
             Assert.Equal("InstrumentId required", Errors.Next());
+            Framework.OrderManager.Send(new Order(provider, Framework.InstrumentManager["QQQ"], OrderType.Limit, OrderSide.Buy, 3, 0));
+            Assert.Equal("Invalid price", Errors.Next());
         }
     }
 }
