@@ -1,7 +1,8 @@
 #!/bin/sh
 # Starts the stream server stand-in (provider 47, 127.0.0.1:2001, as TorleTor.exe.config names it),
-# the TWS stand-in (provider 4, 127.0.0.1:7496) and then the program under Mono; without a display,
-# under xvfb-run. The servers stop with the program. Builds them first when they are not built yet.
+# the TWS stand-in (provider 4, 127.0.0.1:7496), the other stand-in servers and then the program under
+# Mono; without a display, under xvfb-run. The servers stop with the program. Builds them first when they
+# are not built yet.
 set -e
 cd "$(dirname "$0")"
 SERVER=stubs/servers/StreamServer/bin/Debug/net48/StreamServer.exe
@@ -14,7 +15,14 @@ mono "$SERVER" --port 2001 &
 SERVER_PID=$!
 mono "$TWS" --port 7496 &
 TWS_PID=$!
-trap 'kill $SERVER_PID $TWS_PID 2>/dev/null' EXIT INT TERM
+# The Kraken (127.0.0.1:2070) and DriveWealth (127.0.0.1:2081) stand-ins, where providers 70 and 81
+# connect (their saved settings, Setup/AppData/providers).
+for STANDIN in Kraken/bin/Debug/net48/KrakenServer.exe DriveWealth/bin/Debug/net48/DriveWealthServer.exe; do
+    [ -f "stubs/servers/$STANDIN" ] || dotnet build "stubs/servers/${STANDIN%%/*}/${STANDIN%%/*}.csproj"
+    mono "stubs/servers/$STANDIN" &
+    STANDIN_PIDS="$STANDIN_PIDS $!"
+done
+trap 'kill $SERVER_PID $TWS_PID $STANDIN_PIDS 2>/dev/null' EXIT INT TERM
 sleep 1
 cd "$(dirname "$PROGRAM")"
 if [ -n "$DISPLAY" ]; then

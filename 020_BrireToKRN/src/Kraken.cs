@@ -88,11 +88,11 @@ namespace BrireTo.KRN
             }
             finally
             {
-                WriteToLog(this, Providers.LogType.HTTP, $@"{(int?)code} {uri}");
+                WriteToLog(this, LogType.HTTP, $@"{(int?)code} {uri}");
                 // Response bodies of POST requests are never logged, because they carry balances
                 // and the socket token. Only the status line is written for them.
                 if (content != null && http.Method != HttpMethod.Post.Method)
-                    WriteToLog(this, Providers.LogType.HTTP, content);
+                    WriteToLog(this, LogType.HTTP, content);
             }
         }
         private T HttpGet<T>(string urn) => DeserializeHttpResponse<T>(HttpRequest(urn, HttpMethod.Get.Method));
@@ -935,11 +935,11 @@ namespace BrireTo.KRN
                         }
                         // MaxRequestRate, when set, limits outgoing messages per one-second
                         // window. Null leaves the socket unthrottled.
-                        privateSocket = new KrakenWebSocket(SocketType.Private, PrivateSocketSettings.EndPoint, PrivateSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PrivateSocketSettings.MaxRequestRate.Value));
+                        privateSocket = new KrakenWebSocket(SocketType.Private, SocketScheme, PrivateSocketSettings.EndPoint, PrivateSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PrivateSocketSettings.MaxRequestRate.Value));
                     }
                     if (PublicSocketSettings.Enabled)
                     {
-                        publicSocket = new KrakenWebSocket(SocketType.Public, PublicSocketSettings.EndPoint, PublicSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PublicSocketSettings.MaxRequestRate.Value));
+                        publicSocket = new KrakenWebSocket(SocketType.Public, SocketScheme, PublicSocketSettings.EndPoint, PublicSocketSettings.MaxRequestRate == null ? null : new SocketOutletValve(TimeSpan.FromSeconds(1), PublicSocketSettings.MaxRequestRate.Value));
                     }
                     var sockets = new KrakenWebSocket[] { privateSocket, publicSocket }.Where(p => p != null).ToArray();
 
@@ -990,12 +990,12 @@ namespace BrireTo.KRN
         }
         private void SocketManager_SocketError(object sender, SocketErrorEventArgs e)
         {
-            WriteToLog(e.Socket, Providers.LogType.ERROR, $@"{e.Exception}");
+            WriteToLog(e.Socket, LogType.ERROR, $@"{e.Exception}");
             EmitError(e.Exception);
         }
         private void SocketManager_SocketInformation(object sender, SocketInformationEventArgs e)
         {
-            WriteToLog(e.Socket, Providers.LogType.INFO, e.Text);
+            WriteToLog(e.Socket, LogType.INFO, e.Text);
         }
         private void SocketManager_SocketMessage(object sender, SocketMessageEventArgs e)
         {
@@ -1143,6 +1143,13 @@ namespace BrireTo.KRN
         public string PrivateSocketSettingsStr { get => PrivateSocketSettings.ToJson(); set => PrivateSocketSettings.FromJson(value); }
 
         const string CATEGORY_SOCKETS = "Sockets";
+        const string DEFAULT_SOCKET_SCHEME = "wss";
+        /// <summary>
+        /// The scheme the socket end points are opened with; "ws" reaches a plain local server.
+        /// </summary>
+        [Category(CATEGORY_SOCKETS)]
+        [DefaultValue(DEFAULT_SOCKET_SCHEME)]
+        public string SocketScheme { get; set; } = DEFAULT_SOCKET_SCHEME;
         [Category(CATEGORY_SOCKETS)]
         [DisplayName("Public")]
         [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -1236,7 +1243,7 @@ namespace BrireTo.KRN
                     }
                     break;
             }
-            WriteToLog(socket, Providers.LogType.IN, messageType, json);
+            WriteToLog(socket, LogType.IN, messageType, json);
             action?.Invoke();
             return action != null;
         }
@@ -1248,7 +1255,7 @@ namespace BrireTo.KRN
         {
             var json = JsonConvert.SerializeObject(message);
             var secret = token?.token;
-            WriteToLog(socket, Providers.LogType.OUT, string.IsNullOrEmpty(secret) ? json : json.Replace(secret, "***"));
+            WriteToLog(socket, LogType.OUT, string.IsNullOrEmpty(secret) ? json : json.Replace(secret, "***"));
             socket.SendMessage(json);
         }
         private SyncQueue_<LogEntry> logQueue;
