@@ -184,6 +184,29 @@ namespace BrireTo.Tests.Program
             Assert.Equal(solution.File.FullName, Global.SolutionManager.ActiveSolution.File.FullName);
         }
 
+        /// <summary>
+        /// A .py file of a project shows in the Solution Explorer; a double click opens it in the
+        /// editor with the Python parser behind it.
+        /// </summary>
+        [Fact]
+        public void PythonFileOfAProjectOpensWithTheParserBehindIt()
+        {
+            NewSolution("Strategy Solution");
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "signals.py"), "class Signal(object):\n    def fire(self):\n        pass\n");
+            project.AddItem("None", "signals.py");
+            project.Save();
+            Global.SolutionManager.OpenSolution(new SolutionManager().GetRecentSolutions().First(p => p.Name == name));
+
+            var node = TreeNodes().OfType<PyFileNode>().Single();
+            var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
+            ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").FocusedNode = node;
+            typeof(SolutionExplorerWindow).GetMethod("trvSolution_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+            var editor = Global.DockManager.GetDockControls().OfType<EditorWindow>().Single(p => p.File.Name == "signals.py");
+            Assert.IsType<Veldevik.Syntax.Parsers.Python.PythonParser>(editor.TextBox.Parser);
+            Global.EditorManager.CloseAll();
+        }
+
         private static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         /// <summary>
