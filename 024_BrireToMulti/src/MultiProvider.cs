@@ -8,7 +8,7 @@ namespace BrireTo.Multi
 	/// Joins one data provider and one execution provider under a single status; either may be
 	/// null.
 	/// </summary>
-	public abstract class MultiProvider : MultisessionProvider
+	public abstract class MultiProvider : MultisessionProvider, IDataProvider
 	{
 		#region Fields
 

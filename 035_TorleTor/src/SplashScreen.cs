@@ -75,6 +75,13 @@ namespace TorleTor
             if (Global.AppSettings.StreamPort > 0)
                 stream.Port = Global.AppSettings.StreamPort;
             Global.Framework.ProviderManager.AddProvider(stream);
+
+            // The stream's multi providers: data and execution each on a session of its own.
+            foreach (var multi in new BrireTo.ST.BriretoSTREAMmulti[] { new BrireTo.ST.BriretoSTREAMmulti(Global.Framework), new BrireTo.ST.Providers.BriretoStream1(Global.Framework), new BrireTo.ST.Providers.BriretoStream2(Global.Framework) })
+            {
+                Global.Framework.ProviderManager.LoadSettings(multi);
+                Global.Framework.ProviderManager.AddProvider(multi);
+            }
         }
 
         private void Task_AddLoggers()
