@@ -82,6 +82,10 @@ namespace TorleTor
                 Global.Framework.ProviderManager.LoadSettings(multi);
                 Global.Framework.ProviderManager.AddProvider(multi);
             }
+
+            var bloomberg = new BrireTo.BBG.API.Bloomberg(Global.Framework);
+            Global.Framework.ProviderManager.LoadSettings(bloomberg);
+            Global.Framework.ProviderManager.AddProvider(bloomberg);
         }
 
         private void Task_AddLoggers()

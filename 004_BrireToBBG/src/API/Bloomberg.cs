@@ -5,15 +5,18 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Threading;
-using Bloomberglp.Blpapi;
 using BrireTo.Providers;
-using BrireTo.Providers.FIX;
 using BrireTo.BBG.API.Design;
 using Newtonsoft.Json;
-using Event = Bloomberglp.Blpapi.Event;
 
 namespace BrireTo.BBG.API
 {
+    // inside the namespace, so that blpapi's Event and Subscription win over the framework's
+    using Bloomberglp.Blpapi;
+    using Event = Bloomberglp.Blpapi.Event;
+    // the framework names the data type of a historical data request HistoricalDataType
+    using MarketDataType = BrireTo.HistoricalDataType;
+
     public class Bloomberg : Provider, IDataProvider, IProvider, IExecutionProvider, IHistoricalDataProvider
     {
         // default (uninitialized) values
@@ -636,8 +639,9 @@ namespace BrireTo.BBG.API
         private bool ProcessGetBrokersWithAssetClass(Event @event, Message message)
         {
             bool process;
+            string @class;
             lock (brokerRequests)
-                process = brokerRequests.Remove(message.CorrelationID, out var @class);
+                process = brokerRequests.Remove(message.CorrelationID, out @class);
             if (process)
                 Brokers[@class].List = message.GetBrokers();
             return true;

@@ -1,10 +1,5 @@
 using Bloomberglp.Blpapi;
-using BrireTo.BBG.API.SchemaDefinitions;
-using BrireTo.BBG.API.SchemaDefinitions.UserFeedback;
-using QuickFix.FIX44;
 using api = Bloomberglp.Blpapi;
-using QuickFix.Fields;
-using BrireTo.FlowInterfaces;
 
 namespace BrireTo.BBG.API
 {

@@ -1,6 +1,4 @@
 using Bloomberglp.Blpapi;
-using BrireTo.BBG.API.SchemaDefinitions;
-using BrireTo.FlowInterfaces;
 using System;
 using System.Collections.Generic;
 
