@@ -64,7 +64,8 @@ namespace TorleTor
 
         /// <summary>
         /// Registers the stream provider (47) with its saved settings; the stream server's host and
-        /// port in the program's settings, when given, point it at that server.
+        /// port in the program's settings, when given, point it at that server. Beside it, with their
+        /// saved settings: the stream's multi providers (49, 60, 61) and the Bloomberg API (74).
         /// </summary>
         private void Task_AddProviders()
         {
