@@ -1185,7 +1185,9 @@ namespace BrireTo.BBG.API
         private void SessionSubscribe(Subscription subscription)
         {
             WriteToLog(subscription);
-            session.Subscribe(new List<Subscription> { subscription });
+            // Without a session (a window restored at start subscribes before the connect) nothing
+            // goes out; connecting clears the record, so a later Subscribe is sent.
+            session?.Subscribe(new List<Subscription> { subscription });
         }
 
         private void SessionCancel(CorrelationID correlationID)

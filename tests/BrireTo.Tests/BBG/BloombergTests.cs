@@ -58,10 +58,12 @@ namespace BrireTo.Tests.BBG
         }
 
         [Fact]
-        public void QuotesStopAfterUnsubscribeAndComeBackOnANewSubscription()
+        public void QuotesComeAfterTheConnectStopAfterUnsubscribeAndComeBackOnANewSubscription()
         {
             var bids = new BlockingCollection<Bid>();
             framework.EventManager.Dispatcher.Bid += (sender, bid) => bids.Add(bid);
+            // before the connect (a window restored at start) nothing goes out
+            bloomberg.Subscribe(ibm);
             Connect();
 
             bloomberg.Subscribe(ibm);

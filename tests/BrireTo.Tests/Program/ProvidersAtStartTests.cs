@@ -140,6 +140,10 @@ namespace BrireTo.Tests.Program
             var order = BuyFromNewOrderForm(framework, ibm, 74, 100);
             Assert.Equal(ExecType.New, order.Reports.First().ExecType);
 
+            // the bars go to the framework's stored series: one left by an earlier run goes first
+            Func<DataSeries> bars = () => framework.DataManager.GetDataSeries(ibm, BrireTo.Data.DataType.Bar, BarType.Time, 60);
+            if (bars() != null)
+                framework.DataManager.DeleteDataSeries(bars());
             var import = manager.Open(typeof(ImportHistoricalDataWindow), bloomberg);
             var instruments = ShellTestSupport.GetField<ListBox>(import, "lstInstruments");
             instruments.SelectedItem = ibm.Symbol;
@@ -148,8 +152,8 @@ namespace BrireTo.Tests.Program
             ShellTestSupport.GetField<DateTimePicker>(import, "dtpFrom").Value = DateTime.Today.AddHours(9.5);
             ShellTestSupport.GetField<DateTimePicker>(import, "dtpTo").Value = DateTime.Today.AddHours(16);
             ShellTestSupport.GetField<Button>(import, "btnStart").PerformClick();
-            Assert.True(ShellTestSupport.WaitFor(() => framework.DataManager.GetDataSeries(ibm, BrireTo.Data.DataType.Bar, BarType.Time, 60)?.Count == 390, 10),
-                "bars stored: " + framework.DataManager.GetDataSeries(ibm, BrireTo.Data.DataType.Bar, BarType.Time, 60)?.Count);
+            Assert.True(ShellTestSupport.WaitFor(() => bars()?.Count == 390, 10), "bars stored: " + bars()?.Count);
+            framework.DataManager.DeleteDataSeries(bars());
             bloomberg.Disconnect();
         }
     }
