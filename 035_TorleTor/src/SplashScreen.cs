@@ -64,8 +64,7 @@ namespace TorleTor
 
         /// <summary>
         /// Registers the stream provider (47) with its saved settings; the stream server's host and
-        /// port in the program's settings, when given, point it at that server. Beside it, with their
-        /// saved settings: the stream's multi providers (49, 60, 61) and the Bloomberg API (74).
+        /// port in the program's settings, when given, point it at that server.
         /// </summary>
         private void Task_AddProviders()
         {
@@ -84,6 +83,7 @@ namespace TorleTor
                 Global.Framework.ProviderManager.AddProvider(multi);
             }
 
+            // The Bloomberg API (74), on its session library.
             var bloomberg = new BrireTo.BBG.API.Bloomberg(Global.Framework);
             Global.Framework.ProviderManager.LoadSettings(bloomberg);
             Global.Framework.ProviderManager.AddProvider(bloomberg);
