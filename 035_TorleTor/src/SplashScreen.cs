@@ -95,6 +95,18 @@ namespace TorleTor
                 Global.Framework.ProviderManager.LoadSettings(provider);
                 Global.Framework.ProviderManager.AddProvider(provider);
             }
+
+            // The stream's multi providers: data and execution each on a session of its own.
+            foreach (var multi in new BrireTo.ST.BriretoSTREAMmulti[] { new BrireTo.ST.BriretoSTREAMmulti(Global.Framework), new BrireTo.ST.Providers.BriretoStream1(Global.Framework), new BrireTo.ST.Providers.BriretoStream2(Global.Framework) })
+            {
+                Global.Framework.ProviderManager.LoadSettings(multi);
+                Global.Framework.ProviderManager.AddProvider(multi);
+            }
+
+            // The Bloomberg API (74), on its session library.
+            var bloomberg = new BrireTo.BBG.API.Bloomberg(Global.Framework);
+            Global.Framework.ProviderManager.LoadSettings(bloomberg);
+            Global.Framework.ProviderManager.AddProvider(bloomberg);
         }
 
         private void Task_AddLoggers()
