@@ -408,7 +408,7 @@ namespace BrireTo.FIN
                 switch (request)
                 {
                     case HistoricalDataSingleInstrumentRequest singleRequest:
-                        switch (request.DataType)
+                        switch ((byte)request.DataType)
                         {
                             case 6: // Bar
                                 RequestHistoricalBars(singleRequest, out result, out text);
@@ -434,7 +434,7 @@ namespace BrireTo.FIN
                         break;
 
                     case HistoricalDataMultiInstrumentRequest multiRequest:
-                        if (request.DataType == 22) // Fundamentals
+                        if ((byte)request.DataType == 22) // Fundamentals
                         {
                             RequestHistoricalFundamentals(multiRequest, out result, out text);
                         }
@@ -1461,12 +1461,20 @@ namespace BrireTo.FIN
 
         #region[ Helpers ]
 
+        /// <summary>
+        /// The instruments by their symbol at this provider; one symbol can stand for several.
+        /// </summary>
+        Dictionary<string, List<Instrument>> GroupInstrumentsBySymbol(Instrument[] instruments)
+        {
+            return instruments.GroupBy(p => p.GetSymbol(Id)).ToDictionary(p => p.Key, p => p.ToList());
+        }
+
         internal static string ToString(string @string)
         {
             return @string ?? string.Empty;
         }
 
-        internal static int ToCurrencyId(string currency)
+        internal static byte ToCurrencyId(string currency)
         {
             return CurrencyId.GetId(ToString(currency));
         }

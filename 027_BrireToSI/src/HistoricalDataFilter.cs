@@ -249,6 +249,14 @@ namespace BrireTo.SI
 		}
 
 		/// <summary>
+		/// Reads back what ToJSON wrote; a key the JSON lacks keeps its value.
+		/// </summary>
+		internal void FromJSON(string json)
+		{
+			JsonConvert.PopulateObject(json, this, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+		}
+
+		/// <summary>
 		/// Returns a <see cref="System.String" /> that represents this instance.
 		/// </summary>
 		/// <returns>A <see cref="System.String" /> that represents this instance.</returns>

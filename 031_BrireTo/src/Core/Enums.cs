@@ -327,14 +327,15 @@ namespace BrireTo
         Bar = 2,
     }
 
+    // The values are the data type numbers 010 switches on (Bar 6, Fundamental 22, News 23, Snapshot 36).
     public enum HistoricalDataType : byte
     {
-        Trade = 0,
-        Quote = 1,
-        Bar = 2,
-        Fundamental = 3,
-        Snapshot = 4,
-        News = 5,
+        Trade = 4,
+        Quote = 5,
+        Bar = 6,
+        Fundamental = 22,
+        News = 23,
+        Snapshot = 36,
     }
 
     public enum AccountDataType : byte

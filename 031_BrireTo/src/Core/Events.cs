@@ -314,7 +314,7 @@ namespace BrireTo
         }
 
         public Bar(DateTime openDateTime, DateTime closeDateTime, int providerId, int instrumentId, BarType type, long size,
-            double open, double high, double low, double close, double volume, long openInt)
+            double open, double high, double low, double close, double volume, decimal openInt)
             : base(EventTypeId.Bar, closeDateTime)
         {
             OpenDateTime = openDateTime;
@@ -327,7 +327,7 @@ namespace BrireTo
             Low = low;
             Close = close;
             Volume = volume;
-            OpenInt = openInt;
+            OpenInt = (long)openInt;
         }
 
         public DateTime OpenDateTime { get; set; }

@@ -1,0 +1,2 @@
+// A namespace Livex.cs names in a using directive; nothing this part calls lives in it.
+namespace BrireTo.TradingSystem { }
