@@ -63,7 +63,7 @@ namespace BrireTo.FIN
             // string is escaped as a single value.
             var query = string.Join("&", parameters.AllKeys.Select(p => p + "=" + Uri.EscapeDataString(parameters[p])));
 
-            var url = "https://financialmodelingprep.com/api/" + apiVersion + "/" + urn + "?" + query;
+            var url = BaseURL + apiVersion + "/" + urn + "?" + query;
             // This masks the key exactly as it appears in the query, using the same escaping as
             // the query builder. If the escaping here and the escaping above ever differ, the key
             // would be written to the log unmasked.
@@ -1420,6 +1420,15 @@ namespace BrireTo.FIN
 
         [System.ComponentModel.Category(CATEGORY_AUTHENTICATION)]
         public string APIKey { get; set; }
+
+        const string DEFAULT_BASE_URL = "https://financialmodelingprep.com/api/";
+
+        /// <summary>
+        /// The service's address, up to the API version.
+        /// </summary>
+        [System.ComponentModel.Category("Http")]
+        [System.ComponentModel.DefaultValue(DEFAULT_BASE_URL)]
+        public string BaseURL { get; set; } = DEFAULT_BASE_URL;
 
         void Init_IProvider()
         {

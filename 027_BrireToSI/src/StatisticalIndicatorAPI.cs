@@ -30,6 +30,17 @@ namespace BrireTo.SI
         [PasswordPropertyText(true)]
         public string Password { get; set; }
 
+        private const string DEFAULT_REST_URL = "https://api.tradingeconomics.com/";
+        private const string DEFAULT_STREAM_URL = "wss://stream.tradingeconomics.com/";
+
+        [Category("Http")]
+        [DefaultValue(DEFAULT_REST_URL)]
+        public string RestURL { get; set; } = DEFAULT_REST_URL;
+
+        [Category("Http")]
+        [DefaultValue(DEFAULT_STREAM_URL)]
+        public string StreamURL { get; set; } = DEFAULT_STREAM_URL;
+
         private void Init_IProvider()
         {
             Username = DEFAULT_USERNAME;
@@ -221,7 +232,7 @@ namespace BrireTo.SI
             // Each value is escaped but keys are not, so keys must already be URL-safe.
             string requestParameters = string.Join("&", parameters.AllKeys.Select(p => $"{p}={Uri.EscapeDataString(parameters[p])}"));
 
-            string url = $"https://api.tradingeconomics.com/{urn}?{requestParameters}";
+            string url = $"{RestURL}{urn}?{requestParameters}";
 
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = HttpMethod.Get.Method;
@@ -1604,7 +1615,7 @@ namespace BrireTo.SI
             try
             {
                 // The credentials go in the query string of the stream URI instead of a header.
-                Uri uri = new Uri($"wss://stream.tradingeconomics.com/?client={Username}:{Password}");
+                Uri uri = new Uri($"{StreamURL}?client={Username}:{Password}");
                 socket = new ClientWebSocket();
                 socket.ConnectAsync(uri, CancellationToken.None).Wait();
 
