@@ -177,9 +177,12 @@ namespace BrireTo
             Status = ProviderStatus.Disconnected;
         }
 
+        private bool activeOrdersLinked;
+
         /// <summary>
         /// Called once the status became Connected: hands the stored order infos to the provider
-        /// and links the orders that are still active.
+        /// and, at its first connection, links the orders that are still active (those it sends
+        /// later it keeps itself across reconnections; 020 and 021 refuse an order linked twice).
         /// </summary>
         protected virtual void OnConnected()
         {
@@ -189,8 +192,9 @@ namespace BrireTo
                 if (infos.Length > 0)
                     OnGetOrdersInfo(infos);
             }
-            if (framework != null)
+            if (framework != null && !activeOrdersLinked)
             {
+                activeOrdersLinked = true;
                 foreach (var order in framework.OrderManager.Orders)
                 {
                     if (!order.IsDone && order.Provider == this)

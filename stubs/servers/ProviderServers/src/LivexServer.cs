@@ -74,6 +74,14 @@ namespace ProviderServers
         public int Port => server.Port;
         public int PushPort => ((IPEndPoint)push.LocalEndpoint).Port;
 
+        /// <summary>
+        /// How many clients the push service has.
+        /// </summary>
+        public int PushClients
+        {
+            get { lock (pushClients) return pushClients.Count; }
+        }
+
         public void Start()
         {
             running = true;
@@ -326,7 +334,8 @@ namespace ProviderServers
             };
             if (content != null)
                 envelope.Merge(content);
-            return new HttpResponse { Status = code, Body = envelope.ToString(Formatting.None) };
+            // The status is in the envelope; the HTTP answer is 200, so the client reads it.
+            return new HttpResponse { Body = envelope.ToString(Formatting.None) };
         }
     }
 }
