@@ -75,6 +75,26 @@ namespace TorleTor
             if (Global.AppSettings.StreamPort > 0)
                 stream.Port = Global.AppSettings.StreamPort;
             Global.Framework.ProviderManager.AddProvider(stream);
+            AddProviderWithAppSettings(new BrireTo.FIN.FinancialsAPI(Global.Framework));
+            AddProviderWithAppSettings(new BrireTo.SI.StatisticalIndicatorAPI(Global.Framework));
+            AddProviderWithAppSettings(new BrireTo.LVX.Livex(Global.Framework));
+        }
+
+        /// <summary>
+        /// Adds the provider with the App.config settings "provider.{id}.{property}" (the stand-ins'
+        /// addresses and keys) under its saved settings, which win.
+        /// </summary>
+        private void AddProviderWithAppSettings(BrireTo.Provider provider)
+        {
+            var prefix = "provider." + provider.Id + ".";
+            var settings = System.Configuration.ConfigurationManager.AppSettings;
+            foreach (var key in settings.AllKeys.Where(p => p.StartsWith(prefix)))
+            {
+                var property = provider.GetType().GetProperty(key.Substring(prefix.Length));
+                property?.SetValue(provider, TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(settings[key]));
+            }
+            Global.Framework.ProviderManager.LoadSettings(provider);
+            Global.Framework.ProviderManager.AddProvider(provider);
         }
 
         private void Task_AddLoggers()
