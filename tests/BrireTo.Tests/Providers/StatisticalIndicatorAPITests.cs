@@ -82,6 +82,27 @@ namespace BrireTo.Tests.Providers
         }
 
         [Fact]
+        public void ListsCountriesTheirMarketsCurrenciesAndCommodities()
+        {
+            var provider = Create();
+            provider.InstrumentFilterStr = "{\"Countries\":[\"United*\"]}";
+            var instruments = new List<Instrument>();
+            Framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => instruments.AddRange(definition.Instruments);
+            var ends = new System.Collections.Concurrent.BlockingCollection<InstrumentDefinitionEnd>();
+            Framework.EventManager.Dispatcher.InstrumentDefinitionEnd += (sender, end) => ends.Add(end);
+
+            provider.Send(new InstrumentDefinitionRequest());
+
+            Assert.Equal(RequestResult.Completed, ends.Next().Result);
+            Assert.Equal(new[] { "United Kingdom", "United States" }, instruments.Where(p => p.Type == InstrumentType.Country).Select(p => p.Symbol).OrderBy(p => p));
+            var bond = instruments.Single(p => p.Type == InstrumentType.Bond);
+            Assert.Equal("USGG10YR", bond.Symbol);
+            Assert.Equal("USGG10YR:IND", bond.GetSymbol(provider.Id));
+            Assert.Equal(new[] { "EURJPY", "EURUSD", "GBPJPY", "GBPUSD" }, instruments.Where(p => p.Type == InstrumentType.Currency).Select(p => p.Symbol).OrderBy(p => p));
+            Assert.Equal("CL1", instruments.Single(p => p.Type == InstrumentType.Commodity).Symbol);
+        }
+
+        [Fact]
         public void AnUnsupportedBarSizeFails()
         {
             var end = Request(Create(), AddInstrument(InstrumentType.Index, "UKX:IND"), HistoricalDataType.Bar, DateTime.Today, DateTime.Now, 120).End;
