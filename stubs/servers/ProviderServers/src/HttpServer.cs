@@ -143,6 +143,8 @@ namespace ProviderServers
                 if (colon > 0)
                     request.Headers[lines[i].Substring(0, colon).Trim()] = lines[i].Substring(colon + 1).Trim();
             }
+            if ("100-continue".Equals(request.Header("Expect"), StringComparison.OrdinalIgnoreCase))
+                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
             var length = int.TryParse(request.Header("Content-Length"), out var n) ? n : 0;
             var body = new byte[length];
             for (var read = 0; read < length;)
