@@ -10,6 +10,8 @@ PROGRAM=035_TorleTor/bin/Debug/net48/TorleTor.exe
 TWS=stubs/servers/TWS/bin/Debug/net48/TwsServer.exe
 [ -f "$SERVER" ] || dotnet build stubs/servers/StreamServer/StreamServer.csproj
 [ -f "$TWS" ] || dotnet build stubs/servers/TWS/TwsServer.csproj
+PROVIDERS=stubs/servers/ProviderServers/bin/Debug/net48/ProviderServers.exe
+[ -f "$PROVIDERS" ] || dotnet build stubs/servers/ProviderServers/ProviderServers.csproj
 [ -f "$PROGRAM" ] || dotnet build 035_TorleTor/TorleTor.csproj
 mono "$SERVER" --port 2001 &
 SERVER_PID=$!
@@ -22,7 +24,10 @@ for STANDIN in Kraken/bin/Debug/net48/KrakenServer.exe DriveWealth/bin/Debug/net
     mono "stubs/servers/$STANDIN" &
     STANDIN_PIDS="$STANDIN_PIDS $!"
 done
-trap 'kill $SERVER_PID $TWS_PID $STANDIN_PIDS 2>/dev/null' EXIT INT TERM
+# The stand-ins of providers 68, 67 and 76 (ports 2031-2033, push 4401, as App.config names them).
+mono "$PROVIDERS" &
+PROVIDERS_PID=$!
+trap 'kill $SERVER_PID $TWS_PID $STANDIN_PIDS $PROVIDERS_PID 2>/dev/null' EXIT INT TERM
 sleep 1
 cd "$(dirname "$PROGRAM")"
 if [ -n "$DISPLAY" ]; then

@@ -63,7 +63,7 @@ namespace BrireTo.FIN
             // string is escaped as a single value.
             var query = string.Join("&", parameters.AllKeys.Select(p => p + "=" + Uri.EscapeDataString(parameters[p])));
 
-            var url = "https://financialmodelingprep.com/api/" + apiVersion + "/" + urn + "?" + query;
+            var url = BaseURL + apiVersion + "/" + urn + "?" + query;
             // This masks the key exactly as it appears in the query, using the same escaping as
             // the query builder. If the escaping here and the escaping above ever differ, the key
             // would be written to the log unmasked.
@@ -408,7 +408,7 @@ namespace BrireTo.FIN
                 switch (request)
                 {
                     case HistoricalDataSingleInstrumentRequest singleRequest:
-                        switch (request.DataType)
+                        switch ((byte)request.DataType)
                         {
                             case 6: // Bar
                                 RequestHistoricalBars(singleRequest, out result, out text);
@@ -434,7 +434,7 @@ namespace BrireTo.FIN
                         break;
 
                     case HistoricalDataMultiInstrumentRequest multiRequest:
-                        if (request.DataType == 22) // Fundamentals
+                        if ((byte)request.DataType == 22) // Fundamentals
                         {
                             RequestHistoricalFundamentals(multiRequest, out result, out text);
                         }
@@ -1421,6 +1421,15 @@ namespace BrireTo.FIN
         [System.ComponentModel.Category(CATEGORY_AUTHENTICATION)]
         public string APIKey { get; set; }
 
+        const string DEFAULT_BASE_URL = "https://financialmodelingprep.com/api/";
+
+        /// <summary>
+        /// The service's address, up to the API version.
+        /// </summary>
+        [System.ComponentModel.Category("Http")]
+        [System.ComponentModel.DefaultValue(DEFAULT_BASE_URL)]
+        public string BaseURL { get; set; } = DEFAULT_BASE_URL;
+
         void Init_IProvider()
         {
             APIKey = string.Empty;
@@ -1461,12 +1470,20 @@ namespace BrireTo.FIN
 
         #region[ Helpers ]
 
+        /// <summary>
+        /// The instruments by their symbol at this provider; one symbol can stand for several.
+        /// </summary>
+        Dictionary<string, List<Instrument>> GroupInstrumentsBySymbol(Instrument[] instruments)
+        {
+            return instruments.GroupBy(p => p.GetSymbol(Id)).ToDictionary(p => p.Key, p => p.ToList());
+        }
+
         internal static string ToString(string @string)
         {
             return @string ?? string.Empty;
         }
 
-        internal static int ToCurrencyId(string currency)
+        internal static byte ToCurrencyId(string currency)
         {
             return CurrencyId.GetId(ToString(currency));
         }
