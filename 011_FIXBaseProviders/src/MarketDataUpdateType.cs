@@ -1,1 +1,1 @@
-using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum MarketDataUpdateType { FullRefresh, IncrementalRefresh } }
+using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum MarketDataUpdateType { FullRefresh, IncrementalRefresh, Full = FullRefresh } }

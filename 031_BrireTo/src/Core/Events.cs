@@ -144,6 +144,12 @@ namespace BrireTo
             get { return fields ?? (fields = new ObjectTable()); }
             set { fields = value; }
         }
+
+        public object this[int index]
+        {
+            get { return Fields[index]; }
+            set { Fields[index] = value; }
+        }
     }
 
     public class Tick : DataObject
@@ -346,14 +352,12 @@ namespace BrireTo
 
     public class Level2 : Tick
     {
-        public new const byte TypeId = EventTypeId.Level2;
-
-        public Level2() : base(TypeId)
+        public Level2() : base(EventTypeId.Level2)
         {
         }
 
         public Level2(DateTime dateTime, int providerId, int instrumentId, double price, decimal size, Level2Side side, Level2UpdateAction action, int position)
-            : base(TypeId, dateTime, DateTime.MinValue, providerId, instrumentId, price, size)
+            : base(EventTypeId.Level2, dateTime, DateTime.MinValue, providerId, instrumentId, price, size)
         {
             Side = side;
             Action = action;
@@ -771,12 +775,12 @@ namespace BrireTo
         public OnLogin(DateTime dateTime) : base(EventTypeId.OnLogin)
         {
             DateTime = dateTime;
-            GUID = Guid.NewGuid();
+            GUID = Guid.NewGuid().ToString();
         }
 
         public DateTime DateTime { get; set; }
         public int Id { get; set; }
-        public Guid GUID { get; set; }
+        public string GUID { get; set; }
         public string ProductName { get; set; }
         public string UserName { get; set; }
         public string Password { get; set; }

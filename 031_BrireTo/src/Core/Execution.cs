@@ -256,6 +256,23 @@ namespace BrireTo
             }
         }
 
+        /// <summary>
+        /// A report answering a command, with the command's order terms.
+        /// </summary>
+        public ExecutionReport(ExecutionCommand command) : base(TypeId, command.DateTime)
+        {
+            CopyFrom(command);
+            ordType = command.OrdType;
+            side = command.Side;
+            timeInForce = command.TimeInForce;
+            expireTime = command.ExpireTime;
+            price = command.Price;
+            stopPx = command.StopPx;
+            ordQty = command.Qty;
+            if (command.Order != null)
+                ordStatus = command.Order.Status;
+        }
+
         public ExecutionReport(ExecutionReport report) : base(TypeId, report.DateTime)
         {
             CopyFrom(report);

@@ -255,7 +255,7 @@ namespace BrireTo
         private OrderBook GetBook(int instrumentId, int providerId)
         {
             if (!books.TryGetValue((instrumentId, providerId), out OrderBook book))
-                books[(instrumentId, providerId)] = book = new OrderBook(instrumentId, providerId);
+                books[(instrumentId, providerId)] = book = new OrderBook(providerId, instrumentId);
             return book;
         }
 
@@ -357,9 +357,7 @@ namespace BrireTo
             {
                 if (!books.TryGetValue((instrumentId, providerId), out OrderBook book))
                     return null;
-                var update = book.GetUpdate(lastSnapshot, depth);
-                lastSnapshot = book.GetSnapshot(depth);
-                return update;
+                return book.GetUpdate(depth, ref lastSnapshot);
             }
         }
 
@@ -387,7 +385,7 @@ namespace BrireTo
         private readonly SortedDictionary<double, decimal> bids = new SortedDictionary<double, decimal>(Comparer<double>.Create((a, b) => b.CompareTo(a)));
         private readonly SortedDictionary<double, decimal> asks = new SortedDictionary<double, decimal>();
 
-        public OrderBook(int instrumentId, int providerId)
+        public OrderBook(int providerId, int instrumentId)
         {
             InstrumentId = instrumentId;
             ProviderId = providerId;
@@ -448,11 +446,36 @@ namespace BrireTo
             return new Level2Snapshot(DateTime, ProviderId, InstrumentId, bidLevels, askLevels);
         }
 
+        public void Set(Level2Update update)
+        {
+            Update(update);
+        }
+
         public Quote GetQuote()
         {
-            var bid = bids.Count > 0 ? new Bid(DateTime, ProviderId, InstrumentId, bids.First().Key, bids.First().Value) : null;
-            var ask = asks.Count > 0 ? new Ask(DateTime, ProviderId, InstrumentId, asks.First().Key, asks.First().Value) : null;
+            return GetQuote(0);
+        }
+
+        /// <summary>
+        /// The bid and ask at the given level (0 is the best).
+        /// </summary>
+        public Quote GetQuote(int level)
+        {
+            var bidLevel = bids.Skip(level).Take(1).ToList();
+            var askLevel = asks.Skip(level).Take(1).ToList();
+            var bid = bidLevel.Count > 0 ? new Bid(DateTime, ProviderId, InstrumentId, bidLevel[0].Key, bidLevel[0].Value) : null;
+            var ask = askLevel.Count > 0 ? new Ask(DateTime, ProviderId, InstrumentId, askLevel[0].Key, askLevel[0].Value) : null;
             return bid == null && ask == null ? null : new Quote(bid, ask);
+        }
+
+        /// <summary>
+        /// The entries since the given snapshot, which then becomes the current book.
+        /// </summary>
+        public Level2Update GetUpdate(int depth, ref Level2Snapshot snapshot)
+        {
+            var update = GetUpdate(snapshot, depth);
+            snapshot = GetSnapshot(depth);
+            return update;
         }
 
         /// <summary>

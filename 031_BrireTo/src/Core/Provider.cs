@@ -68,6 +68,7 @@ namespace BrireTo
         protected Framework framework;
         protected bool enabled = true;
         protected BrireTo.ProviderStorage.IProviderStorage providerStorage;
+        protected readonly object sync = new object();
 
         private ProviderStatus status = ProviderStatus.Disconnected;
 

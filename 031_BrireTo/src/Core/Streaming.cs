@@ -305,8 +305,8 @@ namespace BrireTo
 
             // session
             m.Add(new DelegateStreamer<OnLogin>(EventTypeId.OnLogin,
-                (r, s, v) => new OnLogin(DateTime.FromBinary(r.ReadInt64())) { Id = r.ReadInt32(), GUID = new Guid(r.ReadBytes(16)), ProductName = ReadString(r), UserName = ReadString(r), Password = ReadString(r), Account = ReadString(r) },
-                (w, s, o) => { w.Write(o.DateTime.ToBinary()); w.Write(o.Id); w.Write(o.GUID.ToByteArray()); WriteString(w, o.ProductName); WriteString(w, o.UserName); WriteString(w, o.Password); WriteString(w, o.Account); }));
+                (r, s, v) => new OnLogin(DateTime.FromBinary(r.ReadInt64())) { Id = r.ReadInt32(), GUID = ReadString(r), ProductName = ReadString(r), UserName = ReadString(r), Password = ReadString(r), Account = ReadString(r) },
+                (w, s, o) => { w.Write(o.DateTime.ToBinary()); w.Write(o.Id); WriteString(w, o.GUID); WriteString(w, o.ProductName); WriteString(w, o.UserName); WriteString(w, o.Password); WriteString(w, o.Account); }));
             m.Add(new DelegateStreamer<OnLogout>(EventTypeId.OnLogout,
                 (r, s, v) => new OnLogout(DateTime.FromBinary(r.ReadInt64())) { ProductName = ReadString(r), UserName = ReadString(r), Reason = ReadString(r) },
                 (w, s, o) => { w.Write(o.DateTime.ToBinary()); WriteString(w, o.ProductName); WriteString(w, o.UserName); WriteString(w, o.Reason); }));

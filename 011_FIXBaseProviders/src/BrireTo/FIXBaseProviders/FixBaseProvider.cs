@@ -9,7 +9,7 @@ using BrireTo.FIXBaseProviders.Items;
 using BrireTo.FIXBaseProviders.Sessions;
 using BrireTo.FIXBaseProviders.Xml;
 using QuickFix;
-using Dictionary = QuickFix.Dictionary;
+using Dictionary = QuickFix.SettingsDictionary;
 
 namespace BrireTo.FIXBaseProviders
 {
@@ -848,7 +848,7 @@ namespace BrireTo.FIXBaseProviders
 
         #endregion
 
-        protected FixTakerProvider(Framework framework, TA application, FixConnectionType connectionType) : base(framework, application, connectionType)
+        protected FixTakerProvider(Framework framework, TA application, FixConnectionType connectionType = FixConnectionType.Initiator) : base(framework, application, connectionType)
         {
         }
 

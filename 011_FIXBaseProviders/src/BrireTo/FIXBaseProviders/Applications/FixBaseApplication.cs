@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using BrireTo.FIXBaseProviders.Constants;
-using BrireTo.FIXBaseProviders.Reporting;
 using BrireTo.FIXBaseProviders.Sessions;
 using QuickFix;
 using QuickFix.Fields;

@@ -883,9 +883,9 @@ namespace BrireTo.FIXBaseProviders.Applications {
 			return msg;
 		}
 		protected virtual Message GetBusinessMessageReject(SellSideProviderError error, string msgType, string msgNum) {
-			int refSeqNum;
+			ulong refSeqNum;
 			// A missing or unparsable sequence number becomes 0.
-			int.TryParse(msgNum ?? String.Empty, out refSeqNum);
+			ulong.TryParse(msgNum ?? String.Empty, out refSeqNum);
 			const int businessRejectReason = 0;
 
 			var message = GetMessage("j");

@@ -402,12 +402,12 @@ namespace BrireTo.FIXBaseProviders.Applications
 		/// </summary>
 		protected override Event OnMessageReject(QuickFix.Message message)
 		{
-			return GetExecutionReportFromReject(message) ?? ParseMessageReject(message);
+			return (Event)GetExecutionReportFromReject(message) ?? ParseMessageReject(message);
 		}
 
 		protected override Event OnBusinessMessageReject(QuickFix.Message message)
 		{
-			return GetExecutionReportFromReject(message) ?? ParseBusinessMessageReject(message);
+			return (Event)GetExecutionReportFromReject(message) ?? ParseBusinessMessageReject(message);
 		}
 
 		private ExecutionReport GetExecutionReportFromReject(Message message)

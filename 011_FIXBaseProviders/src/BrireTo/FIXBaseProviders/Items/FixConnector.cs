@@ -2,10 +2,12 @@ using BrireTo.FIXBaseProviders.Constants;
 using QuickFix;
 using QuickFix.Transport;
 
-using FileLogFactory = QuickFix.FileLogFactory;
-using ILog = QuickFix.ILog;
-using ILogFactory = QuickFix.ILogFactory;
-using ScreenLogFactory = QuickFix.ScreenLogFactory;
+using QuickFix.Logger;
+using QuickFix.Store;
+using FileLogFactory = QuickFix.Logger.FileLogFactory;
+using ILog = QuickFix.Logger.ILog;
+using ILogFactory = QuickFix.Logger.ILogFactory;
+using ScreenLogFactory = QuickFix.Logger.ScreenLogFactory;
 
 namespace BrireTo.FIXBaseProviders.Items
 {
@@ -42,13 +44,13 @@ namespace BrireTo.FIXBaseProviders.Items
 					// message factory built above are not passed in.
 					_initiator = settings.Get().Has("FileLogPath")
 						? new SocketInitiator(application, storeFactory, settings, logFactory, messageFactory)
-						: new SocketInitiator(application, storeFactory, settings);
+						: new SocketInitiator(application, storeFactory, settings, (ILogFactory)null);
 					_initiator.Start();
 					break;
 				case FixConnectionType.Acceptor:
 					_acceptor = settings.Get().Has("FileLogPath")
 						? new ThreadedSocketAcceptor(application, storeFactory, settings, logFactory, messageFactory)
-						: new ThreadedSocketAcceptor(application, storeFactory, settings);
+						: new ThreadedSocketAcceptor(application, storeFactory, settings, (ILogFactory)null);
 					_acceptor.Start();
 					break;
 			}

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using QuickFix;
+using QuickFix.Logger;
 using QuickFix.Fields.Converters;
 
 namespace BrireTo.FIXBaseProviders.Logging
@@ -139,6 +140,11 @@ namespace BrireTo.FIXBaseProviders.Logging
             var path = settings.GetString("FileLogPath");
 
             return new FileLogEx(sessionID, path, logFilter);
+        }
+
+        public ILog CreateNonSessionLog()
+        {
+            return new NullLog();
         }
         #endregion
     }

@@ -1,0 +1,610 @@
+// Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
+// a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
+// file, answers market data requests with snapshots and updates from a random walk, fills or
+// cancels orders, replaces them, and lists its instruments. FIX 4.2, 4.3 and 4.4 sessions.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using QuickFix;
+using QuickFix.Fields;
+using QuickFix.Logger;
+using QuickFix.Store;
+
+namespace FixVenue
+{
+    public class Venue : IApplication, IDisposable
+    {
+        private class Credentials
+        {
+            public string Username;
+            public string Password;
+            public bool PipFields;
+        }
+
+        private class VenueInstrument
+        {
+            public string Symbol;
+            public decimal Mid;
+            public decimal Pip;
+            public decimal Bid => Mid - Pip * 5;
+            public decimal Ask => Mid + Pip * 5;
+        }
+
+        private class MdSubscription
+        {
+            public SessionID SessionId;
+            public string MdReqId;
+            public VenueInstrument Instrument;
+            public bool Bids;
+            public bool Offers;
+            public bool Incremental;
+            public decimal LastBid;
+            public decimal LastAsk;
+        }
+
+        private class VenueOrder
+        {
+            public SessionID SessionId;
+            public string OrderId;
+            public string ClOrdId;
+            public string OrigClOrdId;
+            public VenueInstrument Instrument;
+            public char Side;
+            public char OrdType;
+            public decimal Qty;
+            public decimal Price;
+            public decimal CumQty;
+            public decimal AvgPx;
+            public bool Done;
+        }
+
+        private const decimal QuoteSize = 1000000m;
+
+        private readonly int port;
+        private readonly string dataDictionaryFolder;
+        private readonly Dictionary<SessionID, Credentials> sessions = new Dictionary<SessionID, Credentials>();
+        private readonly Dictionary<string, VenueInstrument> instruments = new Dictionary<string, VenueInstrument>();
+        private readonly List<MdSubscription> subscriptions = new List<MdSubscription>();
+        private readonly List<VenueOrder> orders = new List<VenueOrder>();
+        private readonly object sync = new object();
+        private readonly Random random = new Random();
+        private ThreadedSocketAcceptor acceptor;
+        private Timer timer;
+        private int nextId;
+
+        public Venue(int port, string sessionsFile, string instrumentsFile, string dataDictionaryFolder)
+        {
+            this.port = port;
+            this.dataDictionaryFolder = dataDictionaryFolder;
+            foreach (var line in ReadLines(sessionsFile))
+            {
+                var id = new SessionID(line[0], line[1], line[2]);
+                sessions[id] = new Credentials
+                {
+                    Username = line[3] == "-" ? null : line[3],
+                    Password = line[4] == "-" ? null : line[4],
+                    PipFields = line.Length > 5 && line[5] == "pips",
+                };
+            }
+            foreach (var line in ReadLines(instrumentsFile))
+            {
+                instruments[line[0]] = new VenueInstrument
+                {
+                    Symbol = line[0],
+                    Mid = decimal.Parse(line[1], CultureInfo.InvariantCulture),
+                    Pip = decimal.Parse(line[2], CultureInfo.InvariantCulture),
+                };
+            }
+        }
+
+        /// <summary>
+        /// Ticks of the random walk, in milliseconds.
+        /// </summary>
+        public int TickInterval { get; set; } = 250;
+
+        private static IEnumerable<string[]> ReadLines(string path)
+        {
+            return File.ReadAllLines(path)
+                .Select(l => l.Trim())
+                .Where(l => l.Length > 0 && !l.StartsWith("#"))
+                .Select(l => l.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        public void Start()
+        {
+            var settings = new SessionSettings();
+            var defaults = new SettingsDictionary();
+            defaults.SetString("ConnectionType", "acceptor");
+            defaults.SetString("SocketAcceptHost", "127.0.0.1");
+            defaults.SetLong("SocketAcceptPort", port);
+            defaults.SetString("StartTime", "00:00:00");
+            defaults.SetString("EndTime", "00:00:00");
+            defaults.SetString("UseDataDictionary", "Y");
+            defaults.SetString("ValidateUserDefinedFields", "N");
+            defaults.SetString("ValidateFieldsOutOfOrder", "N");
+            defaults.SetString("ValidateFieldsHaveValues", "N");
+            defaults.SetString("AllowUnknownMsgFields", "Y");
+            defaults.SetString("ResetOnLogon", "Y");
+            defaults.SetString("ResetOnDisconnect", "Y");
+            settings.Set(defaults);
+            foreach (var id in sessions.Keys)
+            {
+                var dictionary = new SettingsDictionary();
+                dictionary.SetString("DataDictionary", Path.Combine(dataDictionaryFolder, id.BeginString.Replace(".", "") + ".xml"));
+                settings.Set(id, dictionary);
+            }
+            acceptor = new ThreadedSocketAcceptor(this, new MemoryStoreFactory(), settings, (ILogFactory)null);
+            acceptor.Start();
+            timer = new Timer(_ => Tick(), null, TickInterval, TickInterval);
+        }
+
+        public void Stop()
+        {
+            timer?.Dispose();
+            timer = null;
+            acceptor?.Stop();
+            acceptor?.Dispose();
+            acceptor = null;
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+
+        private string NextId()
+        {
+            return Interlocked.Increment(ref nextId).ToString(CultureInfo.InvariantCulture);
+        }
+
+        #region IApplication
+
+        public void FromAdmin(Message message, SessionID sessionId)
+        {
+            if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
+                return;
+            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null)
+                return;
+            var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
+            var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
+            if (username != credentials.Username || password != credentials.Password)
+                throw new RejectLogon("Invalid username or password");
+        }
+
+        public void FromApp(Message message, SessionID sessionId)
+        {
+            switch (message.Header.GetString(Tags.MsgType))
+            {
+                case MsgType.MARKET_DATA_REQUEST:
+                    OnMarketDataRequest(message, sessionId);
+                    break;
+                case MsgType.ORDER_SINGLE:
+                    OnNewOrderSingle(message, sessionId);
+                    break;
+                case MsgType.ORDER_CANCEL_REQUEST:
+                    OnOrderCancelRequest(message, sessionId);
+                    break;
+                case MsgType.ORDER_CANCEL_REPLACE_REQUEST:
+                    OnOrderCancelReplaceRequest(message, sessionId);
+                    break;
+                case MsgType.SECURITY_LIST_REQUEST:
+                    OnSecurityListRequest(message, sessionId);
+                    break;
+                case MsgType.SECURITY_DEFINITION_REQUEST:
+                    OnSecurityDefinitionRequest(message, sessionId);
+                    break;
+                default:
+                    var reject = NewMessage(MsgType.BUSINESS_MESSAGE_REJECT);
+                    reject.SetField(new RefSeqNum(message.Header.GetULong(Tags.MsgSeqNum)));
+                    reject.SetField(new RefMsgType(message.Header.GetString(Tags.MsgType)));
+                    reject.SetField(new BusinessRejectReason(BusinessRejectReason.UNSUPPORTED_MESSAGE_TYPE));
+                    Send(reject, sessionId);
+                    break;
+            }
+        }
+
+        public void OnCreate(SessionID sessionId)
+        {
+        }
+
+        public void OnLogon(SessionID sessionId)
+        {
+            Console.WriteLine("FixVenue: logon " + sessionId);
+        }
+
+        /// <summary>
+        /// A client that logs out loses its market data subscriptions; its orders stay.
+        /// </summary>
+        public void OnLogout(SessionID sessionId)
+        {
+            lock (sync)
+                subscriptions.RemoveAll(s => s.SessionId.Equals(sessionId));
+        }
+
+        public void ToAdmin(Message message, SessionID sessionId)
+        {
+        }
+
+        public void ToApp(Message message, SessionID sessionId)
+        {
+        }
+
+        #endregion
+
+        private static Message NewMessage(string msgType)
+        {
+            var message = new Message();
+            message.Header.SetField(new MsgType(msgType));
+            return message;
+        }
+
+        private static void Send(Message message, SessionID sessionId)
+        {
+            try
+            {
+                Session.SendToTarget(message, sessionId);
+            }
+            catch (SessionNotFound)
+            {
+            }
+        }
+
+        private VenueInstrument FindInstrument(string symbol)
+        {
+            return symbol != null && instruments.TryGetValue(symbol, out var instrument) ? instrument : null;
+        }
+
+        #region Market data
+
+        private void OnMarketDataRequest(Message message, SessionID sessionId)
+        {
+            var mdReqId = message.GetString(Tags.MDReqID);
+            var requestType = message.GetChar(Tags.SubscriptionRequestType);
+            if (requestType == SubscriptionRequestType.DISABLE_PREVIOUS_SNAPSHOT_PLUS_UPDATE_REQUEST)
+            {
+                lock (sync)
+                    subscriptions.RemoveAll(s => s.SessionId.Equals(sessionId) && s.MdReqId == mdReqId);
+                return;
+            }
+
+            var types = new List<char>();
+            var noTypes = message.IsSetField(Tags.NoMDEntryTypes) ? message.GetInt(Tags.NoMDEntryTypes) : 0;
+            for (int i = 1; i <= noTypes; i++)
+            {
+                var group = new Group(Tags.NoMDEntryTypes, Tags.MDEntryType);
+                message.GetGroup(i, group);
+                types.Add(group.GetChar(Tags.MDEntryType));
+            }
+            var incremental = message.IsSetField(Tags.MDUpdateType) && message.GetInt(Tags.MDUpdateType) == MDUpdateType.INCREMENTAL_REFRESH;
+
+            var noSymbols = message.IsSetField(Tags.NoRelatedSym) ? message.GetInt(Tags.NoRelatedSym) : 0;
+            for (int i = 1; i <= noSymbols; i++)
+            {
+                var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
+                message.GetGroup(i, group);
+                var symbol = group.IsSetField(Tags.Symbol) ? group.GetString(Tags.Symbol) : null;
+                var instrument = FindInstrument(symbol);
+                if (instrument == null)
+                {
+                    var reject = NewMessage(MsgType.MARKET_DATA_REQUEST_REJECT);
+                    reject.SetField(new MDReqID(mdReqId));
+                    reject.SetField(new MDReqRejReason(MDReqRejReason.UNKNOWN_SYMBOL));
+                    reject.SetField(new Text("Unknown symbol " + symbol));
+                    Send(reject, sessionId);
+                    continue;
+                }
+                var subscription = new MdSubscription
+                {
+                    SessionId = sessionId,
+                    MdReqId = mdReqId,
+                    Instrument = instrument,
+                    Bids = types.Count == 0 || types.Contains(MDEntryType.BID),
+                    Offers = types.Count == 0 || types.Contains(MDEntryType.OFFER),
+                    Incremental = incremental,
+                };
+                lock (sync)
+                {
+                    SendSnapshot(subscription);
+                    if (requestType == SubscriptionRequestType.SNAPSHOT_PLUS_UPDATES)
+                        subscriptions.Add(subscription);
+                }
+            }
+        }
+
+        private Group NewEntry(int groupTag, char type, decimal price)
+        {
+            var entry = new Group(groupTag, Tags.MDEntryType);
+            entry.SetField(new MDEntryType(type));
+            entry.SetField(new MDEntryPx(price));
+            entry.SetField(new MDEntrySize(QuoteSize));
+            entry.SetField(new MDEntryPositionNo(1));
+            return entry;
+        }
+
+        private void SendSnapshot(MdSubscription subscription)
+        {
+            var instrument = subscription.Instrument;
+            var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
+            message.SetField(new MDReqID(subscription.MdReqId));
+            message.SetField(new Symbol(instrument.Symbol));
+            if (subscription.Bids)
+                message.AddGroup(NewEntry(Tags.NoMDEntries, MDEntryType.BID, instrument.Bid));
+            if (subscription.Offers)
+                message.AddGroup(NewEntry(Tags.NoMDEntries, MDEntryType.OFFER, instrument.Ask));
+            subscription.LastBid = instrument.Bid;
+            subscription.LastAsk = instrument.Ask;
+            Send(message, subscription.SessionId);
+        }
+
+        /// <summary>
+        /// An incremental subscriber gets the moved levels as a delete of the old price and a new
+        /// entry at the new one.
+        /// </summary>
+        private void SendUpdate(MdSubscription subscription)
+        {
+            var instrument = subscription.Instrument;
+            var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
+            message.SetField(new MDReqID(subscription.MdReqId));
+            var sides = new List<Tuple<bool, char, decimal, decimal>>
+            {
+                Tuple.Create(subscription.Bids, MDEntryType.BID, subscription.LastBid, instrument.Bid),
+                Tuple.Create(subscription.Offers, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask),
+            };
+            foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
+            {
+                var delete = NewEntry(Tags.NoMDEntries, side.Item2, side.Item3);
+                delete.SetField(new MDUpdateAction(MDUpdateAction.DELETE));
+                delete.SetField(new Symbol(instrument.Symbol));
+                message.AddGroup(delete);
+                var add = NewEntry(Tags.NoMDEntries, side.Item2, side.Item4);
+                add.SetField(new MDUpdateAction(MDUpdateAction.NEW));
+                add.SetField(new Symbol(instrument.Symbol));
+                message.AddGroup(add);
+            }
+            subscription.LastBid = instrument.Bid;
+            subscription.LastAsk = instrument.Ask;
+            if (message.IsSetField(Tags.NoMDEntries))
+                Send(message, subscription.SessionId);
+        }
+
+        /// <summary>
+        /// Moves every price by up to three pips, sends the subscribers their quotes and fills
+        /// the resting limit orders the new prices reach.
+        /// </summary>
+        private void Tick()
+        {
+            lock (sync)
+            {
+                foreach (var instrument in instruments.Values)
+                    instrument.Mid += instrument.Pip * random.Next(-3, 4);
+                foreach (var subscription in subscriptions)
+                {
+                    if (subscription.Incremental)
+                        SendUpdate(subscription);
+                    else
+                        SendSnapshot(subscription);
+                }
+                foreach (var order in orders.Where(o => !o.Done).ToList())
+                    TryFill(order);
+            }
+        }
+
+        #endregion
+
+        #region Orders
+
+        private static bool IsFix42(SessionID sessionId)
+        {
+            return sessionId.BeginString == "FIX.4.2";
+        }
+
+        private Message GetExecutionReport(VenueOrder order, char execType, char ordStatus, decimal lastQty, decimal lastPx, string text = null)
+        {
+            var report = NewMessage(MsgType.EXECUTION_REPORT);
+            report.SetField(new OrderID(order.OrderId));
+            report.SetField(new ClOrdID(order.ClOrdId));
+            if (order.OrigClOrdId != null)
+                report.SetField(new OrigClOrdID(order.OrigClOrdId));
+            report.SetField(new ExecID(NextId()));
+            if (IsFix42(order.SessionId))
+            {
+                report.SetField(new ExecTransType(ExecTransType.NEW));
+                if (execType == ExecType.TRADE)
+                    execType = ordStatus;
+            }
+            report.SetField(new ExecType(execType));
+            report.SetField(new OrdStatus(ordStatus));
+            report.SetField(new Symbol(order.Instrument?.Symbol ?? string.Empty));
+            report.SetField(new Side(order.Side));
+            report.SetField(new OrderQty(order.Qty));
+            report.SetField(new OrdType(order.OrdType));
+            if (order.OrdType == OrdType.LIMIT)
+                report.SetField(new Price(order.Price));
+            report.SetField(new LeavesQty(order.Done ? 0 : order.Qty - order.CumQty));
+            report.SetField(new CumQty(order.CumQty));
+            report.SetField(new AvgPx(order.AvgPx));
+            if (lastQty > 0)
+            {
+                report.SetField(new LastQty(lastQty));
+                report.SetField(new LastPx(lastPx));
+            }
+            report.SetField(new TransactTime(DateTime.UtcNow));
+            if (text != null)
+                report.SetField(new Text(text));
+            return report;
+        }
+
+        private void OnNewOrderSingle(Message message, SessionID sessionId)
+        {
+            var order = new VenueOrder
+            {
+                SessionId = sessionId,
+                OrderId = NextId(),
+                ClOrdId = message.GetString(Tags.ClOrdID),
+                Instrument = FindInstrument(message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null),
+                Side = message.GetChar(Tags.Side),
+                OrdType = message.GetChar(Tags.OrdType),
+                Qty = message.GetDecimal(Tags.OrderQty),
+                Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
+            };
+            lock (sync)
+            {
+                string error = null;
+                if (order.Instrument == null)
+                    error = "Unknown symbol";
+                else if (order.Qty <= 0)
+                    error = "Incorrect quantity";
+                else if (order.OrdType != OrdType.MARKET && order.OrdType != OrdType.LIMIT)
+                    error = "Unsupported order type";
+                else if (order.OrdType == OrdType.LIMIT && order.Price <= 0)
+                    error = "Incorrect price";
+                if (error != null)
+                {
+                    order.Done = true;
+                    Send(GetExecutionReport(order, ExecType.REJECTED, OrdStatus.REJECTED, 0, 0, error), sessionId);
+                    return;
+                }
+                orders.Add(order);
+                Send(GetExecutionReport(order, ExecType.NEW, OrdStatus.NEW, 0, 0), sessionId);
+                TryFill(order);
+            }
+        }
+
+        /// <summary>
+        /// Market orders fill at once at the touch; a limit order fills when the touch reaches
+        /// its price.
+        /// </summary>
+        private void TryFill(VenueOrder order)
+        {
+            var buy = order.Side == Side.BUY;
+            var touch = buy ? order.Instrument.Ask : order.Instrument.Bid;
+            if (order.OrdType == OrdType.LIMIT && (buy ? touch > order.Price : touch < order.Price))
+                return;
+            var qty = order.Qty - order.CumQty;
+            order.AvgPx = (order.AvgPx * order.CumQty + touch * qty) / order.Qty;
+            order.CumQty = order.Qty;
+            order.Done = true;
+            Send(GetExecutionReport(order, ExecType.TRADE, OrdStatus.FILLED, qty, touch), order.SessionId);
+        }
+
+        private VenueOrder FindOpenOrder(string clOrdId, SessionID sessionId)
+        {
+            return orders.FirstOrDefault(o => !o.Done && o.ClOrdId == clOrdId && o.SessionId.Equals(sessionId));
+        }
+
+        private void SendCancelReject(Message message, SessionID sessionId, char responseTo)
+        {
+            var reject = NewMessage(MsgType.ORDER_CANCEL_REJECT);
+            reject.SetField(new OrderID("NONE"));
+            reject.SetField(new ClOrdID(message.GetString(Tags.ClOrdID)));
+            reject.SetField(new OrigClOrdID(message.GetString(Tags.OrigClOrdID)));
+            reject.SetField(new OrdStatus(OrdStatus.REJECTED));
+            reject.SetField(new CxlRejResponseTo(responseTo));
+            reject.SetField(new CxlRejReason(CxlRejReason.UNKNOWN_ORDER));
+            reject.SetField(new Text("Unknown order or order done"));
+            Send(reject, sessionId);
+        }
+
+        private void OnOrderCancelRequest(Message message, SessionID sessionId)
+        {
+            lock (sync)
+            {
+                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                if (order == null)
+                {
+                    SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REQUEST);
+                    return;
+                }
+                order.OrigClOrdId = order.ClOrdId;
+                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                order.Done = true;
+                Send(GetExecutionReport(order, ExecType.CANCELED, OrdStatus.CANCELED, 0, 0), sessionId);
+            }
+        }
+
+        private void OnOrderCancelReplaceRequest(Message message, SessionID sessionId)
+        {
+            lock (sync)
+            {
+                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                if (order == null)
+                {
+                    SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REPLACE_REQUEST);
+                    return;
+                }
+                order.OrigClOrdId = order.ClOrdId;
+                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                if (message.IsSetField(Tags.OrderQty))
+                    order.Qty = message.GetDecimal(Tags.OrderQty);
+                if (message.IsSetField(Tags.Price))
+                    order.Price = message.GetDecimal(Tags.Price);
+                var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
+                Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
+                TryFill(order);
+            }
+        }
+
+        #endregion
+
+        #region Instruments
+
+        private IEnumerable<VenueInstrument> Matching(Message message)
+        {
+            var symbol = message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null;
+            return instruments.Values.Where(i => string.IsNullOrEmpty(symbol) || i.Symbol == symbol).ToList();
+        }
+
+        private static void SetInstrumentFields(FieldMap map, VenueInstrument instrument)
+        {
+            map.SetField(new Symbol(instrument.Symbol));
+            map.SetField(new SecurityType(SecurityType.FOREIGN_EXCHANGE_CONTRACT));
+            map.SetField(new Currency(instrument.Symbol.Split('/')[0]));
+        }
+
+        private void OnSecurityListRequest(Message message, SessionID sessionId)
+        {
+            var list = Matching(message);
+            var answer = NewMessage(MsgType.SECURITY_LIST);
+            answer.SetField(new SecurityReqID(message.GetString(Tags.SecurityReqID)));
+            answer.SetField(new SecurityResponseID(NextId()));
+            answer.SetField(new SecurityRequestResult(SecurityRequestResult.VALID_REQUEST));
+            answer.SetField(new TotNoRelatedSym(list.Count()));
+            var pipFields = sessions.TryGetValue(sessionId, out var credentials) && credentials.PipFields;
+            foreach (var instrument in list)
+            {
+                var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
+                SetInstrumentFields(group, instrument);
+                if (pipFields)
+                {
+                    group.SetField(new DecimalField(9361, instrument.Pip));
+                    group.SetField(new StringField(9362, instrument.Symbol.Split('/').Last()));
+                }
+                answer.AddGroup(group);
+            }
+            Send(answer, sessionId);
+        }
+
+        /// <summary>
+        /// One SecurityDefinition per instrument, each telling the total.
+        /// </summary>
+        private void OnSecurityDefinitionRequest(Message message, SessionID sessionId)
+        {
+            var list = Matching(message).ToList();
+            foreach (var instrument in list)
+            {
+                var answer = NewMessage(MsgType.SECURITY_DEFINITION);
+                answer.SetField(new SecurityReqID(message.GetString(Tags.SecurityReqID)));
+                answer.SetField(new SecurityResponseID(NextId()));
+                answer.SetField(new SecurityResponseType(SecurityResponseType.LIST_OF_SECURITIES_RETURNED_PER_REQUEST));
+                answer.SetField(new TotNumReports(list.Count));
+                SetInstrumentFields(answer, instrument);
+                Send(answer, sessionId);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using FixVenue;
+
+namespace BrireTo.FIX.Tests
+{
+    /// <summary>
+    /// A venue stand-in on a free port and a framework that collects what the providers emit.
+    /// </summary>
+    public abstract class VenueTest : IDisposable
+    {
+        protected readonly int Port;
+        protected readonly Venue Venue;
+        protected readonly Framework Framework;
+        protected readonly BlockingCollection<string> Errors = new BlockingCollection<string>();
+        protected readonly BlockingCollection<Bid> Bids = new BlockingCollection<Bid>();
+        protected readonly BlockingCollection<Ask> Asks = new BlockingCollection<Ask>();
+        protected readonly BlockingCollection<ExecutionReport> Reports = new BlockingCollection<ExecutionReport>();
+        protected readonly BlockingCollection<InstrumentDefinition> Definitions = new BlockingCollection<InstrumentDefinition>();
+        protected readonly BlockingCollection<InstrumentDefinitionEnd> DefinitionEnds = new BlockingCollection<InstrumentDefinitionEnd>();
+
+        protected VenueTest()
+        {
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory().FullName);
+            Port = FreePort();
+            var folder = AppContext.BaseDirectory;
+            Venue = new Venue(Port, Path.Combine(folder, "FixVenue.sessions.txt"), Path.Combine(folder, "FixVenue.instruments.txt"), folder) { TickInterval = 100 };
+            Venue.Start();
+            Framework = new Framework("FIX tests");
+            var dispatcher = Framework.EventManager.Dispatcher;
+            dispatcher.ProviderError += (s, e) => Errors.Add(e.Text);
+            dispatcher.Bid += (s, e) => Bids.Add(e);
+            dispatcher.Ask += (s, e) => Asks.Add(e);
+            dispatcher.ExecutionReport += (s, e) => Reports.Add(e);
+            dispatcher.InstrumentDefinition += (s, e) => Definitions.Add(e);
+            dispatcher.InstrumentDefinitionEnd += (s, e) => DefinitionEnds.Add(e);
+        }
+
+        protected static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        protected static string FixFile(string name)
+        {
+            return Path.Combine(AppContext.BaseDirectory, "FIX", name);
+        }
+
+        protected static T Next<T>(BlockingCollection<T> items, Func<T, bool> match = null, int seconds = 15)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                if (items.TryTake(out var item, 100) && (match == null || match(item)))
+                    return item;
+            }
+            throw new TimeoutException("Nothing came of " + typeof(T).Name);
+        }
+
+        protected static bool WaitFor(Func<bool> condition, int seconds = 15)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < until)
+                Thread.Sleep(20);
+            return condition();
+        }
+
+        public virtual void Dispose()
+        {
+            Venue.Dispose();
+        }
+    }
+}
