@@ -21,6 +21,7 @@ namespace BrireTo.FIX.Tests
                 ConfigFile = FixFile("FIX44_BSN.cfg"),
                 DataDictionary = FixFile("FIX44_BSN.xml"),
                 LoggingEnabled = false,
+                PartyID = "P1",
                 StorePath = string.Empty,
                 Sessions = new IBaseSessionInfo[] { Session(SessionType.Price, "BSN_PRICE"), Session(SessionType.Order, "BSN_ORDER") },
             };
@@ -56,6 +57,71 @@ namespace BrireTo.FIX.Tests
             Next(Bids, p => p.Price != bid.Price);
 
             provider.Unsubscribe(instrument);
+        }
+    
+        private Order Send(double price, TimeInForce timeInForce = TimeInForce.Day, OrderType type = OrderType.Limit)
+        {
+            var order = new Order(provider, instrument, type, OrderSide.Buy, 100000, price) { TimeInForce = timeInForce };
+            Framework.OrderManager.Send(order);
+            return order;
+        }
+
+        [Fact]
+        public void OrdersAreFilledCancelledAndReplaced()
+        {
+            Assert.True(provider.Connect(15000));
+            provider.Subscribe(instrument);
+            var ask = Next(Asks);
+
+            var filled = Send(ask.Price + 0.01);
+            var fill = Next(Reports, p => p.OrderId == filled.Id && p.ExecType == ExecType.Trade);
+            Assert.Equal(OrderStatus.Filled, filled.Status);
+            Assert.Equal(100000, fill.CumQty);
+            Assert.True(fill.LastPx <= ask.Price + 0.01);
+
+            var resting = Send(1.0);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.New);
+            Framework.OrderManager.Replace(resting, 1.01, 0, 200000);
+            var replaced = Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Replaced);
+            Assert.Equal(200000, replaced.OrdQty);
+            Assert.Equal(1.01, resting.Price);
+            Framework.OrderManager.Cancel(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
+            Assert.Equal(OrderStatus.Cancelled, resting.Status);
+
+            // an immediate-or-cancel order the market does not reach is cancelled
+            var immediate = Send(1.0, TimeInForce.IOC);
+            Next(Reports, p => p.OrderId == immediate.Id && p.ExecType == ExecType.Cancelled);
+        }
+
+        [Fact]
+        public void OrdersTheVenueDoesNotTakeAreRejected()
+        {
+            Assert.True(provider.Connect(15000));
+
+            var market = Send(0, type: OrderType.Market);
+            var report = Next(Reports, p => p.OrderId == market.Id);
+            Assert.Equal(ExecType.Rejected, report.ExecType);
+            Assert.Equal("Unsupported OrdType - Market", report.Text);
+
+            provider.PartyID = string.Empty;
+            var noParty = Send(1.0);
+            Assert.Equal("PartyID is not set", Next(Reports, p => p.OrderId == noParty.Id).Text);
+
+            provider.Subscribe(new Instrument(InstrumentType.FX, "XAU/EUR") { Id = 8 });
+            Assert.Contains("Unknown symbol", Next(Errors));
+        }
+
+        [Fact]
+        public void ListsTheVenuesInstruments()
+        {
+            Assert.True(provider.Connect(15000));
+
+            provider.Send(new InstrumentDefinitionRequest { Id = "r1" });
+            var end = Next(DefinitionEnds);
+            Assert.Equal(RequestResult.Success, end.Result);
+            var symbols = Definitions.SelectMany(p => p.Instruments).Select(p => p.Symbol).OrderBy(p => p).ToArray();
+            Assert.Equal(new[] { "EUR/USD", "GBP/USD", "USD/JPY" }, symbols);
         }
     }
 }

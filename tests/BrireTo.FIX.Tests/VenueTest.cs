@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -62,7 +63,7 @@ namespace BrireTo.FIX.Tests
                 if (items.TryTake(out var item, 100) && (match == null || match(item)))
                     return item;
             }
-            throw new TimeoutException("Nothing came of " + typeof(T).Name);
+            throw new TimeoutException("Nothing came of " + typeof(T).Name + " " + string.Join(";", items.Select(p => p.ToString())));
         }
 
         protected static bool WaitFor(Func<bool> condition, int seconds = 15)

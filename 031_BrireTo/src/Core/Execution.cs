@@ -109,7 +109,7 @@ namespace BrireTo
 
         protected void CopyFrom(ExecutionMessage message)
         {
-            foreach (var field in typeof(ExecutionMessage).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            foreach (var field in typeof(ExecutionMessage).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 field.SetValue(this, field.GetValue(message));
             dateTime = message.dateTime;
             if (message.Fields.Size > 0)

@@ -54,6 +54,7 @@ namespace FixVenue
             public VenueInstrument Instrument;
             public char Side;
             public char OrdType;
+            public char TimeInForce;
             public decimal Qty;
             public decimal Price;
             public decimal CumQty;
@@ -449,6 +450,7 @@ namespace FixVenue
                 OrdType = message.GetChar(Tags.OrdType),
                 Qty = message.GetDecimal(Tags.OrderQty),
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
+                TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,
             };
             lock (sync)
             {
@@ -475,14 +477,22 @@ namespace FixVenue
 
         /// <summary>
         /// Market orders fill at once at the touch; a limit order fills when the touch reaches
-        /// its price.
+        /// its price, and is cancelled when it does not at once and is immediate or cancel (or
+        /// fill or kill).
         /// </summary>
         private void TryFill(VenueOrder order)
         {
             var buy = order.Side == Side.BUY;
             var touch = buy ? order.Instrument.Ask : order.Instrument.Bid;
             if (order.OrdType == OrdType.LIMIT && (buy ? touch > order.Price : touch < order.Price))
+            {
+                if (order.TimeInForce == QuickFix.Fields.TimeInForce.IMMEDIATE_OR_CANCEL || order.TimeInForce == QuickFix.Fields.TimeInForce.FILL_OR_KILL)
+                {
+                    order.Done = true;
+                    Send(GetExecutionReport(order, ExecType.CANCELED, OrdStatus.CANCELED, 0, 0, "Not filled at once"), order.SessionId);
+                }
                 return;
+            }
             var qty = order.Qty - order.CumQty;
             order.AvgPx = (order.AvgPx * order.CumQty + touch * qty) / order.Qty;
             order.CumQty = order.Qty;
