@@ -1,1 +1,1 @@
-using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum SessionType { Undefined, Price, Order } }
+using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum SessionType { Undefined, Price, Order, Trade = Order, PRICE = Price, EXECUTION = Order } }

@@ -1,5 +1,4 @@
 using BrireTo.FIXApplication;
-using BrireTo.Transmitter;
 using QuickFix;
 using System;
 

@@ -6,6 +6,7 @@ using QuickFix.FIX44;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Message = QuickFix.Message;
 
 namespace BrireTo.XF
 {
@@ -458,7 +459,7 @@ namespace BrireTo.XF
         /// </summary>
         public void OnMessage(BusinessMessageReject message, SessionID sessionID)
         {
-            int refSeqNum = message.RefSeqNum.Obj;
+            int refSeqNum = (int)message.RefSeqNum.Obj;
             Order order = null;
             lock (_ordLockObject)
             {

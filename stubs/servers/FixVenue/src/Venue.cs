@@ -22,6 +22,7 @@ namespace FixVenue
             public string Username;
             public string Password;
             public bool PipFields;
+            public string DataDictionary;
         }
 
         private class VenueInstrument
@@ -87,7 +88,8 @@ namespace FixVenue
                 {
                     Username = line[3] == "-" ? null : line[3],
                     Password = line[4] == "-" ? null : line[4],
-                    PipFields = line.Length > 5 && line[5] == "pips",
+                    PipFields = line.Skip(5).Contains("pips"),
+                    DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
             foreach (var line in ReadLines(instrumentsFile))
@@ -134,7 +136,7 @@ namespace FixVenue
             foreach (var id in sessions.Keys)
             {
                 var dictionary = new SettingsDictionary();
-                dictionary.SetString("DataDictionary", Path.Combine(dataDictionaryFolder, id.BeginString.Replace(".", "") + ".xml"));
+                dictionary.SetString("DataDictionary", Path.Combine(dataDictionaryFolder, sessions[id].DataDictionary));
                 settings.Set(id, dictionary);
             }
             acceptor = new ThreadedSocketAcceptor(this, new MemoryStoreFactory(), settings, (ILogFactory)null);
@@ -281,12 +283,19 @@ namespace FixVenue
             }
             var incremental = message.IsSetField(Tags.MDUpdateType) && message.GetInt(Tags.MDUpdateType) == MDUpdateType.INCREMENTAL_REFRESH;
 
+            // the symbols of the request's group, or the one symbol some venues take in the body
+            var symbols = new List<string>();
             var noSymbols = message.IsSetField(Tags.NoRelatedSym) ? message.GetInt(Tags.NoRelatedSym) : 0;
             for (int i = 1; i <= noSymbols; i++)
             {
                 var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
                 message.GetGroup(i, group);
-                var symbol = group.IsSetField(Tags.Symbol) ? group.GetString(Tags.Symbol) : null;
+                symbols.Add(group.IsSetField(Tags.Symbol) ? group.GetString(Tags.Symbol) : null);
+            }
+            if (noSymbols == 0 && message.IsSetField(Tags.Symbol))
+                symbols.Add(message.GetString(Tags.Symbol));
+            foreach (var symbol in symbols)
+            {
                 var instrument = FindInstrument(symbol);
                 if (instrument == null)
                 {
@@ -315,9 +324,19 @@ namespace FixVenue
             }
         }
 
-        private Group NewEntry(int groupTag, char type, decimal price)
+        private static readonly int[] UpdateEntryOrder = { Tags.MDUpdateAction, Tags.MDEntryType, Tags.Symbol, Tags.MDEntryPx, Tags.MDEntrySize, Tags.MDEntryPositionNo };
+
+        /// <summary>
+        /// An entry of a snapshot, or with its update action first, of an incremental refresh.
+        /// </summary>
+        private Group NewEntry(char type, decimal price, char? action = null, string symbol = null)
         {
-            var entry = new Group(groupTag, Tags.MDEntryType);
+            var entry = action == null ? new Group(Tags.NoMDEntries, Tags.MDEntryType) : new Group(Tags.NoMDEntries, Tags.MDUpdateAction, UpdateEntryOrder);
+            if (action != null)
+            {
+                entry.SetField(new MDUpdateAction(action.Value));
+                entry.SetField(new Symbol(symbol));
+            }
             entry.SetField(new MDEntryType(type));
             entry.SetField(new MDEntryPx(price));
             entry.SetField(new MDEntrySize(QuoteSize));
@@ -332,9 +351,9 @@ namespace FixVenue
             message.SetField(new MDReqID(subscription.MdReqId));
             message.SetField(new Symbol(instrument.Symbol));
             if (subscription.Bids)
-                message.AddGroup(NewEntry(Tags.NoMDEntries, MDEntryType.BID, instrument.Bid));
+                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid));
             if (subscription.Offers)
-                message.AddGroup(NewEntry(Tags.NoMDEntries, MDEntryType.OFFER, instrument.Ask));
+                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask));
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             Send(message, subscription.SessionId);
@@ -356,14 +375,8 @@ namespace FixVenue
             };
             foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
             {
-                var delete = NewEntry(Tags.NoMDEntries, side.Item2, side.Item3);
-                delete.SetField(new MDUpdateAction(MDUpdateAction.DELETE));
-                delete.SetField(new Symbol(instrument.Symbol));
-                message.AddGroup(delete);
-                var add = NewEntry(Tags.NoMDEntries, side.Item2, side.Item4);
-                add.SetField(new MDUpdateAction(MDUpdateAction.NEW));
-                add.SetField(new Symbol(instrument.Symbol));
-                message.AddGroup(add);
+                message.AddGroup(NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol));
+                message.AddGroup(NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol));
             }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
@@ -424,6 +437,7 @@ namespace FixVenue
             report.SetField(new OrdType(order.OrdType));
             if (order.OrdType == OrdType.LIMIT)
                 report.SetField(new Price(order.Price));
+            report.SetField(new TimeInForce(order.TimeInForce));
             report.SetField(new LeavesQty(order.Done ? 0 : order.Qty - order.CumQty));
             report.SetField(new CumQty(order.CumQty));
             report.SetField(new AvgPx(order.AvgPx));
