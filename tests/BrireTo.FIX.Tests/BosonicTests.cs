@@ -123,5 +123,19 @@ namespace BrireTo.FIX.Tests
             var symbols = Definitions.SelectMany(p => p.Instruments).Select(p => p.Symbol).OrderBy(p => p).ToArray();
             Assert.Equal(new[] { "EUR/USD", "GBP/USD", "USD/JPY" }, symbols);
         }
+    
+        [Fact]
+        public void ReconnectsWhenTheVenueDropsTheSessions()
+        {
+            Assert.True(provider.Connect(15000));
+
+            Venue.Stop();
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connecting));
+            Venue.Start();
+
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connected, 30));
+            provider.Subscribe(instrument);
+            Next(Bids);
+        }
     }
 }
