@@ -206,6 +206,39 @@ namespace BrireTo.FIX.Tests
         }
 
         [Fact]
+        public void IncrementalSubscribersGetTheChangesOfTheBook()
+        {
+            maker.Connect();
+            Assert.True(WaitFor(() => maker.IsConnected));
+            StartClient();
+            Assert.True(WaitFor(() => client.LoggedOn));
+            var request = new QuickFix.FIX44.MarketDataRequest(new MDReqID("m2"), new SubscriptionRequestType('1'), new MarketDepth(0)) { MDUpdateType = new MDUpdateType(1) };
+            request.AddGroup(new QuickFix.FIX44.MarketDataRequest.NoMDEntryTypesGroup { MDEntryType = new MDEntryType('0') });
+            request.AddGroup(new QuickFix.FIX44.MarketDataRequest.NoMDEntryTypesGroup { MDEntryType = new MDEntryType('1') });
+            request.AddGroup(new QuickFix.FIX44.MarketDataRequest.NoRelatedSymGroup { Symbol = new Symbol("EUR/USD") });
+            Session.SendToTarget(request, clientSession);
+            var guid = Next(messages).Item1;
+
+            Framework.EventManager.OnEvent(new Level2Snapshot(DateTime.Now, 4, 1, new[] { new Bid(DateTime.Now, 4, 1, 1.1, 1000) }, new[] { new Ask(DateTime.Now, 4, 1, 1.2, 2000) }));
+            maker.SendMessage(guid, new Level2Snapshot(DateTime.Now, 4, 1, new Bid[0], new Ask[0]));
+            Assert.Equal("W", Next(client.Messages).Header.GetString(Tags.MsgType));
+
+            // the bid moves up: the old level goes, the new one comes
+            var update = new Level2Update(DateTime.Now, 4, 1, new[]
+            {
+                new Level2(DateTime.Now, 4, 1, 1.1, 1000, Level2Side.Bid, Level2UpdateAction.Delete, 0),
+                new Level2(DateTime.Now, 4, 1, 1.15, 500, Level2Side.Bid, Level2UpdateAction.New, 0),
+            });
+            Framework.EventManager.OnEvent(update);
+            maker.SendMessage(guid, update);
+            var refresh = Next(client.Messages);
+            Assert.Equal("X", refresh.Header.GetString(Tags.MsgType));
+            var entries = Enumerable.Range(1, refresh.GetInt(Tags.NoMDEntries)).Select(i => refresh.GetGroup(i, Tags.NoMDEntries)).ToList();
+            Assert.Equal(new[] { MDEntryType.BID, MDEntryType.BID }, entries.Select(e => e.GetChar(Tags.MDEntryType)));
+            Assert.Contains(entries, e => e.GetChar(Tags.MDUpdateAction) == MDUpdateAction.NEW && e.GetDecimal(Tags.MDEntryPx) == 1.15m);
+        }
+
+        [Fact]
         public void UnknownUsersAreLoggedOut()
         {
             client.Password = "wrong";

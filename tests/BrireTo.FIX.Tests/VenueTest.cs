@@ -6,6 +6,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using FixVenue;
+using Xunit;
+
+// QuickFIXn keeps its sessions in one registry per process, and every venue stand-in registers the
+// same session ids: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BrireTo.FIX.Tests
 {

@@ -352,12 +352,14 @@ namespace BrireTo
 
     public class Level2 : Tick
     {
-        public Level2() : base(EventTypeId.Level2)
+        public new const byte TypeId = EventTypeId.Level2;
+
+        public Level2() : base(TypeId)
         {
         }
 
         public Level2(DateTime dateTime, int providerId, int instrumentId, double price, decimal size, Level2Side side, Level2UpdateAction action, int position)
-            : base(EventTypeId.Level2, dateTime, DateTime.MinValue, providerId, instrumentId, price, size)
+            : base(TypeId, dateTime, DateTime.MinValue, providerId, instrumentId, price, size)
         {
             Side = side;
             Action = action;

@@ -1035,11 +1035,11 @@ namespace BrireTo.FIXBaseProviders.Applications {
 					Symbol = new Symbol(instrument.GetSymbol(Provider.Id)),
 					MDEntryID = new MDEntryID(NextMdEntryId)
 				};
-				switch (entry.TypeId) {
-					case Bid.TypeId:
+				switch (entry.Side) {
+					case Level2Side.Bid:
 						group.MDEntryType = new MDEntryType('0');
 						break;
-					case Ask.TypeId:
+					case Level2Side.Ask:
 						group.MDEntryType = new MDEntryType('1');
 						break;
 				}
