@@ -53,6 +53,36 @@ namespace BrireTo.FIX.Tests
             }
         }
 
+        public class PublisherApplication : FixPublisherApplication
+        {
+        }
+
+        public class PublisherSession : PublisherSessionInfo
+        {
+            public string TargetCompID { get; set; }
+        }
+
+        public class Publisher : FixPublisherProvider<PublisherApplication, PublisherSession>
+        {
+            public Publisher(Framework framework) : base(framework, new PublisherApplication(), FixConnectionType.Acceptor)
+            {
+                id = 98;
+                name = "Publisher";
+            }
+
+            public override IBaseSessionInfo[] Sessions { get; set; }
+
+            protected override SessionID GetSessionId(IBaseSessionInfo sessionInfo)
+            {
+                return new SessionID(BeginString, SenderCompId, ((PublisherSession)sessionInfo).TargetCompID);
+            }
+
+            protected override SettingsDictionary GetSettingsDictionary(IBaseSessionInfo sessionInfo)
+            {
+                return new SettingsDictionary();
+            }
+        }
+
         /// <summary>
         /// The client: logs on with a user name and password and keeps what it is sent.
         /// </summary>
@@ -110,32 +140,40 @@ namespace BrireTo.FIX.Tests
 
         public SellSideTests()
         {
-            var config = Path.Combine(Directory.CreateTempSubdirectory().FullName, "maker.cfg");
-            File.WriteAllText(config, "[DEFAULT]\nStartTime=00:00:00\nEndTime=00:00:00\n");
-            maker = new Maker(Framework)
-            {
-                ConfigFile = config,
-                DataDictionary = Path.Combine(AppContext.BaseDirectory, "FIX44.xml"),
-                LoggingEnabled = false,
-                StorePath = string.Empty,
-                SenderCompId = "MAKER",
-                Port = makerPort,
-                Sessions = new IBaseSessionInfo[] { new MakerSession { TargetCompID = "CLIENT", InternalUserId = 5, ProviderId = 4 } },
-            };
-            // the program's part: it checks the login against its users
-            maker.NewLoginAttempt += (s, login) =>
-            {
-                if (users.Any(u => u.Name == login.UserName && u.Password == login.Password))
-                    maker.AuthSucceed(login);
-                else
-                    maker.AuthFailed(login, new OnLogout());
-            };
-            maker.NewMessage += (s, m) => messages.Add(m);
-            Framework.ProviderManager.AddProvider(maker);
+            maker = Listen(new Maker(Framework), new MakerSession { TargetCompID = "CLIENT", InternalUserId = 5, ProviderId = 4 });
             Framework.InstrumentManager.Add(new Instrument(InstrumentType.FX, "EUR/USD") { Id = 1 }, false);
         }
 
-        private void StartClient()
+        /// <summary>
+        /// Sets a sell-side provider to listen for the client on makerPort, as the program would,
+        /// with the login checked against its users.
+        /// </summary>
+        private T Listen<T>(T provider, IBaseSessionInfo session) where T : FixBaseProvider, ISellSideProvider
+        {
+            var config = Path.Combine(Directory.CreateTempSubdirectory().FullName, "acceptor.cfg");
+            File.WriteAllText(config, "[DEFAULT]\nStartTime=00:00:00\nEndTime=00:00:00\n");
+            provider.ConfigFile = config;
+            provider.DataDictionary = Path.Combine(AppContext.BaseDirectory, "FIX44.xml");
+            provider.LoggingEnabled = false;
+            provider.StorePath = string.Empty;
+            provider.SenderCompId = "MAKER";
+            provider.Port = makerPort;
+            provider.Sessions = new[] { session };
+            provider.NewLoginAttempt += (s, login) =>
+            {
+                if (users.Any(u => u.Name == login.UserName && u.Password == login.Password))
+                    provider.AuthSucceed(login);
+                else
+                    provider.AuthFailed(login, new OnLogout());
+            };
+            provider.NewMessage += (s, m) => messages.Add(m);
+            Framework.ProviderManager.AddProvider(provider);
+            return provider;
+        }
+
+        /// <param name="dictionary">false: the client takes the fields as they come (the publisher's
+        /// counterparty knows values the stock FIX 4.4 dictionary does not, such as SymbolSfx SP)</param>
+        private void StartClient(bool dictionary = true)
         {
             var settings = new SessionSettings();
             var defaults = new SettingsDictionary();
@@ -147,6 +185,7 @@ namespace BrireTo.FIX.Tests
             defaults.SetString("SocketConnectHost", "127.0.0.1");
             defaults.SetLong("SocketConnectPort", makerPort);
             defaults.SetString("DataDictionary", Path.Combine(AppContext.BaseDirectory, "FIX44.xml"));
+            defaults.SetBool("UseDataDictionary", dictionary);
             defaults.SetString("ResetOnLogon", "Y");
             settings.Set(defaults);
             settings.Set(clientSession, new SettingsDictionary());
@@ -236,6 +275,40 @@ namespace BrireTo.FIX.Tests
             var entries = Enumerable.Range(1, refresh.GetInt(Tags.NoMDEntries)).Select(i => refresh.GetGroup(i, Tags.NoMDEntries)).ToList();
             Assert.Equal(new[] { MDEntryType.BID, MDEntryType.BID }, entries.Select(e => e.GetChar(Tags.MDEntryType)));
             Assert.Contains(entries, e => e.GetChar(Tags.MDUpdateAction) == MDUpdateAction.NEW && e.GetDecimal(Tags.MDEntryPx) == 1.15m);
+        }
+
+        [Fact]
+        public void PublisherAcksTradeRequestsAndSendsDropCopies()
+        {
+            var publisher = Listen(new Publisher(Framework), new PublisherSession { TargetCompID = "CLIENT", InternalUserId = 6, SourceUserIds = "1, x;3" });
+            publisher.Connect();
+            Assert.True(WaitFor(() => publisher.IsConnected));
+            StartClient(false);
+            Assert.True(WaitFor(() => client.LoggedOn));
+
+            var trades = new QuickFix.FIX44.TradeCaptureReportRequest(new TradeRequestID("t1"), new TradeRequestType(0)) { SubscriptionRequestType = new SubscriptionRequestType('1') };
+            trades.SetField(new Symbol("ALL"));
+            Session.SendToTarget(trades, clientSession);
+            var request = Next(messages, m => m.Item2 is ExecutionReportRequest);
+            var executionRequest = (ExecutionReportRequest)request.Item2;
+            Assert.Equal(6, request.Item1);
+            Assert.Equal(string.Empty, executionRequest.Symbol);
+            Assert.Equal(ExecutionReportSubscriptionType.PublishTrades, executionRequest.SubscriptionType);
+            Assert.Equal(new[] { 1, 3 }, executionRequest.SourceUserIds);
+
+            publisher.SendMessage(6, new ExecutionReportRequestAck { Request = executionRequest, IsAccepted = true });
+            var ack = Next(client.Messages);
+            Assert.Equal("AQ", ack.Header.GetString(Tags.MsgType));
+            Assert.Equal("ALL", ack.GetString(Tags.Symbol));
+            Assert.Equal(0, ack.GetInt(Tags.TradeRequestResult));
+
+            var order = new Order { Id = 12, ClOrderId = "o12", Instrument = new Instrument(InstrumentType.FXSpot, "EUR/USD"), Side = OrderSide.Sell };
+            var fill = new ExecutionReport(order) { ExecType = ExecType.Trade, OrdStatus = OrderStatus.Filled, LastQty = 1000, LastPx = 1.1, ExecId = "e12", DateTime = DateTime.Now, TransactTime = DateTime.UtcNow };
+            publisher.SendMessage(6, new ExecutionReportDropCopy { Id = "r1", ExecutionReport = fill });
+            var copy = Next(client.Messages);
+            Assert.Equal("AE", copy.Header.GetString(Tags.MsgType));
+            Assert.Equal("r1", copy.GetString(Tags.TradeReportID));
+            Assert.Equal("o12", copy.GetString(Tags.ClOrdID));
         }
 
         [Fact]
