@@ -92,6 +92,22 @@ namespace BrireTo.FIX.Tests
         }
 
         [Fact]
+        public void LogsOnAgainWhenTheVenueComesBack()
+        {
+            Assert.True(provider.Connect(15000));
+
+            Venue.Stop();
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connecting));
+            provider.Subscribe(instrument);
+            Assert.Equal("Provider is not connected.", Next(Errors));
+            Venue.Start();
+
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connected, 30));
+            provider.Subscribe(instrument);
+            Next(Asks);
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             provider.Sessions = new[] { Session(SessionType.PRICE, "XF_PRICE", "wrong") };
