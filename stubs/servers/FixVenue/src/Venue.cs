@@ -1,7 +1,8 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
 // file, answers market data requests with snapshots and updates from a random walk, fills or
-// cancels orders, replaces them, and lists its instruments. FIX 4.2, 4.3 and 4.4 sessions.
+// cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions; FIX 4.2 and 4.3 ones
+// once their data dictionary (FIX42.xml, FIX43.xml, or the one their line names) lies beside it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
