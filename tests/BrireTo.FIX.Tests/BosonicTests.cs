@@ -57,6 +57,11 @@ namespace BrireTo.FIX.Tests
             Next(Bids, p => p.Price != bid.Price);
 
             provider.Unsubscribe(instrument);
+            System.Threading.Thread.Sleep(500);
+            while (Bids.TryTake(out _))
+            {
+            }
+            Assert.False(Bids.TryTake(out _, 1000));
         }
     
         private Order Send(double price, TimeInForce timeInForce = TimeInForce.Day, OrderType type = OrderType.Limit)
