@@ -144,6 +144,12 @@ namespace BrireTo
             get { return fields ?? (fields = new ObjectTable()); }
             set { fields = value; }
         }
+
+        public object this[int index]
+        {
+            get { return Fields[index]; }
+            set { Fields[index] = value; }
+        }
     }
 
     public class Tick : DataObject
@@ -771,12 +777,12 @@ namespace BrireTo
         public OnLogin(DateTime dateTime) : base(EventTypeId.OnLogin)
         {
             DateTime = dateTime;
-            GUID = Guid.NewGuid();
+            GUID = Guid.NewGuid().ToString();
         }
 
         public DateTime DateTime { get; set; }
         public int Id { get; set; }
-        public Guid GUID { get; set; }
+        public string GUID { get; set; }
         public string ProductName { get; set; }
         public string UserName { get; set; }
         public string Password { get; set; }

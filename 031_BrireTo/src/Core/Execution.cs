@@ -109,7 +109,7 @@ namespace BrireTo
 
         protected void CopyFrom(ExecutionMessage message)
         {
-            foreach (var field in typeof(ExecutionMessage).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            foreach (var field in typeof(ExecutionMessage).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 field.SetValue(this, field.GetValue(message));
             dateTime = message.dateTime;
             if (message.Fields.Size > 0)
@@ -254,6 +254,23 @@ namespace BrireTo
                 avgPx = order.AvgPx;
                 SubSide = order.SubSide;
             }
+        }
+
+        /// <summary>
+        /// A report answering a command, with the command's order terms.
+        /// </summary>
+        public ExecutionReport(ExecutionCommand command) : base(TypeId, command.DateTime)
+        {
+            CopyFrom(command);
+            ordType = command.OrdType;
+            side = command.Side;
+            timeInForce = command.TimeInForce;
+            expireTime = command.ExpireTime;
+            price = command.Price;
+            stopPx = command.StopPx;
+            ordQty = command.Qty;
+            if (command.Order != null)
+                ordStatus = command.Order.Status;
         }
 
         public ExecutionReport(ExecutionReport report) : base(TypeId, report.DateTime)

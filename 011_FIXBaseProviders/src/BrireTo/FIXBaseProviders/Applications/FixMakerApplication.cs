@@ -883,9 +883,9 @@ namespace BrireTo.FIXBaseProviders.Applications {
 			return msg;
 		}
 		protected virtual Message GetBusinessMessageReject(SellSideProviderError error, string msgType, string msgNum) {
-			int refSeqNum;
+			ulong refSeqNum;
 			// A missing or unparsable sequence number becomes 0.
-			int.TryParse(msgNum ?? String.Empty, out refSeqNum);
+			ulong.TryParse(msgNum ?? String.Empty, out refSeqNum);
 			const int businessRejectReason = 0;
 
 			var message = GetMessage("j");
@@ -1035,11 +1035,11 @@ namespace BrireTo.FIXBaseProviders.Applications {
 					Symbol = new Symbol(instrument.GetSymbol(Provider.Id)),
 					MDEntryID = new MDEntryID(NextMdEntryId)
 				};
-				switch (entry.TypeId) {
-					case Bid.TypeId:
+				switch (entry.Side) {
+					case Level2Side.Bid:
 						group.MDEntryType = new MDEntryType('0');
 						break;
-					case Ask.TypeId:
+					case Level2Side.Ask:
 						group.MDEntryType = new MDEntryType('1');
 						break;
 				}
