@@ -15,6 +15,7 @@ using TorleTor;
 using TorleTor.Projects;
 using TorleTor.Projects.UI;
 using Xunit;
+using static BrireTo.Tests.Shell.ShellTestSupport;
 
 namespace BrireTo.Tests.Program
 {
@@ -62,23 +63,6 @@ namespace BrireTo.Tests.Program
             var folder = new DirectoryInfo(Path.Combine(Global.Setup.Folders.Solutions.FullName, name));
             if (folder.Exists)
                 folder.Delete(true);
-        }
-
-        /// <summary>
-        /// Answers the next dialog of type T that shows, from within its modal loop.
-        /// </summary>
-        private static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(p => p.Visible && (ready == null || ready(p)));
-                if (form == null)
-                    return;
-                timer.Dispose();
-                answer(form);
-            };
-            timer.Start();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -91,6 +92,23 @@ namespace BrireTo.Tests.Shell
             Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the form's thread did not end");
             if (error != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Answers the next dialog of type T that shows, from within its modal loop.
+        /// </summary>
+        public static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(p => p.Visible && (ready == null || ready(p)));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
         }
 
         public static T GetField<T>(object target, string name)

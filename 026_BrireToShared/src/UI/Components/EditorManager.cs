@@ -44,14 +44,15 @@ namespace BrireTo.Shared.UI.Components
 
     /// <summary>
     /// The code editors: one document window per open file (EditorWindow). The ribbon's edit
-    /// items act on the editor last focused and are enabled only while one is open; Find, Replace
-    /// and Go To wait for the code editor of a later part and stay disabled.
+    /// items act on the editor last focused and are enabled only while one is open. Find and Replace
+    /// open the Find window beside the editors, Go To asks for a line.
     /// </summary>
     public class EditorManager : IEditorManager
     {
         private readonly List<EditorWindow> editors = new List<EditorWindow>();
         private EditorActionItem[] items = new EditorActionItem[0];
         private EditorWindow active;
+        private FindReplaceForm findForm;
 
         public void Init(EditorActionItem[] items)
         {
@@ -111,16 +112,36 @@ namespace BrireTo.Shared.UI.Components
                 case EditorAction.Cut: active.TextBox.Cut(); break;
                 case EditorAction.Copy: active.TextBox.Copy(); break;
                 case EditorAction.Paste: active.TextBox.Paste(); break;
+                case EditorAction.Find:
+                case EditorAction.Replace: ShowFind(action == EditorAction.Replace); break;
+                case EditorAction.Goto: GoTo(); break;
+            }
+        }
+
+        private void ShowFind(bool replace)
+        {
+            if (findForm == null || findForm.IsDisposed)
+                findForm = new FindReplaceForm(() => active);
+            findForm.ReplaceMode = replace;
+            if (!findForm.Visible)
+                findForm.Show(Global.MainForm);
+            findForm.Activate();
+        }
+
+        private void GoTo()
+        {
+            SyntaxEdit textBox = active.TextBox;
+            using (var form = new GoToLineForm(textBox.GetLineFromCharIndex(textBox.SelectionStart) + 1, textBox.Lines.Length))
+            {
+                if (form.ShowDialog(Global.MainForm) == DialogResult.OK)
+                    active.GoToLine(form.Line);
             }
         }
 
         private void UpdateItems()
         {
             foreach (EditorActionItem item in items)
-            {
-                bool plainText = item.Action != EditorAction.Find && item.Action != EditorAction.Replace && item.Action != EditorAction.Goto;
-                item.Item.Enabled = active != null && plainText;
-            }
+                item.Item.Enabled = active != null;
         }
     }
 
@@ -163,6 +184,66 @@ namespace BrireTo.Shared.UI.Components
                 return;
             System.IO.File.WriteAllText(File.FullName, TextBox.Text);
             TextBox.Modified = false;
+        }
+
+        /// <summary>
+        /// Selects the next occurrence of the text after the selection, going on from the top
+        /// when none follows; false if the text has none.
+        /// </summary>
+        public bool FindNext(string text, bool matchCase)
+        {
+            StringComparison comparison = matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            string all = TextBox.Text;
+            int start = Math.Min(TextBox.SelectionStart + TextBox.SelectionLength, all.Length);
+            int index = all.IndexOf(text, start, comparison);
+            if (index < 0)
+                index = all.IndexOf(text, 0, comparison);
+            if (index < 0)
+                return false;
+            TextBox.Select(index, text.Length);
+            TextBox.ScrollToCaret();
+            return true;
+        }
+
+        /// <summary>
+        /// Replaces the selection if it is the text sought, then selects the next occurrence.
+        /// </summary>
+        public bool Replace(string text, string replacement, bool matchCase)
+        {
+            if (string.Equals(TextBox.SelectedText, text, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
+            {
+                TextBox.SelectedText = replacement;
+                TextBox.Modified = true;
+            }
+            return FindNext(text, matchCase);
+        }
+
+        /// <summary>
+        /// Replaces every occurrence of the text and returns how many there were.
+        /// </summary>
+        public int ReplaceAll(string text, string replacement, bool matchCase)
+        {
+            StringComparison comparison = matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            int count = 0;
+            for (int index = TextBox.Text.IndexOf(text, comparison); index >= 0; index = TextBox.Text.IndexOf(text, index + replacement.Length, comparison))
+            {
+                TextBox.Select(index, text.Length);
+                TextBox.SelectedText = replacement;
+                count++;
+            }
+            if (count > 0)
+                TextBox.Modified = true;
+            return count;
+        }
+
+        /// <summary>
+        /// Puts the caret at the start of a line (counted from 1) and scrolls to it.
+        /// </summary>
+        public void GoToLine(int line)
+        {
+            TextBox.Select(TextBox.GetFirstCharIndexFromLine(Math.Max(0, Math.Min(line, TextBox.Lines.Length) - 1)), 0);
+            TextBox.ScrollToCaret();
+            TextBox.Focus();
         }
 
         protected override void OnClosing()
