@@ -34,9 +34,7 @@ namespace BrireTo.Tests.Program
             Global.MainForm = host;
             Global.DockManager = new DockManager(host);
             window = (GitExplorerWindow)Global.DockManager.Open(typeof(GitExplorerWindow));
-            // what the Change button's folder dialog does with the folder chosen
-            window.Settings.SetValue("RepoPath", folder.FullName);
-            typeof(GitExplorerWindow).GetMethod("OnRepoPathChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+            OpenFolder(folder);
         }
 
         public void Dispose()
@@ -133,6 +131,61 @@ namespace BrireTo.Tests.Program
             Click(branches, "master");
             Assert.Equal(new[] { "First" }, History);
             Assert.Equal("class A {}\n", File.ReadAllText(Path.Combine(folder.FullName, "strategy.cs")));
+        }
+
+        /// <summary>
+        /// What the Change button's folder dialog does with the folder chosen.
+        /// </summary>
+        private void OpenFolder(DirectoryInfo path)
+        {
+            window.Settings.SetValue("RepoPath", path.FullName);
+            typeof(GitExplorerWindow).GetMethod("OnRepoPathChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+        }
+
+        [Fact]
+        public void TheBranchMergeAndRemoteDialogsAndAClone()
+        {
+            Init();
+            Stage("a.txt", "a\n");
+            Commit("First");
+            var branches = Field<BarSubItem>("cbxBranches");
+            Answer<NewBranchForm>(form => { GetField<TextBox>(form, "tbxName").Text = "feature"; form.DialogResult = DialogResult.OK; });
+            Click(branches, "Create...");
+            Click(branches, "feature");
+            Stage("a.txt", "b\n");
+            Commit("Second");
+            Click(branches, "master");
+
+            Answer<MergeForm>(form => form.DialogResult = DialogResult.OK);
+            Assert.Equal("FastForward", AnswerMessageBox(() => Field<BarButtonItem>("menuMerge_Local").PerformClick()));
+            Assert.Equal(new[] { "Second", "First" }, History);
+
+            Answer<RenameBranchForm>(form => { GetField<TextBox>(form, "tbxName").Text = "topic"; GetField<ComboBox>(form, "cbxBranch").SelectedItem = "feature"; form.DialogResult = DialogResult.OK; });
+            Click(branches, "Rename...");
+            Assert.Contains(branches.ItemLinks, p => p.Caption == "topic");
+            Answer<DeleteBranchForm>(form => form.DialogResult = DialogResult.OK);
+            Click(branches, "Delete...");
+            Assert.DoesNotContain(branches.ItemLinks, p => p.Caption == "topic" || p.Caption == "feature");
+
+            DirectoryInfo bare = NewTempFolder();
+            Repository.Init(bare.FullName, true);
+            Answer<AddRemoteForm>(form => { GetField<TextBox>(form, "tbxURL").Text = bare.FullName; form.DialogResult = DialogResult.OK; });
+            Field<BarButtonItem>("menuRemote_Add").PerformClick();
+            Answer<PushForm>(form => form.DialogResult = DialogResult.OK);
+            Assert.Equal("OK", AnswerMessageBox(() => Field<BarButtonItem>("menuRemote_Push").PerformClick()));
+            using (var repository = new Repository(bare.FullName))
+                Assert.Equal("Second", repository.Branches["master"].Tip.MessageShort);
+            typeof(GitExplorerWindow).GetMethod("menuRemote_Popup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+            Assert.Equal("OK", AnswerMessageBox(() => Click(Field<BarSubItem>("menuRemote_Fetch"), "origin")));
+            Click(Field<BarSubItem>("menuRemote_Remove"), "origin");
+            using (var repository = new Repository(folder.FullName))
+                Assert.Empty(repository.Network.Remotes);
+
+            OpenFolder(NewTempFolder());
+            Answer<CloneRepositoryForm>(form => { GetField<TextBox>(form, "tbxURL").Text = bare.FullName; form.DialogResult = DialogResult.OK; });
+            Field<BarButtonItem>("tsbCloneRepo").PerformClick();
+            Assert.True(Field<DevExpress.XtraBars.Bar>("barRepo").Visible);
+            Assert.Equal(new[] { "Second", "First" }, History);
         }
 
         [Fact]
