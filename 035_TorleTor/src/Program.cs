@@ -31,6 +31,9 @@ namespace TorleTor
             // The skin is set before any form is created so the settings dialog and splash screen
             // use it as well.
             UserLookAndFeel.Default.SetSkinStyle(DevExpress.LookAndFeel.SkinStyle.WXI, "Darkness");
+            // The skin manager registers the program's skins and applies the one chosen last, which
+            // it saves again whenever the choice changes.
+            new BrireTo.Skins.SkinManager();
 
             // Settings are checked before any file load; default settings mean no connection has
             // been set up yet.

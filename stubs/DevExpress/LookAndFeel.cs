@@ -48,6 +48,10 @@ namespace DevExpress.LookAndFeel
             this.skinName = skinName ?? "";
             this.paletteName = paletteName ?? "";
             if (this != Default) UseDefaultLookAndFeel = false;
+            // A palette asked for is one of the skin's palettes from then on (the palette picker lists it).
+            var skin = Skins.CommonSkins.GetSkin(this);
+            if (this.paletteName != "" && !skin.SvgPalettes.ContainsKey(this.paletteName))
+                skin.SvgPalettes[this.paletteName] = skin.SvgPalettes[Skins.Skin.DefaultSkinPaletteName];
             StyleChanged?.Invoke(this, EventArgs.Empty);
         }
 
