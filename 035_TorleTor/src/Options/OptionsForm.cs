@@ -26,8 +26,9 @@ namespace TorleTor.Options
             {
                 new GeneralOptionsPanel(),
                 new ConfigurationOptionsPanel(),
+                new CustomWindowOptionsPanel { Options = new CustomWindowOptions() },
             };
-            string[] names = { "General", "Configuration" };
+            string[] names = { "General", "Configuration", "Custom Windows" };
             for (int i = 0; i < panels.Length; i++)
             {
                 panels[i].Dock = DockStyle.Fill;

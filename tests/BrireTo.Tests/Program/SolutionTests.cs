@@ -80,19 +80,6 @@ namespace BrireTo.Tests.Program
             Global.SolutionManager.CreateNewSolution();
         }
 
-        /// <summary>
-        /// Types a path into the file name box of the next file dialog with that title and
-        /// presses its button.
-        /// </summary>
-        private static void AnswerFileDialog(string title, string button, string path)
-        {
-            Answer<Form>(form =>
-            {
-                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Descendants(form).OfType<Button>().First(p => p.Text == button).PerformClick();
-            }, form => form.Text == title);
-        }
-
         private static void AnswerListNameForm<T>(string item, string text) where T : ListNameForm
         {
             Answer<T>(form =>
@@ -167,8 +154,6 @@ namespace BrireTo.Tests.Program
             Assert.NotSame(reopened, Assert.Single(Global.SolutionManager.ActiveSolution.Projects));
             Assert.Equal(solution.File.FullName, Global.SolutionManager.ActiveSolution.File.FullName);
         }
-
-        private static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         /// <summary>
         /// Export SellSide on a project that is not the start-up project builds the solution and

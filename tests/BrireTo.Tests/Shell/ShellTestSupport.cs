@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -110,6 +111,21 @@ namespace BrireTo.Tests.Shell
             };
             timer.Start();
         }
+
+        /// <summary>
+        /// Types a path into the file name box of the next file dialog with that title and
+        /// presses its button.
+        /// </summary>
+        public static void AnswerFileDialog(string title, string button, string path)
+        {
+            Answer<Form>(form =>
+            {
+                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Descendants(form).OfType<Button>().First(p => p.Text == button).PerformClick();
+            }, form => form.Text == title);
+        }
+
+        public static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         public static T GetField<T>(object target, string name)
         {
