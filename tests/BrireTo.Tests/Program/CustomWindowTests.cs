@@ -54,14 +54,6 @@ namespace BrireTo.Tests.Program
             File.Delete(dll);
         }
 
-        private static string AnswerMessageBox(Action action)
-        {
-            string text = null;
-            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm");
-            action();
-            return text;
-        }
-
         [Fact]
         public void AWindowAddedFromAnAssemblyIsSavedLoadedAgainAndOpens()
         {

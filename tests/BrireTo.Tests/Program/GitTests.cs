@@ -55,17 +55,6 @@ namespace BrireTo.Tests.Program
 
         private void Click(BarSubItem menu, string caption) => menu.ItemLinks.Single(p => p.Caption == caption).Item.PerformClick();
 
-        /// <summary>
-        /// Answers the next message box and returns its text when it has closed.
-        /// </summary>
-        private static string AnswerMessageBox(Action action)
-        {
-            string text = null;
-            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm");
-            action();
-            return text;
-        }
-
         private void Init(string userName = "Tester")
         {
             Field<BarButtonItem>("tsbCreateRepo").PerformClick();

@@ -127,6 +127,17 @@ namespace BrireTo.Tests.Shell
 
         public static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
+        /// <summary>
+        /// Does the action, answers the message box it shows (Mono's) and returns its text.
+        /// </summary>
+        public static string AnswerMessageBox(Action action)
+        {
+            string text = null;
+            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm");
+            action();
+            return text;
+        }
+
         public static T GetField<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
