@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
@@ -17,6 +18,11 @@ namespace BrireTo.Shared.Gac
         /// </summary>
         public static AssemblyInfo[] GetAssemblies()
         {
+            // Mono has no fusion.dll: its cache is the folders gac/<name>/<version>_<culture>_<token>
+            // beside the folder of its mscorlib.
+            if (Type.GetType("Mono.Runtime") != null)
+                return GetMonoAssemblies();
+
             List<AssemblyInfo> assemblies = new List<AssemblyInfo>();
 
             int hr;
@@ -58,6 +64,22 @@ namespace BrireTo.Shared.Gac
                 assemblies.Add(new AssemblyInfo(sb.ToString()));
             }
 
+            return assemblies.ToArray();
+        }
+
+        private static AssemblyInfo[] GetMonoAssemblies()
+        {
+            List<AssemblyInfo> assemblies = new List<AssemblyInfo>();
+            DirectoryInfo gac = new DirectoryInfo(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(object).Assembly.Location)), "gac"));
+            foreach (DirectoryInfo name in gac.GetDirectories())
+            {
+                foreach (DirectoryInfo version in name.GetDirectories())
+                {
+                    string[] parts = version.Name.Split('_');
+                    if (parts.Length == 3)
+                        assemblies.Add(new AssemblyInfo(string.Format("{0}, Version={1}, Culture={2}, PublicKeyToken={3}", name.Name, parts[0], parts[1].Length == 0 ? "neutral" : parts[1], parts[2])));
+                }
+            }
             return assemblies.ToArray();
         }
 

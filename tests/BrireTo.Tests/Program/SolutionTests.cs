@@ -243,5 +243,39 @@ namespace BrireTo.Tests.Program
             Assert.DoesNotContain("Cross.cs", File.ReadAllText(project.File.FullName));
             Assert.DoesNotContain("Cross.cs", TreeTexts());
         }
+        /// <summary>
+        /// Add Reference: an assembly of the cache (Mono's, under Mono) and an assembly chosen by its
+        /// file; the project names both and a class using them builds.
+        /// </summary>
+        [Fact]
+        public void ReferencesFromTheAssemblyCacheAndFromAFileBuild()
+        {
+            DirectoryInfo folder = NewTempFolder();
+            string library = Path.Combine(folder.FullName, "Helpers.dll");
+            var results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll" }, library),
+                "namespace Helpers { public static class Numbers { public static int Two() { return 2; } } }");
+            Assert.False(results.Errors.HasErrors);
+            NewSolution("Empty Solution");
+            AnswerListNameForm<NewProjectForm>("Strategy", "Alpha");
+            Global.SolutionManager.AddNewProject();
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+
+            Answer<BrowseAssemblyCacheForm>(form =>
+            {
+                var list = GetField<ListBox>(form, "lbxItems");
+                list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<string>().Single(p => p.StartsWith("System.Web, Version=4.0.0.0,")));
+                form.DialogResult = DialogResult.OK;
+            });
+            Global.SolutionManager.AddNewProjectReference(project, false, true);
+            AnswerFileDialog("Open", "Open", library);
+            Global.SolutionManager.AddNewProjectReference(project, false, false);
+            string text = File.ReadAllText(project.File.FullName);
+            Assert.Contains("<Reference Include=\"System.Web\" />", text);
+            Assert.Contains("<HintPath>" + library + "</HintPath>", text);
+
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "Uses.cs"),
+                "namespace Alpha { class Uses { object Value() { return System.Web.HttpUtility.HtmlEncode(\"<\" + Helpers.Numbers.Two()); } } }");
+            Assert.NotNull(Global.SolutionRunner.Build());
+        }
     }
 }

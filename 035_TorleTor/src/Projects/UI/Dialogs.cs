@@ -134,8 +134,8 @@ namespace TorleTor.Projects.UI
             }
             catch (DllNotFoundException)
             {
-                // The cache is read through Windows' fusion.dll, which Mono lacks: the list stays
-                // empty, and Browse adds an assembly by its file.
+                // Off Mono the cache is read through Windows' fusion.dll: where that is missing the
+                // list stays empty, and Browse adds an assembly by its file.
                 assemblies = new AssemblyInfo[0];
                 Text = "Add Reference: the assembly cache cannot be read here";
             }
