@@ -48,10 +48,7 @@ namespace DevExpress.LookAndFeel
             this.skinName = skinName ?? "";
             this.paletteName = paletteName ?? "";
             if (this != Default) UseDefaultLookAndFeel = false;
-            // A palette asked for is one of the skin's palettes from then on (the palette picker lists it).
-            var skin = Skins.CommonSkins.GetSkin(this);
-            if (this.paletteName != "" && !skin.SvgPalettes.ContainsKey(this.paletteName))
-                skin.SvgPalettes[this.paletteName] = skin.SvgPalettes[Skins.Skin.DefaultSkinPaletteName];
+            if (this.paletteName != "") Skins.CommonSkins.AddPalette(this.paletteName);
             StyleChanged?.Invoke(this, EventArgs.Empty);
         }
 
@@ -112,15 +109,35 @@ namespace DevExpress.Skins
     public static class CommonSkins
     {
         static readonly Dictionary<string, Skin> skins = new Dictionary<string, Skin>(StringComparer.OrdinalIgnoreCase);
+        static readonly List<string> palettes = new List<string>();
 
         public static Skin GetSkin(UserLookAndFeel lookAndFeel)
         {
             string name = (lookAndFeel ?? UserLookAndFeel.Default).ActiveLookAndFeel.ActiveSkinName ?? "";
             lock (skins)
             {
-                if (!skins.TryGetValue(name, out var skin)) skins[name] = skin = new Skin(name);
+                if (!skins.TryGetValue(name, out var skin))
+                {
+                    skins[name] = skin = new Skin(name);
+                    palettes.ForEach(p => AddPalette(skin, p));
+                }
                 return skin;
             }
+        }
+
+        /// <summary>A palette asked for is one of every skin's palettes from then on (the palette picker lists it), coloured as the default one.</summary>
+        internal static void AddPalette(string palette)
+        {
+            lock (skins)
+            {
+                if (!palettes.Contains(palette)) palettes.Add(palette);
+                foreach (Skin skin in skins.Values) AddPalette(skin, palette);
+            }
+        }
+
+        static void AddPalette(Skin skin, string palette)
+        {
+            if (!skin.SvgPalettes.ContainsKey(palette)) skin.SvgPalettes[palette] = skin.SvgPalettes[Skin.DefaultSkinPaletteName];
         }
     }
 

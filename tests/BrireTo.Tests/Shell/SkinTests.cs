@@ -54,7 +54,8 @@ namespace BrireTo.Tests.Shell
 
             var palette = new SkinPaletteDropDownButtonItem();
             // what opening the menu does
-            ((EventHandler)typeof(BarSubItem).GetField("GetItemData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(palette))(palette, EventArgs.Empty);
+            void Open() => ((EventHandler)typeof(BarSubItem).GetField("GetItemData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(palette))(palette, EventArgs.Empty);
+            Open();
             Assert.True(palette.ItemLinks.Single(p => p.Caption == "Darkness").Item is BarCheckItem darkness && darkness.Checked);
             palette.ItemLinks.Single(p => p.Caption == DevExpress.Skins.Skin.DefaultSkinPaletteName).Item.PerformClick();
             Assert.Contains("<PaletteName>DefaultSkinPalette</PaletteName>", File.ReadAllText(file));
@@ -64,6 +65,8 @@ namespace BrireTo.Tests.Shell
             end = Start();
             Assert.Equal("brireto23", UserLookAndFeel.Default.ActiveSkinName);
             Assert.Equal(DevExpress.Skins.Skin.DefaultSkinPaletteName, UserLookAndFeel.Default.ActiveSvgPaletteName);
+            Open();
+            Assert.Contains(palette.ItemLinks, p => p.Caption == "Darkness");
             end();
         }
 
