@@ -15,6 +15,7 @@ using TorleTor;
 using TorleTor.Projects;
 using TorleTor.Projects.UI;
 using Xunit;
+using static BrireTo.Tests.Shell.ShellTestSupport;
 
 namespace BrireTo.Tests.Program
 {
@@ -65,23 +66,6 @@ namespace BrireTo.Tests.Program
         }
 
         /// <summary>
-        /// Answers the next dialog of type T that shows, from within its modal loop.
-        /// </summary>
-        private static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(p => p.Visible && (ready == null || ready(p)));
-                if (form == null)
-                    return;
-                timer.Dispose();
-                answer(form);
-            };
-            timer.Start();
-        }
-
-        /// <summary>
         /// Picks a solution template by name in the New Solution dialog and names the solution.
         /// </summary>
         private void NewSolution(string template)
@@ -94,19 +78,6 @@ namespace BrireTo.Tests.Program
                 form.DialogResult = DialogResult.OK;
             }, form => ShellTestSupport.GetField<TreeListBase>(form, "ltvProjectTemplates1").Nodes.Count > 0);
             Global.SolutionManager.CreateNewSolution();
-        }
-
-        /// <summary>
-        /// Types a path into the file name box of the next file dialog with that title and
-        /// presses its button.
-        /// </summary>
-        private static void AnswerFileDialog(string title, string button, string path)
-        {
-            Answer<Form>(form =>
-            {
-                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Descendants(form).OfType<Button>().First(p => p.Text == button).PerformClick();
-            }, form => form.Text == title);
         }
 
         private static void AnswerListNameForm<T>(string item, string text) where T : ListNameForm
@@ -207,8 +178,6 @@ namespace BrireTo.Tests.Program
             Global.EditorManager.CloseAll();
         }
 
-        private static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
-
         /// <summary>
         /// Export SellSide on a project that is not the start-up project builds the solution and
         /// copies that project's assembly, which holds a sell-side strategy, where the user saves it.
@@ -296,6 +265,40 @@ namespace BrireTo.Tests.Program
             Assert.False(File.Exists(classFile));
             Assert.DoesNotContain("Cross.cs", File.ReadAllText(project.File.FullName));
             Assert.DoesNotContain("Cross.cs", TreeTexts());
+        }
+        /// <summary>
+        /// Add Reference: an assembly of the cache (Mono's, under Mono) and an assembly chosen by its
+        /// file; the project names both and a class using them builds.
+        /// </summary>
+        [Fact]
+        public void ReferencesFromTheAssemblyCacheAndFromAFileBuild()
+        {
+            DirectoryInfo folder = NewTempFolder();
+            string library = Path.Combine(folder.FullName, "Helpers.dll");
+            var results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll" }, library),
+                "namespace Helpers { public static class Numbers { public static int Two() { return 2; } } }");
+            Assert.False(results.Errors.HasErrors);
+            NewSolution("Empty Solution");
+            AnswerListNameForm<NewProjectForm>("Strategy", "Alpha");
+            Global.SolutionManager.AddNewProject();
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+
+            Answer<BrowseAssemblyCacheForm>(form =>
+            {
+                var list = GetField<ListBox>(form, "lbxItems");
+                list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<string>().Single(p => p.StartsWith("System.Web, Version=4.0.0.0,")));
+                form.DialogResult = DialogResult.OK;
+            });
+            Global.SolutionManager.AddNewProjectReference(project, false, true);
+            AnswerFileDialog("Open", "Open", library);
+            Global.SolutionManager.AddNewProjectReference(project, false, false);
+            string text = File.ReadAllText(project.File.FullName);
+            Assert.Contains("<Reference Include=\"System.Web\" />", text);
+            Assert.Contains("<HintPath>" + library + "</HintPath>", text);
+
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "Uses.cs"),
+                "namespace Alpha { class Uses { object Value() { return System.Web.HttpUtility.HtmlEncode(\"<\" + Helpers.Numbers.Two()); } } }");
+            Assert.NotNull(Global.SolutionRunner.Build());
         }
     }
 }

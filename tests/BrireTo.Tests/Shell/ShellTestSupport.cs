@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -91,6 +93,49 @@ namespace BrireTo.Tests.Shell
             Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the form's thread did not end");
             if (error != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Answers the next dialog of type T that shows, from within its modal loop.
+        /// </summary>
+        public static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(p => p.Visible && (ready == null || ready(p)));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Types a path into the file name box of the next file dialog with that title and
+        /// presses its button.
+        /// </summary>
+        public static void AnswerFileDialog(string title, string button, string path)
+        {
+            Answer<Form>(form =>
+            {
+                Descendants(form).OfType<ComboBox>().First(p => p.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Descendants(form).OfType<Button>().First(p => p.Text == button).PerformClick();
+            }, form => form.Text == title);
+        }
+
+        public static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
+
+        /// <summary>
+        /// Does the action, answers the message box it shows (Mono's) and returns its text.
+        /// </summary>
+        public static string AnswerMessageBox(Action action)
+        {
+            string text = null;
+            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm");
+            action();
+            return text;
         }
 
         public static T GetField<T>(object target, string name)
