@@ -178,6 +178,8 @@ namespace BrireTo.Skins
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(SkinManagerSettings));
 
+				// the config folder is not there yet at the first start
+				Directory.CreateDirectory(Installation.AppDataFolders.Config.FullName);
 				StreamWriter writer = new StreamWriter(Path);
 				serializer.Serialize(writer, settings);
 				writer.Close();
