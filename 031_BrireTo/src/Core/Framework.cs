@@ -130,7 +130,7 @@ namespace BrireTo
             Clock.Clear();
             DataManager.Clear();
             OrderManager.Clear();
-            foreach (var provider in ProviderManager.Providers.OfType<Provider>())
+            foreach (var provider in ProviderManager.Providers.Concat(new IProvider[] { ProviderManager.DataSimulator, ProviderManager.ExecutionSimulator }).OfType<Provider>())
                 provider.Clear();
             EventManager.Dispatcher.OnFrameworkCleared(this);
         }
@@ -769,10 +769,16 @@ namespace BrireTo
         public EventManagerStatus Status { get; private set; }
 
         /// <summary>
-        /// Events handled one by one while paused (see Step).
+        /// While stepping, the events that pass until one of the step's type (see Step).
         /// </summary>
-        private int stepCount;
+        private bool stepping;
+        private byte stepTypeId;
         private readonly Queue<Event> paused = new Queue<Event>();
+
+        /// <summary>
+        /// The run pauses before the first data event at or after this time.
+        /// </summary>
+        public DateTime PauseDateTime { get; set; } = DateTime.MaxValue;
 
         public void Start()
         {
@@ -789,6 +795,7 @@ namespace BrireTo
             Status = EventManagerStatus.Stopped;
             lock (paused)
             {
+                stepping = false;
                 while (paused.Count > 0)
                     Dispatch(paused.Dequeue());
             }
@@ -810,6 +817,7 @@ namespace BrireTo
             Status = EventManagerStatus.Running;
             lock (paused)
             {
+                stepping = false;
                 while (paused.Count > 0)
                     Dispatch(paused.Dequeue());
             }
@@ -817,7 +825,8 @@ namespace BrireTo
         }
 
         /// <summary>
-        /// While paused, lets the next event through (of the given type id, or any with 0).
+        /// While paused, lets events through up to and including the next of the given type
+        /// (EventType; 0 any event, the order and position types an execution report).
         /// </summary>
         public void Step(byte typeId = 0)
         {
@@ -829,31 +838,52 @@ namespace BrireTo
                 {
                     var e = paused.Dequeue();
                     Dispatch(e);
-                    if (typeId == 0 || e.TypeId == typeId)
+                    if (IsStepType(e, typeId))
                         return;
                 }
-                stepCount++;
+                stepping = true;
+                stepTypeId = typeId;
             }
         }
 
+        private static bool IsStepType(Event e, byte typeId)
+        {
+            return typeId == 0 || e.TypeId == typeId || (typeId >= (byte)EventType.OnOrderFilled && e is ExecutionReport);
+        }
+
         /// <summary>
-        /// Takes one event; while paused, events wait until Resume or Step.
+        /// Holds a data simulator while the run is paused (and not stepping): it goes on after
+        /// Resume, Step or Stop.
+        /// </summary>
+        public void WaitWhilePaused()
+        {
+            while (Status == EventManagerStatus.Paused && !stepping)
+                System.Threading.Thread.Sleep(10);
+        }
+
+        /// <summary>
+        /// Takes one event; while paused, events wait until Resume or Step. A data event at or
+        /// after the pause time pauses the run first.
         /// </summary>
         public void OnEvent(Event e)
         {
             if (e == null)
                 return;
+            if (e is DataObject data && data.DateTime >= PauseDateTime && Status == EventManagerStatus.Running)
+            {
+                PauseDateTime = DateTime.MaxValue;
+                Pause();
+            }
             if (Status == EventManagerStatus.Paused)
             {
                 lock (paused)
                 {
-                    if (stepCount > 0)
-                        stepCount--;
-                    else
+                    if (!stepping)
                     {
                         paused.Enqueue(e);
                         return;
                     }
+                    stepping = !IsStepType(e, stepTypeId);
                 }
             }
             Dispatch(e);
@@ -875,8 +905,14 @@ namespace BrireTo
                     Dispatcher.OnAsk(ask);
                     break;
                 case Trade trade:
+                    // a bar the trade completes comes before it
+                    framework.BarFactory.OnData(trade);
                     framework.DataManager.OnData(trade);
                     Dispatcher.OnTrade(trade);
+                    break;
+                case Bar bar:
+                    framework.BarFactory.OnData(bar);
+                    Dispatcher.OnBar(bar);
                     break;
                 case Quote quote:
                     framework.DataManager.OnData(quote);
@@ -962,6 +998,7 @@ namespace BrireTo
         public event EventHandler<Bid> Bid;
         public event EventHandler<Ask> Ask;
         public event EventHandler<Trade> Trade;
+        public event EventHandler<Bar> Bar;
         public event EventHandler<ExecutionCommand> ExecutionCommand;
         public event EventHandler<ExecutionReport> ExecutionReport;
         public event EventHandler<OrderEventArgs> OrderUpdated;
@@ -992,6 +1029,7 @@ namespace BrireTo
         internal void OnBid(Bid bid) => Bid?.Invoke(framework, bid);
         internal void OnAsk(Ask ask) => Ask?.Invoke(framework, ask);
         internal void OnTrade(Trade trade) => Trade?.Invoke(framework, trade);
+        internal void OnBar(Bar bar) => Bar?.Invoke(framework, bar);
         internal void OnExecutionCommand(ExecutionCommand command) => ExecutionCommand?.Invoke(framework, command);
         internal void OnExecutionReport(ExecutionReport report) => ExecutionReport?.Invoke(framework, report);
         internal void OnOrderUpdated(Order order) => OrderUpdated?.Invoke(framework, new OrderEventArgs(order));

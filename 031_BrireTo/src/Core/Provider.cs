@@ -407,10 +407,16 @@ namespace BrireTo
             get { lock (providers) return providers.ToList(); }
         }
 
+        private IDataSimulator dataSimulator;
+
         /// <summary>
-        /// The provider that plays stored data back in a simulated run (null until one is set).
+        /// The provider that plays stored data back in a simulated run (made on first use).
         /// </summary>
-        public IDataSimulator DataSimulator { get; set; }
+        public IDataSimulator DataSimulator
+        {
+            get { return dataSimulator ?? (dataSimulator = new BrireTo.DataSimulator(framework)); }
+            set { dataSimulator = value; }
+        }
 
         private IExecutionSimulator executionSimulator;
 

@@ -118,6 +118,82 @@ namespace BrireTo
     {
         DateTime DateTime1 { get; set; }
         DateTime DateTime2 { get; set; }
+
+        /// <summary>
+        /// Plays the data back; returns at its end or once the run is stopped.
+        /// </summary>
+        void Run();
+    }
+
+    /// <summary>
+    /// Plays back the stored series (data manager) of the instruments subscribed, from DateTime1
+    /// to DateTime2, in time order, through the event manager: it waits while the run is paused
+    /// and ends when it is stopped; the progress goes to the dispatcher's SimulatorProgress.
+    /// </summary>
+    public class DataSimulator : Provider, IDataSimulator
+    {
+        private readonly List<Instrument> instruments = new List<Instrument>();
+
+        public DataSimulator(Framework framework) : base(framework)
+        {
+            id = 1;
+            name = "DataSimulator";
+            description = "Data simulator";
+            Status = ProviderStatus.Connected;
+        }
+
+        public DateTime DateTime1 { get; set; } = DateTime.MinValue;
+        public DateTime DateTime2 { get; set; } = DateTime.MaxValue;
+
+        public override void Subscribe(Instrument instrument)
+        {
+            lock (instruments)
+                if (!instruments.Contains(instrument))
+                    instruments.Add(instrument);
+        }
+
+        public override void Unsubscribe(Instrument instrument)
+        {
+            lock (instruments) instruments.Remove(instrument);
+        }
+
+        public void Run()
+        {
+            Instrument[] list;
+            lock (instruments) list = instruments.ToArray();
+            var data = new List<DataObject>();
+            foreach (DataSeries series in list.SelectMany(p => framework.DataManager.GetDataSeriesList(p)))
+            {
+                for (long i = 0; i < series.Count; i++)
+                {
+                    DataObject item = series[i];
+                    if (item.DateTime >= DateTime1 && item.DateTime <= DateTime2)
+                        data.Add(item);
+                }
+            }
+            EventManager manager = framework.EventManager;
+            int percent = 0;
+            long count = 0;
+            foreach (DataObject item in data.OrderBy(p => p.DateTime))
+            {
+                manager.WaitWhilePaused();
+                if (manager.Status == EventManagerStatus.Stopped)
+                    break;
+                manager.OnEvent(item);
+                count++;
+                if (count * 100 / data.Count > percent)
+                {
+                    percent = (int)(count * 100 / data.Count);
+                    manager.Dispatcher.OnSimulatorProgress(count, percent);
+                }
+            }
+            manager.Dispatcher.OnSimulatorStop();
+        }
+
+        public override void Clear()
+        {
+            lock (instruments) instruments.Clear();
+        }
     }
 
     /// <summary>
@@ -127,6 +203,7 @@ namespace BrireTo
     {
         bool FillOnQuote { get; set; }
         bool FillOnTrade { get; set; }
+        bool FillOnBar { get; set; }
         bool PartialFills { get; set; }
         double Commission { get; set; }
     }
@@ -149,10 +226,16 @@ namespace BrireTo
             framework.EventManager.Dispatcher.Bid += (s, bid) => OnPrice(bid.InstrumentId, bid.Price, bid.Size, FillOnQuote, OrderSide.Sell);
             framework.EventManager.Dispatcher.Ask += (s, ask) => OnPrice(ask.InstrumentId, ask.Price, ask.Size, FillOnQuote, OrderSide.Buy);
             framework.EventManager.Dispatcher.Trade += (s, trade) => OnPrice(trade.InstrumentId, trade.Price, trade.Size, FillOnTrade, null);
+            framework.EventManager.Dispatcher.Bar += (s, bar) => OnPrice(bar.InstrumentId, bar.Close, (decimal)bar.Volume, FillOnBar, null);
         }
 
         public bool FillOnQuote { get; set; } = true;
         public bool FillOnTrade { get; set; }
+
+        /// <summary>
+        /// Fill at the close of each bar (back tests on bars).
+        /// </summary>
+        public bool FillOnBar { get; set; } = true;
 
         /// <summary>
         /// Fill no more than the size quoted; the rest waits for the next quote.

@@ -29,7 +29,7 @@ namespace BrireTo.Tests.Program
     public class SolutionTests : IDisposable
     {
         private readonly Form host = new Form { Size = new Size(1000, 800) };
-        private readonly string name = "Test" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        internal readonly string name = "Test" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public SolutionTests()
         {
@@ -84,7 +84,7 @@ namespace BrireTo.Tests.Program
         /// <summary>
         /// Picks a solution template by name in the New Solution dialog and names the solution.
         /// </summary>
-        private void NewSolution(string template)
+        internal void NewSolution(string template)
         {
             Answer<NewSolutionForm>(form =>
             {
@@ -202,7 +202,7 @@ namespace BrireTo.Tests.Program
                 "namespace Seller { public class Quotes : BrireTo.Strategy_.SellSideStrategy_ { public Quotes(BrireTo.Framework f, string n) : base(f, n) { } } }");
 
             var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
-            ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").SelectedNode = TreeNodes().OfType<ProjectNode>().Single(p => p.Project == seller);
+            ShellTestSupport.GetField<TreeListBase>(window, "trvSolution").SelectedNode = TreeNodes().OfType<TorleTor.Projects.UI.ProjectNode>().Single(p => p.Project == seller);
             string target = Path.Combine(Global.Setup.Folders.Solutions.FullName, name, "Exported.dll");
             AnswerFileDialog("Save As", "Save", target);
             typeof(SolutionExplorerWindow).GetMethod("ctxProject_ExportSellSide_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BrireTo.Controls.StrategyLogs;
+using BrireTo.Groups;
+using TorleTor.Projects;
+using Xunit;
+
+namespace BrireTo.Tests.Program
+{
+    using Global = TorleTor.Global;
+
+    /// <summary>
+    /// Issue 15's jobs: a solution made from the strategy template, its strategy and scenario
+    /// written as a user would, built and run by the solution runner in each strategy mode on a
+    /// framework of the test's own, over bars stored in its data manager.
+    /// </summary>
+    [Collection("Shell")]
+    public class RunTests : IDisposable
+    {
+        private readonly SolutionTests solution = new SolutionTests();
+        private readonly Framework framework = new Framework("Run");
+        private readonly Instrument instrument = new Instrument(InstrumentType.Stock, "RUN");
+        private readonly List<SolutionRunnerState> states = new List<SolutionRunnerState>();
+        private readonly DateTime start = new DateTime(2024, 1, 2, 10, 0, 0);
+
+        /// <summary>
+        /// Buys on a bar when flat and sells what it holds on the next; logs each close.
+        /// </summary>
+        private const string Strategy = @"using BrireTo;
+namespace $ns
+{
+    public class MyStrategy : Strategy
+    {
+        [Parameter] public int Qty = 1;
+        public MyStrategy(Framework framework, string name) : base(framework, name) { }
+        protected override void OnBar(Bar bar)
+        {
+            Log(""Close"", bar.Close);
+            Position position = GetPosition(Instruments[0]);
+            if (position == null || position.Amount == 0) Buy(Instruments[0], Qty); else Sell(Instruments[0], position.Amount);
+        }
+    }
+    public class MyScenario : Scenario
+    {
+        public MyScenario(Framework framework) : base(framework) { }
+        public override void Run()
+        {
+            strategy = new MyStrategy(Framework, ""MyStrategy"");
+            strategy.AddInstrument(""RUN"");
+            DataSimulator.DateTime1 = new System.DateTime(2024, 1, 2, 10, 1, 0);
+            DataSimulator.DateTime2 = new System.DateTime(2024, 1, 2, 10, 8, 0);
+        }
+    }
+}";
+
+        public RunTests()
+        {
+            Global.Framework = framework;
+            framework.InstrumentManager.Add(instrument, false);
+            // ten one-minute bars closing at 10:01 ... 10:10, closes 100, 101, ... 109
+            for (int i = 0; i < 10; i++)
+                framework.DataManager.Save(instrument, new Bar(start.AddMinutes(i), start.AddMinutes(i + 1), instrument.Id, BarType.Time, 60, 100 + i, 100 + i, 100 + i, 100 + i, 10, 0), BarType.Time, 60);
+            Global.SolutionRunner.StateChanged += (s, e) => states.Add(Global.SolutionRunner.State);
+        }
+
+        public void Dispose()
+        {
+            Global.SolutionRunner.Stop();
+            WaitUntilStopped();
+            solution.Dispose();
+            Global.Framework = null;
+        }
+
+        private BuildResult Build(string code)
+        {
+            solution.NewSolution("Strategy Solution");
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "MyStrategy.cs"), code.Replace("$ns", solution.name));
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "MyScenario.cs"), string.Empty);
+            BuildResult result = Global.SolutionRunner.Build();
+            Assert.NotNull(result);
+            return result;
+        }
+
+        private void WaitUntilStopped()
+        {
+            var until = DateTime.Now.AddSeconds(30);
+            while (Global.SolutionRunner.State != SolutionRunnerState.Stopped && DateTime.Now < until)
+                Application.DoEvents();
+            Assert.Equal(SolutionRunnerState.Stopped, Global.SolutionRunner.State);
+        }
+
+        /// <summary>
+        /// A back test plays the stored bars between the data simulator's dates to the end: the
+        /// strategy's orders fill at the next bar's close and reach the order manager and its
+        /// portfolio, its log lines reach a strategy log manager, the progress reaches 100 and the run stops on its own.
+        /// </summary>
+        [Fact]
+        public void BackTestRunsOverTheStoredBarsToTheEnd()
+        {
+            var logs = new StrategyLogManager();
+            framework.GroupDispatcher = new GroupDispatcher(framework);
+            framework.GroupDispatcher.AddListener(logs);
+            int percent = 0;
+            framework.EventManager.Dispatcher.SimulatorProgress += (s, e) => percent = e.Percent;
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntilStopped();
+
+            Assert.Equal(new[] { SolutionRunnerState.Starting, SolutionRunnerState.Started, SolutionRunnerState.Stopping, SolutionRunnerState.Stopped }, states.ToArray());
+            Assert.Equal(100, percent);
+            Assert.Equal(start.AddMinutes(8), framework.Clock.DateTime);
+            Strategy strategy = framework.StrategyManager.Strategy;
+            // bars closing at 10:01 ... 10:08: eight orders, the last one unfilled at the end
+            IList<Order> orders = framework.OrderManager.Orders;
+            Assert.Equal(8, orders.Count);
+            Assert.Equal(7, orders.Count(p => p.Status == OrderStatus.Filled));
+            Assert.Equal(101, orders[0].AvgPx);
+            Assert.Equal(7, strategy.Portfolio.Fills.Count);
+            Assert.Equal(1, strategy.Portfolio.GetPosition(instrument).Amount);
+            StrategyLog log = logs.Lists.Single().Logs.Single();
+            Assert.Equal(8, log.Count);
+            Assert.Equal(107.0, log.Last.Value);
+        }
+    }
+}
