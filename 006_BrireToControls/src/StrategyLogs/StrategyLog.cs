@@ -136,8 +136,12 @@ namespace BrireTo.Controls.StrategyLogs {
             }
         }
 
+        /// <summary>
+        /// Добавляет запись в лог на текущее время часов фреймворка.
+        /// </summary>
         /// <param name="value">Значение записи</param>
         public void Add(object value) {
+            this.Add(Framework.Current.Clock.DateTime, value);
         }
     }
 }

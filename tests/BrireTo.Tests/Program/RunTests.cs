@@ -126,5 +126,62 @@ namespace $ns
             Assert.Equal(8, log.Count);
             Assert.Equal(107.0, log.Last.Value);
         }
+
+        private void WaitUntil(Func<bool> condition)
+        {
+            var until = DateTime.Now.AddSeconds(30);
+            while (!condition() && DateTime.Now < until)
+                Application.DoEvents();
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// A back test with a pause date stops before the first bar at that time; Step with the
+        /// bar filter lets one bar through at a time; Resume runs it to the end.
+        /// </summary>
+        [Fact]
+        public void BackTestPausesAtThePauseDateStepsAndResumes()
+        {
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+            Global.SolutionRunner.PauseEnabled = true;
+            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
+
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused);
+            Assert.Equal(start.AddMinutes(3), framework.Clock.DateTime);
+            Assert.Equal(3, framework.OrderManager.Orders.Count);
+
+            framework.EventManager.Step((byte)EventType.OnBar);
+            Assert.Equal(start.AddMinutes(4), framework.Clock.DateTime);
+            framework.EventManager.Step((byte)EventType.OnBar);
+            WaitUntil(() => framework.OrderManager.Orders.Count == 5);
+            Assert.Equal(start.AddMinutes(5), framework.Clock.DateTime);
+            Assert.Equal(EventManagerStatus.Paused, framework.EventManager.Status);
+
+            framework.EventManager.Resume();
+            WaitUntilStopped();
+            Assert.Equal(8, framework.OrderManager.Orders.Count);
+        }
+
+        /// <summary>
+        /// Stop in the middle of a back test ends it there: the strategy is stopped and gets no
+        /// more bars.
+        /// </summary>
+        [Fact]
+        public void StopEndsABackTestInTheMiddle()
+        {
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+            Global.SolutionRunner.PauseEnabled = true;
+            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused);
+
+            Global.SolutionRunner.Stop();
+            WaitUntilStopped();
+            Assert.Equal(SolutionRunnerState.Stopping, states[states.Count - 2]);
+            Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
+            Assert.Equal(EventManagerStatus.Stopped, framework.EventManager.Status);
+            Assert.Equal(4, framework.OrderManager.Orders.Count);
+        }
     }
 }
