@@ -183,5 +183,80 @@ namespace $ns
             Assert.Equal(EventManagerStatus.Stopped, framework.EventManager.Status);
             Assert.Equal(4, framework.OrderManager.Orders.Count);
         }
+
+        /// <summary>
+        /// Buys once on its first ask and logs the price of each fill.
+        /// </summary>
+        private const string LiveStrategy = @"using BrireTo;
+namespace $ns
+{
+    public class MyStrategy : Strategy
+    {
+        private Order order;
+        public MyStrategy(Framework framework, string name) : base(framework, name) { }
+        protected override void OnAsk(Ask ask)
+        {
+            if (order == null)
+                order = Buy(Instruments[0], 1);
+        }
+        protected override void OnFill(Fill fill)
+        {
+            Log(""Fill"", fill.Price);
+        }
+    }
+    public class MyScenario : Scenario
+    {
+        public MyScenario(Framework framework) : base(framework) { }
+        public override void Run()
+        {
+            strategy = new MyStrategy(Framework, ""MyStrategy"");
+            strategy.AddInstrument(""MSFT"");
+            strategy.DataProvider = Framework.ProviderManager.GetDataProvider(47);
+            strategy.ExecutionProvider = Framework.ProviderManager.GetExecutionProvider(47);
+        }
+    }
+}";
+
+        /// <summary>
+        /// Trade mode runs live on the strategy's providers, here the stream server stand-in:
+        /// quotes come in, the strategy's order goes out and its fill comes back to it and to its
+        /// portfolio; the run lasts until Stop, which unsubscribes the instrument.
+        /// </summary>
+        [Fact]
+        public void TradeModeRunsOnTheStreamServerUntilStopped()
+        {
+            var server = new StreamServer.Server(new StreamServer.Settings { Port = 0, QuoteIntervalMs = 50 });
+            server.Start();
+            try
+            {
+                var provider = new BrireTo.ST.BriretoStream(framework) { Host = "127.0.0.1", Port = server.Port, Username = "BrireTo", Password = "BrireTo" };
+                framework.ProviderManager.AddProvider(provider);
+                Assert.True(provider.Connect(5000));
+                var msft = new Instrument(InstrumentType.Stock, "MSFT");
+                framework.InstrumentManager.Add(msft, false);
+                var logs = new StrategyLogManager();
+                framework.GroupDispatcher = new GroupDispatcher(framework);
+                framework.GroupDispatcher.AddListener(logs);
+                framework.StrategyManager.Mode = StrategyMode.Trade;
+
+                Global.SolutionRunner.Start(Build(LiveStrategy));
+                WaitUntil(() => framework.OrderManager.Orders.Count == 1 && framework.OrderManager.Orders[0].Status == OrderStatus.Filled);
+                Assert.Equal(SolutionRunnerState.Started, Global.SolutionRunner.State);
+                Assert.Equal(ClockMode.Realtime, framework.Clock.Mode);
+                Strategy strategy = framework.StrategyManager.Strategy;
+                Assert.Equal(msft, Assert.Single(strategy.Portfolio.Fills).Instrument);
+                WaitUntil(() => logs.Lists.Length == 1);
+                Assert.Equal(framework.OrderManager.Orders[0].AvgPx, logs.Lists[0].Logs.Single().Last.Value);
+
+                Global.SolutionRunner.Stop();
+                WaitUntilStopped();
+                Assert.False(framework.SubscriptionManager.IsSubscribed(provider, msft));
+                Assert.Single(framework.OrderManager.Orders);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
