@@ -258,5 +258,45 @@ namespace $ns
                 server.Stop();
             }
         }
+
+        /// <summary>
+        /// Optimization runs a back test for each value of the optimiser's parameter (a
+        /// [Parameter] field of the strategy): the results come best first, the objective being
+        /// the value the portfolio ended with.
+        /// </summary>
+        [Fact]
+        public void OptimizationBackTestsEachParameterValueAndListsTheBestFirst()
+        {
+            var optimizer = framework.OptimizationManager.Optimizers[0];
+            optimizer.Parameters = new List<BrireTo.Optimization.OptimizationParameter> { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
+            framework.StrategyManager.Mode = StrategyMode.Optimization;
+
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntilStopped();
+
+            // three round trips of a rising market and a last buy: 3 a unit
+            var results = framework.OptimizationManager.Results;
+            Assert.Equal(new object[] { 2, 6.0, 1, 3.0 }, results.SelectMany(p => new object[] { p.OptimizationParameterSet["Qty"], p.Objective }).ToArray());
+        }
+
+        /// <summary>
+        /// A back test without stored data ends at once: no orders, the simulator says it stopped.
+        /// </summary>
+        [Fact]
+        public void BackTestWithoutDataEnds()
+        {
+            foreach (DataSeries series in framework.DataManager.GetDataSeriesList(instrument))
+                framework.DataManager.DeleteDataSeries(series);
+            bool simulatorStopped = false;
+            framework.EventManager.Dispatcher.SimulatorStop += (s, e) => simulatorStopped = true;
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntilStopped();
+
+            Assert.True(simulatorStopped);
+            Assert.Empty(framework.OrderManager.Orders);
+            Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
+        }
     }
 }
