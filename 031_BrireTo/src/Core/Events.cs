@@ -26,7 +26,7 @@ namespace BrireTo
         public const byte ProviderError = 21;
         public const byte Fundamental = 22;
         public const byte News = 23;
-        public const byte Snapshot = 24;
+        public const byte Snapshot = 36;
         public const byte HistoricalData = 25;
         public const byte HistoricalDataEnd = 26;
         public const byte InstrumentDefinition = 27;

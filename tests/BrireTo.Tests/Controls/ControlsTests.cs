@@ -186,6 +186,17 @@ namespace BrireTo.Tests.Controls
             public double Price { get; set; }
         }
 
+        /// <summary>
+        /// The data type names the data windows show agree with the core's objects' type ids.
+        /// </summary>
+        [Fact]
+        public void DataTypeNamesAgreeWithTheCoreTypeIds()
+        {
+            var objects = new DataObject[] { new Trade(), new Quote(), new Bid(), new Ask(), new Bar(), new Fundamental(), new Financing(), new Snapshot(), new News() };
+            Assert.Equal(new[] { "Trade", "Quote", "Bid", "Ask", "Bar", "Fundamental", "Financing", "Snapshot", "News" },
+                objects.Select(p => BrireTo.Controls.Data.DataTypeConverter.Convert(p.TypeId)));
+        }
+
         [Fact]
         public void GridExportsToAnExcelWorksheet()
         {
