@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using BrireTo.Tests.Shell;
 using System.Windows.Forms;
 using BrireTo.Controls.StrategyLogs;
 using BrireTo.Groups;
@@ -80,6 +82,7 @@ namespace $ns
             Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
             File.WriteAllText(Path.Combine(project.File.DirectoryName, "MyStrategy.cs"), code.Replace("$ns", solution.name));
             File.WriteAllText(Path.Combine(project.File.DirectoryName, "MyScenario.cs"), string.Empty);
+            File.WriteAllText(Path.Combine(project.File.DirectoryName, "MyScenario.Designer.cs"), string.Empty);
             BuildResult result = Global.SolutionRunner.Build();
             Assert.NotNull(result);
             return result;
@@ -297,6 +300,32 @@ namespace $ns
             Assert.True(simulatorStopped);
             Assert.Empty(framework.OrderManager.Orders);
             Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
+        }
+
+        /// <summary>
+        /// Open in Designer on the template's scenario designer file builds the solution, runs
+        /// the scenario in the scenario editor and shows its tree: the strategy with the
+        /// instrument the scenario adds, the bars it asks for and the two simulators.
+        /// </summary>
+        [Fact]
+        public void OpenInDesignerShowsTheScenarioTree()
+        {
+            solution.NewSolution("Strategy Solution");
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+            string scenarioFile = Path.Combine(project.File.DirectoryName, "MyScenario.cs");
+            File.WriteAllText(scenarioFile, File.ReadAllText(scenarioFile).Replace("            Initialize();",
+                "            strategy.AddInstrument(\"RUN\");\n            BarFactory.Add(InstrumentManager.Get(\"RUN\"), BarType.Time, 60);\n            Initialize();"));
+
+            var explorer = (TorleTor.Projects.UI.SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is TorleTor.Projects.UI.SolutionExplorerWindow);
+            ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(explorer, "trvSolution").SelectedNode = SolutionTests.TreeNodes().Single(p => p.Text == "MyScenario.Designer.cs");
+            typeof(TorleTor.Projects.UI.SolutionExplorerWindow).GetMethod("ctxCompile_OpenInDesigner_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(explorer, new object[] { null, null });
+
+            var window = (BrireTo.Shared.ScenarioEditorWindow)Global.DockManager.GetDockControls().Single(p => p is BrireTo.Shared.ScenarioEditorWindow);
+            var editor = (BrireTo.Controls.ScenarioEditor)ShellTestSupport.GetField<Control>(window, "scenarioEditorFrameworkControl").Controls[0];
+            Assert.Equal("MyStrategy", editor.Strategy.Name);
+            Assert.Equal(instrument, Assert.Single(editor.Strategy.Instruments));
+            var nodes = ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(editor, "trvEditor").Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().ToArray();
+            Assert.Equal(new[] { typeof(BrireTo.Controls.ProjectNode), typeof(BrireTo.Controls.BarsNode), typeof(BrireTo.Controls.DataSimulatorNode), typeof(BrireTo.Controls.ExecutionSimulatorNode) }, nodes.Select(p => p.GetType()));
         }
     }
 }

@@ -124,7 +124,7 @@ namespace BrireTo.Tests.Program
         /// <summary>
         /// The nodes of the Solution Explorer, depth first.
         /// </summary>
-        private static TreeNodeBase[] TreeNodes()
+        internal static TreeNodeBase[] TreeNodes()
         {
             var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
             var nodes = new List<TreeNodeBase>();

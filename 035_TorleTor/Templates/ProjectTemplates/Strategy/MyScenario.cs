@@ -2,7 +2,7 @@ using BrireTo;
 
 namespace $safeprojectname$
 {
-    public class MyScenario : Scenario
+    public partial class MyScenario : Scenario
     {
         public MyScenario(Framework framework)
             : base(framework)
@@ -12,6 +12,8 @@ namespace $safeprojectname$
         public override void Run()
         {
             strategy = new MyStrategy(Framework, "MyStrategy");
+
+            Initialize();
         }
     }
 }

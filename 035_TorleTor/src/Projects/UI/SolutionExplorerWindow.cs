@@ -760,6 +760,8 @@ namespace TorleTor.Projects.UI
             // after this project. For example, a startup assembly in X/bin/App gives
             // X/bin/ProjName.
             string folder = Path.Combine(new FileInfo(result.StartupAssembly.Location).Directory.Parent.FullName, item.Project.Name);
+            // the designer's assemblies are compiled into it
+            Directory.CreateDirectory(folder);
             window.Folder = folder;
 
             window.Panel.Restore();
@@ -808,6 +810,11 @@ namespace TorleTor.Projects.UI
                         break;
                 }
             }
+            // The project's own built assembly (its strategies) and the facade BrireTo.dll, a
+            // netstandard library, is compiled against.
+            if (Global.SolutionRunner.CompileTable.TryGetValue(item.Project.Name, out string own))
+                par.ReferencedAssemblies.Add(own);
+            par.ReferencedAssemblies.Add(AppDomain.CurrentDomain.GetAssemblies().First(p => p.GetName().Name == "netstandard").Location);
             window.Parameters = par;
             window.ReloadDesignerFile = BrireTo.Shared.Global.EditorManager.Reload;
 
