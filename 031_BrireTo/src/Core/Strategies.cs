@@ -198,7 +198,7 @@ namespace BrireTo
         {
             foreach (Strategy strategy in Trading(bar.InstrumentId))
             {
-                Send(strategy.Name, "Pad", bar);
+                Send(strategy.Name, "Bars", bar);
                 strategy.OnBar(bar);
             }
         }
@@ -213,7 +213,7 @@ namespace BrireTo
             if (Fill.IsFill(report))
             {
                 var fill = new Fill(report);
-                Send(strategy.Name, "Pad", fill);
+                Send(strategy.Name, "Fills", fill);
                 strategy.OnFill(fill);
             }
         }
@@ -280,7 +280,8 @@ namespace BrireTo
 
         /// <summary>
         /// Sends the object to the group of that key, made on first use: the strategies' status
-        /// and parameters, a strategy's chart (Pad) or one of its logs ("LogName\tname").
+        /// and parameters, a strategy's bars or fills (on its chart's first pad) or one of its
+        /// logs ("LogName\tname").
         /// </summary>
         private void Send(string name, string kind, Event e)
         {
@@ -295,7 +296,7 @@ namespace BrireTo
                 {
                     groups[key] = group = new Group(kind == null ? name : name + " " + kind.Split('\t')[0]);
                     made = true;
-                    if (kind == "Pad")
+                    if (kind == "Bars" || kind == "Fills")
                     {
                         group.Add("Pad", 0);
                         group.Add("SelectorKey", name);

@@ -61,6 +61,7 @@ namespace $ns
         public RunTests()
         {
             Global.Framework = framework;
+            framework.GroupDispatcher = new GroupDispatcher(framework);
             framework.InstrumentManager.Add(instrument, false);
             // ten one-minute bars closing at 10:01 ... 10:10, closes 100, 101, ... 109
             for (int i = 0; i < 10; i++)
@@ -99,13 +100,13 @@ namespace $ns
         /// <summary>
         /// A back test plays the stored bars between the data simulator's dates to the end: the
         /// strategy's orders fill at the next bar's close and reach the order manager and its
-        /// portfolio, its log lines reach a strategy log manager, the progress reaches 100 and the run stops on its own.
+        /// portfolio, its log lines reach a strategy log manager, its bars and fills its chart, the progress reaches 100 and the run stops on its own.
         /// </summary>
         [Fact]
         public void BackTestRunsOverTheStoredBarsToTheEnd()
         {
+            var chart = (BrireTo.Shared.IUpdatableToolWindow)Global.DockManager.Open(typeof(TorleTor.BarChartWindow));
             var logs = new StrategyLogManager();
-            framework.GroupDispatcher = new GroupDispatcher(framework);
             framework.GroupDispatcher.AddListener(logs);
             int percent = 0;
             framework.EventManager.Dispatcher.SimulatorProgress += (s, e) => percent = e.Percent;
@@ -128,6 +129,12 @@ namespace $ns
             StrategyLog log = logs.Lists.Single().Logs.Single();
             Assert.Equal(8, log.Count);
             Assert.Equal(107.0, log.Last.Value);
+
+            // the strategy's chart: its bars and its fills
+            chart.Update();
+            var series = ShellTestSupport.GetField<DevExpress.XtraCharts.ChartControl>(ShellTestSupport.GetField<Control>(chart, "barChart"), "chart").Series;
+            Assert.Equal(new[] { "MyStrategy Bars", "MyStrategy Fills Buy", "MyStrategy Fills Sell" }, series.Cast<DevExpress.XtraCharts.Series>().Select(p => p.Name));
+            Assert.Equal(8, ((System.Collections.IList)series[0].DataSource).Count);
         }
 
         private void WaitUntil(Func<bool> condition)
@@ -238,7 +245,6 @@ namespace $ns
                 var msft = new Instrument(InstrumentType.Stock, "MSFT");
                 framework.InstrumentManager.Add(msft, false);
                 var logs = new StrategyLogManager();
-                framework.GroupDispatcher = new GroupDispatcher(framework);
                 framework.GroupDispatcher.AddListener(logs);
                 framework.StrategyManager.Mode = StrategyMode.Trade;
 
@@ -326,6 +332,37 @@ namespace $ns
             Assert.Equal(instrument, Assert.Single(editor.Strategy.Instruments));
             var nodes = ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(editor, "trvEditor").Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().ToArray();
             Assert.Equal(new[] { typeof(BrireTo.Controls.ProjectNode), typeof(BrireTo.Controls.BarsNode), typeof(BrireTo.Controls.DataSimulatorNode), typeof(BrireTo.Controls.ExecutionSimulatorNode) }, nodes.Select(p => p.GetType()));
+        }
+
+        /// <summary>
+        /// The Strategy Manager window shows the running strategy's parameters; a value set there
+        /// reaches the strategy, which trades with it from then on.
+        /// </summary>
+        [Fact]
+        public void StrategyManagerShowsAndSetsTheRunningStrategysParameters()
+        {
+            var window = (BrireTo.Shared.StrategyParametersWindow)Global.DockManager.Open(typeof(BrireTo.Shared.StrategyParametersWindow));
+            var parameters = ShellTestSupport.GetField<StrategyParameters>(window, "strategyParameters");
+            var tree = ShellTestSupport.GetField<TreeView>(parameters, "trvParameters");
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+            Global.SolutionRunner.PauseEnabled = true;
+            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused && tree.Nodes.Count == 1);
+
+            var node = (BrireTo.Controls.ParameterListNode)tree.Nodes[0];
+            Assert.Equal("MyStrategy", node.Text);
+            Parameter qty = Assert.Single(node.ParametersList.parameters);
+            Assert.Equal(new object[] { "Qty", 1 }, new[] { qty.Name, qty.Value });
+            tree.SelectedNode = node;
+            Assert.Same(node, parameters.PropertyObject);
+            new ParameterListObjectConverter().GetProperties(null, node, null)["Qty"].SetValue(node, 2);
+            parameters.OnPropertyChanged(node);
+
+            framework.EventManager.Resume();
+            WaitUntilStopped();
+            Assert.Equal(2, framework.OrderManager.Orders[4].Qty);
+            WaitUntil(() => (int)((BrireTo.Controls.ParameterListNode)tree.Nodes[0]).ParametersList.parameters[0].Value == 2);
         }
     }
 }
