@@ -648,7 +648,7 @@ namespace BrireTo
             var order = command.Order;
             order.Commands.Add(command);
             order.Messages.Add(command);
-            Server?.Save(command);
+            Save(command);
             framework.EventManager.Dispatcher.OnExecutionCommand(command);
             order.Provider.Send(command);
         }
@@ -660,8 +660,17 @@ namespace BrireTo
                 return;
             report.Order = order;
             order.OnExecutionReport(report);
-            Server?.Save(report);
+            Save(report);
             framework.EventManager.Dispatcher.OnOrderUpdated(order);
+        }
+
+        /// <summary>
+        /// The orders of a simulated run (back test, optimization) are not kept.
+        /// </summary>
+        private void Save(ExecutionMessage message)
+        {
+            if (framework.Mode != FrameworkMode.Simulation)
+                Server?.Save(message);
         }
 
         public void Clear()
