@@ -414,7 +414,7 @@ namespace BrireTo
         /// </summary>
         public IDataSimulator DataSimulator
         {
-            get { return dataSimulator ?? (dataSimulator = new BrireTo.DataSimulator(framework)); }
+            get { return dataSimulator ?? (dataSimulator = new BrireTo.Data.Simulators.RealtimeDataSimulator(framework)); }
             set { dataSimulator = value; }
         }
 

@@ -126,77 +126,6 @@ namespace BrireTo
     }
 
     /// <summary>
-    /// Plays back the stored series (data manager) of the instruments subscribed, from DateTime1
-    /// to DateTime2, in time order, through the event manager: it waits while the run is paused
-    /// and ends when it is stopped; the progress goes to the dispatcher's SimulatorProgress.
-    /// </summary>
-    public class DataSimulator : Provider, IDataSimulator
-    {
-        private readonly List<Instrument> instruments = new List<Instrument>();
-
-        public DataSimulator(Framework framework) : base(framework)
-        {
-            id = 1;
-            name = "DataSimulator";
-            description = "Data simulator";
-            Status = ProviderStatus.Connected;
-        }
-
-        public DateTime DateTime1 { get; set; } = DateTime.MinValue;
-        public DateTime DateTime2 { get; set; } = DateTime.MaxValue;
-
-        public override void Subscribe(Instrument instrument)
-        {
-            lock (instruments)
-                if (!instruments.Contains(instrument))
-                    instruments.Add(instrument);
-        }
-
-        public override void Unsubscribe(Instrument instrument)
-        {
-            lock (instruments) instruments.Remove(instrument);
-        }
-
-        public void Run()
-        {
-            Instrument[] list;
-            lock (instruments) list = instruments.ToArray();
-            var data = new List<DataObject>();
-            foreach (DataSeries series in list.SelectMany(p => framework.DataManager.GetDataSeriesList(p)))
-            {
-                for (long i = 0; i < series.Count; i++)
-                {
-                    DataObject item = series[i];
-                    if (item.DateTime >= DateTime1 && item.DateTime <= DateTime2)
-                        data.Add(item);
-                }
-            }
-            EventManager manager = framework.EventManager;
-            int percent = 0;
-            long count = 0;
-            foreach (DataObject item in data.OrderBy(p => p.DateTime))
-            {
-                manager.WaitWhilePaused();
-                if (manager.Status == EventManagerStatus.Stopped)
-                    break;
-                manager.OnEvent(item);
-                count++;
-                if (count * 100 / data.Count > percent)
-                {
-                    percent = (int)(count * 100 / data.Count);
-                    manager.Dispatcher.OnSimulatorProgress(count, percent);
-                }
-            }
-            manager.Dispatcher.OnSimulatorStop();
-        }
-
-        public override void Clear()
-        {
-            lock (instruments) instruments.Clear();
-        }
-    }
-
-    /// <summary>
     /// A provider that fills orders against the framework's own quotes.
     /// </summary>
     public interface IExecutionSimulator : IExecutionProvider
@@ -391,5 +320,79 @@ namespace BrireTo
         private SubscriptionManager subscriptionManager;
 
         public SubscriptionManager SubscriptionManager => subscriptionManager ?? (subscriptionManager = new SubscriptionManager(this));
+    }
+}
+
+namespace BrireTo.Data.Simulators
+{
+    /// <summary>
+    /// Plays back the stored series (data manager) of the instruments subscribed, from DateTime1
+    /// to DateTime2, in time order, through the event manager: it waits while the run is paused
+    /// and ends when it is stopped; the progress goes to the dispatcher's SimulatorProgress.
+    /// </summary>
+    public class RealtimeDataSimulator : Provider, IDataSimulator
+    {
+        private readonly List<Instrument> instruments = new List<Instrument>();
+
+        public RealtimeDataSimulator(Framework framework) : base(framework)
+        {
+            id = 1;
+            name = "DataSimulator";
+            description = "Data simulator";
+            Status = ProviderStatus.Connected;
+        }
+
+        public DateTime DateTime1 { get; set; } = DateTime.MinValue;
+        public DateTime DateTime2 { get; set; } = DateTime.MaxValue;
+
+        public override void Subscribe(Instrument instrument)
+        {
+            lock (instruments)
+                if (!instruments.Contains(instrument))
+                    instruments.Add(instrument);
+        }
+
+        public override void Unsubscribe(Instrument instrument)
+        {
+            lock (instruments) instruments.Remove(instrument);
+        }
+
+        public void Run()
+        {
+            Instrument[] list;
+            lock (instruments) list = instruments.ToArray();
+            var data = new List<DataObject>();
+            foreach (DataSeries series in list.SelectMany(p => framework.DataManager.GetDataSeriesList(p)))
+            {
+                for (long i = 0; i < series.Count; i++)
+                {
+                    DataObject item = series[i];
+                    if (item.DateTime >= DateTime1 && item.DateTime <= DateTime2)
+                        data.Add(item);
+                }
+            }
+            EventManager manager = framework.EventManager;
+            int percent = 0;
+            long count = 0;
+            foreach (DataObject item in data.OrderBy(p => p.DateTime))
+            {
+                manager.WaitWhilePaused();
+                if (manager.Status == EventManagerStatus.Stopped)
+                    break;
+                manager.OnEvent(item);
+                count++;
+                if (count * 100 / data.Count > percent)
+                {
+                    percent = (int)(count * 100 / data.Count);
+                    manager.Dispatcher.OnSimulatorProgress(count, percent);
+                }
+            }
+            manager.Dispatcher.OnSimulatorStop();
+        }
+
+        public override void Clear()
+        {
+            lock (instruments) instruments.Clear();
+        }
     }
 }

@@ -87,5 +87,39 @@ namespace BrireTo.Tests.Core
             Assert.Equal(start.AddSeconds(30), log.Last.DateTime);
             Assert.Equal("up", log.Last.Value);
         }
+
+        private class EditorContext : System.ComponentModel.ITypeDescriptorContext, IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public System.Windows.Forms.Form Shown;
+            public object Instance { get; set; }
+            public System.ComponentModel.IContainer Container => null;
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) => this;
+            public void CloseDropDown() { }
+            public void DropDownControl(System.Windows.Forms.Control control) { }
+            public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form dialog)
+            {
+                Shown = dialog;
+                return System.Windows.Forms.DialogResult.OK;
+            }
+        }
+
+        /// <summary>
+        /// The data simulator's editor opens, for the framework's data simulator, the form that
+        /// shows its settings; for another object it offers nothing.
+        /// </summary>
+        [Fact]
+        public void DataSimulatorEditorShowsTheSimulatorsSettings()
+        {
+            var editor = new BrireTo.Shared.RandomDataEditor();
+            var context = new EditorContext { Instance = framework.ProviderManager.DataSimulator };
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, editor.GetEditStyle(context));
+            Assert.Equal("value", editor.EditValue(context, context, "value"));
+            var grid = Tests.Shell.ShellTestSupport.GetField<System.Windows.Forms.PropertyGrid>(Assert.IsType<BrireTo.Shared.RandomDataForm>(context.Shown), "propertyGrid");
+            Assert.Same(framework.ProviderManager.DataSimulator, grid.SelectedObject);
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.None, editor.GetEditStyle(new EditorContext { Instance = framework }));
+        }
     }
 }
