@@ -74,6 +74,26 @@ namespace BrireTo.Tests.Core
             }
         }
 
+        /// <summary>
+        /// The orders of a simulated run (back test, optimization) are not stored.
+        /// </summary>
+        [Fact]
+        public void OrdersOfASimulatedRun_AreNotStored()
+        {
+            using (var framework = NewFramework())
+            {
+                framework.Mode = FrameworkMode.Simulation;
+                var instrument = new Instrument(InstrumentType.Stock, "ABC");
+                framework.InstrumentManager.Add(instrument);
+                var order = new Order(new TestProvider(framework), instrument, OrderType.Limit, OrderSide.Buy, 10, 1.2);
+                framework.OrderManager.Send(order);
+                Assert.Equal(OrderStatus.Filled, order.Status);
+            }
+
+            using (var framework = NewFramework())
+                Assert.Empty(framework.OrderManager.Server.Load());
+        }
+
         [Fact]
         public void Portfolios_AreSavedAndLoaded()
         {
