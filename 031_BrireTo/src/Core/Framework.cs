@@ -132,6 +132,7 @@ namespace BrireTo
             OrderManager.Clear();
             foreach (var provider in ProviderManager.Providers.Concat(new IProvider[] { ProviderManager.DataSimulator, ProviderManager.ExecutionSimulator }).OfType<Provider>())
                 provider.Clear();
+            GroupDispatcher?.Clear();
             EventManager.Dispatcher.OnFrameworkCleared(this);
         }
 

@@ -122,6 +122,18 @@ namespace BrireTo
             }
         }
 
+        /// <summary>
+        /// Forgets the groups (a cleared framework starts its groups anew); the listeners stay.
+        /// </summary>
+        public void Clear()
+        {
+            lock (syncRoot)
+            {
+                groups.Clear();
+                groupListeners.Clear();
+            }
+        }
+
         private void Offer(IGroupListener listener, Group group)
         {
             if (listener.OnNewGroup(group))

@@ -69,7 +69,7 @@ namespace BrireTo.Tests.Core
 
         /// <summary>
         /// StrategyLog.Add(value) adds the value at the framework clock's time; a value at the
-        /// same time replaces it.
+        /// same time replaces it. The logs of a cleared framework are not offered again.
         /// </summary>
         [Fact]
         public void StrategyLogAddsAValueAtTheClockTime()
@@ -86,6 +86,14 @@ namespace BrireTo.Tests.Core
             Assert.Equal(1, log.Count);
             Assert.Equal(start.AddSeconds(30), log.Last.DateTime);
             Assert.Equal("up", log.Last.Value);
+
+            // a cleared framework offers a new monitor none of the last run's logs
+            framework.GroupDispatcher = new GroupDispatcher(framework);
+            framework.GroupDispatcher.OnGroup(group);
+            framework.Clear();
+            var next = new StrategyLogManager();
+            framework.GroupDispatcher.AddListener(next);
+            Assert.Empty(next.Lists);
         }
 
         private class EditorContext : System.ComponentModel.ITypeDescriptorContext, IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService

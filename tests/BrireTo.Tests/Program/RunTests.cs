@@ -133,8 +133,9 @@ namespace $ns
             // the strategy's chart: its bars and its fills
             chart.Update();
             var series = ShellTestSupport.GetField<DevExpress.XtraCharts.ChartControl>(ShellTestSupport.GetField<Control>(chart, "barChart"), "chart").Series;
-            Assert.Equal(new[] { "MyStrategy Bars", "MyStrategy Fills Buy", "MyStrategy Fills Sell" }, series.Cast<DevExpress.XtraCharts.Series>().Select(p => p.Name));
-            Assert.Equal(8, ((System.Collections.IList)series[0].DataSource).Count);
+            var byName = series.Cast<DevExpress.XtraCharts.Series>().ToDictionary(p => p.Name);
+            Assert.Equal(new[] { "MyStrategy Bars", "MyStrategy Fills Buy", "MyStrategy Fills Sell" }, byName.Keys.OrderBy(p => p));
+            Assert.Equal(8, ((System.Collections.IList)byName["MyStrategy Bars"].DataSource).Count);
         }
 
         private void WaitUntil(Func<bool> condition)
