@@ -254,8 +254,8 @@ namespace $ns
                 Assert.Equal(SolutionRunnerState.Started, Global.SolutionRunner.State);
                 Assert.Equal(ClockMode.Realtime, framework.Clock.Mode);
                 Strategy strategy = framework.StrategyManager.Strategy;
-                Assert.Equal(msft, Assert.Single(strategy.Portfolio.Fills).Instrument);
-                WaitUntil(() => logs.Lists.Length == 1);
+                WaitUntil(() => strategy.Portfolio.Fills.Count == 1 && logs.Lists.Length == 1 && logs.Lists[0].Logs.Single().Count == 1);
+                Assert.Equal(msft, strategy.Portfolio.Fills[0].Instrument);
                 Assert.Equal(framework.OrderManager.Orders[0].AvgPx, logs.Lists[0].Logs.Single().Last.Value);
 
                 Global.SolutionRunner.Stop();
