@@ -127,7 +127,8 @@ namespace BrireTo.Tests.Providers
             var unknown = new Instrument(InstrumentType.CurrencySpot, "DOGEUSD") { Id = 6 };
             unknown.AltId.Add(new AltId(70, "XDG/USD", "Kraken"));
             provider.Subscribe(unknown);
-            Assert.Equal("Subscription: trade Error: Currency pair not supported XDG/USD", Errors.Next(p => p.StartsWith("Subscription")));
+            // each channel refuses it, in no set order
+            Assert.Equal("Subscription: trade Error: Currency pair not supported XDG/USD", Errors.Next(p => p.StartsWith("Subscription: trade")));
         }
 
         [Fact]
