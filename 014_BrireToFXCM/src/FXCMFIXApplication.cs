@@ -267,7 +267,7 @@ namespace BrireTo.FXCM
             }
 
             // Convert to API types
-            var in_execType = BrireTo.FIXApplication.FIXTypeConverter.ExecType.Convert(execType);
+            var in_execType = FIXTypeConverter.ExecType.Convert(execType);
             if (in_execType == null)
             {
                 // The generic converter maps no STOPPED ExecType, so it is treated as a trade.
@@ -279,7 +279,7 @@ namespace BrireTo.FXCM
                     return null;
                 }
             }
-            var in_ordStatus = BrireTo.FIXApplication.FIXTypeConverter.OrdStatus.Convert(ordStatus);
+            var in_ordStatus = FIXTypeConverter.OrdStatus.Convert(ordStatus);
             if (in_ordStatus == null)
             {
                 // OrdStatus STOPPED is mapped to Filled only together with ExecType TRADE. In
@@ -293,13 +293,13 @@ namespace BrireTo.FXCM
                     return null;
                 }
             }
-            var in_side = BrireTo.FIXApplication.FIXTypeConverter.Side.Convert(side);
+            var in_side = FIXTypeConverter.Side.Convert(side);
             if (in_side == null)
             {
                 EmitError(string.Format("ExecutionReport: Unknown Side - {0}", side));
                 return null;
             }
-            var in_timeInForce = BrireTo.FIXApplication.FIXTypeConverter.TimeInForce.Convert(timeInForce);
+            var in_timeInForce = FIXTypeConverter.TimeInForce.Convert(timeInForce);
             if (in_timeInForce == null)
             {
                 EmitError(string.Format("ExecutionReport: Unknown TimeInForce - {0}", timeInForce));

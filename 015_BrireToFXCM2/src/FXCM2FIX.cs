@@ -5,7 +5,7 @@ using System;
 
 namespace BrireTo.FXCM2
 {
-    public class FXCM2FIX : FIXProvider.FIXProvider
+    public class FXCM2FIX : FIXProvider.FIXProvider, IDataProvider, IExecutionProvider, IInstrumentProvider
     {
         /// <summary>
         /// Session settings fixed here: FIX 4.4, the broker's dictionary file and a 30-second

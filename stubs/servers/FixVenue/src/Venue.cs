@@ -23,6 +23,8 @@ namespace FixVenue
             public string Username;
             public string Password;
             public bool PipFields;
+            public bool UserRequests;
+            public bool ProductFields;
             public string DataDictionary;
         }
 
@@ -90,6 +92,8 @@ namespace FixVenue
                     Username = line[3] == "-" ? null : line[3],
                     Password = line[4] == "-" ? null : line[4],
                     PipFields = line.Skip(5).Contains("pips"),
+                    UserRequests = line.Skip(5).Contains("users"),
+                    ProductFields = line.Skip(5).Contains("products"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -170,7 +174,7 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null || credentials.UserRequests)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
@@ -199,6 +203,9 @@ namespace FixVenue
                     break;
                 case MsgType.SECURITY_DEFINITION_REQUEST:
                     OnSecurityDefinitionRequest(message, sessionId);
+                    break;
+                case MsgType.USER_REQUEST:
+                    OnUserRequest(message, sessionId);
                     break;
                 default:
                     var reject = NewMessage(MsgType.BUSINESS_MESSAGE_REJECT);
@@ -574,6 +581,28 @@ namespace FixVenue
 
         #endregion
 
+        /// <summary>
+        /// Venues that log users on after the session's logon ("users" in the sessions file) check
+        /// the credentials of a user request (BE) and answer with the user's status (BF).
+        /// </summary>
+        private void OnUserRequest(Message message, SessionID sessionId)
+        {
+            sessions.TryGetValue(sessionId, out var credentials);
+            var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
+            var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
+            var answer = NewMessage(MsgType.USER_RESPONSE);
+            answer.SetField(new UserRequestID(message.GetString(Tags.UserRequestID)));
+            answer.SetField(new Username(username ?? string.Empty));
+            if (credentials != null && username == credentials.Username && password == credentials.Password)
+                answer.SetField(new UserStatus(UserStatus.LOGGED_IN));
+            else
+            {
+                answer.SetField(new UserStatus(UserStatus.PASSWORD_INCORRECT));
+                answer.SetField(new UserStatusText("Invalid username or password"));
+            }
+            Send(answer, sessionId);
+        }
+
         #region Instruments
 
         private IEnumerable<VenueInstrument> Matching(Message message)
@@ -602,6 +631,11 @@ namespace FixVenue
             {
                 var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
                 SetInstrumentFields(group, instrument);
+                if (credentials?.ProductFields == true)
+                {
+                    group.SetField(new ContractMultiplier(1));
+                    group.SetField(new IntField(9080, 1));
+                }
                 if (pipFields)
                 {
                     group.SetField(new DecimalField(9361, instrument.Pip));
