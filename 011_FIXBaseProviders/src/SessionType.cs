@@ -1,1 +1,1 @@
-using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum SessionType { Undefined, Price, Order, Trade = Order, PRICE = Price, EXECUTION = Order } }
+using System; using System.Collections.Generic; using System.Text; namespace BrireTo.FIXBaseProviders.Constants { public enum SessionType { Undefined, Price, Order, Trade = Order, PRICE = Price, EXECUTION = Order, Market = Price, Data = Price, MarketData = Price, Trading = Order, Execution = Order } }

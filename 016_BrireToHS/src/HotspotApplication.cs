@@ -1,5 +1,4 @@
 using BrireTo.FIXApplication;
-using BrireTo.FIXApplication.FIXTypeConverter;
 using BrireTo.Providers;
 using QuickFix;
 using QuickFix.Fields;
@@ -516,7 +515,7 @@ namespace BrireTo.HS
                 if (message.OrdStatus.Obj == 'D')
                     er.OrdStatus = OrderStatus.New;
                 else
-                    er.OrdStatus = containsLink ? OrderStatus.Replaced : BrireTo.FIXApplication.FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
+                    er.OrdStatus = containsLink ? OrderStatus.Replaced : FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
 
                 if (message.IsSetOrderQty())
                     er.OrdQty = (decimal)message.OrderQty.Obj;
@@ -525,17 +524,17 @@ namespace BrireTo.HS
                     er.Price = (double)message.Price.Obj;
 
                 if (message.IsSetTimeInForce())
-                    er.TimeInForce = BrireTo.FIXApplication.FIXTypeConverter.TimeInForce.Convert(message.TimeInForce.Obj).Value;
+                    er.TimeInForce = FIXTypeConverter.TimeInForce.Convert(message.TimeInForce.Obj).Value;
 
                 if (message.IsSetSide())
-                    er.Side = BrireTo.FIXApplication.FIXTypeConverter.Side.Convert(message.Side.Obj).Value;
+                    er.Side = FIXTypeConverter.Side.Convert(message.Side.Obj).Value;
 
                 // LeavesQty, CumQty, ExecType and AvgPx are read without checks, so a report
                 // without them throws.
                 er.LeavesQty = message.LeavesQty.Obj;
                 er.CumQty = message.CumQty.Obj;
 
-                er.ExecType = BrireTo.FIXApplication.FIXTypeConverter.ExecType.Convert(message.ExecType.Obj).Value;
+                er.ExecType = FIXTypeConverter.ExecType.Convert(message.ExecType.Obj).Value;
                 er.AvgPx = (double)message.AvgPx.Obj;
 
                 if (message.IsSetLastShares())
@@ -576,7 +575,7 @@ namespace BrireTo.HS
                 ExecutionReport executionReport = new ExecutionReport(record.Order);
 
                 if (message.IsSetOrdStatus())
-                    executionReport.OrdStatus = BrireTo.FIXApplication.FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
+                    executionReport.OrdStatus = FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
                 else
                     executionReport.OrdStatus = record.Order.Status;
 

@@ -1,4 +1,3 @@
-using BrireTo.FIXApplication.FIXTypeConverter;
 using BrireTo.Providers;
 using QuickFix.Fields;
 using QuickFix.FIX42;

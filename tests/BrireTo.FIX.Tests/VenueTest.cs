@@ -55,6 +55,23 @@ namespace BrireTo.FIX.Tests
             return port;
         }
 
+        /// <summary>
+        /// A session of a provider's own session type (internal to some parts), made and filled as
+        /// the settings loader does: "Name=value" settings beside the CompIDs.
+        /// </summary>
+        protected BrireTo.FIXApplication.SessionInfo NewSession(Type provider, string typeName, BrireTo.FIXBaseProviders.Constants.SessionType type, string senderCompId, string targetCompId, params string[] settings)
+        {
+            var session = (BrireTo.FIXApplication.SessionInfo)Activator.CreateInstance(provider.Assembly.GetType(typeName));
+            session.Type = type;
+            session.SenderCompID = senderCompId;
+            session.TargetCompID = targetCompId;
+            session.SocketConnectHost = "127.0.0.1";
+            session.SocketConnectPort = Port;
+            foreach (var setting in settings)
+                session.GetType().GetProperty(setting.Split('=')[0]).SetValue(session, setting.Split('=')[1]);
+            return session;
+        }
+
         protected static string FixFile(string name)
         {
             return Path.Combine(AppContext.BaseDirectory, "FIX", name);

@@ -25,6 +25,7 @@ namespace FixVenue
             public bool PipFields;
             public bool UserRequests;
             public bool ProductFields;
+            public bool SymbolList;
             public string DataDictionary;
         }
 
@@ -86,7 +87,9 @@ namespace FixVenue
             this.dataDictionaryFolder = dataDictionaryFolder;
             foreach (var line in ReadLines(sessionsFile))
             {
-                var id = new SessionID(line[0], line[1], line[2]);
+                // a client that names its sub id (subid=X) is known by it
+                var subId = line.Skip(5).FirstOrDefault(p => p.StartsWith("subid="))?.Substring(6);
+                var id = subId == null ? new SessionID(line[0], line[1], line[2]) : new SessionID(line[0], line[1], "", line[2], subId);
                 sessions[id] = new Credentials
                 {
                     Username = line[3] == "-" ? null : line[3],
@@ -94,6 +97,7 @@ namespace FixVenue
                     PipFields = line.Skip(5).Contains("pips"),
                     UserRequests = line.Skip(5).Contains("users"),
                     ProductFields = line.Skip(5).Contains("products"),
+                    SymbolList = line.Skip(5).Contains("symbols"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -224,6 +228,8 @@ namespace FixVenue
         public void OnLogon(SessionID sessionId)
         {
             Console.WriteLine("FixVenue: logon " + sessionId);
+            if (sessions.TryGetValue(sessionId, out var credentials) && credentials.SymbolList)
+                SendSymbolList(sessionId);
         }
 
         /// <summary>
@@ -604,6 +610,24 @@ namespace FixVenue
         }
 
         #region Instruments
+
+        /// <summary>
+        /// Venues that list their symbols unasked ("symbols" in the sessions file) send them after
+        /// the logon as an incremental refresh, each entry with its price's decimal places (5071).
+        /// </summary>
+        private void SendSymbolList(SessionID sessionId)
+        {
+            var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
+            foreach (var instrument in instruments.Values)
+            {
+                var entry = new Group(Tags.NoMDEntries, Tags.MDUpdateAction, new[] { Tags.MDUpdateAction, Tags.Symbol, 5071 });
+                entry.SetField(new MDUpdateAction(MDUpdateAction.NEW));
+                entry.SetField(new Symbol(instrument.Symbol));
+                entry.SetField(new IntField(5071, -(int)Math.Log10((double)instrument.Pip)));
+                message.AddGroup(entry);
+            }
+            Send(message, sessionId);
+        }
 
         private IEnumerable<VenueInstrument> Matching(Message message)
         {
