@@ -63,7 +63,7 @@ namespace BrireTo.ID
         {
             base.OnLogout(sessionID);
 
-            if (GetSessionInfoByID(sessionID).Type == FIXApplication.SessionType.MarketData)
+            if (GetSessionInfoByID(sessionID).Type == SessionType.MarketData)
             {
                 lock (mdLockObject)
                 {
@@ -104,7 +104,7 @@ namespace BrireTo.ID
         void SendMarketDataRequest(Instrument instrument, bool subscribe, bool quotes, bool level2)
         {
             var provider = (Integral)Provider;
-            SessionID marketDataSessionID = GetSessionIDByType(FIXApplication.SessionType.MarketData);
+            SessionID marketDataSessionID = GetSessionIDByType(SessionType.MarketData);
             IntegralSessionInfo sessionInfo = (IntegralSessionInfo)GetSessionInfoByID(marketDataSessionID);
 
             if (subscribe)
@@ -152,7 +152,7 @@ namespace BrireTo.ID
                     msg.MDReqID = new MDReqID(mdReqID);
                     msg.SubscriptionRequestType = new SubscriptionRequestType(SubscriptionRequestType.SNAPSHOT_PLUS_UPDATES);
                     msg.MarketDepth = new MarketDepth(mdRecord.MarketDepth);
-                    msg.MDUpdateType = new MDUpdateType(mdRecord.MDUpdateType);
+                    msg.MDUpdateType = new QuickFix.Fields.MDUpdateType(mdRecord.MDUpdateType);
                     msg.AggregatedBook = new AggregatedBook(true);
                     // Tag 7548 is a venue-specific field not in the FIX 4.3 dictionary, so it is
                     // set as a raw CharField.
@@ -210,7 +210,7 @@ namespace BrireTo.ID
                         // being disabled.
                         msg.SubscriptionRequestType = new SubscriptionRequestType(SubscriptionRequestType.DISABLE_PREVIOUS_SNAPSHOT_PLUS_UPDATE_REQUEST);
                         msg.MarketDepth = new MarketDepth(mdRecord.MarketDepth);
-                        msg.MDUpdateType = new MDUpdateType(mdRecord.MDUpdateType);
+                        msg.MDUpdateType = new QuickFix.Fields.MDUpdateType(mdRecord.MDUpdateType);
                         msg.AggregatedBook = new AggregatedBook(true);
 
                         var symbolGroup = new MarketDataRequest.NoRelatedSymGroup();
@@ -408,7 +408,7 @@ namespace BrireTo.ID
         public override void ExecutionCommandSend(ExecutionCommand command)
         {
             var provider = (Integral)Provider;
-            SessionID executionSessionID = GetSessionIDByType(FIXApplication.SessionType.Execution);
+            SessionID executionSessionID = GetSessionIDByType(SessionType.Execution);
             IntegralSessionInfo sessionInfo = (IntegralSessionInfo)GetSessionInfoByID(executionSessionID);
             
             string clOrderID = command.ClOrderId;
@@ -437,7 +437,7 @@ namespace BrireTo.ID
                     message.Price = new Price((decimal)command.Price);
                     break;
                 case OrderType.Stop:
-                    message.OrdType = new OrdType(OrdType.STOP_STOP_LOSS);
+                    message.OrdType = new OrdType(OrdType.STOP);
                     message.StopPx = new StopPx((decimal)command.StopPx);
                     message.PegDifference = new PegDifference(System.Convert.ToDecimal(command.PegDifference));
                     break;
@@ -558,7 +558,7 @@ namespace BrireTo.ID
 
                 message.Product = new Product(Product.CURRENCY);
                 
-                Session.SendToTarget(message, GetSessionIDByType(FIXApplication.SessionType.Execution));                
+                Session.SendToTarget(message, GetSessionIDByType(SessionType.Execution));                
             }
             else
             {
@@ -612,7 +612,7 @@ namespace BrireTo.ID
                         message.Price = new Price((decimal)command.Price);
                         break;
                     case OrderType.Stop:
-                        message.OrdType = new OrdType(OrdType.STOP_STOP_LOSS);
+                        message.OrdType = new OrdType(OrdType.STOP);
                         message.StopPx = new StopPx((decimal)command.StopPx);
                         break;
                     case OrderType.StopLimit:
@@ -670,7 +670,7 @@ namespace BrireTo.ID
 
                 message.Product = new Product(Product.CURRENCY);
 
-                Session.SendToTarget(message, GetSessionIDByType(FIXApplication.SessionType.Execution));
+                Session.SendToTarget(message, GetSessionIDByType(SessionType.Execution));
             }
             else
             {
@@ -725,21 +725,21 @@ namespace BrireTo.ID
                 report.OrdQty = message.OrderQty.Obj;
                 // Convert(...).Value throws if the venue's status, side, time in force or exec
                 // type has no mapping in the converter.
-                report.OrdStatus = FIXApplication.FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
+                report.OrdStatus = FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
                 if(message.IsSetOrdType())
-                    report.OrdType = FIXApplication.FIXTypeConverter.OrdType.Convert(message.OrdType.Obj).Value;
+                    report.OrdType = FIXTypeConverter.OrdType.Convert(message.OrdType.Obj).Value;
                 if (message.IsSetPrice())
                     report.Price = (double)message.Price.Obj;
                 if (message.IsSetStopPx())
                     report.StopPx = (double)message.StopPx.Obj;
-                report.Side = FIXApplication.FIXTypeConverter.Side.Convert(message.Side.Obj).Value;
+                report.Side = FIXTypeConverter.Side.Convert(message.Side.Obj).Value;
                 if (message.IsSetText())
                     report.Text = message.Text.Obj;
-                report.TimeInForce = FIXApplication.FIXTypeConverter.TimeInForce.Convert(message.TimeInForce.Obj).Value;
+                report.TimeInForce = FIXTypeConverter.TimeInForce.Convert(message.TimeInForce.Obj).Value;
                 // The report is timestamped with the framework clock, not the venue's
                 // TransactTime.
                 report.DateTime = Framework.Clock.DateTime;
-                report.ExecType = FIXApplication.FIXTypeConverter.ExecType.Convert(message.ExecType.Obj).Value;
+                report.ExecType = FIXTypeConverter.ExecType.Convert(message.ExecType.Obj).Value;
                 report.LeavesQty = message.LeavesQty.Obj;
 
                 // Replace handling for buggy counterparty
@@ -798,7 +798,7 @@ namespace BrireTo.ID
             {
                 ExecutionReport report = new ExecutionReport(ordRecord.Order);
                 report.DateTime = Framework.Clock.DateTime;
-                report.OrdStatus = FIXApplication.FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
+                report.OrdStatus = FIXTypeConverter.OrdStatus.Convert(message.OrdStatus.Obj).Value;
                 if(message.IsSetText())
                     report.Text = message.Text.Obj;
                 // Any other CxlRejResponseTo value leaves ExecType at whatever the new report

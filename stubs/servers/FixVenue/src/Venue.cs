@@ -26,6 +26,8 @@ namespace FixVenue
             public bool UserRequests;
             public bool ProductFields;
             public bool SymbolList;
+            public bool QuoteConditions;
+            public bool ReplaceNew;
             public string DataDictionary;
         }
 
@@ -98,6 +100,8 @@ namespace FixVenue
                     UserRequests = line.Skip(5).Contains("users"),
                     ProductFields = line.Skip(5).Contains("products"),
                     SymbolList = line.Skip(5).Contains("symbols"),
+                    QuoteConditions = line.Skip(5).Contains("conditions"),
+                    ReplaceNew = line.Skip(5).Contains("replacenew"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -364,10 +368,19 @@ namespace FixVenue
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
             message.SetField(new Symbol(instrument.Symbol));
+            // venues that tell their quotes' condition ("conditions") send them open
+            var conditions = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.QuoteConditions;
+            var entries = new List<Group>();
             if (subscription.Bids)
-                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid));
+                entries.Add(NewEntry(MDEntryType.BID, instrument.Bid));
             if (subscription.Offers)
-                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask));
+                entries.Add(NewEntry(MDEntryType.OFFER, instrument.Ask));
+            foreach (var entry in entries)
+            {
+                if (conditions)
+                    entry.SetField(new QuoteCondition(QuoteCondition.OPEN_ACTIVE));
+                message.AddGroup(entry);
+            }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             Send(message, subscription.SessionId);
@@ -581,6 +594,9 @@ namespace FixVenue
                     order.Price = message.GetDecimal(Tags.Price);
                 var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
                 Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
+                // venues that confirm the replacing order ("replacenew") report it new too
+                if (sessions.TryGetValue(sessionId, out var credentials) && credentials.ReplaceNew)
+                    Send(GetExecutionReport(order, ExecType.NEW, OrdStatus.NEW, 0, 0), sessionId);
                 TryFill(order);
             }
         }
