@@ -134,7 +134,7 @@ namespace BrireTo.CX
                 {
                     if (!tradeReqIDs.TryGetValue(instrument, out tradeReqID))
                     {
-                        tradeRecord = new MDRecord(instrument);
+                        tradeRecord = new MDRecord(instrument, null);
                         if (subscribeTrades)
                         {
                             tradeRecord.Trades = true;

@@ -181,6 +181,11 @@ namespace BrireTo.FIXApplication
             Provider.EmitError(text);
         }
 
+        protected void EmitMessage(string text)
+        {
+            Provider.EmitMessage(text);
+        }
+
         /// <summary>
         /// Answers a command that cannot go out with a rejecting execution report.
         /// </summary>

@@ -28,6 +28,7 @@ namespace FixVenue
             public bool SymbolList;
             public bool QuoteConditions;
             public bool ReplaceNew;
+            public bool EntryIds;
             public string DataDictionary;
         }
 
@@ -102,6 +103,7 @@ namespace FixVenue
                     SymbolList = line.Skip(5).Contains("symbols"),
                     QuoteConditions = line.Skip(5).Contains("conditions"),
                     ReplaceNew = line.Skip(5).Contains("replacenew"),
+                    EntryIds = line.Skip(5).Contains("entryids"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -182,7 +184,7 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null || credentials.UserRequests)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || (credentials.Username == null && credentials.Password == null) || credentials.UserRequests)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
@@ -335,7 +337,11 @@ namespace FixVenue
                 };
                 lock (sync)
                 {
-                    SendSnapshot(subscription);
+                    // venues that name their levels send the book as new entries of an update
+                    if (incremental && sessions.TryGetValue(sessionId, out var credentials) && credentials.EntryIds)
+                        SendUpdate(subscription);
+                    else
+                        SendSnapshot(subscription);
                     if (requestType == SubscriptionRequestType.SNAPSHOT_PLUS_UPDATES)
                         subscriptions.Add(subscription);
                 }
@@ -400,10 +406,18 @@ namespace FixVenue
                 Tuple.Create(subscription.Bids, MDEntryType.BID, subscription.LastBid, instrument.Bid),
                 Tuple.Create(subscription.Offers, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask),
             };
+            // venues that name their levels ("entryids") give each the id of its side and price
+            var entryIds = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.EntryIds;
             foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
             {
-                message.AddGroup(NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol));
-                message.AddGroup(NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol));
+                var delete = NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol);
+                var add = NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol);
+                foreach (var entry in side.Item3 == 0 ? new[] { add } : new[] { delete, add })
+                {
+                    if (entryIds)
+                        entry.SetField(new MDEntryID(side.Item2 + entry.GetDecimal(Tags.MDEntryPx).ToString(CultureInfo.InvariantCulture)));
+                    message.AddGroup(entry);
+                }
             }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
@@ -488,7 +502,8 @@ namespace FixVenue
                 ClOrdId = message.GetString(Tags.ClOrdID),
                 Instrument = FindInstrument(message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null),
                 Side = message.GetChar(Tags.Side),
-                OrdType = message.GetChar(Tags.OrdType),
+                // the forex market and limit types of FIX 4.2 venues are taken as market and limit
+                OrdType = message.GetChar(Tags.OrdType) == OrdType.FOREX_MARKET ? OrdType.MARKET : message.GetChar(Tags.OrdType) == OrdType.FOREX_LIMIT ? OrdType.LIMIT : message.GetChar(Tags.OrdType),
                 Qty = message.GetDecimal(Tags.OrderQty),
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
                 TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,

@@ -1,0 +1,69 @@
+using System;
+using BrireTo.CX;
+using BrireTo.FIXApplication;
+using BrireTo.FIXBaseProviders.Constants;
+using QuickFix;
+using QuickFix.Fields;
+using Xunit;
+
+namespace BrireTo.FIX.Tests
+{
+    /// <summary>
+    /// Currenex (007, FIX 4.2 on the old base) against the venue stand-in, which sends its book as
+    /// incremental refreshes with entry ids.
+    /// </summary>
+    public class CurrenexTests : VenueTest
+    {
+        private readonly Currenex provider;
+        private readonly Instrument instrument = new Instrument(InstrumentType.FX, "GBP/USD") { Id = 3 };
+
+        public CurrenexTests()
+        {
+            provider = new Currenex(Framework)
+            {
+                BeginString = "FIX.4.2",
+                DataDictionary = System.IO.Path.Combine(AppContext.BaseDirectory, "FIX42.xml"),
+                Sessions = new[] { Session(SessionType.Market, "CX_MARKET"), Session(SessionType.Trade, "CX_TRADE") },
+            };
+            Framework.ProviderManager.AddProvider(provider);
+        }
+
+        private SessionInfo Session(SessionType type, string senderCompId)
+        {
+            return NewSession(typeof(Currenex), "BrireTo.CX.CurrenexSessionInfo", type, senderCompId, "CX", "Password=cxpass");
+        }
+
+        public override void Dispose()
+        {
+            provider.Disconnect();
+            WaitFor(() => provider.Status == ProviderStatus.Disconnected);
+            base.Dispose();
+        }
+
+        /// <summary>
+        /// The trade and the quote requests go out side by side; the quotes come from the book the
+        /// venue's incremental refreshes build; the venue's own PU message is taken without a
+        /// reject (the venue's session would count one more message in).
+        /// </summary>
+        [Fact]
+        public void QuotesComeFromTheIncrementalBookAndPUIsTaken()
+        {
+            Assert.True(provider.Connect(15000));
+            provider.Subscribe(instrument);
+            var bid = Next(Bids);
+            Assert.Equal(28, bid.ProviderId);
+            Assert.True(Next(Asks).Price > bid.Price);
+
+            var venueSession = QuickFix.Session.LookupSession(new SessionID("FIX.4.2", "CX", "CX_TRADE"));
+            var expected = venueSession.NextTargetMsgSeqNum;
+            var update = new Message();
+            update.Header.SetField(new MsgType("PU"));
+            update.SetField(new ClOrdID("1"));
+            QuickFix.Session.SendToTarget(update, venueSession.SessionID);
+            var order = new Order(provider, instrument, OrderType.Market, OrderSide.Buy, 1000, 0);
+            Framework.OrderManager.Send(order);
+            Next(Reports, p => p.OrderId == order.Id && p.ExecType == ExecType.Trade);
+            Assert.Equal(expected + 1, venueSession.NextTargetMsgSeqNum);
+        }
+    }
+}
