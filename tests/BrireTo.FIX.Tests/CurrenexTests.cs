@@ -65,5 +65,23 @@ namespace BrireTo.FIX.Tests
             Next(Reports, p => p.OrderId == order.Id && p.ExecType == ExecType.Trade);
             Assert.Equal(expected + 1, venueSession.NextTargetMsgSeqNum);
         }
+
+        /// <summary>
+        /// Orders go out with the forex order types; the replace moves the order's ClOrdID on, so
+        /// the cancel after it names the replacing order.
+        /// </summary>
+        [Fact]
+        public void OrdersAreReplacedAndCancelled()
+        {
+            Assert.True(provider.Connect(15000));
+            var resting = new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 100000, 1.0);
+            Framework.OrderManager.Send(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.New);
+            Framework.OrderManager.Replace(resting, 1.01, 0, 200000);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Replaced);
+            Framework.OrderManager.Cancel(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
+            Assert.Equal(OrderStatus.Cancelled, resting.Status);
+        }
     }
 }
