@@ -41,14 +41,16 @@ namespace BrireTo.FIX.Tests
         }
 
         /// <summary>
-        /// The trade and the quote requests go out side by side; the quotes come from the book the
-        /// venue's incremental refreshes build; the venue's own PU message is taken without a
-        /// reject (the venue's session would count one more message in).
+        /// The venue's trading session status is told; the trade and the quote requests go out
+        /// side by side; the quotes come from the book the venue's incremental refreshes build; the
+        /// venue's own PU message is taken without a reject (the venue's session would count one
+        /// more message in).
         /// </summary>
         [Fact]
-        public void QuotesComeFromTheIncrementalBookAndPUIsTaken()
+        public void StatusQuotesFromTheIncrementalBookAndPU()
         {
             Assert.True(provider.Connect(15000));
+            Assert.EndsWith("Status=2 Text=Open", Next(Errors, e => e.StartsWith("TradingSessionStatus:")));
             provider.Subscribe(instrument);
             var bid = Next(Bids);
             Assert.Equal(28, bid.ProviderId);

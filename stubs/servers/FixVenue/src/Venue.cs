@@ -29,6 +29,7 @@ namespace FixVenue
             public bool QuoteConditions;
             public bool ReplaceNew;
             public bool EntryIds;
+            public bool SessionStatus;
             public string DataDictionary;
         }
 
@@ -104,6 +105,7 @@ namespace FixVenue
                     QuoteConditions = line.Skip(5).Contains("conditions"),
                     ReplaceNew = line.Skip(5).Contains("replacenew"),
                     EntryIds = line.Skip(5).Contains("entryids"),
+                    SessionStatus = line.Skip(5).Contains("status"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -236,6 +238,15 @@ namespace FixVenue
             Console.WriteLine("FixVenue: logon " + sessionId);
             if (sessions.TryGetValue(sessionId, out var credentials) && credentials.SymbolList)
                 SendSymbolList(sessionId);
+            // venues that tell their trading session's status ("status") tell it open
+            if (credentials?.SessionStatus == true)
+            {
+                var status = NewMessage(MsgType.TRADING_SESSION_STATUS);
+                status.SetField(new TradingSessionID("FX"));
+                status.SetField(new TradSesStatus(TradSesStatus.OPEN));
+                status.SetField(new Text("Open"));
+                Send(status, sessionId);
+            }
         }
 
         /// <summary>
