@@ -1,8 +1,9 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
 // file, answers market data requests with snapshots and updates from a random walk, fills or
-// cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions; FIX 4.2 and 4.3 ones
-// once their data dictionary (FIX42.xml, FIX43.xml, or the one their line names) lies beside it.
+// cancels orders, replaces them, and lists its instruments. FIX 4.4, 4.2 and 4.3 sessions (the
+// messages and dictionaries of stubs/QuickFix.FIX42 and FIX43), each venue's own ways as its
+// sessions file names them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
