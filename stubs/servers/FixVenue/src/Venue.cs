@@ -1,8 +1,9 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
 // file, answers market data requests with snapshots and updates from a random walk, fills or
-// cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions; FIX 4.2 and 4.3 ones
-// once their data dictionary (FIX42.xml, FIX43.xml, or the one their line names) lies beside it.
+// cancels orders, replaces them, and lists its instruments. FIX 4.4, 4.2 and 4.3 sessions (the
+// messages and dictionaries of stubs/QuickFix.FIX42 and FIX43), each venue's own ways as its
+// sessions file names them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +24,13 @@ namespace FixVenue
             public string Username;
             public string Password;
             public bool PipFields;
+            public bool UserRequests;
+            public bool ProductFields;
+            public bool SymbolList;
+            public bool QuoteConditions;
+            public bool ReplaceNew;
+            public bool EntryIds;
+            public bool SessionStatus;
             public string DataDictionary;
         }
 
@@ -84,12 +92,21 @@ namespace FixVenue
             this.dataDictionaryFolder = dataDictionaryFolder;
             foreach (var line in ReadLines(sessionsFile))
             {
-                var id = new SessionID(line[0], line[1], line[2]);
+                // a client that names its sub id (subid=X) is known by it
+                var subId = line.Skip(5).FirstOrDefault(p => p.StartsWith("subid="))?.Substring(6);
+                var id = subId == null ? new SessionID(line[0], line[1], line[2]) : new SessionID(line[0], line[1], "", line[2], subId);
                 sessions[id] = new Credentials
                 {
                     Username = line[3] == "-" ? null : line[3],
                     Password = line[4] == "-" ? null : line[4],
                     PipFields = line.Skip(5).Contains("pips"),
+                    UserRequests = line.Skip(5).Contains("users"),
+                    ProductFields = line.Skip(5).Contains("products"),
+                    SymbolList = line.Skip(5).Contains("symbols"),
+                    QuoteConditions = line.Skip(5).Contains("conditions"),
+                    ReplaceNew = line.Skip(5).Contains("replacenew"),
+                    EntryIds = line.Skip(5).Contains("entryids"),
+                    SessionStatus = line.Skip(5).Contains("status"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -170,7 +187,7 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || (credentials.Username == null && credentials.Password == null) || credentials.UserRequests)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
@@ -200,6 +217,9 @@ namespace FixVenue
                 case MsgType.SECURITY_DEFINITION_REQUEST:
                     OnSecurityDefinitionRequest(message, sessionId);
                     break;
+                case MsgType.USER_REQUEST:
+                    OnUserRequest(message, sessionId);
+                    break;
                 default:
                     var reject = NewMessage(MsgType.BUSINESS_MESSAGE_REJECT);
                     reject.SetField(new RefSeqNum(message.Header.GetULong(Tags.MsgSeqNum)));
@@ -217,6 +237,17 @@ namespace FixVenue
         public void OnLogon(SessionID sessionId)
         {
             Console.WriteLine("FixVenue: logon " + sessionId);
+            if (sessions.TryGetValue(sessionId, out var credentials) && credentials.SymbolList)
+                SendSymbolList(sessionId);
+            // venues that tell their trading session's status ("status") tell it open
+            if (credentials?.SessionStatus == true)
+            {
+                var status = NewMessage(MsgType.TRADING_SESSION_STATUS);
+                status.SetField(new TradingSessionID("FX"));
+                status.SetField(new TradSesStatus(TradSesStatus.OPEN));
+                status.SetField(new Text("Open"));
+                Send(status, sessionId);
+            }
         }
 
         /// <summary>
@@ -318,7 +349,11 @@ namespace FixVenue
                 };
                 lock (sync)
                 {
-                    SendSnapshot(subscription);
+                    // venues that name their levels send the book as new entries of an update
+                    if (incremental && sessions.TryGetValue(sessionId, out var credentials) && credentials.EntryIds)
+                        SendUpdate(subscription);
+                    else
+                        SendSnapshot(subscription);
                     if (requestType == SubscriptionRequestType.SNAPSHOT_PLUS_UPDATES)
                         subscriptions.Add(subscription);
                 }
@@ -351,10 +386,19 @@ namespace FixVenue
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
             message.SetField(new Symbol(instrument.Symbol));
+            // venues that tell their quotes' condition ("conditions") send them open
+            var conditions = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.QuoteConditions;
+            var entries = new List<Group>();
             if (subscription.Bids)
-                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid));
+                entries.Add(NewEntry(MDEntryType.BID, instrument.Bid));
             if (subscription.Offers)
-                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask));
+                entries.Add(NewEntry(MDEntryType.OFFER, instrument.Ask));
+            foreach (var entry in entries)
+            {
+                if (conditions)
+                    entry.SetField(new QuoteCondition(QuoteCondition.OPEN_ACTIVE));
+                message.AddGroup(entry);
+            }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             Send(message, subscription.SessionId);
@@ -374,10 +418,18 @@ namespace FixVenue
                 Tuple.Create(subscription.Bids, MDEntryType.BID, subscription.LastBid, instrument.Bid),
                 Tuple.Create(subscription.Offers, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask),
             };
+            // venues that name their levels ("entryids") give each the id of its side and price
+            var entryIds = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.EntryIds;
             foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
             {
-                message.AddGroup(NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol));
-                message.AddGroup(NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol));
+                var delete = NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol);
+                var add = NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol);
+                foreach (var entry in side.Item3 == 0 ? new[] { add } : new[] { delete, add })
+                {
+                    if (entryIds)
+                        entry.SetField(new MDEntryID(side.Item2 + entry.GetDecimal(Tags.MDEntryPx).ToString(CultureInfo.InvariantCulture)));
+                    message.AddGroup(entry);
+                }
             }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
@@ -462,7 +514,8 @@ namespace FixVenue
                 ClOrdId = message.GetString(Tags.ClOrdID),
                 Instrument = FindInstrument(message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null),
                 Side = message.GetChar(Tags.Side),
-                OrdType = message.GetChar(Tags.OrdType),
+                // the forex market and limit types of FIX 4.2 venues are taken as market and limit
+                OrdType = message.GetChar(Tags.OrdType) == OrdType.FOREX_MARKET ? OrdType.MARKET : message.GetChar(Tags.OrdType) == OrdType.FOREX_LIMIT ? OrdType.LIMIT : message.GetChar(Tags.OrdType),
                 Qty = message.GetDecimal(Tags.OrderQty),
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
                 TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,
@@ -568,13 +621,56 @@ namespace FixVenue
                     order.Price = message.GetDecimal(Tags.Price);
                 var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
                 Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
+                // venues that confirm the replacing order ("replacenew") report it new too
+                if (sessions.TryGetValue(sessionId, out var credentials) && credentials.ReplaceNew)
+                    Send(GetExecutionReport(order, ExecType.NEW, OrdStatus.NEW, 0, 0), sessionId);
                 TryFill(order);
             }
         }
 
         #endregion
 
+        /// <summary>
+        /// Venues that log users on after the session's logon ("users" in the sessions file) check
+        /// the credentials of a user request (BE) and answer with the user's status (BF).
+        /// </summary>
+        private void OnUserRequest(Message message, SessionID sessionId)
+        {
+            sessions.TryGetValue(sessionId, out var credentials);
+            var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
+            var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
+            var answer = NewMessage(MsgType.USER_RESPONSE);
+            answer.SetField(new UserRequestID(message.GetString(Tags.UserRequestID)));
+            answer.SetField(new Username(username ?? string.Empty));
+            if (credentials != null && username == credentials.Username && password == credentials.Password)
+                answer.SetField(new UserStatus(UserStatus.LOGGED_IN));
+            else
+            {
+                answer.SetField(new UserStatus(UserStatus.PASSWORD_INCORRECT));
+                answer.SetField(new UserStatusText("Invalid username or password"));
+            }
+            Send(answer, sessionId);
+        }
+
         #region Instruments
+
+        /// <summary>
+        /// Venues that list their symbols unasked ("symbols" in the sessions file) send them after
+        /// the logon as an incremental refresh, each entry with its price's decimal places (5071).
+        /// </summary>
+        private void SendSymbolList(SessionID sessionId)
+        {
+            var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
+            foreach (var instrument in instruments.Values)
+            {
+                var entry = new Group(Tags.NoMDEntries, Tags.MDUpdateAction, new[] { Tags.MDUpdateAction, Tags.Symbol, 5071 });
+                entry.SetField(new MDUpdateAction(MDUpdateAction.NEW));
+                entry.SetField(new Symbol(instrument.Symbol));
+                entry.SetField(new IntField(5071, -(int)Math.Log10((double)instrument.Pip)));
+                message.AddGroup(entry);
+            }
+            Send(message, sessionId);
+        }
 
         private IEnumerable<VenueInstrument> Matching(Message message)
         {
@@ -602,6 +698,11 @@ namespace FixVenue
             {
                 var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
                 SetInstrumentFields(group, instrument);
+                if (credentials?.ProductFields == true)
+                {
+                    group.SetField(new ContractMultiplier(1));
+                    group.SetField(new IntField(9080, 1));
+                }
                 if (pipFields)
                 {
                     group.SetField(new DecimalField(9361, instrument.Pip));
