@@ -133,7 +133,8 @@ namespace $ns
             // the strategy's chart: its bars and its fills
             var series = ShellTestSupport.GetField<DevExpress.XtraCharts.ChartControl>(ShellTestSupport.GetField<Control>(chart, "barChart"), "chart").Series;
             // the chart takes the strategy's groups on its own thread: it shows them within a few updates
-            Assert.True(ShellTestSupport.WaitFor(() => { chart.Update(); return series.Count == 3; }, 5));
+            int Bars() => series.Cast<DevExpress.XtraCharts.Series>().Where(p => p.Name == "MyStrategy Bars").Select(p => ((System.Collections.IList)p.DataSource).Count).FirstOrDefault();
+            Assert.True(ShellTestSupport.WaitFor(() => { chart.Update(); return series.Count == 3 && Bars() == 8; }, 5));
             var byName = series.Cast<DevExpress.XtraCharts.Series>().ToDictionary(p => p.Name);
             Assert.Equal(new[] { "MyStrategy Bars", "MyStrategy Fills Buy", "MyStrategy Fills Sell" }, byName.Keys.OrderBy(p => p));
             Assert.Equal(8, ((System.Collections.IList)byName["MyStrategy Bars"].DataSource).Count);
