@@ -3,7 +3,7 @@ using BrireTo.FIXBaseProviders.Constants;
 
 namespace BrireTo.BBG.FIX
 {
-    public class Bloomberg : FixTakerProvider<BloombergApplication, BloombergSessionInfo>
+    public class Bloomberg : FixTakerProvider<BloombergApplication, BloombergSessionInfo>, IExecutionProvider
     {
         /// <summary>
         /// Runs as a FIX initiator, so this side opens the connection; the session settings and

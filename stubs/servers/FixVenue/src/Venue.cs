@@ -1,8 +1,9 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
-// file, answers market data requests with snapshots and updates from a random walk, fills or
-// cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions; FIX 4.2 and 4.3 ones
-// once their data dictionary (FIX42.xml, FIX43.xml, or the one their line names) lies beside it.
+// file, answers market data requests with snapshots and updates from a random walk (or mass
+// quotes), fills or cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions;
+// FIX 4.2 and 4.3 ones once their data dictionary (FIX42.xml, FIX43.xml, or the one their line
+// names) lies beside it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +24,8 @@ namespace FixVenue
             public string Username;
             public string Password;
             public bool PipFields;
+            public bool MassQuotes;
+            public bool Routed;
             public string DataDictionary;
         }
 
@@ -43,6 +46,8 @@ namespace FixVenue
             public bool Bids;
             public bool Offers;
             public bool Incremental;
+            public bool MassQuotes;
+            public string UnacknowledgedQuoteId;
             public decimal LastBid;
             public decimal LastAsk;
         }
@@ -84,12 +89,16 @@ namespace FixVenue
             this.dataDictionaryFolder = dataDictionaryFolder;
             foreach (var line in ReadLines(sessionsFile))
             {
-                var id = new SessionID(line[0], line[1], line[2]);
+                // a client CompID/SubID: the client sends its SenderSubID on every message
+                var client = line[2].Split('/');
+                var id = new SessionID(line[0], line[1], SessionID.NOT_SET, SessionID.NOT_SET, client[0], client.Length > 1 ? client[1] : SessionID.NOT_SET, SessionID.NOT_SET);
                 sessions[id] = new Credentials
                 {
                     Username = line[3] == "-" ? null : line[3],
                     Password = line[4] == "-" ? null : line[4],
                     PipFields = line.Skip(5).Contains("pips"),
+                    MassQuotes = line.Skip(5).Contains("massquote"),
+                    Routed = line.Skip(5).Contains("route"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -170,11 +179,11 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null && credentials.Password == null)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
-            if (username != credentials.Username || password != credentials.Password)
+            if ((credentials.Username != null && username != credentials.Username) || password != credentials.Password)
                 throw new RejectLogon("Invalid username or password");
         }
 
@@ -199,6 +208,9 @@ namespace FixVenue
                     break;
                 case MsgType.SECURITY_DEFINITION_REQUEST:
                     OnSecurityDefinitionRequest(message, sessionId);
+                    break;
+                case MsgType.MASSQUOTEACKNOWLEDGEMENT:
+                    OnMassQuoteAcknowledgement(message, sessionId);
                     break;
                 default:
                     var reject = NewMessage(MsgType.BUSINESS_MESSAGE_REJECT);
@@ -315,6 +327,7 @@ namespace FixVenue
                     Bids = types.Count == 0 || types.Contains(MDEntryType.BID),
                     Offers = types.Count == 0 || types.Contains(MDEntryType.OFFER),
                     Incremental = incremental,
+                    MassQuotes = sessions.TryGetValue(sessionId, out var credentials) && credentials.MassQuotes,
                 };
                 lock (sync)
                 {
@@ -347,6 +360,11 @@ namespace FixVenue
 
         private void SendSnapshot(MdSubscription subscription)
         {
+            if (subscription.MassQuotes)
+            {
+                SendMassQuote(subscription);
+                return;
+            }
             var instrument = subscription.Instrument;
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
@@ -404,6 +422,42 @@ namespace FixVenue
                 }
                 foreach (var order in orders.Where(o => !o.Done).ToList())
                     TryFill(order);
+            }
+        }
+
+        /// <summary>
+        /// Venues that quote by mass quotes send a subscription's book as one quote set (its
+        /// QuoteSetID the MDReqID) and the next one only once the client has acknowledged the last.
+        /// </summary>
+        private void SendMassQuote(MdSubscription subscription)
+        {
+            if (subscription.UnacknowledgedQuoteId != null)
+                return;
+            var instrument = subscription.Instrument;
+            var entry = new Group(Tags.NoQuoteEntries, Tags.QuoteEntryID);
+            entry.SetField(new QuoteEntryID("0"));
+            entry.SetField(new BidSize(QuoteSize));
+            entry.SetField(new OfferSize(QuoteSize));
+            entry.SetField(new BidSpotRate(instrument.Bid));
+            entry.SetField(new OfferSpotRate(instrument.Ask));
+            var set = new Group(Tags.NoQuoteSets, Tags.QuoteSetID);
+            set.SetField(new QuoteSetID(subscription.MdReqId));
+            set.SetField(new TotNoQuoteEntries(1));
+            set.AddGroup(entry);
+            var message = NewMessage(MsgType.MASSQUOTE);
+            subscription.UnacknowledgedQuoteId = NextId();
+            message.SetField(new QuoteID(subscription.UnacknowledgedQuoteId));
+            message.AddGroup(set);
+            Send(message, subscription.SessionId);
+        }
+
+        private void OnMassQuoteAcknowledgement(Message message, SessionID sessionId)
+        {
+            var quoteId = message.IsSetField(Tags.QuoteID) ? message.GetString(Tags.QuoteID) : null;
+            lock (sync)
+            {
+                foreach (var subscription in subscriptions.Where(s => s.SessionId.Equals(sessionId) && s.UnacknowledgedQuoteId == quoteId))
+                    subscription.UnacknowledgedQuoteId = null;
             }
         }
 
@@ -470,7 +524,9 @@ namespace FixVenue
             lock (sync)
             {
                 string error = null;
-                if (order.Instrument == null)
+                if (sessions[sessionId].Routed && !message.Header.IsSetField(Tags.DeliverToLocationID))
+                    error = "No desk to deliver to";
+                else if (order.Instrument == null)
                     error = "Unknown symbol";
                 else if (order.Qty <= 0)
                     error = "Incorrect quantity";
@@ -515,9 +571,29 @@ namespace FixVenue
             Send(GetExecutionReport(order, ExecType.TRADE, OrdStatus.FILLED, qty, touch), order.SessionId);
         }
 
-        private VenueOrder FindOpenOrder(string clOrdId, SessionID sessionId)
+        /// <summary>
+        /// The order a cancel or replace names by its OrigClOrdID, or without one by its OrderID,
+        /// or else by its ClOrdID alone.
+        /// </summary>
+        private VenueOrder FindOpenOrder(Message message, SessionID sessionId)
         {
+            if (!message.IsSetField(Tags.OrigClOrdID) && message.IsSetField(Tags.OrderID))
+                return orders.FirstOrDefault(o => !o.Done && o.OrderId == message.GetString(Tags.OrderID) && o.SessionId.Equals(sessionId));
+            var clOrdId = message.GetString(message.IsSetField(Tags.OrigClOrdID) ? Tags.OrigClOrdID : Tags.ClOrdID);
             return orders.FirstOrDefault(o => !o.Done && o.ClOrdId == clOrdId && o.SessionId.Equals(sessionId));
+        }
+
+        /// <summary>
+        /// The order takes the request's ClOrdID, and its last one as OrigClOrdID, unless the
+        /// request named it by that ClOrdID.
+        /// </summary>
+        private static void Rename(VenueOrder order, Message message)
+        {
+            var clOrdId = message.GetString(Tags.ClOrdID);
+            if (clOrdId == order.ClOrdId)
+                return;
+            order.OrigClOrdId = order.ClOrdId;
+            order.ClOrdId = clOrdId;
         }
 
         private void SendCancelReject(Message message, SessionID sessionId, char responseTo)
@@ -525,7 +601,7 @@ namespace FixVenue
             var reject = NewMessage(MsgType.ORDER_CANCEL_REJECT);
             reject.SetField(new OrderID("NONE"));
             reject.SetField(new ClOrdID(message.GetString(Tags.ClOrdID)));
-            reject.SetField(new OrigClOrdID(message.GetString(Tags.OrigClOrdID)));
+            reject.SetField(new OrigClOrdID(message.GetString(message.IsSetField(Tags.OrigClOrdID) ? Tags.OrigClOrdID : Tags.ClOrdID)));
             reject.SetField(new OrdStatus(OrdStatus.REJECTED));
             reject.SetField(new CxlRejResponseTo(responseTo));
             reject.SetField(new CxlRejReason(CxlRejReason.UNKNOWN_ORDER));
@@ -537,14 +613,13 @@ namespace FixVenue
         {
             lock (sync)
             {
-                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                var order = FindOpenOrder(message, sessionId);
                 if (order == null)
                 {
                     SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REQUEST);
                     return;
                 }
-                order.OrigClOrdId = order.ClOrdId;
-                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                Rename(order, message);
                 order.Done = true;
                 Send(GetExecutionReport(order, ExecType.CANCELED, OrdStatus.CANCELED, 0, 0), sessionId);
             }
@@ -554,14 +629,13 @@ namespace FixVenue
         {
             lock (sync)
             {
-                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                var order = FindOpenOrder(message, sessionId);
                 if (order == null)
                 {
                     SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REPLACE_REQUEST);
                     return;
                 }
-                order.OrigClOrdId = order.ClOrdId;
-                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                Rename(order, message);
                 if (message.IsSetField(Tags.OrderQty))
                     order.Qty = message.GetDecimal(Tags.OrderQty);
                 if (message.IsSetField(Tags.Price))
