@@ -6,7 +6,7 @@ namespace BrireTo.FM
     /// Adapter for the venue; session handling comes from the generic taker provider, while logon,
     /// instrument list and market-data parsing come from the application.
     /// </summary>
-    public class EuronextFX : FixTakerProvider<FastMatchApplication, FastMatchSessionInfo>
+    public class EuronextFX : FixTakerProvider<FastMatchApplication, FastMatchSessionInfo>, IDataProvider, IExecutionProvider
     {
         public EuronextFX(Framework framework) : base(framework, new FastMatchApplication())
         {

@@ -26,6 +26,7 @@ namespace FixVenue
             public bool PipFields;
             public bool MassQuotes;
             public bool Routed;
+            public bool EntryIds;
             public string DataDictionary;
         }
 
@@ -48,6 +49,9 @@ namespace FixVenue
             public bool Incremental;
             public bool MassQuotes;
             public string UnacknowledgedQuoteId;
+            public bool EntryIds;
+            public string LastBidId;
+            public string LastAskId;
             public decimal LastBid;
             public decimal LastAsk;
         }
@@ -64,6 +68,7 @@ namespace FixVenue
             public char TimeInForce;
             public decimal Qty;
             public decimal Price;
+            public decimal StopPx;
             public decimal CumQty;
             public decimal AvgPx;
             public bool Done;
@@ -99,6 +104,7 @@ namespace FixVenue
                     PipFields = line.Skip(5).Contains("pips"),
                     MassQuotes = line.Skip(5).Contains("massquote"),
                     Routed = line.Skip(5).Contains("route"),
+                    EntryIds = line.Skip(5).Contains("entryids"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -328,6 +334,7 @@ namespace FixVenue
                     Offers = types.Count == 0 || types.Contains(MDEntryType.OFFER),
                     Incremental = incremental,
                     MassQuotes = sessions.TryGetValue(sessionId, out var credentials) && credentials.MassQuotes,
+                    EntryIds = credentials?.EntryIds == true,
                 };
                 lock (sync)
                 {
@@ -338,12 +345,12 @@ namespace FixVenue
             }
         }
 
-        private static readonly int[] UpdateEntryOrder = { Tags.MDUpdateAction, Tags.MDEntryType, Tags.Symbol, Tags.MDEntryPx, Tags.MDEntrySize, Tags.MDEntryPositionNo };
+        private static readonly int[] UpdateEntryOrder = { Tags.MDUpdateAction, Tags.MDEntryType, Tags.MDEntryID, Tags.Symbol, Tags.MDEntryPx, Tags.MDEntrySize, Tags.MDEntryPositionNo };
 
         /// <summary>
         /// An entry of a snapshot, or with its update action first, of an incremental refresh.
         /// </summary>
-        private Group NewEntry(char type, decimal price, char? action = null, string symbol = null)
+        private Group NewEntry(char type, decimal price, char? action = null, string symbol = null, string entryId = null)
         {
             var entry = action == null ? new Group(Tags.NoMDEntries, Tags.MDEntryType) : new Group(Tags.NoMDEntries, Tags.MDUpdateAction, UpdateEntryOrder);
             if (action != null)
@@ -352,6 +359,8 @@ namespace FixVenue
                 entry.SetField(new Symbol(symbol));
             }
             entry.SetField(new MDEntryType(type));
+            if (entryId != null)
+                entry.SetField(new MDEntryID(entryId));
             entry.SetField(new MDEntryPx(price));
             entry.SetField(new MDEntrySize(QuoteSize));
             entry.SetField(new MDEntryPositionNo(1));
@@ -369,10 +378,15 @@ namespace FixVenue
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
             message.SetField(new Symbol(instrument.Symbol));
+            if (subscription.EntryIds)
+            {
+                subscription.LastBidId = NextId();
+                subscription.LastAskId = NextId();
+            }
             if (subscription.Bids)
-                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid));
+                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid, entryId: subscription.LastBidId));
             if (subscription.Offers)
-                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask));
+                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask, entryId: subscription.LastAskId));
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             Send(message, subscription.SessionId);
@@ -380,27 +394,29 @@ namespace FixVenue
 
         /// <summary>
         /// An incremental subscriber gets the moved levels as a delete of the old price and a new
-        /// entry at the new one.
+        /// entry at the new one (under a new entry id where the venue names its entries).
         /// </summary>
         private void SendUpdate(MdSubscription subscription)
         {
             var instrument = subscription.Instrument;
             var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
-            var sides = new List<Tuple<bool, char, decimal, decimal>>
-            {
-                Tuple.Create(subscription.Bids, MDEntryType.BID, subscription.LastBid, instrument.Bid),
-                Tuple.Create(subscription.Offers, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask),
-            };
-            foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
-            {
-                message.AddGroup(NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol));
-                message.AddGroup(NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol));
-            }
+            if (subscription.Bids && subscription.LastBid != instrument.Bid)
+                subscription.LastBidId = AddMove(message, subscription, MDEntryType.BID, subscription.LastBid, instrument.Bid, subscription.LastBidId);
+            if (subscription.Offers && subscription.LastAsk != instrument.Ask)
+                subscription.LastAskId = AddMove(message, subscription, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask, subscription.LastAskId);
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             if (message.IsSetField(Tags.NoMDEntries))
                 Send(message, subscription.SessionId);
+        }
+
+        private string AddMove(Message message, MdSubscription subscription, char type, decimal last, decimal price, string lastId)
+        {
+            var id = subscription.EntryIds ? NextId() : null;
+            message.AddGroup(NewEntry(type, last, MDUpdateAction.DELETE, subscription.Instrument.Symbol, lastId));
+            message.AddGroup(NewEntry(type, price, MDUpdateAction.NEW, subscription.Instrument.Symbol, id));
+            return id;
         }
 
         /// <summary>
@@ -492,6 +508,8 @@ namespace FixVenue
             report.SetField(new OrdType(order.OrdType));
             if (order.OrdType == OrdType.LIMIT)
                 report.SetField(new Price(order.Price));
+            if (order.OrdType == OrdType.STOP)
+                report.SetField(new StopPx(order.StopPx));
             report.SetField(new TimeInForce(order.TimeInForce));
             report.SetField(new LeavesQty(order.Done ? 0 : order.Qty - order.CumQty));
             report.SetField(new CumQty(order.CumQty));
@@ -521,6 +539,8 @@ namespace FixVenue
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
                 TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,
             };
+            // a stop order's trigger: its StopPx, or its Price where the venue takes it there
+            order.StopPx = message.IsSetField(Tags.StopPx) ? message.GetDecimal(Tags.StopPx) : order.Price;
             lock (sync)
             {
                 string error = null;
@@ -530,10 +550,12 @@ namespace FixVenue
                     error = "Unknown symbol";
                 else if (order.Qty <= 0)
                     error = "Incorrect quantity";
-                else if (order.OrdType != OrdType.MARKET && order.OrdType != OrdType.LIMIT)
+                else if (order.OrdType != OrdType.MARKET && order.OrdType != OrdType.LIMIT && order.OrdType != OrdType.STOP)
                     error = "Unsupported order type";
                 else if (order.OrdType == OrdType.LIMIT && order.Price <= 0)
                     error = "Incorrect price";
+                else if (order.OrdType == OrdType.STOP && order.StopPx <= 0)
+                    error = "Incorrect stop price";
                 if (error != null)
                 {
                     order.Done = true;
@@ -549,12 +571,14 @@ namespace FixVenue
         /// <summary>
         /// Market orders fill at once at the touch; a limit order fills when the touch reaches
         /// its price, and is cancelled when it does not at once and is immediate or cancel (or
-        /// fill or kill).
+        /// fill or kill); a stop order fills at the touch once the touch reaches its stop price.
         /// </summary>
         private void TryFill(VenueOrder order)
         {
             var buy = order.Side == Side.BUY;
             var touch = buy ? order.Instrument.Ask : order.Instrument.Bid;
+            if (order.OrdType == OrdType.STOP && (buy ? touch < order.StopPx : touch > order.StopPx))
+                return;
             if (order.OrdType == OrdType.LIMIT && (buy ? touch > order.Price : touch < order.Price))
             {
                 if (order.TimeInForce == QuickFix.Fields.TimeInForce.IMMEDIATE_OR_CANCEL || order.TimeInForce == QuickFix.Fields.TimeInForce.FILL_OR_KILL)
@@ -640,6 +664,8 @@ namespace FixVenue
                     order.Qty = message.GetDecimal(Tags.OrderQty);
                 if (message.IsSetField(Tags.Price))
                     order.Price = message.GetDecimal(Tags.Price);
+                if (message.IsSetField(Tags.StopPx))
+                    order.StopPx = message.GetDecimal(Tags.StopPx);
                 var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
                 Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
                 TryFill(order);
@@ -652,8 +678,9 @@ namespace FixVenue
 
         private IEnumerable<VenueInstrument> Matching(Message message)
         {
+            // "NA": not applicable, as some venues' clients name no symbol
             var symbol = message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null;
-            return instruments.Values.Where(i => string.IsNullOrEmpty(symbol) || i.Symbol == symbol).ToList();
+            return instruments.Values.Where(i => string.IsNullOrEmpty(symbol) || symbol == "NA" || i.Symbol == symbol).ToList();
         }
 
         private static void SetInstrumentFields(FieldMap map, VenueInstrument instrument)
