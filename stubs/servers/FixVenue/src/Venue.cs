@@ -27,6 +27,8 @@ namespace FixVenue
             public bool MassQuotes;
             public bool Routed;
             public bool EntryIds;
+            public bool UserRequests;
+            public bool ProductFields;
             public string DataDictionary;
         }
 
@@ -105,6 +107,8 @@ namespace FixVenue
                     MassQuotes = line.Skip(5).Contains("massquote"),
                     Routed = line.Skip(5).Contains("route"),
                     EntryIds = line.Skip(5).Contains("entryids"),
+                    UserRequests = line.Skip(5).Contains("users"),
+                    ProductFields = line.Skip(5).Contains("products"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -185,7 +189,7 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null && credentials.Password == null)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null && credentials.Password == null || credentials.UserRequests)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
@@ -217,6 +221,9 @@ namespace FixVenue
                     break;
                 case MsgType.MASSQUOTEACKNOWLEDGEMENT:
                     OnMassQuoteAcknowledgement(message, sessionId);
+                    break;
+                case MsgType.USER_REQUEST:
+                    OnUserRequest(message, sessionId);
                     break;
                 default:
                     var reject = NewMessage(MsgType.BUSINESS_MESSAGE_REJECT);
@@ -674,6 +681,28 @@ namespace FixVenue
 
         #endregion
 
+        /// <summary>
+        /// Venues that log users on after the session's logon ("users" in the sessions file) check
+        /// the credentials of a user request (BE) and answer with the user's status (BF).
+        /// </summary>
+        private void OnUserRequest(Message message, SessionID sessionId)
+        {
+            sessions.TryGetValue(sessionId, out var credentials);
+            var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
+            var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
+            var answer = NewMessage(MsgType.USER_RESPONSE);
+            answer.SetField(new UserRequestID(message.GetString(Tags.UserRequestID)));
+            answer.SetField(new Username(username ?? string.Empty));
+            if (credentials != null && username == credentials.Username && password == credentials.Password)
+                answer.SetField(new UserStatus(UserStatus.LOGGED_IN));
+            else
+            {
+                answer.SetField(new UserStatus(UserStatus.PASSWORD_INCORRECT));
+                answer.SetField(new UserStatusText("Invalid username or password"));
+            }
+            Send(answer, sessionId);
+        }
+
         #region Instruments
 
         private IEnumerable<VenueInstrument> Matching(Message message)
@@ -703,6 +732,11 @@ namespace FixVenue
             {
                 var group = new Group(Tags.NoRelatedSym, Tags.Symbol);
                 SetInstrumentFields(group, instrument);
+                if (credentials?.ProductFields == true)
+                {
+                    group.SetField(new ContractMultiplier(1));
+                    group.SetField(new IntField(9080, 1));
+                }
                 if (pipFields)
                 {
                     group.SetField(new DecimalField(9361, instrument.Pip));
