@@ -184,18 +184,18 @@ namespace BrireTo.DW.FIX
             switch (command.OrdType)
             {
                 case OrderType.Market:
-                    message.SetField(new TimeInForce('0')); // Day
+                    message.SetField(new QuickFix.Fields.TimeInForce('0')); // Day
                     break;
 
                 case OrderType.Limit:
                     // The casts throw if Price or StopPx is null for a limit or stop order.
                     message.SetField(new Price((decimal)command.Price));
-                    message.SetField(new TimeInForce('0')); // Day
+                    message.SetField(new QuickFix.Fields.TimeInForce('0')); // Day
                     break;
 
                 case OrderType.Stop:
                     message.SetField(new StopPx((decimal)command.StopPx));
-                    message.SetField(new TimeInForce('1')); // Good Till Cancel
+                    message.SetField(new QuickFix.Fields.TimeInForce('1')); // Good Till Cancel
                     break;
                 default:
                     return null;
