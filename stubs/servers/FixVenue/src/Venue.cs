@@ -26,9 +26,12 @@ namespace FixVenue
             public bool PipFields;
             public bool MassQuotes;
             public bool Routed;
-            public bool EntryIds;
             public bool UserRequests;
             public bool ProductFields;
+            public bool SymbolList;
+            public bool QuoteConditions;
+            public bool ReplaceNew;
+            public bool EntryIds;
             public string DataDictionary;
         }
 
@@ -51,9 +54,6 @@ namespace FixVenue
             public bool Incremental;
             public bool MassQuotes;
             public string UnacknowledgedQuoteId;
-            public bool EntryIds;
-            public string LastBidId;
-            public string LastAskId;
             public decimal LastBid;
             public decimal LastAsk;
         }
@@ -96,9 +96,9 @@ namespace FixVenue
             this.dataDictionaryFolder = dataDictionaryFolder;
             foreach (var line in ReadLines(sessionsFile))
             {
-                // a client CompID/SubID: the client sends its SenderSubID on every message
-                var client = line[2].Split('/');
-                var id = new SessionID(line[0], line[1], SessionID.NOT_SET, SessionID.NOT_SET, client[0], client.Length > 1 ? client[1] : SessionID.NOT_SET, SessionID.NOT_SET);
+                // a client that names its sub id (subid=X) is known by it
+                var subId = line.Skip(5).FirstOrDefault(p => p.StartsWith("subid="))?.Substring(6);
+                var id = subId == null ? new SessionID(line[0], line[1], line[2]) : new SessionID(line[0], line[1], "", line[2], subId);
                 sessions[id] = new Credentials
                 {
                     Username = line[3] == "-" ? null : line[3],
@@ -106,9 +106,12 @@ namespace FixVenue
                     PipFields = line.Skip(5).Contains("pips"),
                     MassQuotes = line.Skip(5).Contains("massquote"),
                     Routed = line.Skip(5).Contains("route"),
-                    EntryIds = line.Skip(5).Contains("entryids"),
                     UserRequests = line.Skip(5).Contains("users"),
                     ProductFields = line.Skip(5).Contains("products"),
+                    SymbolList = line.Skip(5).Contains("symbols"),
+                    QuoteConditions = line.Skip(5).Contains("conditions"),
+                    ReplaceNew = line.Skip(5).Contains("replacenew"),
+                    EntryIds = line.Skip(5).Contains("entryids"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -189,7 +192,7 @@ namespace FixVenue
         {
             if (message.Header.GetString(Tags.MsgType) != MsgType.LOGON)
                 return;
-            if (!sessions.TryGetValue(sessionId, out var credentials) || credentials.Username == null && credentials.Password == null || credentials.UserRequests)
+            if (!sessions.TryGetValue(sessionId, out var credentials) || (credentials.Username == null && credentials.Password == null) || credentials.UserRequests)
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
@@ -242,6 +245,8 @@ namespace FixVenue
         public void OnLogon(SessionID sessionId)
         {
             Console.WriteLine("FixVenue: logon " + sessionId);
+            if (sessions.TryGetValue(sessionId, out var credentials) && credentials.SymbolList)
+                SendSymbolList(sessionId);
         }
 
         /// <summary>
@@ -341,23 +346,26 @@ namespace FixVenue
                     Offers = types.Count == 0 || types.Contains(MDEntryType.OFFER),
                     Incremental = incremental,
                     MassQuotes = sessions.TryGetValue(sessionId, out var credentials) && credentials.MassQuotes,
-                    EntryIds = credentials?.EntryIds == true,
                 };
                 lock (sync)
                 {
-                    SendSnapshot(subscription);
+                    // venues that name their levels send the book as new entries of an update
+                    if (incremental && credentials?.EntryIds == true)
+                        SendUpdate(subscription);
+                    else
+                        SendSnapshot(subscription);
                     if (requestType == SubscriptionRequestType.SNAPSHOT_PLUS_UPDATES)
                         subscriptions.Add(subscription);
                 }
             }
         }
 
-        private static readonly int[] UpdateEntryOrder = { Tags.MDUpdateAction, Tags.MDEntryType, Tags.MDEntryID, Tags.Symbol, Tags.MDEntryPx, Tags.MDEntrySize, Tags.MDEntryPositionNo };
+        private static readonly int[] UpdateEntryOrder = { Tags.MDUpdateAction, Tags.MDEntryType, Tags.Symbol, Tags.MDEntryPx, Tags.MDEntrySize, Tags.MDEntryPositionNo };
 
         /// <summary>
         /// An entry of a snapshot, or with its update action first, of an incremental refresh.
         /// </summary>
-        private Group NewEntry(char type, decimal price, char? action = null, string symbol = null, string entryId = null)
+        private Group NewEntry(char type, decimal price, char? action = null, string symbol = null)
         {
             var entry = action == null ? new Group(Tags.NoMDEntries, Tags.MDEntryType) : new Group(Tags.NoMDEntries, Tags.MDUpdateAction, UpdateEntryOrder);
             if (action != null)
@@ -366,8 +374,6 @@ namespace FixVenue
                 entry.SetField(new Symbol(symbol));
             }
             entry.SetField(new MDEntryType(type));
-            if (entryId != null)
-                entry.SetField(new MDEntryID(entryId));
             entry.SetField(new MDEntryPx(price));
             entry.SetField(new MDEntrySize(QuoteSize));
             entry.SetField(new MDEntryPositionNo(1));
@@ -385,15 +391,19 @@ namespace FixVenue
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
             message.SetField(new Symbol(instrument.Symbol));
-            if (subscription.EntryIds)
-            {
-                subscription.LastBidId = NextId();
-                subscription.LastAskId = NextId();
-            }
+            // venues that tell their quotes' condition ("conditions") send them open
+            var conditions = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.QuoteConditions;
+            var entries = new List<Group>();
             if (subscription.Bids)
-                message.AddGroup(NewEntry(MDEntryType.BID, instrument.Bid, entryId: subscription.LastBidId));
+                entries.Add(NewEntry(MDEntryType.BID, instrument.Bid));
             if (subscription.Offers)
-                message.AddGroup(NewEntry(MDEntryType.OFFER, instrument.Ask, entryId: subscription.LastAskId));
+                entries.Add(NewEntry(MDEntryType.OFFER, instrument.Ask));
+            foreach (var entry in entries)
+            {
+                if (conditions)
+                    entry.SetField(new QuoteCondition(QuoteCondition.OPEN_ACTIVE));
+                message.AddGroup(entry);
+            }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             Send(message, subscription.SessionId);
@@ -401,29 +411,35 @@ namespace FixVenue
 
         /// <summary>
         /// An incremental subscriber gets the moved levels as a delete of the old price and a new
-        /// entry at the new one (under a new entry id where the venue names its entries).
+        /// entry at the new one.
         /// </summary>
         private void SendUpdate(MdSubscription subscription)
         {
             var instrument = subscription.Instrument;
             var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
-            if (subscription.Bids && subscription.LastBid != instrument.Bid)
-                subscription.LastBidId = AddMove(message, subscription, MDEntryType.BID, subscription.LastBid, instrument.Bid, subscription.LastBidId);
-            if (subscription.Offers && subscription.LastAsk != instrument.Ask)
-                subscription.LastAskId = AddMove(message, subscription, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask, subscription.LastAskId);
+            var sides = new List<Tuple<bool, char, decimal, decimal>>
+            {
+                Tuple.Create(subscription.Bids, MDEntryType.BID, subscription.LastBid, instrument.Bid),
+                Tuple.Create(subscription.Offers, MDEntryType.OFFER, subscription.LastAsk, instrument.Ask),
+            };
+            // venues that name their levels ("entryids") give each the id of its side and price
+            var entryIds = sessions.TryGetValue(subscription.SessionId, out var credentials) && credentials.EntryIds;
+            foreach (var side in sides.Where(s => s.Item1 && s.Item3 != s.Item4))
+            {
+                var delete = NewEntry(side.Item2, side.Item3, MDUpdateAction.DELETE, instrument.Symbol);
+                var add = NewEntry(side.Item2, side.Item4, MDUpdateAction.NEW, instrument.Symbol);
+                foreach (var entry in side.Item3 == 0 ? new[] { add } : new[] { delete, add })
+                {
+                    if (entryIds)
+                        entry.SetField(new MDEntryID(side.Item2 + entry.GetDecimal(Tags.MDEntryPx).ToString(CultureInfo.InvariantCulture)));
+                    message.AddGroup(entry);
+                }
+            }
             subscription.LastBid = instrument.Bid;
             subscription.LastAsk = instrument.Ask;
             if (message.IsSetField(Tags.NoMDEntries))
                 Send(message, subscription.SessionId);
-        }
-
-        private string AddMove(Message message, MdSubscription subscription, char type, decimal last, decimal price, string lastId)
-        {
-            var id = subscription.EntryIds ? NextId() : null;
-            message.AddGroup(NewEntry(type, last, MDUpdateAction.DELETE, subscription.Instrument.Symbol, lastId));
-            message.AddGroup(NewEntry(type, price, MDUpdateAction.NEW, subscription.Instrument.Symbol, id));
-            return id;
         }
 
         /// <summary>
@@ -541,7 +557,8 @@ namespace FixVenue
                 ClOrdId = message.GetString(Tags.ClOrdID),
                 Instrument = FindInstrument(message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null),
                 Side = message.GetChar(Tags.Side),
-                OrdType = message.GetChar(Tags.OrdType),
+                // the forex market and limit types of FIX 4.2 venues are taken as market and limit
+                OrdType = message.GetChar(Tags.OrdType) == OrdType.FOREX_MARKET ? OrdType.MARKET : message.GetChar(Tags.OrdType) == OrdType.FOREX_LIMIT ? OrdType.LIMIT : message.GetChar(Tags.OrdType),
                 Qty = message.GetDecimal(Tags.OrderQty),
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
                 TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,
@@ -675,6 +692,9 @@ namespace FixVenue
                     order.StopPx = message.GetDecimal(Tags.StopPx);
                 var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
                 Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
+                // venues that confirm the replacing order ("replacenew") report it new too
+                if (sessions.TryGetValue(sessionId, out var credentials) && credentials.ReplaceNew)
+                    Send(GetExecutionReport(order, ExecType.NEW, OrdStatus.NEW, 0, 0), sessionId);
                 TryFill(order);
             }
         }
@@ -704,6 +724,24 @@ namespace FixVenue
         }
 
         #region Instruments
+
+        /// <summary>
+        /// Venues that list their symbols unasked ("symbols" in the sessions file) send them after
+        /// the logon as an incremental refresh, each entry with its price's decimal places (5071).
+        /// </summary>
+        private void SendSymbolList(SessionID sessionId)
+        {
+            var message = NewMessage(MsgType.MARKET_DATA_INCREMENTAL_REFRESH);
+            foreach (var instrument in instruments.Values)
+            {
+                var entry = new Group(Tags.NoMDEntries, Tags.MDUpdateAction, new[] { Tags.MDUpdateAction, Tags.Symbol, 5071 });
+                entry.SetField(new MDUpdateAction(MDUpdateAction.NEW));
+                entry.SetField(new Symbol(instrument.Symbol));
+                entry.SetField(new IntField(5071, -(int)Math.Log10((double)instrument.Pip)));
+                message.AddGroup(entry);
+            }
+            Send(message, sessionId);
+        }
 
         private IEnumerable<VenueInstrument> Matching(Message message)
         {
