@@ -41,14 +41,16 @@ namespace BrireTo.FIX.Tests
         }
 
         /// <summary>
-        /// The trade and the quote requests go out side by side; the quotes come from the book the
-        /// venue's incremental refreshes build; the venue's own PU message is taken without a
-        /// reject (the venue's session would count one more message in).
+        /// The venue's trading session status is told; the trade and the quote requests go out
+        /// side by side; the quotes come from the book the venue's incremental refreshes build; the
+        /// venue's own PU message is taken without a reject (the venue's session would count one
+        /// more message in).
         /// </summary>
         [Fact]
-        public void QuotesComeFromTheIncrementalBookAndPUIsTaken()
+        public void StatusQuotesFromTheIncrementalBookAndPU()
         {
             Assert.True(provider.Connect(15000));
+            Assert.EndsWith("Status=2 Text=Open", Next(Errors, e => e.StartsWith("TradingSessionStatus:")));
             provider.Subscribe(instrument);
             var bid = Next(Bids);
             Assert.Equal(28, bid.ProviderId);
@@ -64,6 +66,24 @@ namespace BrireTo.FIX.Tests
             Framework.OrderManager.Send(order);
             Next(Reports, p => p.OrderId == order.Id && p.ExecType == ExecType.Trade);
             Assert.Equal(expected + 1, venueSession.NextTargetMsgSeqNum);
+        }
+
+        /// <summary>
+        /// Orders go out with the forex order types; the replace moves the order's ClOrdID on, so
+        /// the cancel after it names the replacing order.
+        /// </summary>
+        [Fact]
+        public void OrdersAreReplacedAndCancelled()
+        {
+            Assert.True(provider.Connect(15000));
+            var resting = new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 100000, 1.0);
+            Framework.OrderManager.Send(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.New);
+            Framework.OrderManager.Replace(resting, 1.01, 0, 200000);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Replaced);
+            Framework.OrderManager.Cancel(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
+            Assert.Equal(OrderStatus.Cancelled, resting.Status);
         }
     }
 }

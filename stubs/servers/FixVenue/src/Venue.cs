@@ -1,9 +1,9 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
 // file, answers market data requests with snapshots and updates from a random walk (or mass
-// quotes), fills or cancels orders, replaces them, and lists its instruments. FIX 4.4 sessions;
-// FIX 4.2 and 4.3 ones once their data dictionary (FIX42.xml, FIX43.xml, or the one their line
-// names) lies beside it.
+// quotes), fills or cancels orders, replaces them, and lists its instruments. FIX 4.4, 4.2 and 4.3
+// sessions (the messages and dictionaries of stubs/QuickFix.FIX42 and FIX43), each venue's own
+// ways as its sessions file names them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +32,7 @@ namespace FixVenue
             public bool QuoteConditions;
             public bool ReplaceNew;
             public bool EntryIds;
+            public bool SessionStatus;
             public string DataDictionary;
         }
 
@@ -112,6 +113,7 @@ namespace FixVenue
                     QuoteConditions = line.Skip(5).Contains("conditions"),
                     ReplaceNew = line.Skip(5).Contains("replacenew"),
                     EntryIds = line.Skip(5).Contains("entryids"),
+                    SessionStatus = line.Skip(5).Contains("status"),
                     DataDictionary = line.Skip(5).FirstOrDefault(p => p.EndsWith(".xml")) ?? id.BeginString.Replace(".", "") + ".xml",
                 };
             }
@@ -247,6 +249,15 @@ namespace FixVenue
             Console.WriteLine("FixVenue: logon " + sessionId);
             if (sessions.TryGetValue(sessionId, out var credentials) && credentials.SymbolList)
                 SendSymbolList(sessionId);
+            // venues that tell their trading session's status ("status") tell it open
+            if (credentials?.SessionStatus == true)
+            {
+                var status = NewMessage(MsgType.TRADING_SESSION_STATUS);
+                status.SetField(new TradingSessionID("FX"));
+                status.SetField(new TradSesStatus(TradSesStatus.OPEN));
+                status.SetField(new Text("Open"));
+                Send(status, sessionId);
+            }
         }
 
         /// <summary>
