@@ -1,9 +1,9 @@
 // Stands in for the FIX venues the FIX providers (011 and 012 bases, 005, 032, ...) connect to:
 // a QuickFIXn acceptor on 127.0.0.1 that logs clients on with the credentials of its sessions
-// file, answers market data requests with snapshots and updates from a random walk, fills or
-// cancels orders, replaces them, and lists its instruments. FIX 4.4, 4.2 and 4.3 sessions (the
-// messages and dictionaries of stubs/QuickFix.FIX42 and FIX43), each venue's own ways as its
-// sessions file names them.
+// file, answers market data requests with snapshots and updates from a random walk (or mass
+// quotes), fills or cancels orders, replaces them, and lists its instruments. FIX 4.4, 4.2 and 4.3
+// sessions (the messages and dictionaries of stubs/QuickFix.FIX42 and FIX43), each venue's own
+// ways as its sessions file names them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +24,8 @@ namespace FixVenue
             public string Username;
             public string Password;
             public bool PipFields;
+            public bool MassQuotes;
+            public bool Routed;
             public bool UserRequests;
             public bool ProductFields;
             public bool SymbolList;
@@ -51,6 +53,8 @@ namespace FixVenue
             public bool Bids;
             public bool Offers;
             public bool Incremental;
+            public bool MassQuotes;
+            public string UnacknowledgedQuoteId;
             public decimal LastBid;
             public decimal LastAsk;
         }
@@ -67,6 +71,7 @@ namespace FixVenue
             public char TimeInForce;
             public decimal Qty;
             public decimal Price;
+            public decimal StopPx;
             public decimal CumQty;
             public decimal AvgPx;
             public bool Done;
@@ -100,6 +105,8 @@ namespace FixVenue
                     Username = line[3] == "-" ? null : line[3],
                     Password = line[4] == "-" ? null : line[4],
                     PipFields = line.Skip(5).Contains("pips"),
+                    MassQuotes = line.Skip(5).Contains("massquote"),
+                    Routed = line.Skip(5).Contains("route"),
                     UserRequests = line.Skip(5).Contains("users"),
                     ProductFields = line.Skip(5).Contains("products"),
                     SymbolList = line.Skip(5).Contains("symbols"),
@@ -191,7 +198,7 @@ namespace FixVenue
                 return;
             var username = message.IsSetField(Tags.Username) ? message.GetString(Tags.Username) : null;
             var password = message.IsSetField(Tags.Password) ? message.GetString(Tags.Password) : null;
-            if (username != credentials.Username || password != credentials.Password)
+            if ((credentials.Username != null && username != credentials.Username) || password != credentials.Password)
                 throw new RejectLogon("Invalid username or password");
         }
 
@@ -216,6 +223,9 @@ namespace FixVenue
                     break;
                 case MsgType.SECURITY_DEFINITION_REQUEST:
                     OnSecurityDefinitionRequest(message, sessionId);
+                    break;
+                case MsgType.MASSQUOTEACKNOWLEDGEMENT:
+                    OnMassQuoteAcknowledgement(message, sessionId);
                     break;
                 case MsgType.USER_REQUEST:
                     OnUserRequest(message, sessionId);
@@ -346,11 +356,12 @@ namespace FixVenue
                     Bids = types.Count == 0 || types.Contains(MDEntryType.BID),
                     Offers = types.Count == 0 || types.Contains(MDEntryType.OFFER),
                     Incremental = incremental,
+                    MassQuotes = sessions.TryGetValue(sessionId, out var credentials) && credentials.MassQuotes,
                 };
                 lock (sync)
                 {
                     // venues that name their levels send the book as new entries of an update
-                    if (incremental && sessions.TryGetValue(sessionId, out var credentials) && credentials.EntryIds)
+                    if (incremental && credentials?.EntryIds == true)
                         SendUpdate(subscription);
                     else
                         SendSnapshot(subscription);
@@ -382,6 +393,11 @@ namespace FixVenue
 
         private void SendSnapshot(MdSubscription subscription)
         {
+            if (subscription.MassQuotes)
+            {
+                SendMassQuote(subscription);
+                return;
+            }
             var instrument = subscription.Instrument;
             var message = NewMessage(MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH);
             message.SetField(new MDReqID(subscription.MdReqId));
@@ -459,6 +475,42 @@ namespace FixVenue
             }
         }
 
+        /// <summary>
+        /// Venues that quote by mass quotes send a subscription's book as one quote set (its
+        /// QuoteSetID the MDReqID) and the next one only once the client has acknowledged the last.
+        /// </summary>
+        private void SendMassQuote(MdSubscription subscription)
+        {
+            if (subscription.UnacknowledgedQuoteId != null)
+                return;
+            var instrument = subscription.Instrument;
+            var entry = new Group(Tags.NoQuoteEntries, Tags.QuoteEntryID);
+            entry.SetField(new QuoteEntryID("0"));
+            entry.SetField(new BidSize(QuoteSize));
+            entry.SetField(new OfferSize(QuoteSize));
+            entry.SetField(new BidSpotRate(instrument.Bid));
+            entry.SetField(new OfferSpotRate(instrument.Ask));
+            var set = new Group(Tags.NoQuoteSets, Tags.QuoteSetID);
+            set.SetField(new QuoteSetID(subscription.MdReqId));
+            set.SetField(new TotNoQuoteEntries(1));
+            set.AddGroup(entry);
+            var message = NewMessage(MsgType.MASSQUOTE);
+            subscription.UnacknowledgedQuoteId = NextId();
+            message.SetField(new QuoteID(subscription.UnacknowledgedQuoteId));
+            message.AddGroup(set);
+            Send(message, subscription.SessionId);
+        }
+
+        private void OnMassQuoteAcknowledgement(Message message, SessionID sessionId)
+        {
+            var quoteId = message.IsSetField(Tags.QuoteID) ? message.GetString(Tags.QuoteID) : null;
+            lock (sync)
+            {
+                foreach (var subscription in subscriptions.Where(s => s.SessionId.Equals(sessionId) && s.UnacknowledgedQuoteId == quoteId))
+                    subscription.UnacknowledgedQuoteId = null;
+            }
+        }
+
         #endregion
 
         #region Orders
@@ -490,6 +542,8 @@ namespace FixVenue
             report.SetField(new OrdType(order.OrdType));
             if (order.OrdType == OrdType.LIMIT)
                 report.SetField(new Price(order.Price));
+            if (order.OrdType == OrdType.STOP)
+                report.SetField(new StopPx(order.StopPx));
             report.SetField(new TimeInForce(order.TimeInForce));
             report.SetField(new LeavesQty(order.Done ? 0 : order.Qty - order.CumQty));
             report.SetField(new CumQty(order.CumQty));
@@ -520,17 +574,23 @@ namespace FixVenue
                 Price = message.IsSetField(Tags.Price) ? message.GetDecimal(Tags.Price) : 0,
                 TimeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY,
             };
+            // a stop order's trigger: its StopPx, or its Price where the venue takes it there
+            order.StopPx = message.IsSetField(Tags.StopPx) ? message.GetDecimal(Tags.StopPx) : order.Price;
             lock (sync)
             {
                 string error = null;
-                if (order.Instrument == null)
+                if (sessions[sessionId].Routed && !message.Header.IsSetField(Tags.DeliverToLocationID))
+                    error = "No desk to deliver to";
+                else if (order.Instrument == null)
                     error = "Unknown symbol";
                 else if (order.Qty <= 0)
                     error = "Incorrect quantity";
-                else if (order.OrdType != OrdType.MARKET && order.OrdType != OrdType.LIMIT)
+                else if (order.OrdType != OrdType.MARKET && order.OrdType != OrdType.LIMIT && order.OrdType != OrdType.STOP)
                     error = "Unsupported order type";
                 else if (order.OrdType == OrdType.LIMIT && order.Price <= 0)
                     error = "Incorrect price";
+                else if (order.OrdType == OrdType.STOP && order.StopPx <= 0)
+                    error = "Incorrect stop price";
                 if (error != null)
                 {
                     order.Done = true;
@@ -546,12 +606,14 @@ namespace FixVenue
         /// <summary>
         /// Market orders fill at once at the touch; a limit order fills when the touch reaches
         /// its price, and is cancelled when it does not at once and is immediate or cancel (or
-        /// fill or kill).
+        /// fill or kill); a stop order fills at the touch once the touch reaches its stop price.
         /// </summary>
         private void TryFill(VenueOrder order)
         {
             var buy = order.Side == Side.BUY;
             var touch = buy ? order.Instrument.Ask : order.Instrument.Bid;
+            if (order.OrdType == OrdType.STOP && (buy ? touch < order.StopPx : touch > order.StopPx))
+                return;
             if (order.OrdType == OrdType.LIMIT && (buy ? touch > order.Price : touch < order.Price))
             {
                 if (order.TimeInForce == QuickFix.Fields.TimeInForce.IMMEDIATE_OR_CANCEL || order.TimeInForce == QuickFix.Fields.TimeInForce.FILL_OR_KILL)
@@ -568,9 +630,29 @@ namespace FixVenue
             Send(GetExecutionReport(order, ExecType.TRADE, OrdStatus.FILLED, qty, touch), order.SessionId);
         }
 
-        private VenueOrder FindOpenOrder(string clOrdId, SessionID sessionId)
+        /// <summary>
+        /// The order a cancel or replace names by its OrigClOrdID, or without one by its OrderID,
+        /// or else by its ClOrdID alone.
+        /// </summary>
+        private VenueOrder FindOpenOrder(Message message, SessionID sessionId)
         {
+            if (!message.IsSetField(Tags.OrigClOrdID) && message.IsSetField(Tags.OrderID))
+                return orders.FirstOrDefault(o => !o.Done && o.OrderId == message.GetString(Tags.OrderID) && o.SessionId.Equals(sessionId));
+            var clOrdId = message.GetString(message.IsSetField(Tags.OrigClOrdID) ? Tags.OrigClOrdID : Tags.ClOrdID);
             return orders.FirstOrDefault(o => !o.Done && o.ClOrdId == clOrdId && o.SessionId.Equals(sessionId));
+        }
+
+        /// <summary>
+        /// The order takes the request's ClOrdID, and its last one as OrigClOrdID, unless the
+        /// request named it by that ClOrdID.
+        /// </summary>
+        private static void Rename(VenueOrder order, Message message)
+        {
+            var clOrdId = message.GetString(Tags.ClOrdID);
+            if (clOrdId == order.ClOrdId)
+                return;
+            order.OrigClOrdId = order.ClOrdId;
+            order.ClOrdId = clOrdId;
         }
 
         private void SendCancelReject(Message message, SessionID sessionId, char responseTo)
@@ -578,7 +660,7 @@ namespace FixVenue
             var reject = NewMessage(MsgType.ORDER_CANCEL_REJECT);
             reject.SetField(new OrderID("NONE"));
             reject.SetField(new ClOrdID(message.GetString(Tags.ClOrdID)));
-            reject.SetField(new OrigClOrdID(message.GetString(Tags.OrigClOrdID)));
+            reject.SetField(new OrigClOrdID(message.GetString(message.IsSetField(Tags.OrigClOrdID) ? Tags.OrigClOrdID : Tags.ClOrdID)));
             reject.SetField(new OrdStatus(OrdStatus.REJECTED));
             reject.SetField(new CxlRejResponseTo(responseTo));
             reject.SetField(new CxlRejReason(CxlRejReason.UNKNOWN_ORDER));
@@ -590,14 +672,13 @@ namespace FixVenue
         {
             lock (sync)
             {
-                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                var order = FindOpenOrder(message, sessionId);
                 if (order == null)
                 {
                     SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REQUEST);
                     return;
                 }
-                order.OrigClOrdId = order.ClOrdId;
-                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                Rename(order, message);
                 order.Done = true;
                 Send(GetExecutionReport(order, ExecType.CANCELED, OrdStatus.CANCELED, 0, 0), sessionId);
             }
@@ -607,18 +688,19 @@ namespace FixVenue
         {
             lock (sync)
             {
-                var order = FindOpenOrder(message.GetString(Tags.OrigClOrdID), sessionId);
+                var order = FindOpenOrder(message, sessionId);
                 if (order == null)
                 {
                     SendCancelReject(message, sessionId, CxlRejResponseTo.ORDER_CANCEL_REPLACE_REQUEST);
                     return;
                 }
-                order.OrigClOrdId = order.ClOrdId;
-                order.ClOrdId = message.GetString(Tags.ClOrdID);
+                Rename(order, message);
                 if (message.IsSetField(Tags.OrderQty))
                     order.Qty = message.GetDecimal(Tags.OrderQty);
                 if (message.IsSetField(Tags.Price))
                     order.Price = message.GetDecimal(Tags.Price);
+                if (message.IsSetField(Tags.StopPx))
+                    order.StopPx = message.GetDecimal(Tags.StopPx);
                 var status = IsFix42(sessionId) ? OrdStatus.REPLACED : OrdStatus.NEW;
                 Send(GetExecutionReport(order, ExecType.REPLACED, status, 0, 0), sessionId);
                 // venues that confirm the replacing order ("replacenew") report it new too
@@ -674,8 +756,9 @@ namespace FixVenue
 
         private IEnumerable<VenueInstrument> Matching(Message message)
         {
+            // "NA": not applicable, as some venues' clients name no symbol
             var symbol = message.IsSetField(Tags.Symbol) ? message.GetString(Tags.Symbol) : null;
-            return instruments.Values.Where(i => string.IsNullOrEmpty(symbol) || i.Symbol == symbol).ToList();
+            return instruments.Values.Where(i => string.IsNullOrEmpty(symbol) || symbol == "NA" || i.Symbol == symbol).ToList();
         }
 
         private static void SetInstrumentFields(FieldMap map, VenueInstrument instrument)
