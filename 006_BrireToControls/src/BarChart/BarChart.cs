@@ -93,7 +93,9 @@ namespace BrireTo.Controls.BarChart
                 // series view it had.
                 table[group.Id] = new GroupItem(group);
 
-                InvokeAction(() =>
+                // Waits for the GUI, as OnNewGroupUpdate does: the group's selector key must have its
+                // bucket before UpdateGUI reads the group's first events, or they are dropped.
+                Action register = () =>
                 {
                     if (group.Fields.ContainsKey("SelectorKey"))
                     {
@@ -104,7 +106,11 @@ namespace BrireTo.Controls.BarChart
                     {
                         SetBackgroundColor((Color)group.Fields["BackgroundColor"].Value);
                     }
-                });
+                };
+                if (InvokeRequired && IsHandleCreated)
+                    Invoke(register);
+                else
+                    register();
 
                 return true;
             }
