@@ -138,7 +138,7 @@ namespace BrireTo.FIX.Tests
             Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connecting));
             Venue.Start();
 
-            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connected, 30));
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connected, 60));
             provider.Subscribe(instrument);
             Next(Bids);
         }

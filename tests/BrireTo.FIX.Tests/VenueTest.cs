@@ -46,13 +46,28 @@ namespace BrireTo.FIX.Tests
             dispatcher.InstrumentDefinitionEnd += (s, e) => DefinitionEnds.Add(e);
         }
 
+        private static int nextPort = 20000 + Environment.ProcessId % 10000;
+
+        /// <summary>
+        /// A free port below the system's range of outgoing ports, so that while a venue is down
+        /// no outgoing connection (the provider's own reconnect among them) takes its port.
+        /// </summary>
         protected static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            while (true)
+            {
+                int port = Interlocked.Increment(ref nextPort);
+                try
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, port);
+                    listener.Start();
+                    listener.Stop();
+                    return port;
+                }
+                catch (SocketException)
+                {
+                }
+            }
         }
 
         /// <summary>
