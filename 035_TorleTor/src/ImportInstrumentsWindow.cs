@@ -136,7 +136,7 @@ namespace TorleTor
             this.btnAdd = new Button { Text = "Add", AutoSize = true };
             this.btnAdd.Click += btnAdd_Click;
             this.lblStatus = new Label { AutoSize = true, Padding = new Padding(0, 6, 0, 0) };
-            var top = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = false };
+            var top = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             top.Controls.AddRange(new Control[]
             {
                 new Label { Text = "Symbol", AutoSize = true, Padding = new Padding(0, 6, 0, 0) }, this.txtSymbol,

@@ -9,11 +9,13 @@ namespace BrireTo.Controls.Data
     /// <summary>
     /// The stored series of one instrument: one row per data type (bars by type and size) with
     /// its count and first and last time. Series can be compressed or exported (through the host)
-    /// or deleted. The instrument is given by Init's first argument or set through Instrument.
+    /// or deleted. The objects of the focused series show below, in the viewer of its data type.
+    /// The instrument is given by Init's first argument or set through Instrument.
     /// </summary>
     public class InstrumentData : FrameworkControl
     {
         private readonly TreeList trvSeries = new TreeList { Name = "trvSeries", Dock = DockStyle.Fill };
+        private readonly SplitContainer splitContainer = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
         private Instrument instrument;
 
         public event EventHandler<DataSeriesListEventArgs> CompressBars;
@@ -36,7 +38,9 @@ namespace BrireTo.Controls.Data
                 miExport.Enabled = miDelete.Enabled = selected.Count > 0;
             };
             trvSeries.ContextMenuStrip = menu;
-            Controls.Add(trvSeries);
+            trvSeries.FocusedNodeChanged += (s, e) => ShowObjects();
+            splitContainer.Panel1.Controls.Add(trvSeries);
+            Controls.Add(splitContainer);
         }
 
         public Instrument Instrument
@@ -82,6 +86,30 @@ namespace BrireTo.Controls.Data
                 }
             }
             trvSeries.EndUpdate();
+            ShowObjects();
+        }
+
+        /// <summary>
+        /// The focused series' objects in the viewer of its data type.
+        /// </summary>
+        private void ShowObjects()
+        {
+            foreach (Control control in splitContainer.Panel2.Controls.Cast<Control>().ToList())
+                control.Dispose();
+            if (!(trvSeries.FocusedNode is DataSeriesViewItem item))
+                return;
+            DataObjectViewer viewer;
+            switch (item.DataType)
+            {
+                case BrireTo.Data.DataType.News: viewer = new NewsViewer(); break;
+                case BrireTo.Data.DataType.Fundamental: viewer = new FundamentalViewer(); break;
+                case EventTypeId.Snapshot: viewer = new SnapshotViewer(); break;
+                case Financing.FinancingTypeId: viewer = new FinancingViewer(); break;
+                default: viewer = new DefaultObjectViewer(); break;
+            }
+            viewer.Dock = DockStyle.Fill;
+            viewer.SetDataSeries(item.DataSeries);
+            splitContainer.Panel2.Controls.Add(viewer);
         }
 
         private void DeleteSelected()

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace BrireTo.Controls
 {
     /// <summary>
-    /// Asks for the symbol of an instrument to add to a bar request.
+    /// Asks for the symbol of an instrument to add (to a bar request, to the instruments).
     /// </summary>
     class AddInstrument : Form
     {

@@ -32,8 +32,8 @@ namespace BrireTo.Controls.Instruments
             menuViewData = new ToolStripMenuItem("View Data", null, (s, e) => OnViewData());
             menuViewChart = new ToolStripMenuItem("View Chart", null, (s, e) => OnViewChart());
             var menuRemove = new ToolStripMenuItem("Remove", null, (s, e) => RemoveSelected());
-            menu.Items.AddRange(new ToolStripItem[] { menuViewData, menuViewChart, new ToolStripSeparator(), menuRemove });
-            menu.Opening += (s, e) => e.Cancel = SelectedInstrument == null;
+            menu.Items.AddRange(new ToolStripItem[] { menuViewData, menuViewChart, new ToolStripSeparator(), new ToolStripMenuItem("Add...", null, (s, e) => AddNew()), menuRemove });
+            menu.Opening += (s, e) => menuViewData.Enabled = menuViewChart.Enabled = menuRemove.Enabled = SelectedInstrument != null;
             listView.ContextMenuStrip = menu;
             listView.DoubleClick += (s, e) => OnViewData();
             listView.ItemDrag += (s, e) => DoDragDrop(((ListViewItem)e.Item).Tag, DragDropEffects.Copy);
@@ -75,6 +75,26 @@ namespace BrireTo.Controls.Instruments
             var instrument = new Instrument(type, symbol.Trim(), description ?? string.Empty, currencyId);
             framework.InstrumentManager.Add(instrument);
             return instrument;
+        }
+
+        /// <summary>
+        /// Adds a stock of the symbol the user types; a refused symbol is told.
+        /// </summary>
+        private void AddNew()
+        {
+            using (var dialog = new AddInstrument())
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    AddInstrument(InstrumentType.Stock, dialog.Symbol);
+                }
+                catch (ArgumentException e)
+                {
+                    MessageBox.Show(this, e.Message, "Instruments", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+            }
         }
 
         /// <summary>

@@ -503,6 +503,14 @@ namespace BrireTo
         public int InstrumentId { get; set; }
         public byte SnapshotType { get; set; }
         public object Data { get; set; }
+
+        /// <summary>
+        /// The data's text; a dictionary (a provider's JSON object) as its key=value pairs.
+        /// </summary>
+        public override string ToString()
+        {
+            return Data is IDictionary<string, object> fields ? string.Join(" ", fields.Select(p => p.Key + "=" + p.Value)) : string.Format("{0}", Data);
+        }
     }
 
     public class ProviderError : DataObject

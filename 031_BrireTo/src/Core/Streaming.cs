@@ -273,6 +273,10 @@ namespace BrireTo
             m.Add(new DelegateStreamer<Fundamental>(EventTypeId.Fundamental,
                 (r, s, v) => { var f = new Fundamental(DateTime.FromBinary(r.ReadInt64()), r.ReadInt32(), r.ReadInt32(), r.ReadByte()); f.Fields = ReadTable(r, s); return f; },
                 (w, s, o) => { w.Write(o.DateTime.ToBinary()); w.Write(o.ProviderId); w.Write(o.InstrumentId); w.Write(o.FundamentalType); WriteTable(w, s, o.Fields); }));
+            // a snapshot's data is kept as its text
+            m.Add(new DelegateStreamer<Snapshot>(EventTypeId.Snapshot,
+                (r, s, v) => new Snapshot(DateTime.FromBinary(r.ReadInt64()), r.ReadInt32(), r.ReadInt32(), r.ReadByte(), ReadString(r)),
+                (w, s, o) => { w.Write(o.DateTime.ToBinary()); w.Write(o.ProviderId); w.Write(o.InstrumentId); w.Write(o.SnapshotType); WriteString(w, o.ToString()); }));
             m.Add(new DelegateStreamer<ProviderError>(EventTypeId.ProviderError,
                 (r, s, v) => new ProviderError(DateTime.FromBinary(r.ReadInt64()), (ProviderErrorType)r.ReadByte(), r.ReadInt32(), r.ReadInt32(), r.ReadInt32(), ReadString(r)),
                 (w, s, o) => { w.Write(o.DateTime.ToBinary()); w.Write((byte)o.Type); w.Write(o.ProviderId); w.Write(o.Id); w.Write(o.Code); WriteString(w, o.Text); }));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -144,6 +145,29 @@ namespace BrireTo.Tests.Controls
             // a series stored while the manager is open shows
             framework.DataManager.Save(ibm, new Bid(time, venue.Id, ibm.Id, 149, 5));
             Assert.True(BrireTo.Tests.Shell.ShellTestSupport.WaitFor(() => types.Nodes.Count == 3, 5));
+        }
+
+        [Fact]
+        public void InstrumentDataShowsTheFocusedSeriesInTheViewerOfItsType()
+        {
+            var time = new DateTime(2024, 1, 2, 10, 0, 0);
+            framework.DataManager.Save(msft, new News(time, venue.Id, msft.Id, 0, "http://127.0.0.1/1", "MSFT rises", "MSFT opened at 100"));
+            framework.DataManager.Save(msft, new Snapshot(time, venue.Id, msft.Id, SnapshotType.Market, new Dictionary<string, object> { { "price", 100.5 }, { "volume", 20 } }));
+            var control = new InstrumentData { Dock = DockStyle.Fill };
+            host.Controls.Add(control);
+            host.Show();
+            control.Init(framework, null, msft);
+
+            var series = Find<TreeList>(control, "trvSeries");
+            Func<Control, IEnumerable<Control>> all = null;
+            all = parent => parent.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(all(p)));
+            Func<byte, string[]> shown = dataType =>
+            {
+                series.FocusedNode = series.Nodes.Cast<DataSeriesViewItem>().Single(p => p.DataType == dataType);
+                return all(control).OfType<DataObjectViewer>().Single().GetRow(0);
+            };
+            Assert.Equal(new[] { "1", time.ToString(), "MSFT rises", "MSFT opened at 100" }, shown(BrireTo.Data.DataType.News));
+            Assert.Equal(new[] { "1", time.ToString(), "Market", "price=100.5 volume=20" }, shown(EventTypeId.Snapshot));
         }
     }
 }

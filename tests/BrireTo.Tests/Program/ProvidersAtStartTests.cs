@@ -156,5 +156,56 @@ namespace BrireTo.Tests.Program
             framework.DataManager.DeleteDataSeries(bars());
             bloomberg.Disconnect();
         }
+
+        /// <summary>
+        /// Provider 68, with the kinds of news and snapshots its saved settings choose, imports an
+        /// instrument's news and snapshot through the import window into the stored series.
+        /// </summary>
+        [Fact]
+        public void Provider68ImportsNewsAndASnapshotIntoTheDataManager()
+        {
+            var financials = new ProviderServers.FinancialsServer(0, "BrireTo", new ProviderServers.Market());
+            financials.Start();
+            try
+            {
+                using (var saved = new Framework("ProvidersAtStartTests"))
+                {
+                    var settings = new BrireTo.FIN.FinancialsAPI(saved) { BaseURL = "http://127.0.0.1:" + financials.Port + "/api/", APIKey = "BrireTo" };
+                    settings.NewsFilter.StockNews = true;
+                    settings.SnapshotFilter.Profile = true;
+                    saved.ProviderManager.SaveSettings(settings);
+                }
+                var framework = Start();
+                var fin = Assert.IsType<BrireTo.FIN.FinancialsAPI>(framework.ProviderManager.GetProvider(68));
+                Assert.True(fin.Connect(5000));
+                var aapl = GetInstrument(framework, InstrumentType.Stock, "AAPL");
+                Func<byte, DataSeries> stored = p => framework.DataManager.GetDataSeries(aapl, p);
+                foreach (var series in new[] { stored(BrireTo.Data.DataType.News), stored(EventTypeId.Snapshot) }.Where(p => p != null))
+                    framework.DataManager.DeleteDataSeries(series);
+                var manager = new DockManager(host);
+                TorleTor.Global.DockManager = manager;
+
+                var import = manager.Open(typeof(ImportHistoricalDataWindow), fin);
+                ShellTestSupport.GetField<ListBox>(import, "lstInstruments").SelectedItem = aapl.Symbol;
+                ShellTestSupport.GetField<DateTimePicker>(import, "dtpFrom").Value = DateTime.Today.AddDays(-7);
+                ShellTestSupport.GetField<DateTimePicker>(import, "dtpTo").Value = DateTime.Now;
+                foreach (string type in new[] { "News", "Snapshot" })
+                {
+                    var types = ShellTestSupport.GetField<ComboBox>(import, "cbxDataType");
+                    types.SelectedItem = types.Items.Cast<object>().Single(p => p.ToString() == type);
+                    ShellTestSupport.GetField<Button>(import, "btnStart").PerformClick();
+                }
+                Assert.True(ShellTestSupport.WaitFor(() => stored(BrireTo.Data.DataType.News)?.Count > 0 && stored(EventTypeId.Snapshot)?.Count == 1, 10), "news and snapshot not stored");
+                Assert.StartsWith("AAPL ", ((News)stored(BrireTo.Data.DataType.News)[0]).Headline);
+                Assert.Contains("companyName=Apple Inc.", stored(EventTypeId.Snapshot)[0].ToString());
+                framework.DataManager.DeleteDataSeries(stored(BrireTo.Data.DataType.News));
+                framework.DataManager.DeleteDataSeries(stored(EventTypeId.Snapshot));
+                fin.Disconnect();
+            }
+            finally
+            {
+                financials.Stop();
+            }
+        }
     }
 }

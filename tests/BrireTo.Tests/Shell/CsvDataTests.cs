@@ -80,10 +80,10 @@ namespace BrireTo.Tests.Shell
 
         /// <summary>
         /// The framework the program starts (the splash's) keeps imported bars in its database:
-        /// the next framework on it reads them back.
+        /// the next framework on it reads them back; a provider's snapshot comes back as its text.
         /// </summary>
         [Fact]
-        public void ImportedBarsAreThereAfterARestart()
+        public void ImportedBarsAndSnapshotsAreThereAfterARestart()
         {
             string configHome = System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ShellTestSupport.NewTempFolder().FullName);
@@ -96,12 +96,15 @@ namespace BrireTo.Tests.Shell
                 Template bars = NewTemplate(DataType.Bar, new Column(ColumnType.DateTime), new Column(ColumnType.Open), new Column(ColumnType.High), new Column(ColumnType.Low), new Column(ColumnType.Close), new Column(ColumnType.Volume));
                 bars.DataOptions.BarSize = 86400;
                 Assert.Equal(2, Engine.Create(bars).Import(WriteFile("t,o,h,l,c,v", "2024-01-02 00:00:00,10,12,9,11,500", "2024-01-03 00:00:00,11,13,10,12,600"), instrument, framework));
+                framework.DataManager.Save(instrument, new Snapshot(System.DateTime.Now, 68, instrument.Id, 21, new Dictionary<string, object> { { "symbol", "MSFT" }, { "price", 410.5 } }));
                 framework.Dispose();
 
                 framework = new Framework("BrireTo", FrameworkMode.Normal, true, server, true);
                 var series = framework.DataManager.GetDataSeries(framework.InstrumentManager.Get("MSFT"), DataType.Bar, BarType.Time, 86400);
                 Assert.Equal(2, series.Count);
                 Assert.Equal(12.0, ((Bar)series[1]).Close);
+                var snapshot = (Snapshot)framework.DataManager.GetDataSeries(framework.InstrumentManager.Get("MSFT"), EventTypeId.Snapshot)[0];
+                Assert.Equal(((byte)21, "symbol=MSFT price=410.5"), (snapshot.SnapshotType, snapshot.ToString()));
                 framework.Dispose();
             }
             finally
