@@ -64,7 +64,6 @@ namespace TorleTor
             {
                 case DataType.Trade: return HistoricalDataType.Trade;
                 case DataType.Bar: return HistoricalDataType.Bar;
-                case DataType.Fundamental: return HistoricalDataType.Fundamental;
                 case DataType.News: return HistoricalDataType.News;
                 case EventTypeId.Snapshot: return HistoricalDataType.Snapshot;
                 default: return HistoricalDataType.Quote;
@@ -152,7 +151,7 @@ namespace TorleTor
             this.lstInstruments = new ListBox { Dock = DockStyle.Left, Width = 140, SelectionMode = SelectionMode.MultiExtended, IntegralHeight = false };
             this.cbxDataType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
             this.cbxDataType.Items.AddRange(new object[] { new DataTypeItem(DataType.Trade), new DataTypeItem(DataType.Quote), new DataTypeItem(DataType.Bar, BarType.Time),
-                new DataTypeItem(DataType.Fundamental), new DataTypeItem(DataType.News), new DataTypeItem(EventTypeId.Snapshot) });
+                new DataTypeItem(DataType.News), new DataTypeItem(EventTypeId.Snapshot) });
             this.cbxDataType.SelectedIndex = 0;
             this.numBarSize = new NumericUpDown { Minimum = 1, Maximum = 86400 * 7, Value = 60, Width = 70 };
             this.dtpFrom = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = "yyyy-MM-dd HH:mm", Width = 130, Value = DateTime.Today.AddDays(-1) };

@@ -102,9 +102,7 @@ namespace BrireTo.Controls.Data
             switch (item.DataType)
             {
                 case BrireTo.Data.DataType.News: viewer = new NewsViewer(); break;
-                case BrireTo.Data.DataType.Fundamental: viewer = new FundamentalViewer(); break;
                 case EventTypeId.Snapshot: viewer = new SnapshotViewer(); break;
-                case Financing.FinancingTypeId: viewer = new FinancingViewer(); break;
                 default: viewer = new DefaultObjectViewer(); break;
             }
             viewer.Dock = DockStyle.Fill;
