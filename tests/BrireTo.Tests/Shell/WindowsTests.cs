@@ -122,7 +122,14 @@ namespace BrireTo.Tests.Shell
 
             // its New Order item opens the order form for the selected instrument
             Find<ListView>(quotes).ContextMenuStrip.Items[2].PerformClick();
-            Assert.Equal("MSFT", manager.GetDockControls().OfType<NewOrderWindow>().Single().Text.Split('#')[0]);
+            var newOrder = manager.GetDockControls().OfType<NewOrderWindow>().Single();
+            Assert.Equal("MSFT", newOrder.Text.Split('#')[0]);
+
+            // the order form floats: closing its window closes the form, which gives up its quotes
+            Assert.True(framework.SubscriptionManager.IsSubscribed(venue, msft));
+            newOrder.FindForm().Close();
+            Assert.True(ShellTestSupport.WaitFor(() => !manager.GetDockControls().Contains(newOrder), 5));
+            Assert.False(framework.SubscriptionManager.IsSubscribed(venue, msft));
         }
 
         [Fact]

@@ -81,6 +81,12 @@ namespace BrireTo.Docking.WinForms
             if (control.UseGuidAsKey && Guid.TryParse(key as string, out Guid guid))
                 panel.ID = guid;
             control.Panel = panel;
+            // a floating window the user closes closes the window it holds, once its event is over
+            panel.ClosingPanel += (sender, e) =>
+            {
+                e.Cancel = true;
+                control.BeginInvoke((Action)(() => Close(control, true)));
+            };
             control.Dock = DockStyle.Fill;
             panel.ControlContainer.Controls.Add(control);
             root.Controls.Add(panel);
