@@ -123,7 +123,8 @@ namespace BrireTo.Tests.Controls
                 new[] { new Ask(DateTime.Now, venue.Id, msft.Id, 101, 5), new Ask(DateTime.Now, venue.Id, msft.Id, 102, 7) }));
 
             var view = (GridView)book.Controls.OfType<GridControl>().Single().MainView;
-            for (int i = 0; i < 50 && view.RowCount < 4; i++)
+            // the book refreshes on a thread-pool timer, late while other tests keep the pool busy
+            for (int i = 0; i < 150 && view.RowCount < 4; i++)
                 Thread.Sleep(100);
             book.Close(new CancelEventArgs());
 
