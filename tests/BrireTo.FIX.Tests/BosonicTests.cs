@@ -134,8 +134,10 @@ namespace BrireTo.FIX.Tests
         {
             Assert.True(provider.Connect(15000));
 
+            // on the venue's logout the provider stops its engine before it reconnects, which can
+            // take long while other tests load the machine
             Venue.Stop();
-            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connecting));
+            Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connecting, 60));
             Venue.Start();
 
             Assert.True(WaitFor(() => provider.Status == ProviderStatus.Connected, 60));
