@@ -73,6 +73,7 @@ namespace BrireTo.Controls.Data
         public void RefreshSeries()
         {
             trvSeries.BeginUpdate();
+            trvSeries.FocusedNode = null;
             trvSeries.Nodes.Clear();
             if (instrument != null)
             {
@@ -86,7 +87,6 @@ namespace BrireTo.Controls.Data
                 }
             }
             trvSeries.EndUpdate();
-            ShowObjects();
         }
 
         /// <summary>
