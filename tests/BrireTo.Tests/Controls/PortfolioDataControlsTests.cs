@@ -159,12 +159,10 @@ namespace BrireTo.Tests.Controls
             control.Init(framework, null, msft);
 
             var series = Find<TreeList>(control, "trvSeries");
-            Func<Control, IEnumerable<Control>> all = null;
-            all = parent => parent.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(all(p)));
             Func<byte, string[]> shown = dataType =>
             {
                 series.FocusedNode = series.Nodes.Cast<DataSeriesViewItem>().Single(p => p.DataType == dataType);
-                return all(control).OfType<DataObjectViewer>().Single().GetRow(0);
+                return BrireTo.Tests.Shell.ShellTestSupport.Descendants(control).OfType<DataObjectViewer>().Single().GetRow(0);
             };
             Assert.Equal(new[] { "1", time.ToString(), "MSFT rises", "MSFT opened at 100" }, shown(BrireTo.Data.DataType.News));
             Assert.Equal(new[] { "1", time.ToString(), "Market", "price=100.5 volume=20" }, shown(EventTypeId.Snapshot));

@@ -189,9 +189,9 @@ namespace BrireTo.Tests.Program
                 ShellTestSupport.GetField<ListBox>(import, "lstInstruments").SelectedItem = aapl.Symbol;
                 ShellTestSupport.GetField<DateTimePicker>(import, "dtpFrom").Value = DateTime.Today.AddDays(-7);
                 ShellTestSupport.GetField<DateTimePicker>(import, "dtpTo").Value = DateTime.Now;
+                var types = ShellTestSupport.GetField<ComboBox>(import, "cbxDataType");
                 foreach (string type in new[] { "News", "Snapshot" })
                 {
-                    var types = ShellTestSupport.GetField<ComboBox>(import, "cbxDataType");
                     types.SelectedItem = types.Items.Cast<object>().Single(p => p.ToString() == type);
                     ShellTestSupport.GetField<Button>(import, "btnStart").PerformClick();
                 }

@@ -79,19 +79,12 @@ namespace BrireTo.Tests.Shell
             var list = Open<InstrumentListWindow>();
             var instruments = Assert.IsType<BrireTo.Controls.Instruments.InstrumentList>(list.Control);
             // the list's Add item asks for the symbol of a new stock
-            var answer = new Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
+            ShellTestSupport.Answer<Form>(dialog =>
             {
-                var dialog = Application.OpenForms.OfType<Form>().FirstOrDefault(p => p.Text == "Add Instrument");
-                if (dialog == null)
-                    return;
-                answer.Stop();
                 Find<TextBox>(dialog).Text = " IBM ";
                 dialog.DialogResult = DialogResult.OK;
-            };
-            answer.Start();
+            }, dialog => dialog.Text == "Add Instrument");
             Find<ListView>(instruments).ContextMenuStrip.Items[3].PerformClick();
-            answer.Dispose();
             var ibm = framework.InstrumentManager["IBM"];
             Assert.Equal(InstrumentType.Stock, ibm.Type);
             Assert.Contains(Items(instruments), p => p.Tag == ibm);
