@@ -5,17 +5,18 @@ using DevExpress.XtraTreeList.Columns;
 namespace BrireTo.Controls
 {
     /// <summary>
-    /// Tree node that takes an image index; text is accepted but not stored.
+    /// Tree node that takes an image index; its text is the value of the tree's "Text" column.
     /// </summary>
     class ObjectNode : TreeListNode
     {
-        public ObjectNode(string text, int imageIndex) : base()
+        public ObjectNode(string text, int imageIndex) : this(text)
         {
             ImageIndex = SelectImageIndex = imageIndex;
         }
 
         public ObjectNode(string text) : base()
         {
+            SetValue("Text", text);
         }
     }
 

@@ -22,15 +22,18 @@ namespace BrireTo.Shared
             InitializeComponent();
         }
 
-        public object PropertyObject => propertyGrid.SelectedObject;
+        /// <summary>
+        /// The object given, which Mono's grid does not give back when it describes itself.
+        /// </summary>
+        public object PropertyObject { get; private set; }
 
         public void SetPropertyObject(object obj)
         {
             // A refresh of the same object re-reads its values.
-            if (propertyGrid.SelectedObject == obj)
+            if (PropertyObject == obj)
                 propertyGrid.Refresh();
             else
-                propertyGrid.SelectedObject = obj;
+                propertyGrid.SelectedObject = PropertyObject = obj;
         }
 
         private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)

@@ -847,12 +847,13 @@ namespace BrireTo
         {
             if (Status != EventManagerStatus.Paused)
                 return;
-            Status = EventManagerStatus.Running;
+            // the held events go first: the simulator waits until the status changes
             lock (paused)
             {
                 stepping = false;
                 while (paused.Count > 0)
                     Dispatch(paused.Dequeue());
+                Status = EventManagerStatus.Running;
             }
             Dispatcher.OnEventManagerResumed();
         }

@@ -314,7 +314,7 @@ namespace $ns
         /// <summary>
         /// Open in Designer on the template's scenario designer file builds the solution, runs
         /// the scenario in the scenario editor and shows its tree: the strategy with the
-        /// instrument the scenario adds, the bars it asks for and the two simulators.
+        /// instrument the scenario adds, the bars it asks for and the two simulators, each named.
         /// </summary>
         [Fact]
         public void OpenInDesignerShowsTheScenarioTree()
@@ -335,11 +335,20 @@ namespace $ns
             Assert.Equal(instrument, Assert.Single(editor.Strategy.Instruments));
             var nodes = ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(editor, "trvEditor").Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().ToArray();
             Assert.Equal(new[] { typeof(BrireTo.Controls.ProjectNode), typeof(BrireTo.Controls.BarsNode), typeof(BrireTo.Controls.DataSimulatorNode), typeof(BrireTo.Controls.ExecutionSimulatorNode) }, nodes.Select(p => p.GetType()));
+            Assert.Equal(new[] { "MyStrategy", "Bars", "Data Simulator", "Execution Simulator" }, nodes.Select(p => p.GetDisplayText(0)));
+
+            // the data simulator selected with the properties pane open: a date changed there is written to the designer file
+            var pane = (BrireTo.Shared.PropertiesWindow)Global.DockManager.Open(typeof(BrireTo.Shared.PropertiesWindow));
+            ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(editor, "trvEditor").FocusedNode = nodes[2];
+            System.ComponentModel.TypeDescriptor.GetProperties(pane.PropertyObject)["DateTime1"].SetValue(pane.PropertyObject, new DateTime(2024, 1, 2, 10, 3, 0));
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(ShellTestSupport.GetField<PropertyGrid>(pane, "propertyGrid"), new object[] { new PropertyValueChangedEventArgs(null, null) });
+            Assert.Contains("DataSimulator.DateTime1 = new DateTime(2024, 01, 02, 10, 03, 00, 000);", File.ReadAllText(Path.Combine(project.File.DirectoryName, "MyScenario.Designer.cs")));
         }
 
         /// <summary>
-        /// The Strategy Manager window shows the running strategy's parameters; a value set there
-        /// reaches the strategy, which trades with it from then on.
+        /// The Strategy Manager window shows the running strategy's parameters; a value set in the
+        /// properties pane reaches the strategy, which trades with it from then on.
         /// </summary>
         [Fact]
         public void StrategyManagerShowsAndSetsTheRunningStrategysParameters()
@@ -357,10 +366,14 @@ namespace $ns
             Assert.Equal("MyStrategy", node.Text);
             Parameter qty = Assert.Single(node.ParametersList.parameters);
             Assert.Equal(new object[] { "Qty", 1 }, new[] { qty.Name, qty.Value });
+            // its Properties show the node in the properties pane, whose change goes to the strategy
             tree.SelectedNode = node;
-            Assert.Same(node, parameters.PropertyObject);
+            ShellTestSupport.GetField<ToolStripMenuItem>(parameters, "ctxParameters_Properties").PerformClick();
+            var pane = Global.DockManager.GetDockControls().OfType<BrireTo.Shared.PropertiesWindow>().Single();
+            Assert.Same(node, pane.PropertyObject);
             new ParameterListObjectConverter().GetProperties(null, node, null)["Qty"].SetValue(node, 2);
-            parameters.OnPropertyChanged(node);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(ShellTestSupport.GetField<PropertyGrid>(pane, "propertyGrid"), new object[] { new PropertyValueChangedEventArgs(null, 1) });
 
             framework.EventManager.Resume();
             WaitUntilStopped();

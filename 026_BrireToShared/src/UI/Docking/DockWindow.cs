@@ -6,7 +6,7 @@ namespace BrireTo.Shared
     /// A dock window of the shell whose refreshing can be held back while a strategy runs fast
     /// (the main form suspends all of them, and windows opened meanwhile start suspended).
     /// </summary>
-    public class DockWindow : DockControl
+    public class DockWindow : DockControl, IPropertyEditable
     {
         /// <summary>
         /// Set while updates are suspended; read by windows as they open.
@@ -24,8 +24,15 @@ namespace BrireTo.Shared
             base.OnInit();
 
             // the hosted control gets the framework, this window as its owner and the key as its argument
-            (Control as BrireTo.Controls.FrameworkControl)?.Init(Global.Framework, this, Key == null ? new object[0] : new[] { Key });
+            // and shows its objects in the properties pane through this window
+            if (Control is BrireTo.Controls.FrameworkControl control)
+            {
+                control.Init(Global.Framework, this, Key == null ? new object[0] : new[] { Key });
+                control.ShowProperties += (sender, focus) => Global.ToolWindowManager.ShowProperties(this, focus);
+            }
         }
+
+        object IPropertyEditable.PropertyObject => (Control as BrireTo.Controls.FrameworkControl)?.PropertyObject;
 
         protected override void OnClosing()
         {
