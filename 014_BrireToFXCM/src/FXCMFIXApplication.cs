@@ -419,10 +419,9 @@ namespace BrireTo.FXCM
                 var instrument = new Instrument(instType, symbol, string.Empty, 148);
                 if (!string.IsNullOrEmpty(currency))
                     instrument.CurrencyId = global::BrireTo.CurrencyId.GetId(currency);
-                var fxcm = (FXCMFIX)Provider;
                 // The contract multiplier goes into the instrument field whose index is set on the
-                // provider.
-                instrument.Fields[fxcm.MultipierFieldNum] = (double)contractMultiplier;
+                // provider (field 0 for a provider without that setting, as FXCM2).
+                instrument.Fields[(Provider as FXCMFIX)?.MultipierFieldNum ?? 0] = (double)contractMultiplier;
                 instrument.AltId.Add(new AltId(Provider.Id, symbol, string.Empty));
 
                 result.Add(instrument);

@@ -88,5 +88,16 @@ namespace BrireTo.FIX.Tests
             Assert.False(WaitFor(() => Reports.Any(), 2));
             Assert.Equal(OrderStatus.New, order.Status);
         }
+
+        [Fact]
+        public void FXCM2ListsTheVenuesInstruments()
+        {
+            AddProvider(new FXCM2FIX(Framework));
+            Assert.True(provider.Connect(15000));
+
+            provider.Send(new InstrumentDefinitionRequest { Id = "f2" });
+            Assert.Contains(Next(Definitions).Instruments, p => p.Symbol == "USD/JPY");
+            Assert.Equal(RequestResult.Success, Next(DefinitionEnds).Result);
+        }
     }
 }
