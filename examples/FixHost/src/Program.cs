@@ -46,7 +46,7 @@ namespace FixHost
             if (!provider.Connect(15000))
             {
                 Console.WriteLine("not connected");
-                return 1;
+                return Exit(1);
             }
             var instrument = new Instrument(InstrumentType.FX, args[2]) { Id = 1 };
             DateTime until;
@@ -60,7 +60,7 @@ namespace FixHost
                 if (lastAsk == null)
                 {
                     Console.WriteLine("no quotes");
-                    return 1;
+                    return Exit(1);
                 }
             }
 
@@ -94,11 +94,15 @@ namespace FixHost
             provider.Send(new InstrumentDefinitionRequest());
             WaitFor(() => end != null);
 
-            provider.Disconnect();
-            until = DateTime.Now.AddSeconds(5);
-            while (provider.Status != ProviderStatus.Disconnected && DateTime.Now < until)
-                Thread.Sleep(50);
-            return order.IsDone ? 0 : 1;
+            return Exit(order.IsDone ? 0 : 1);
+
+            // each end disconnects the provider, whose sessions would otherwise keep the program running
+            int Exit(int code)
+            {
+                provider.Disconnect();
+                WaitFor(() => provider.Status == ProviderStatus.Disconnected);
+                return code;
+            }
         }
 
         private static void WaitFor(Func<bool> condition)
