@@ -55,5 +55,16 @@ namespace BrireTo.FIX.Tests
             Next(Reports, p => p.OrderId == stop.Id && p.ExecType == ExecType.Cancelled);
             Assert.Equal(OrderStatus.Cancelled, stop.Status);
         }
+
+        [Fact]
+        public void AnOrderForAnUnknownSymbolIsRejected()
+        {
+            Assert.True(provider.Connect(15000));
+
+            var order = new Order(provider, new Instrument(InstrumentType.FX, "ABC/XYZ") { Id = 9 }, OrderType.Market, OrderSide.Buy, 100);
+            Framework.OrderManager.Send(order);
+            Assert.Equal("Unknown symbol", Next(Reports, p => p.OrderId == order.Id).Text);
+            Assert.Equal(OrderStatus.Rejected, order.Status);
+        }
     }
 }

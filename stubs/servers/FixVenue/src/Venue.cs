@@ -594,7 +594,10 @@ namespace FixVenue
                 if (error != null)
                 {
                     order.Done = true;
-                    Send(GetExecutionReport(order, ExecType.REJECTED, OrdStatus.REJECTED, 0, 0, error), sessionId);
+                    var reject = GetExecutionReport(order, ExecType.REJECTED, OrdStatus.REJECTED, 0, 0, error);
+                    if (message.IsSetField(Tags.Symbol)) // the order's symbol, known to the venue or not
+                        reject.SetField(new Symbol(message.GetString(Tags.Symbol)));
+                    Send(reject, sessionId);
                     return;
                 }
                 orders.Add(order);
