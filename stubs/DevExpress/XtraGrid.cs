@@ -479,6 +479,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         DataGridView Grid => GridControl?.grid;
 
+        /// <summary>Columns anew from the fields of the data source (the grid's own, generated ones).</summary>
+        public void PopulateColumns()
+        {
+            Columns.Clear();
+            if (Grid != null) Grid.DataSource = null;
+            GridControl?.ForceInitialize();
+        }
+
         internal override void OnGridControlChanged()
         {
             var control = GridControl;

@@ -240,8 +240,8 @@ namespace BrireTo.Controls.BarChart
             // storing its events.
             if (!cbxSelector.Properties.Items.Contains(selectorKey))
             {
-                cbxSelector.Properties.Items.Add(selectorKey);
                 eventsBySelectorKey[selectorKey] = new List<GroupEvent>();
+                cbxSelector.Properties.Items.Add(selectorKey);
                 // Selecting the first item raises SelectedIndexChanged; the flag stops that
                 // handler from rebuilding the chart at this point.
                 freezeUpdate = true;

@@ -88,6 +88,7 @@ namespace BrireTo.Controls.Optimization
             }
             dsResults = table;
             gcResults.DataSource = table;
+            gvResults.PopulateColumns();
         }
     }
 }

@@ -781,6 +781,23 @@ namespace BrireTo
             if (portfolio != null && Fill.IsFill(report))
                 portfolio.Add(new Fill(report));
         }
+
+        /// <summary>
+        /// The market's price of an instrument (a trade's, a bar's close) goes to the positions in
+        /// it, so the portfolios' values follow the market.
+        /// </summary>
+        internal void OnPrice(int instrumentId, double price)
+        {
+            Instrument instrument = framework.InstrumentManager.GetById(instrumentId);
+            if (instrument == null)
+                return;
+            foreach (Portfolio portfolio in Portfolios)
+            {
+                Position position = portfolio.GetPosition(instrument);
+                if (position != null)
+                    position.Price = price;
+            }
+        }
     }
 
     /// <summary>
@@ -942,10 +959,12 @@ namespace BrireTo
                     // a bar the trade completes comes before it
                     framework.BarFactory.OnData(trade);
                     framework.DataManager.OnData(trade);
+                    framework.PortfolioManager.OnPrice(trade.InstrumentId, trade.Price);
                     Dispatcher.OnTrade(trade);
                     break;
                 case Bar bar:
                     framework.BarFactory.OnData(bar);
+                    framework.PortfolioManager.OnPrice(bar.InstrumentId, bar.Close);
                     Dispatcher.OnBar(bar);
                     break;
                 case Quote quote:

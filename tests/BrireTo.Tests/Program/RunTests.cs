@@ -100,7 +100,8 @@ namespace $ns
         /// <summary>
         /// A back test plays the stored bars between the data simulator's dates to the end: the
         /// strategy's orders fill at the next bar's close and reach the order manager and its
-        /// portfolio, its log lines reach a strategy log manager, its bars and fills its chart, the progress reaches 100 and the run stops on its own.
+        /// portfolio, its log lines reach a strategy log manager, its bars and fills its chart, the progress reaches 100 and the run stops on its own;
+        /// a second run with the chart open does the same.
         /// </summary>
         [Fact]
         public void BackTestRunsOverTheStoredBarsToTheEnd()
@@ -112,7 +113,8 @@ namespace $ns
             framework.EventManager.Dispatcher.SimulatorProgress += (s, e) => percent = e.Percent;
             framework.StrategyManager.Mode = StrategyMode.BackTesting;
 
-            Global.SolutionRunner.Start(Build(Strategy));
+            BuildResult build = Build(Strategy);
+            Global.SolutionRunner.Start(build);
             WaitUntilStopped();
 
             Assert.Equal(new[] { SolutionRunnerState.Starting, SolutionRunnerState.Started, SolutionRunnerState.Stopping, SolutionRunnerState.Stopped }, states.ToArray());
@@ -138,6 +140,13 @@ namespace $ns
             var byName = series.Cast<DevExpress.XtraCharts.Series>().ToDictionary(p => p.Name);
             Assert.Equal(new[] { "MyStrategy Bars", "MyStrategy Fills Buy", "MyStrategy Fills Sell" }, byName.Keys.OrderBy(p => p));
             Assert.Equal(8, ((System.Collections.IList)byName["MyStrategy Bars"].DataSource).Count);
+
+            // a second run with the chart open (the framework cleared, as Start does) runs to the end and the chart draws it
+            framework.Clear();
+            Global.SolutionRunner.Start(build);
+            WaitUntilStopped();
+            Assert.Equal(8, framework.OrderManager.Orders.Count);
+            Assert.True(ShellTestSupport.WaitFor(() => { chart.Update(); return series.Count == 3 && Bars() == 8; }, 5));
         }
 
         private void WaitUntil(Func<bool> condition)
@@ -274,7 +283,7 @@ namespace $ns
         /// <summary>
         /// Optimization runs a back test for each value of the optimiser's parameter (a
         /// [Parameter] field of the strategy): the results come best first, the objective being
-        /// the value the portfolio ended with.
+        /// the value the portfolio ended with; the results window shows them.
         /// </summary>
         [Fact]
         public void OptimizationBackTestsEachParameterValueAndListsTheBestFirst()
@@ -282,6 +291,7 @@ namespace $ns
             var optimizer = framework.OptimizationManager.Optimizers[0];
             optimizer.Parameters = new List<BrireTo.Optimization.OptimizationParameter> { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
             framework.StrategyManager.Mode = StrategyMode.Optimization;
+            var window = Global.DockManager.Open(typeof(BrireTo.Shared.OptimizationResultWindow));
 
             Global.SolutionRunner.Start(Build(Strategy));
             WaitUntilStopped();
@@ -289,6 +299,27 @@ namespace $ns
             // three round trips of a rising market and a last buy: 3 a unit
             var results = framework.OptimizationManager.Results;
             Assert.Equal(new object[] { 2, 6.0, 1, 3.0 }, results.SelectMany(p => new object[] { p.OptimizationParameterSet["Qty"], p.Objective }).ToArray());
+            // the results window, open before the run, shows them under their own headers
+            var grid = ShellTestSupport.Descendants(window).OfType<DataGridView>().Single();
+            Assert.True(ShellTestSupport.WaitFor(() => grid.Rows.Count == 2, 5));
+            Assert.Equal(new object[] { "Qty", "2", "Objective", 6.0 }, grid.Columns.Cast<DataGridViewColumn>().SelectMany(p => new[] { p.HeaderText, grid.Rows[0].Cells[p.Index].Value }).ToArray());
+        }
+
+        /// <summary>
+        /// A position still open at the end of a back test is valued at the last close, not at
+        /// its fill price: bought at 101, the last close 107.
+        /// </summary>
+        [Fact]
+        public void APositionOpenAtTheEndIsValuedAtTheLastClose()
+        {
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+
+            Global.SolutionRunner.Start(Build(Strategy.Replace("if (position == null || position.Amount == 0)", "if (bar.Close == 100)").Replace("else Sell(Instruments[0], position.Amount);", "")));
+            WaitUntilStopped();
+
+            Portfolio portfolio = framework.StrategyManager.Strategy.Portfolio;
+            Assert.Equal(107, portfolio.GetPosition(instrument).Price);
+            Assert.Equal(6, portfolio.Value);
         }
 
         /// <summary>
