@@ -133,7 +133,7 @@ namespace BrireTo.Shared
             }
 
             // Matched by full type name, so no compile-time reference to that type is needed.
-            if (obj.GetType().FullName == "BrireTo.QC.QuantControllerClient")
+            if (obj.GetType().FullName == "BrireTo.PCC.CONTROLLERClient")
             {
                 Global.QuantControllerManager.Save();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -32,8 +33,12 @@ namespace BrireTo.Optimization
 
         public string Name { get; set; }
         public object Value { get; set; }
+        // the range is typed as a number in the properties pane
+        [TypeConverter(typeof(DoubleConverter))]
         public object LowerBound { get; set; }
+        [TypeConverter(typeof(DoubleConverter))]
         public object UpperBound { get; set; }
+        [TypeConverter(typeof(DoubleConverter))]
         public object Step { get; set; }
 
         /// <summary>
@@ -97,7 +102,11 @@ namespace BrireTo.Optimization
     {
         public string Name { get; set; } = "Brute Force";
 
-        public List<OptimizationParameter> Parameters { get; set; } = new List<OptimizationParameter>();
+        /// <summary>
+        /// An array, so the properties pane's collection editor gives a new one back and the change
+        /// is seen (and saved).
+        /// </summary>
+        public OptimizationParameter[] Parameters { get; set; } = new OptimizationParameter[0];
 
         /// <summary>
         /// The results from the best objective down.
@@ -185,7 +194,7 @@ namespace BrireTo.Optimization
             {
                 using (var stream = File.OpenRead(File_))
                     foreach (var settings in (List<OptimizerSettings>)Serializer.Deserialize(stream))
-                        Optimizers.Add(new Optimizer { Name = settings.Name, Parameters = settings.Parameters.Select(p => p.ToParameter()).ToList() });
+                        Optimizers.Add(new Optimizer { Name = settings.Name, Parameters = settings.Parameters.Select(p => p.ToParameter()).ToArray() });
             }
             catch (InvalidOperationException ex)
             {

@@ -289,7 +289,7 @@ namespace $ns
         public void OptimizationBackTestsEachParameterValueAndListsTheBestFirst()
         {
             var optimizer = framework.OptimizationManager.Optimizers[0];
-            optimizer.Parameters = new List<BrireTo.Optimization.OptimizationParameter> { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
+            optimizer.Parameters = new[] { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
             framework.StrategyManager.Mode = StrategyMode.Optimization;
             var window = Global.DockManager.Open(typeof(BrireTo.Shared.OptimizationResultWindow));
 

@@ -148,7 +148,9 @@ namespace BrireTo.Docking.WinForms
             if (Panel != null)
             {
                 Panel.Visible = true;
-                Panel.BringToFront();
+                // a document comes over the others; a panel docked to a side keeps its place
+                if (Panel.Dock == DockingStyle.Fill)
+                    Panel.BringToFront();
             }
             Focus();
         }
