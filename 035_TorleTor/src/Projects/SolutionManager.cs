@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using LibGit2Sharp;
 using TorleTor.Projects.UI;
@@ -445,6 +446,31 @@ namespace TorleTor.Projects
 
                 OnProjectItemRemoved(item);
             }
+        }
+
+        /// <summary>
+        /// Deletes the folder with what it holds from the disk, and its items from the project;
+        /// false if the user keeps it.
+        /// </summary>
+        public bool DeleteProjectFolder(Project project, string[] path)
+        {
+            if (MessageBox.Show(
+                Global.MainForm,
+                $"Do you really want to delete {path.Last()} ?",
+                "Delete",
+                MessageBoxButtons.YesNo,
+                MessageBoxIcon.Question) != DialogResult.Yes)
+                return false;
+
+            DirectoryInfo directory = new DirectoryInfo(Path.Combine(project.File.DirectoryName ?? string.Empty, Path.Combine(path)));
+            if (directory.Exists)
+                directory.Delete(true);
+
+            // The folder's own item and the items under it
+            foreach (ProjectItem item in project.ProjectItems.Where(p => p.GetPath(p.ItemType == "Folder").Take(path.Length).SequenceEqual(path)))
+                project.RemoveItem(item);
+            project.Save();
+            return true;
         }
 
         public void RemoveProject(Project project)

@@ -266,6 +266,33 @@ namespace BrireTo.Tests.Program
             Assert.DoesNotContain("Cross.cs", File.ReadAllText(project.File.FullName));
             Assert.DoesNotContain("Cross.cs", TreeTexts());
         }
+
+        /// <summary>
+        /// Delete on a project folder, answered Yes, takes the folder and the class in it from the
+        /// disk, the project and the Solution Explorer.
+        /// </summary>
+        [Fact]
+        public void ProjectFolderDeleteTakesItsClassAway()
+        {
+            NewSolution("Strategy Solution");
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+            AnswerListNameForm<NewProjectFolderForm>(null, "Signals");
+            Global.SolutionManager.AddNewProjectFolder(project, new string[0]);
+            AnswerListNameForm<NewProjectItemForm>("Class", "Cross.cs");
+            Global.SolutionManager.AddNewProjectItem(project, new[] { "Signals" });
+            string folder = Path.Combine(project.File.DirectoryName, "Signals");
+            Assert.True(File.Exists(Path.Combine(folder, "Cross.cs")));
+
+            var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
+            GetField<TreeListBase>(window, "trvSolution").SelectedNode = TreeNodes().Single(p => p.Text == "Signals");
+            Answer<Form>(form => form.DialogResult = DialogResult.Yes, form => form.Text == "Delete");
+            typeof(SolutionExplorerWindow).GetMethod("ctxProjectFolder_Delete_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+            Assert.False(Directory.Exists(folder));
+            Assert.DoesNotContain("Signals", File.ReadAllText(project.File.FullName));
+            Assert.DoesNotContain("Signals", TreeTexts());
+            Assert.DoesNotContain("Cross.cs", TreeTexts());
+        }
+
         /// <summary>
         /// Add Reference: an assembly of the cache (Mono's, under Mono) and an assembly chosen by its
         /// file; the project names both and a class using them builds.

@@ -703,6 +703,11 @@ namespace TorleTor.Projects.UI
 
         private void ctxProjectFolder_Delete_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
+            TreeListNode node = this.trvSolution.SelectedNode;
+            Project project;
+            string[] path = this.GetPath(out project);
+            if (Global.SolutionManager.DeleteProjectFolder(project, path))
+                node.Remove();
         }
 
         private void ctxCompile_Popup(object sender, EventArgs e)
