@@ -153,7 +153,7 @@ namespace BrireTo.Shared.UI.Components
     {
         public EditorWindow()
         {
-            TextBox = new SyntaxEdit { Dock = DockStyle.Fill, AcceptsTab = true, WordWrap = false, Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F) };
+            TextBox = new SyntaxEdit { Dock = DockStyle.Fill, AcceptsTab = true, WordWrap = false, HideSelection = false, Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F) };
             TextBox.Enter += (sender, e) => Activated?.Invoke(this, EventArgs.Empty);
             Controls.Add(TextBox);
             Control = TextBox;
