@@ -22,7 +22,8 @@ namespace Veldevik.Editor
         {
             MemberList = new ListBox { IntegralHeight = false, Size = new Size(220, 160), Visible = false };
             MemberList.DoubleClick += (sender, e) => InsertSelectedMember();
-            ParameterTip = new Label { AutoSize = true, BorderStyle = BorderStyle.FixedSingle, BackColor = SystemColors.Info, Visible = false };
+            // Drawn as GDI+ draws it: under Mono the text renderer leaves this bordered label empty.
+            ParameterTip = new Label { AutoSize = true, BorderStyle = BorderStyle.FixedSingle, BackColor = SystemColors.Info, Visible = false, UseCompatibleTextRendering = true };
         }
 
         /// <summary>

@@ -101,6 +101,12 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
                         if (n.HasChildren && n.ChildList[0].NodeType != (int)PythonNodeType.TupleExpression)
                             LoadLocalVariables(n.ChildList[0]);
                         break;
+                    case (int)PythonNodeType.Imports:
+                        // 'import a, b' declares the modules it names ('from a import b' has the name a).
+                        if (n.Name.Length == 0)
+                            foreach (ISyntaxNode import in n.ChildList)
+                                Declare(new PythonImportSymbol(import.Name, Symbol!) { Location = import.Position });
+                        break;
                 }
             }
         }

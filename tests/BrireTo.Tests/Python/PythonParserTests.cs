@@ -146,6 +146,20 @@ namespace BrireTo.Tests.Python
             Assert.Equal("(oldvalue, newvalue, count) -> str", info[0].GetParamText(false));
         }
 
+        /// <summary>
+        /// A module beside the file, imported by its name, lists its function and class.
+        /// </summary>
+        [Fact]
+        public void ListsTheMembersOfAModuleBesideTheFile()
+        {
+            string folder = BrireTo.Tests.Shell.ShellTestSupport.NewTempFolder().FullName;
+            File.WriteAllText(Path.Combine(folder, "helpers.py"), "def double(x):\n    return x * 2\n\nclass Tool(object):\n    pass\n");
+            var parser = new PythonParser { FileName = Path.Combine(folder, "module.py") };
+
+            var members = (IListMembers)Complete(parser, "import os, helpers\n", "helpers.").Provider;
+            Assert.Equal(new[] { "double", "Tool" }, Enumerable.Range(0, members.Count).Select(i => members[i].Name));
+        }
+
         [Fact]
         public void OffersNothingWhereNoSymbolIsKnown()
         {
