@@ -67,7 +67,7 @@ namespace BrireTo.Tests.Program
             // the warning to copy the dll first, the file dialog, then the count
             Answer<Form>(form => form.DialogResult = DialogResult.OK, form => form.GetType().Name == "MessageBoxForm" && GetField<string>(form, "msgbox_text").StartsWith("Warning!"));
             AnswerFileDialog("Select custom window assembly", "Open", dll);
-            Assert.Equal("Total windows: 1, added: 1, already exists: 0", AnswerMessageBox(() => GetField<Button>(page, "btnAdd").PerformClick()));
+            Assert.Equal("Total windows: 1, added: 1, already exists: 0", AnswerMessageBox(() => GetField<Button>(page, "btnAdd").PerformClick(), "Total"));
             Assert.True(page.OptionsChanged);
             page.CommitChanges();
             Assert.Equal(new[] { name + ".HelloWindow, " + name }, added.Select(p => p.TypeName));
@@ -93,7 +93,7 @@ namespace BrireTo.Tests.Program
             page.Init();
             Answer<Form>(form => form.DialogResult = DialogResult.OK, form => form.GetType().Name == "MessageBoxForm" && GetField<string>(form, "msgbox_text").StartsWith("Warning!"));
             AnswerFileDialog("Select custom window assembly", "Open", dll);
-            Assert.Equal("Total windows: 1, added: 0, already exists: 1", AnswerMessageBox(() => GetField<Button>(page, "btnAdd").PerformClick()));
+            Assert.Equal("Total windows: 1, added: 0, already exists: 1", AnswerMessageBox(() => GetField<Button>(page, "btnAdd").PerformClick(), "Total"));
             Assert.False(page.OptionsChanged);
 
             Assert.Equal("No window selected.", AnswerMessageBox(() => GetField<Button>(page, "btnRemove").PerformClick()));

@@ -128,12 +128,13 @@ namespace BrireTo.Tests.Shell
         public static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(p => new[] { p }.Concat(Descendants(p)));
 
         /// <summary>
-        /// Does the action, answers the message box it shows (Mono's) and returns its text.
+        /// Does the action, answers the message box it shows (Mono's; the one whose text starts so, where
+        /// another is answered beside it) and returns its text.
         /// </summary>
-        public static string AnswerMessageBox(Action action)
+        public static string AnswerMessageBox(Action action, string start = "")
         {
             string text = null;
-            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm");
+            Answer<Form>(form => { text = GetField<string>(form, "msgbox_text"); form.Close(); }, form => form.GetType().Name == "MessageBoxForm" && GetField<string>(form, "msgbox_text").StartsWith(start));
             action();
             return text;
         }
