@@ -419,7 +419,8 @@ namespace DevExpress.XtraEditors
 
         public override object EditValue
         {
-            get => base.EditValue;
+            // reading the inner control's value takes the text typed into it (its ValueChanged)
+            get { _ = spin.Value; return base.EditValue; }
             set => base.EditValue = value == null ? 0m : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
         }
 

@@ -119,6 +119,21 @@ namespace BrireTo.Tests.Controls
         }
 
         [Fact]
+        public void NewOrderFormSendsTheQuantityTyped()
+        {
+            var form = new NewOrderForm { Dock = DockStyle.Fill };
+            host.Controls.Add(form);
+            host.Show();
+            form.Init(framework, null);
+            form.SetArgs(new NewOrderFormEventArgs(msft, stream.Id) { Qty = 10 });
+
+            Descendants<TextBox>(Find<SpinEdit>(form, "nudQty")).Single().Text = "5";
+            Find<SimpleButton>(form, "btnAsk").PerformClick();
+
+            Assert.Equal(5m, framework.OrderManager.Orders.Single().Qty);
+        }
+
+        [Fact]
         public void PersistentPortfolioShowsPositionsTransactionsPerformanceAndStatistics()
         {
             var portfolio = new PersistentPortfolio { Dock = DockStyle.Fill };
