@@ -494,6 +494,8 @@ namespace BrireTo
                     break;
             }
             Status = report.OrdStatus;
+            if (!string.IsNullOrEmpty(report.Text))
+                Text = report.Text;
             CumQty = report.CumQty;
             LeavesQty = report.LeavesQty;
             AvgPx = report.AvgPx;

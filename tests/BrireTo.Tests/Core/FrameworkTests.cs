@@ -152,6 +152,17 @@ namespace BrireTo.Tests.Core
         }
 
         [Fact]
+        public void RejectedOrder_KeepsTheReasonAsItsText()
+        {
+            var order = new Order(provider, instrument, OrderType.Market, OrderSide.Buy, 1);
+            framework.OrderManager.Register(order);
+
+            provider.Reject(new ExecutionCommand(ExecutionCommandType.Send, order), "Insufficient funds");
+
+            Assert.Equal((OrderStatus.Rejected, "Insufficient funds"), (order.Status, order.Text));
+        }
+
+        [Fact]
         public void ProviderThatDoesNotExecute_RejectsTheOrder()
         {
             var order = new Order(new DataOnlyProvider(framework), instrument, OrderType.Market, OrderSide.Buy, 1);
