@@ -496,9 +496,11 @@ namespace BrireTo
             Status = report.OrdStatus;
             if (!string.IsNullOrEmpty(report.Text))
                 Text = report.Text;
+            // a fill reported without its average price (none, or the order's own) moves it
+            AvgPx = report.LastQty > 0 && (report.AvgPx == 0 || report.AvgPx == AvgPx)
+                ? (AvgPx * (double)CumQty + report.LastPx * (double)report.LastQty) / (double)(CumQty + report.LastQty) : report.AvgPx;
             CumQty = report.CumQty;
             LeavesQty = report.LeavesQty;
-            AvgPx = report.AvgPx;
         }
 
         public override string ToString()
