@@ -47,6 +47,24 @@ namespace BrireTo.Tests.Stream
         }
 
         [Fact]
+        public void TwoProvidersOfOneUserEachHaveTheirOrdersFilled()
+        {
+            var providers = new[] { new BriretoSTREAMmulti(Framework), new BrireTo.ST.Providers.BriretoStream1(Framework) };
+            foreach (var multi in providers)
+            {
+                Framework.ProviderManager.AddProvider(multi);
+                multi.Sessions = new BrireTo.Multi.SessionInfo[] { Session(SessionType.DATA, Server.Port), Session(SessionType.EXECUTION, Server.Port) };
+                Assert.True(multi.Connect(5000));
+            }
+
+            // each execution session numbers its orders from the id its login gave
+            var orders = providers.Select(p => new Order(p, new Instrument(InstrumentType.FX, "EURUSD") { Id = 1 }, OrderType.Market, OrderSide.Buy, 1000)).ToList();
+            orders.ForEach(Framework.OrderManager.Send);
+            WaitFor(() => orders.All(p => p.IsDone));
+            Assert.Equal(new[] { OrderStatus.Filled, OrderStatus.Filled }, orders.Select(p => p.Status).ToArray());
+        }
+
+        [Fact]
         public void WrongPortStopsTheConnect()
         {
             var multi = new BriretoSTREAMmulti(Framework) { Sessions = new BrireTo.Multi.SessionInfo[] { Session(SessionType.DATA, 0) } };

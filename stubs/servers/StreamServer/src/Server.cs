@@ -385,7 +385,7 @@ namespace StreamServer
 
         #region Orders
 
-        private static string Key(User user, int orderId) => user.Name + ":" + orderId;
+        private static string Key(Session session, int orderId) => session.Id + ":" + orderId;
 
         private void NewOrder(Session session, ExecutionCommand command)
         {
@@ -403,7 +403,7 @@ namespace StreamServer
                 error = "Invalid stop price " + command.StopPx;
             else if (command.OrdType != OrderType.Market && command.OrdType != OrderType.Limit && command.OrdType != OrderType.Stop && command.OrdType != OrderType.StopLimit)
                 error = "Unsupported order type " + command.OrdType;
-            else if (orders.ContainsKey(Key(session.User, command.OrderId)))
+            else if (orders.ContainsKey(Key(session, command.OrderId)))
                 error = "Duplicate order id " + command.OrderId;
             if (error != null)
             {
@@ -435,7 +435,7 @@ namespace StreamServer
                 Status = OrderStatus.New,
                 DateTime = DateTime.Now,
             };
-            orders[Key(session.User, order.Id)] = order;
+            orders[Key(session, order.Id)] = order;
             session.User.NextOrderId = Math.Max(session.User.NextOrderId, order.Id + 1);
             Report(order, ExecType.New, null);
             Match(order, true);
@@ -524,7 +524,7 @@ namespace StreamServer
 
         private void Cancel(Session session, int orderId, string text)
         {
-            orders.TryGetValue(Key(session.User, orderId), out ServerOrder order);
+            orders.TryGetValue(Key(session, orderId), out ServerOrder order);
             if (order == null || order.IsDone)
             {
                 RejectChange(session, order, orderId, ExecType.CancelReject, order == null ? "Unknown order " + orderId : "Order " + orderId + " is " + order.Status);
@@ -536,7 +536,7 @@ namespace StreamServer
 
         private void Replace(Session session, int orderId, double? price, double? stopPx, decimal? qty, string text)
         {
-            orders.TryGetValue(Key(session.User, orderId), out ServerOrder order);
+            orders.TryGetValue(Key(session, orderId), out ServerOrder order);
             if (order == null || order.IsDone || (qty.HasValue && qty.Value <= 0))
             {
                 RejectChange(session, order, orderId, ExecType.ReplaceReject,
