@@ -966,8 +966,13 @@ namespace BrireTo.LVX
 		protected override void OnConnected()
 		{
 			// Rates are loaded before account data and the push feed start, so quotes can be
-			// converted once subscriptions begin.
+			// converted once subscriptions begin; those subscribed before get their quotes now.
 			Connected_Currencies();
+			KeyValuePair<Instrument, string>[] subscribed;
+			lock (mdSync)
+				subscribed = mdLWINs.ToArray();
+			foreach (var p in subscribed)
+				EmitData(p.Key, mdQuotes[p.Value], true, true);
 			Connected_IExecutionProvider();
 			Connected_OrderPushService();
 			base.OnConnected();

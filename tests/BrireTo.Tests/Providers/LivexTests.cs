@@ -79,6 +79,16 @@ namespace BrireTo.Tests.Providers
         }
 
         [Fact]
+        public void QuotesOfASubscriptionMadeBeforeTheConnectionComeWithIt()
+        {
+            var provider = Create();
+            var wine = Wine(ProviderServers.LivexServer.LWINs[3]);
+            Framework.SubscriptionManager.Subscribe(provider, wine);
+            Assert.True(provider.Connect(5000));
+            Assert.Equal(wine.Id, Quotes.Next(p => p is Bid).InstrumentId);
+        }
+
+        [Fact]
         public void ALimitOrderIsFilledFromThePushService()
         {
             var provider = Connect();
