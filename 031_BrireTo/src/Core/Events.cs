@@ -305,6 +305,11 @@ namespace BrireTo
         public Ask Ask { get; set; }
         public int ProviderId => Bid?.ProviderId ?? Ask?.ProviderId ?? 0;
         public int InstrumentId => Bid?.InstrumentId ?? Ask?.InstrumentId ?? 0;
+
+        public override string ToString()
+        {
+            return string.Format("{0} {1} {2} {3} {4}x{5} {6}x{7}", GetType().Name, DateTime, ProviderId, InstrumentId, Bid?.Price, Bid?.Size, Ask?.Price, Ask?.Size);
+        }
     }
 
     public class Bar : DataObject
@@ -348,6 +353,11 @@ namespace BrireTo
         public double Close { get; set; }
         public double Volume { get; set; }
         public long OpenInt { get; set; }
+
+        public override string ToString()
+        {
+            return string.Format("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", GetType().Name, DateTime, ProviderId, InstrumentId, Size, Open, High, Low, Close, Volume);
+        }
     }
 
     public class Level2 : Tick
