@@ -116,6 +116,9 @@ namespace BrireTo
             {
                 if (status == value)
                     return;
+                // the orders to link are those active before the connection, not one sent through it meanwhile
+                if (value == ProviderStatus.Connected && framework != null && !activeOrdersLinked)
+                    ordersToLink = framework.OrderManager.Orders.Where(p => !p.IsDone && p.Provider == this).ToArray();
                 status = value;
                 framework?.EventManager?.Dispatcher?.OnProviderStatusChanged(this);
                 if (value == ProviderStatus.Connected)
@@ -179,6 +182,7 @@ namespace BrireTo
         }
 
         private bool activeOrdersLinked;
+        private Order[] ordersToLink;
 
         /// <summary>
         /// Called once the status became Connected: hands the stored order infos to the provider
@@ -193,14 +197,12 @@ namespace BrireTo
                 if (infos.Length > 0)
                     OnGetOrdersInfo(infos);
             }
-            if (framework != null && !activeOrdersLinked)
+            if (ordersToLink != null)
             {
                 activeOrdersLinked = true;
-                foreach (var order in framework.OrderManager.Orders)
-                {
-                    if (!order.IsDone && order.Provider == this)
-                        OnLinkActiveOrder(order);
-                }
+                foreach (var order in ordersToLink)
+                    OnLinkActiveOrder(order);
+                ordersToLink = null;
             }
         }
 

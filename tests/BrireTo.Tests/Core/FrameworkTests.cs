@@ -20,6 +20,10 @@ namespace BrireTo.Tests.Core
 
         public bool Fill { get; set; } = true;
 
+        public List<Order> Linked { get; } = new List<Order>();
+
+        protected override void OnLinkActiveOrder(Order order) => Linked.Add(order);
+
         public override void Subscribe(Instrument instrument)
         {
             EmitData(new Bid(Now, id, instrument.Id, 1.25, 100));
@@ -102,6 +106,23 @@ namespace BrireTo.Tests.Core
             Assert.Equal(1.25, framework.DataManager.GetBid(instrument.Id).Price);
             Assert.Equal(100m, framework.DataManager.GetBid(instrument.Id, 200).Size);
             Assert.Null(framework.DataManager.GetAsk(instrument.Id));
+        }
+
+        /// <summary>
+        /// At its connection the provider links the orders active before it, not one sent through it
+        /// as the connection is announced (a FIX provider then took that order twice).
+        /// </summary>
+        [Fact]
+        public void OrderSentAsTheProviderConnects_IsNotLinkedAsActiveBefore()
+        {
+            provider.Fill = false;
+            var before = new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 10, 1.2);
+            framework.OrderManager.Send(before);
+            framework.EventManager.Dispatcher.ProviderStatusChanged += (s, e) => framework.OrderManager.Send(new Order(provider, instrument, OrderType.Limit, OrderSide.Buy, 5, 1.2));
+
+            Assert.True(provider.Connect(1000));
+
+            Assert.Equal(new[] { before }, provider.Linked);
         }
 
         [Fact]
