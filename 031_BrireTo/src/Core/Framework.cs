@@ -791,12 +791,13 @@ namespace BrireTo
             Instrument instrument = framework.InstrumentManager.GetById(instrumentId);
             if (instrument == null)
                 return;
-            foreach (Portfolio portfolio in Portfolios)
-            {
-                Position position = portfolio.GetPosition(instrument);
-                if (position != null)
-                    position.Price = price;
-            }
+            lock (portfolios)
+                foreach (Portfolio portfolio in portfolios.Values)
+                {
+                    Position position = portfolio.GetPosition(instrument);
+                    if (position != null)
+                        position.Price = price;
+                }
         }
     }
 
