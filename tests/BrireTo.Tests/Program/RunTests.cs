@@ -149,6 +149,16 @@ namespace $ns
             Assert.True(ShellTestSupport.WaitFor(() => { chart.Update(); return series.Count == 3 && Bars() == 8; }, 5));
         }
 
+        /// <summary>
+        /// Sets a property of the object the properties pane shows, as its grid does, and raises the grid's change.
+        /// </summary>
+        private static void ChangeInPane(BrireTo.Shared.PropertiesWindow pane, System.ComponentModel.PropertyDescriptor property, object value)
+        {
+            property.SetValue(pane.PropertyObject, value);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(ShellTestSupport.GetField<PropertyGrid>(pane, "propertyGrid"), new object[] { new PropertyValueChangedEventArgs(null, null) });
+        }
+
         private void WaitUntil(Func<bool> condition)
         {
             var until = DateTime.Now.AddSeconds(30);
@@ -371,9 +381,7 @@ namespace $ns
             // the data simulator selected with the properties pane open: a date changed there is written to the designer file
             var pane = (BrireTo.Shared.PropertiesWindow)Global.DockManager.Open(typeof(BrireTo.Shared.PropertiesWindow));
             ShellTestSupport.GetField<BrireTo.Controls.TreeListBase>(editor, "trvEditor").FocusedNode = nodes[2];
-            System.ComponentModel.TypeDescriptor.GetProperties(pane.PropertyObject)["DateTime1"].SetValue(pane.PropertyObject, new DateTime(2024, 1, 2, 10, 3, 0));
-            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(ShellTestSupport.GetField<PropertyGrid>(pane, "propertyGrid"), new object[] { new PropertyValueChangedEventArgs(null, null) });
+            ChangeInPane(pane, System.ComponentModel.TypeDescriptor.GetProperties(pane.PropertyObject)["DateTime1"], new DateTime(2024, 1, 2, 10, 3, 0));
             Assert.Contains("DataSimulator.DateTime1 = new DateTime(2024, 01, 02, 10, 03, 00, 000);", File.ReadAllText(Path.Combine(project.File.DirectoryName, "MyScenario.Designer.cs")));
         }
 
@@ -402,9 +410,7 @@ namespace $ns
             ShellTestSupport.GetField<ToolStripMenuItem>(parameters, "ctxParameters_Properties").PerformClick();
             var pane = Global.DockManager.GetDockControls().OfType<BrireTo.Shared.PropertiesWindow>().Single();
             Assert.Same(node, pane.PropertyObject);
-            new ParameterListObjectConverter().GetProperties(null, node, null)["Qty"].SetValue(node, 2);
-            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(ShellTestSupport.GetField<PropertyGrid>(pane, "propertyGrid"), new object[] { new PropertyValueChangedEventArgs(null, 1) });
+            ChangeInPane(pane, new ParameterListObjectConverter().GetProperties(null, node, null)["Qty"], 2);
 
             framework.EventManager.Resume();
             WaitUntilStopped();
