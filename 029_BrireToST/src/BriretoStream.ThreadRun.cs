@@ -84,12 +84,13 @@ namespace BrireTo.ST {
                         break;
                     }
                 case EventTypeId.ExecutionReport: {
-                        // Reports carry the remote order id; reports on orders not sent through this
-                        // provider are dropped.
+                        // Reports carry the remote order id and the server's instrument id; reports on
+                        // orders not sent through this provider are dropped.
                         ExecutionReport report = (ExecutionReport)e;
                         int localId;
                         if (orderIdMap.TryGetLocalId(report.OrderId, out localId)) {
                             report.OrderId = localId;
+                            report.Instrument = framework.OrderManager.Get(localId)?.Instrument;
                             report.ProviderId = id;
                             EmitExecutionReport(report);
                         }

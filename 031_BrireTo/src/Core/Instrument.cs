@@ -265,7 +265,8 @@ namespace BrireTo
         public Instrument this[string symbol] => Get(symbol);
 
         /// <summary>
-        /// Adds an instrument (an id is given when it has none) and saves it when asked to.
+        /// Adds an instrument (an id is given when it has none or another instrument holds its id,
+        /// as a provider's own id may) and saves it when asked to.
         /// </summary>
         public void Add(Instrument instrument, bool save = true)
         {
@@ -273,7 +274,7 @@ namespace BrireTo
             {
                 if (bySymbol.ContainsKey(instrument.Symbol))
                     throw new ArgumentException("Instrument with the same symbol already exists: " + instrument.Symbol);
-                if (instrument.Id < 0)
+                if (instrument.Id < 0 || byId.ContainsKey(instrument.Id))
                     instrument.Id = nextId;
                 nextId = Math.Max(nextId, instrument.Id + 1);
                 instruments.Add(instrument);

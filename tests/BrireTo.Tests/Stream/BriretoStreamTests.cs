@@ -175,6 +175,33 @@ namespace BrireTo.Tests.Stream
             Assert.Equal(100000m - 10 * (decimal)fill.LastPx, data.Fields["Cash"]);
         }
 
+        /// <summary>
+        /// An instrument imported from the stream (server id 1) beside another provider's, numbered
+        /// locally from 0: each keeps an id of its own and the stream's fills name its instrument.
+        /// </summary>
+        [Fact]
+        public void ImportedInstrumentsKeepApartFromAnotherProvidersAndGetTheirFills()
+        {
+            var definitions = new BlockingCollection<InstrumentDefinition>();
+            var reports = new BlockingCollection<ExecutionReport>();
+            Framework.EventManager.Dispatcher.InstrumentDefinition += (sender, definition) => definitions.Add(definition);
+            Framework.EventManager.Dispatcher.ExecutionReport += (sender, report) => reports.Add(report);
+            var qqq = new Instrument(InstrumentType.Stock, "QQQ");
+            var spy = new Instrument(InstrumentType.Stock, "SPY");
+            Framework.InstrumentManager.Add(qqq);
+            Framework.InstrumentManager.Add(spy);
+            var provider = Connect();
+            provider.Send(new InstrumentDefinitionRequest { FilterSymbol = "EURUSD" });
+            var eurusd = definitions.Next().Instruments.Single();
+
+            Framework.InstrumentManager.Add(eurusd);
+            Framework.OrderManager.Send(new Order(provider, eurusd, OrderType.Market, OrderSide.Buy, 1));
+
+            Assert.Same(spy, Framework.InstrumentManager.GetById(spy.Id));
+            Assert.Same(eurusd, Framework.InstrumentManager.GetById(eurusd.Id));
+            Assert.Equal(eurusd.Id, reports.Next(p => p.ExecType == ExecType.Trade).InstrumentId);
+        }
+
         [Fact]
         public void OrdersTheServerCannotTakeAreRejected()
         {
