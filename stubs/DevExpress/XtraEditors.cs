@@ -404,7 +404,7 @@ namespace DevExpress.XtraEditors
         {
             Attach(properties);
             Host(spin);
-            spin.ValueChanged += (s, e) => TakeValue(spin.Value);
+            spin.ValueChanged += (s, e) => { spin.DecimalPlaces = Math.Max(spin.DecimalPlaces, DecimalPlaces(null, spin.Value)); TakeValue(spin.Value); };
             ApplyProperties();
             base.EditValue = 0m;
         }
@@ -436,7 +436,7 @@ namespace DevExpress.XtraEditors
             spin.Minimum = unbounded ? decimal.MinValue : properties.MinValue;
             spin.Maximum = unbounded ? decimal.MaxValue : Math.Max(properties.MinValue, properties.MaxValue);
             spin.Increment = properties.Increment;
-            spin.DecimalPlaces = DecimalPlaces(properties.DisplayFormat.FormatString, properties.Increment);
+            spin.DecimalPlaces = Math.Max(DecimalPlaces(properties.DisplayFormat.FormatString, properties.Increment), DecimalPlaces(null, spin.Value));
             spin.ThousandsSeparator = (properties.DisplayFormat.FormatString ?? "").StartsWith("n", StringComparison.OrdinalIgnoreCase);
             spin.Enabled = !properties.ReadOnly;
         }
