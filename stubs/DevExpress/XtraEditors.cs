@@ -419,8 +419,8 @@ namespace DevExpress.XtraEditors
 
         public override object EditValue
         {
-            // reading the inner control's value takes the text typed into it (its ValueChanged)
-            get { _ = spin.Value; return base.EditValue; }
+            // the value is the text shown: Mono's NumericUpDown does not parse the text typed each time
+            get { if (decimal.TryParse(spin.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out decimal typed)) ShowValue(typed); return base.EditValue; }
             set => base.EditValue = value == null ? 0m : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
         }
 

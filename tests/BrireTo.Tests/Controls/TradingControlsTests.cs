@@ -119,7 +119,7 @@ namespace BrireTo.Tests.Controls
         }
 
         [Fact]
-        public void NewOrderFormSendsTheQuantityTyped()
+        public void NewOrderFormSendsTheQuantityTypedEachTime()
         {
             var form = new NewOrderForm { Dock = DockStyle.Fill };
             host.Controls.Add(form);
@@ -127,10 +127,14 @@ namespace BrireTo.Tests.Controls
             form.Init(framework, null);
             form.SetArgs(new NewOrderFormEventArgs(msft, stream.Id) { Qty = 10 });
 
-            Descendants<TextBox>(Find<SpinEdit>(form, "nudQty")).Single().Text = "5";
-            Find<SimpleButton>(form, "btnAsk").PerformClick();
+            // typed twice in a row: Mono's NumericUpDown parses only every other text typed
+            foreach (string typed in new[] { "5", "3" })
+            {
+                Descendants<TextBox>(Find<SpinEdit>(form, "nudQty")).Single().Text = typed;
+                Find<SimpleButton>(form, "btnAsk").PerformClick();
+            }
 
-            Assert.Equal(5m, framework.OrderManager.Orders.Single().Qty);
+            Assert.Equal(new[] { 5m, 3m }, framework.OrderManager.Orders.Select(p => p.Qty));
         }
 
         [Fact]
