@@ -1,7 +1,7 @@
 // Stand-in for the editor framework's text editor control (Veldevik.Editor): a rich text box whose
 // text a syntax parser reads. It colours the text by the parser's lexer styles and, when a code
 // completion character is typed, shows what the parser's code completion offers: a member list to
-// pick from, or the signatures of the call being typed.
+// pick from, or the signatures of the call being typed. It keeps its own undo and redo of the text.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,6 +17,9 @@ namespace Veldevik.Editor
     {
         private ISyntaxParser parser;
         private bool colouring;
+        private readonly Stack<string> undo = new Stack<string>(), redo = new Stack<string>();
+        private string shown = string.Empty;
+        private int typedAt = -1;
 
         public SyntaxEdit()
         {
@@ -108,8 +111,54 @@ namespace Veldevik.Editor
                 ShowMembers(members, e.SelIndex);
         }
 
+        /// <summary>
+        /// Text set anew (a file read) starts the undo history afresh.
+        /// </summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = value; undo.Clear(); redo.Clear(); }
+        }
+
+        /// <summary>
+        /// Takes back the last edit (characters typed in a row are one edit).
+        /// </summary>
+        public new void Undo() => Restore(undo, redo);
+
+        /// <summary>
+        /// Puts back the last edit undone.
+        /// </summary>
+        public new void Redo() => Restore(redo, undo);
+
+        private void Restore(Stack<string> from, Stack<string> to)
+        {
+            if (from.Count == 0)
+                return;
+            string text = from.Pop(), current = Text;
+            to.Push(current);
+            shown = text;
+            base.Text = text;
+            int at = 0;
+            while (at < text.Length && at < current.Length && text[at] == current[at])
+                at++;
+            Select(at, 0);
+            ScrollToCaret();
+            typedAt = -1;
+            Modified = true;
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
+            string text = Text;
+            if (text != shown)
+            {
+                bool typed = text.Length == shown.Length + 1;
+                if (!typed || SelectionStart != typedAt + 1)
+                    undo.Push(shown);
+                redo.Clear();
+                typedAt = typed ? SelectionStart : -1;
+                shown = text;
+            }
             base.OnTextChanged(e);
             Colorize();
         }
@@ -151,6 +200,20 @@ namespace Veldevik.Editor
             if (e.KeyCode == Keys.Escape)
                 HidePopups();
             base.OnKeyDown(e);
+        }
+
+        /// <summary>
+        /// Ctrl+Z and Ctrl+Y undo and redo through the editor's own history.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == (Keys.Control | Keys.Z))
+                Undo();
+            else if (keyData == (Keys.Control | Keys.Y))
+                Redo();
+            else
+                return base.ProcessCmdKey(ref msg, keyData);
+            return true;
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

@@ -100,6 +100,24 @@ namespace BrireTo.Tests.Shell
         }
 
         [Fact]
+        public void UndoAndRedoGiveBackTheTextAsItWasAndSaveThat()
+        {
+            EditorWindow editor = Open("one\ntwo\nthree\n");
+            editor.TextBox.Select(3, 0);
+            editor.TextBox.SelectedText = " // A1";
+            editor.TextBox.Select(editor.TextBox.Text.IndexOf("three") + 5, 0);
+            editor.TextBox.SelectedText = " // XY";
+            Click(EditorAction.Undo);
+            Assert.Equal("one // A1\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Undo);
+            Assert.Equal("one\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Redo);
+            Assert.Equal("one // A1\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Save);
+            Assert.Equal("one // A1\ntwo\nthree\n", File.ReadAllText(file));
+        }
+
+        [Fact]
         public void AReplaceOfTextNotSelectedOnlyFindsItAndGoToCancelledStays()
         {
             EditorWindow editor = Open("one two\ntwo\n");
