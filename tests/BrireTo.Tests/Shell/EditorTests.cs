@@ -118,6 +118,20 @@ namespace BrireTo.Tests.Shell
         }
 
         [Fact]
+        public void TheEditorHasTheKeysAgainOnceFindIsClosed()
+        {
+            EditorWindow editor = Open("alpha beta\n");
+            Click(EditorAction.Find);
+            FindReplaceForm form = Application.OpenForms.OfType<FindReplaceForm>().Single();
+            ShellTestSupport.GetField<TextBox>(form, "tbxFind").Text = "beta";
+            Press(form, "btnFindNext");
+            Assert.False(editor.TextBox.Focused);
+            form.Close();
+            Assert.False(form.Visible);
+            Assert.True(editor.TextBox.Focused);
+        }
+
+        [Fact]
         public void AReplaceOfTextNotSelectedOnlyFindsItAndGoToCancelledStays()
         {
             EditorWindow editor = Open("one two\ntwo\n");

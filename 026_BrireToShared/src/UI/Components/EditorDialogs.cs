@@ -61,11 +61,13 @@ namespace BrireTo.Shared.UI.Components
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            // Closed by the user it only hides, so the next Find opens it with the last text.
+            // Closed by the user it only hides, so the next Find opens it with the last text, and
+            // gives the keys back to the editor (under Mono the hidden window would keep them).
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 Hide();
+                editor()?.TextBox.Focus();
             }
             base.OnFormClosing(e);
         }
