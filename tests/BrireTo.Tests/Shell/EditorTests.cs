@@ -100,6 +100,38 @@ namespace BrireTo.Tests.Shell
         }
 
         [Fact]
+        public void UndoAndRedoGiveBackTheTextAsItWasAndSaveThat()
+        {
+            EditorWindow editor = Open("one\ntwo\nthree\n");
+            editor.TextBox.Select(3, 0);
+            editor.TextBox.SelectedText = " // A1";
+            editor.TextBox.Select(editor.TextBox.Text.IndexOf("three") + 5, 0);
+            editor.TextBox.SelectedText = " // XY";
+            Click(EditorAction.Undo);
+            Assert.Equal("one // A1\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Undo);
+            Assert.Equal("one\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Redo);
+            Assert.Equal("one // A1\ntwo\nthree\n", editor.TextBox.Text);
+            Click(EditorAction.Save);
+            Assert.Equal("one // A1\ntwo\nthree\n", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void TheEditorHasTheKeysAgainOnceFindIsClosed()
+        {
+            EditorWindow editor = Open("alpha beta\n");
+            Click(EditorAction.Find);
+            FindReplaceForm form = Application.OpenForms.OfType<FindReplaceForm>().Single();
+            ShellTestSupport.GetField<TextBox>(form, "tbxFind").Text = "beta";
+            Press(form, "btnFindNext");
+            Assert.False(editor.TextBox.Focused);
+            form.Close();
+            Assert.False(form.Visible);
+            Assert.True(editor.TextBox.Focused);
+        }
+
+        [Fact]
         public void AReplaceOfTextNotSelectedOnlyFindsItAndGoToCancelledStays()
         {
             EditorWindow editor = Open("one two\ntwo\n");
