@@ -29,9 +29,9 @@ namespace BrireTo.FIX.Tests
             Framework.ProviderManager.AddProvider(provider);
         }
 
-        private FastMatchSessionInfo Session(SessionType type, string senderCompId)
+        private FastMatchSessionInfo Session(SessionType type, string senderCompId, string password = "fmpass")
         {
-            return new FastMatchSessionInfo { Type = type, SenderCompID = senderCompId, TargetCompID = "FM", SocketConnectHost = "127.0.0.1", SocketConnectPort = Port, Password = "fmpass" };
+            return new FastMatchSessionInfo { Type = type, SenderCompID = senderCompId, TargetCompID = "FM", SocketConnectHost = "127.0.0.1", SocketConnectPort = Port, Password = password };
         }
 
         public override void Dispose()
@@ -66,6 +66,22 @@ namespace BrireTo.FIX.Tests
             Assert.Equal(moved.Price + 2, Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Replaced).StopPx, 5);
             Framework.OrderManager.Cancel(resting);
             Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
+        }
+
+        [Fact]
+        public void ARefusedLogonEndsDisconnectedOnDisconnect()
+        {
+            // the venue refuses each logon, and the provider reconnects after each logout until stopped
+            provider.Sessions = new IBaseSessionInfo[] { Session(SessionType.Price, "FM_PRICE", "wrong"), Session(SessionType.Order, "FM_TRADE", "wrong") };
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.False(provider.Connect(2500));
+                provider.Disconnect();
+                Assert.True(WaitFor(() => provider.Status == ProviderStatus.Disconnected));
+            }
+
+            provider.Sessions = new IBaseSessionInfo[] { Session(SessionType.Price, "FM_PRICE"), Session(SessionType.Order, "FM_TRADE") };
+            Assert.True(provider.Connect(15000));
         }
 
         [Fact]

@@ -39,6 +39,12 @@ namespace BrireTo.FIXBaseProviders
         /// </summary>
         private Dictionary<SessionID, IBaseSessionInfo> _sessionsDictionary;
 
+        /// <summary>
+        /// Set by Disconnect until the next Connect, so a reconnect under way does not start the
+        /// sessions again after the user's stop.
+        /// </summary>
+        private volatile bool _disconnectRequested;
+
         #endregion
 
         #region Settings
@@ -122,6 +128,7 @@ namespace BrireTo.FIXBaseProviders
         protected override void OnConnect()
         {
             // start ...
+            _disconnectRequested = false;
             Status = ProviderStatus.Connecting;
 
             var errors = VerifySettings();
@@ -155,6 +162,7 @@ namespace BrireTo.FIXBaseProviders
 
         protected override void OnDisconnect()
         {
+            _disconnectRequested = true;
             Status = ProviderStatus.Disconnecting;
 
             Task.Run(() =>
@@ -260,6 +268,7 @@ namespace BrireTo.FIXBaseProviders
 
             // logout without a stop request = reconnect
             DisconnectInternal();
+            if (_disconnectRequested) return;
             Status = ProviderStatus.Connecting;
             ConnectInternal();
         }

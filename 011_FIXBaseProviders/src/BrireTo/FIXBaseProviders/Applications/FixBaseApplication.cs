@@ -203,15 +203,17 @@ namespace BrireTo.FIXBaseProviders.Applications
         /// </summary>
         internal virtual void DisconnectSessions()
         {
+            // The logouts are sent outside Sync: QuickFIX holds a session's lock while it calls
+            // back into this application (ToAdmin, OnLogout), which takes Sync.
+            List<SessionID> sessionIds;
             lock (Sync)
+                sessionIds = new List<SessionID>(_sessionIds);
+            foreach (var sessionId in sessionIds)
             {
-                foreach (var sessionId in _sessionIds)
-                {
-                    // A session that is no longer registered in QuickFIX is skipped without an
-                    // error.
-                    var session = Session.LookupSession(sessionId);
-                    session?.GenerateLogout();
-                }
+                // A session that is no longer registered in QuickFIX is skipped without an
+                // error.
+                var session = Session.LookupSession(sessionId);
+                session?.GenerateLogout();
             }
         }
 

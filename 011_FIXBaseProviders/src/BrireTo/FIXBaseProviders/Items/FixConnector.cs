@@ -1,3 +1,4 @@
+using System.Linq;
 using BrireTo.FIXBaseProviders.Constants;
 using QuickFix;
 using QuickFix.Transport;
@@ -65,7 +66,11 @@ namespace BrireTo.FIXBaseProviders.Items
 			_initiator = null;
 			_acceptor = null;
 
+			// QuickFIX's stop leaves a session that connected while it stopped with its connection
+			// open and its thread reading (a logon not yet sent is never sent): they are closed after it.
+			var sessions = initiatorTemp?.GetSessionIDs().Select(Session.LookupSession).ToList();
 			initiatorTemp?.Stop();
+			sessions?.ForEach(p => p?.Disconnect("Stopped"));
 			acceptorTemp?.Stop();
 			initiatorTemp?.Dispose();
 			acceptorTemp?.Dispose();
