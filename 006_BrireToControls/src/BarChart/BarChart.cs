@@ -39,14 +39,18 @@ namespace BrireTo.Controls.BarChart
 
         private void Dispatcher_FrameworkCleared(object sender, FrameworkEventArgs args)
         {
-            // The selector, series and queue are touched on the UI thread, while the dictionary
-            // below is cleared on the calling thread.
-            InvokeAction(() =>
+            // The selector, series and queue are touched on the UI thread, waited for as OnNewGroup
+            // does, so the next run's groups (an optimisation's next set) come after the clearing.
+            Action clear = () =>
             {
                 cbxSelector.Properties.Items.Clear();
                 Reset(true);
                 Queue.Clear();
-            });
+            };
+            if (InvokeRequired && IsHandleCreated)
+                Invoke(clear);
+            else
+                clear();
             eventsBySelectorKey.Clear();
             // Re-adds the "" bucket right after clearing, otherwise events from groups without a
             // SelectorKey would no longer be stored.
