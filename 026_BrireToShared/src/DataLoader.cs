@@ -18,6 +18,7 @@ namespace BrireTo.Shared
             PortfolioManagerEventQueue = new PermanentQueue<Event>();
 
             framework.EventManager.Dispatcher.NewEvent += Dispatcher_NewEvent;
+            framework.EventManager.Dispatcher.FrameworkCleared += (s, e) => PortfolioEventQueue.Clear();
         }
 
         /// <summary>
@@ -26,7 +27,7 @@ namespace BrireTo.Shared
         public PermanentQueue<Event> OrderManagerQueue { get; private set; }
 
         /// <summary>
-        /// Execution reports, account reports and account data.
+        /// Execution reports, account reports and account data, since the framework was last cleared.
         /// </summary>
         public PermanentQueue<Event> PortfolioEventQueue { get; private set; }
 

@@ -9,7 +9,7 @@ using DevExpress.XtraGrid.Views.Grid;
 namespace BrireTo.Controls.Portfolios
 {
     /// <summary>
-    /// The portfolio of an account, built from the portfolio event queue from its start: each
+    /// The portfolio of an account, built from the portfolio event queue since the framework was last cleared: each
     /// fill (an execution report with a last quantity) goes to its position and to the
     /// transaction of its order, each account report to the cash. Shows the values, one row per
     /// position and one per transaction; UpdateGUI reads what came in since.
@@ -76,12 +76,35 @@ namespace BrireTo.Controls.Portfolios
             var values = dsValues.NewRow();
             dsValues.Rows.Add(values);
             values.SetPortfolio(portfolio);
+            framework.EventManager.Dispatcher.FrameworkCleared += Dispatcher_FrameworkCleared;
             UpdateGUI();
         }
 
         protected override void OnClosing(CancelEventArgs args)
         {
             queue?.RemoveReader(this);
+            framework.EventManager.Dispatcher.FrameworkCleared -= Dispatcher_FrameworkCleared;
+        }
+
+        /// <summary>
+        /// A cleared framework (Start) starts the portfolio again, as the queue does; waited for on
+        /// the UI thread, so the run's fills come after it.
+        /// </summary>
+        private void Dispatcher_FrameworkCleared(object sender, FrameworkEventArgs args)
+        {
+            Action clear = () =>
+            {
+                portfolio = new BrireTo.Portfolio(PortfolioName ?? string.Empty) { Account = new PortfolioAccount(PortfolioName) };
+                dsValues[0].SetPortfolio(portfolio);
+                dsPositions.Rows.Clear();
+                positionRows.Clear();
+                dgvTransactions.Rows.Clear();
+                transactionRows.Clear();
+            };
+            if (InvokeRequired && IsHandleCreated)
+                Invoke(clear);
+            else
+                clear();
         }
 
         public void UpdateGUI()
@@ -105,9 +128,11 @@ namespace BrireTo.Controls.Portfolios
             }
             foreach (var position in portfolio.Positions)
             {
+                // the market's last price: a trade's, or a bar's close when later (a bar back test has no trades)
                 var trade = framework.DataManager.GetTrade(position.Instrument.Id);
-                if (trade != null && position.Amount != 0)
-                    position.Price = trade.Price;
+                var bar = framework.DataManager.GetBar(position.Instrument.Id);
+                if ((trade != null || bar != null) && position.Amount != 0)
+                    position.Price = bar != null && (trade == null || bar.DateTime > trade.DateTime) ? bar.Close : trade.Price;
                 ShowPosition(position);
             }
             dsValues[0].Update();

@@ -213,6 +213,7 @@ namespace BrireTo
         private readonly Dictionary<int, Bid> bids = new Dictionary<int, Bid>();
         private readonly Dictionary<int, Ask> asks = new Dictionary<int, Ask>();
         private readonly Dictionary<int, Trade> trades = new Dictionary<int, Trade>();
+        private readonly Dictionary<int, Bar> bars = new Dictionary<int, Bar>();
         private readonly Dictionary<(int, int), Bid> providerBids = new Dictionary<(int, int), Bid>();
         private readonly Dictionary<(int, int), Ask> providerAsks = new Dictionary<(int, int), Ask>();
         private readonly Dictionary<(int, int), Trade> providerTrades = new Dictionary<(int, int), Trade>();
@@ -286,6 +287,9 @@ namespace BrireTo
                     case Trade trade:
                         trades[trade.InstrumentId] = trade;
                         providerTrades[(trade.InstrumentId, trade.ProviderId)] = trade;
+                        break;
+                    case Bar bar:
+                        bars[bar.InstrumentId] = bar;
                         break;
                     case Quote quote:
                         if (quote.Bid != null)
@@ -376,6 +380,11 @@ namespace BrireTo
             lock (sync) return trades.TryGetValue(instrumentId, out Trade trade) ? trade : null;
         }
 
+        public Bar GetBar(int instrumentId)
+        {
+            lock (sync) return bars.TryGetValue(instrumentId, out Bar bar) ? bar : null;
+        }
+
         public Bid GetBid(int instrumentId, int providerId)
         {
             lock (sync) return providerBids.TryGetValue((instrumentId, providerId), out Bid bid) ? bid : null;
@@ -425,6 +434,7 @@ namespace BrireTo
                 bids.Clear();
                 asks.Clear();
                 trades.Clear();
+                bars.Clear();
                 providerBids.Clear();
                 providerAsks.Clear();
                 providerTrades.Clear();
@@ -965,6 +975,7 @@ namespace BrireTo
                     break;
                 case Bar bar:
                     framework.BarFactory.OnData(bar);
+                    framework.DataManager.OnData(bar);
                     framework.PortfolioManager.OnPrice(bar.InstrumentId, bar.Close);
                     Dispatcher.OnBar(bar);
                     break;

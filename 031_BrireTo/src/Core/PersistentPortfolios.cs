@@ -205,6 +205,7 @@ namespace BrireTo
             Portfolio = new PortfolioModel("Account", BrireTo.CurrencyId.USD);
             framework.EventManager.Dispatcher.ExecutionReport += (s, report) => OnExecutionReport(report);
             framework.EventManager.Dispatcher.Trade += (s, trade) => OnPrice(trade.InstrumentId, trade.Price);
+            framework.EventManager.Dispatcher.Bar += (s, bar) => OnPrice(bar.InstrumentId, bar.Close);
         }
 
         public PortfolioModel Portfolio { get; private set; }
