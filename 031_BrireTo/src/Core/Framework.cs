@@ -924,8 +924,10 @@ namespace BrireTo
         }
 
         /// <summary>
-        /// Takes one event; while paused, events wait until Resume or Step. A data event at or
-        /// after the pause time pauses the run first.
+        /// Takes one event; while paused, events wait until Resume or Step, but a user's command
+        /// goes at once, ahead of the data held, and so does an event raised while a held one is
+        /// dispatched (its fill), as it would running. A data event at or after the pause time
+        /// pauses the run first.
         /// </summary>
         public void OnEvent(Event e)
         {
@@ -936,7 +938,7 @@ namespace BrireTo
                 PauseDateTime = DateTime.MaxValue;
                 Pause();
             }
-            if (Status == EventManagerStatus.Paused)
+            if (Status == EventManagerStatus.Paused && !(e is OnUserCommand) && !System.Threading.Monitor.IsEntered(paused))
             {
                 lock (paused)
                 {
