@@ -23,7 +23,7 @@ namespace BrireTo.Optimization
             Value = value;
         }
 
-        public OptimizationParameter(string name, object lowerBound, object upperBound, object step)
+        public OptimizationParameter(string name, double? lowerBound, double? upperBound, double? step)
         {
             Name = name;
             LowerBound = lowerBound;
@@ -33,13 +33,13 @@ namespace BrireTo.Optimization
 
         public string Name { get; set; }
         public object Value { get; set; }
-        // the range is typed as a number in the properties pane
+        // the range is typed as a number in the properties pane, which refuses what is not one
         [TypeConverter(typeof(DoubleConverter))]
-        public object LowerBound { get; set; }
+        public double? LowerBound { get; set; }
         [TypeConverter(typeof(DoubleConverter))]
-        public object UpperBound { get; set; }
+        public double? UpperBound { get; set; }
         [TypeConverter(typeof(DoubleConverter))]
-        public object Step { get; set; }
+        public double? Step { get; set; }
 
         /// <summary>
         /// The values of the range, from the lower bound up to the upper bound; a parameter
@@ -182,8 +182,10 @@ namespace BrireTo.Optimization
         public void SaveSettings()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(File_));
+            // converted before the file is opened, so a value that fails leaves the file as it was
+            var settings = Optimizers.Select(p => new OptimizerSettings { Name = p.Name, Parameters = p.Parameters.Select(q => new ParameterSettings(q)).ToList() }).ToList();
             using (var stream = File.Create(File_))
-                Serializer.Serialize(stream, Optimizers.Select(p => new OptimizerSettings { Name = p.Name, Parameters = p.Parameters.Select(q => new ParameterSettings(q)).ToList() }).ToList());
+                Serializer.Serialize(stream, settings);
         }
 
         private void LoadSettings()
