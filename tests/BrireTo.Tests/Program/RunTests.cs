@@ -293,7 +293,8 @@ namespace $ns
         /// <summary>
         /// Optimization runs a back test for each value of the optimiser's parameter (a
         /// [Parameter] field of the strategy): the results come best first, the objective being
-        /// the value the portfolio ended with; the results window shows them.
+        /// the value the portfolio ended with; the results window shows them, and the chart, open
+        /// through the run, draws the last set.
         /// </summary>
         [Fact]
         public void OptimizationBackTestsEachParameterValueAndListsTheBestFirst()
@@ -302,17 +303,46 @@ namespace $ns
             optimizer.Parameters = new[] { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
             framework.StrategyManager.Mode = StrategyMode.Optimization;
             var window = Global.DockManager.Open(typeof(BrireTo.Shared.OptimizationResultWindow));
+            var chart = (BrireTo.Shared.IUpdatableToolWindow)Global.DockManager.Open(typeof(TorleTor.BarChartWindow));
 
             Global.SolutionRunner.Start(Build(Strategy));
             WaitUntilStopped();
 
             // three round trips of a rising market and a last buy: 3 a unit
             var results = framework.OptimizationManager.Results;
-            Assert.Equal(new object[] { 2, 6.0, 1, 3.0 }, results.SelectMany(p => new object[] { p.OptimizationParameterSet["Qty"], p.Objective }).ToArray());
+            Assert.Equal(new object[] { 2.0, 6.0, 1.0, 3.0 }, results.SelectMany(p => new object[] { p.OptimizationParameterSet["Qty"], p.Objective }).ToArray());
             // the results window, open before the run, shows them under their own headers
             var grid = ShellTestSupport.Descendants(window).OfType<DataGridView>().Single();
             Assert.True(ShellTestSupport.WaitFor(() => grid.Rows.Count == 2, 5));
             Assert.Equal(new object[] { "Qty", "2", "Objective", 6.0 }, grid.Columns.Cast<DataGridViewColumn>().SelectMany(p => new[] { p.HeaderText, grid.Rows[0].Cells[p.Index].Value }).ToArray());
+            var series = ShellTestSupport.GetField<DevExpress.XtraCharts.ChartControl>(ShellTestSupport.GetField<Control>(chart, "barChart"), "chart").Series;
+            Assert.True(ShellTestSupport.WaitFor(() => { chart.Update(); return series.Cast<DevExpress.XtraCharts.Series>().Any(p => p.Name == "MyStrategy Bars" && ((System.Collections.IList)p.DataSource).Count == 8); }, 5));
+        }
+
+        /// <summary>
+        /// An optimiser's range saved with a value that is no number (a parameter added without a
+        /// range, "xy" typed as its value) fails and leaves the file as it was.
+        /// </summary>
+        [Fact]
+        public void AnOptimizersRangeThatFailsToSaveLeavesItsFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            BrireTo.Optimization.OptimizationManager.SettingsFile = file;
+            try
+            {
+                var optimizer = framework.OptimizationManager.Optimizers[0];
+                optimizer.Parameters = new[] { new BrireTo.Optimization.OptimizationParameter("Qty", 1, 2, 1) };
+                framework.OptimizationManager.SaveSettings();
+                string saved = File.ReadAllText(file);
+                optimizer.Parameters = new[] { new BrireTo.Optimization.OptimizationParameter { Name = "Qty", Value = "xy" } };
+                Assert.Throws<FormatException>(() => framework.OptimizationManager.SaveSettings());
+                Assert.Equal(saved, File.ReadAllText(file));
+            }
+            finally
+            {
+                BrireTo.Optimization.OptimizationManager.SettingsFile = null;
+                File.Delete(file);
+            }
         }
 
         /// <summary>
@@ -387,7 +417,8 @@ namespace $ns
 
         /// <summary>
         /// The Strategy Manager window shows the running strategy's parameters; a value set in the
-        /// properties pane reaches the strategy, which trades with it from then on.
+        /// properties pane while paused reaches the strategy, which trades with it from the bar
+        /// held at the pause on.
         /// </summary>
         [Fact]
         public void StrategyManagerShowsAndSetsTheRunningStrategysParameters()
@@ -397,7 +428,7 @@ namespace $ns
             var tree = ShellTestSupport.GetField<TreeView>(parameters, "trvParameters");
             framework.StrategyManager.Mode = StrategyMode.BackTesting;
             Global.SolutionRunner.PauseEnabled = true;
-            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
+            Global.SolutionRunner.PauseDateTime = start.AddMinutes(5);
             Global.SolutionRunner.Start(Build(Strategy));
             WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused && tree.Nodes.Count == 1);
 
