@@ -9,10 +9,10 @@ using DevExpress.XtraGrid.Views.Grid;
 namespace BrireTo.Controls.Portfolios
 {
     /// <summary>
-    /// The portfolio of an account, built from the portfolio event queue since the framework was last cleared: each
-    /// fill (an execution report with a last quantity) goes to its position and to the
-    /// transaction of its order, each account report to the cash. Shows the values, one row per
-    /// position and one per transaction; UpdateGUI reads what came in since.
+    /// The portfolio of an account, built from the portfolio event queue since the framework was
+    /// last cleared: each fill (an execution report with a last quantity) goes to its position and
+    /// to the transaction of its order, each account report to the cash. Shows the values, one row
+    /// per position and one per transaction; UpdateGUI reads what came in since.
     /// </summary>
     public class Portfolio : FrameworkControl
     {

@@ -320,8 +320,8 @@ namespace $ns
         }
 
         /// <summary>
-        /// An optimiser's range saved with a value that is no number (a parameter added without a
-        /// range, "xy" typed as its value) fails and leaves the file as it was.
+        /// An optimiser's range saved with a value that is no number (a parameter without a range
+        /// whose value is "xy") fails and leaves the file as it was.
         /// </summary>
         [Fact]
         public void AnOptimizersRangeThatFailsToSaveLeavesItsFile()
