@@ -853,12 +853,13 @@ namespace BrireTo
         {
             if (Status == EventManagerStatus.Stopped)
                 return;
-            Status = EventManagerStatus.Stopped;
+            // the held events go first, as on Resume: the run ends once the status changes
             lock (paused)
             {
                 stepping = false;
                 while (paused.Count > 0)
                     Dispatch(paused.Dequeue());
+                Status = EventManagerStatus.Stopped;
             }
             Dispatcher.OnEventManagerStopped();
         }
