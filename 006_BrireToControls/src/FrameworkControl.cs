@@ -95,5 +95,17 @@ namespace BrireTo.Controls
                 action();
             }
         }
+
+        /// <summary>
+        /// Runs the action on the control's thread and waits for it: at once when already there
+        /// (or when the control has no handle yet).
+        /// </summary>
+        public void InvokeAndWait(Action action)
+        {
+            if (InvokeRequired && IsHandleCreated)
+                Invoke(action);
+            else
+                action();
+        }
     }
 }

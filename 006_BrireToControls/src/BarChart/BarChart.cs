@@ -41,16 +41,12 @@ namespace BrireTo.Controls.BarChart
         {
             // The selector, series and queue are touched on the UI thread, waited for as OnNewGroup
             // does, so the next run's groups (an optimisation's next set) come after the clearing.
-            Action clear = () =>
+            InvokeAndWait(() =>
             {
                 cbxSelector.Properties.Items.Clear();
                 Reset(true);
                 Queue.Clear();
-            };
-            if (InvokeRequired && IsHandleCreated)
-                Invoke(clear);
-            else
-                clear();
+            });
             eventsBySelectorKey.Clear();
             // Re-adds the "" bucket right after clearing, otherwise events from groups without a
             // SelectorKey would no longer be stored.
@@ -99,7 +95,7 @@ namespace BrireTo.Controls.BarChart
 
                 // Waits for the GUI, as OnNewGroupUpdate does: the group's selector key must have its
                 // bucket before UpdateGUI reads the group's first events, or they are dropped.
-                Action register = () =>
+                InvokeAndWait(() =>
                 {
                     if (group.Fields.ContainsKey("SelectorKey"))
                     {
@@ -110,11 +106,7 @@ namespace BrireTo.Controls.BarChart
                     {
                         SetBackgroundColor((Color)group.Fields["BackgroundColor"].Value);
                     }
-                };
-                if (InvokeRequired && IsHandleCreated)
-                    Invoke(register);
-                else
-                    register();
+                });
 
                 return true;
             }

@@ -92,7 +92,7 @@ namespace BrireTo.Controls.Portfolios
         /// </summary>
         private void Dispatcher_FrameworkCleared(object sender, FrameworkEventArgs args)
         {
-            Action clear = () =>
+            InvokeAndWait(() =>
             {
                 portfolio = new BrireTo.Portfolio(PortfolioName ?? string.Empty) { Account = new PortfolioAccount(PortfolioName) };
                 dsValues[0].SetPortfolio(portfolio);
@@ -100,11 +100,7 @@ namespace BrireTo.Controls.Portfolios
                 positionRows.Clear();
                 dgvTransactions.Rows.Clear();
                 transactionRows.Clear();
-            };
-            if (InvokeRequired && IsHandleCreated)
-                Invoke(clear);
-            else
-                clear();
+            });
         }
 
         public void UpdateGUI()
