@@ -943,12 +943,14 @@ namespace BrireTo
             {
                 lock (paused)
                 {
-                    if (!stepping)
+                    // read again under the lock: a Resume or Stop since then has let the held events go
+                    if (!stepping && Status == EventManagerStatus.Paused)
                     {
                         paused.Enqueue(e);
                         return;
                     }
-                    stepping = !IsStepType(e, stepTypeId);
+                    if (stepping)
+                        stepping = !IsStepType(e, stepTypeId);
                 }
             }
             Dispatch(e);
