@@ -35,8 +35,8 @@ namespace BrireTo.Controls.TradingTools
             menu.Items.Add("Order Book", null, (s, e) => Raise(ViewOrderBook));
             menu.Items.Add("Chart", null, (s, e) => Raise(ViewChart));
             menu.Items.Add("New Order", null, (s, e) => OnNewOrder());
-            menu.Items.Add("Remove", null, (s, e) => { if (SelectedInstrument != null && RemoveInstrumentsEnabled) RemoveInstrument(SelectedInstrument); });
-            menu.Opening += (s, e) => e.Cancel = SelectedInstrument == null;
+            var remove = menu.Items.Add("Remove", null, (s, e) => { if (SelectedInstrument != null && RemoveInstrumentsEnabled) RemoveInstrument(SelectedInstrument); });
+            menu.Opening += (s, e) => { e.Cancel = SelectedInstrument == null; remove.Visible = RemoveInstrumentsEnabled; };
             listView.ContextMenuStrip = menu;
             listView.DragEnter += (s, e) => e.Effect = e.Data.GetDataPresent(typeof(Instrument)) ? DragDropEffects.Copy : DragDropEffects.None;
             listView.DragDrop += (s, e) => { if (e.Data.GetData(typeof(Instrument)) is Instrument instrument) AddInstrument(instrument); };

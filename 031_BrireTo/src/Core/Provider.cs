@@ -273,8 +273,14 @@ namespace BrireTo
 
         protected DateTime Now => framework != null ? framework.Clock.DateTime : DateTime.Now;
 
+        /// <summary>
+        /// A provider's own (external) data goes to the framework outside a simulated run: a back
+        /// test or an optimisation runs on the data simulator's series alone.
+        /// </summary>
         public void EmitData(DataObject data, bool external = true)
         {
+            if (external && framework != null && framework.StrategyManager.IsSimulation && framework.EventManager.Status != EventManagerStatus.Stopped)
+                return;
             framework?.EventManager.OnEvent(data);
         }
 

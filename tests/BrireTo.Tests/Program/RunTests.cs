@@ -150,6 +150,37 @@ namespace $ns
         }
 
         /// <summary>
+        /// A connected provider's quotes of the run's instrument, one after the framework is cleared
+        /// and one at each bar, reach neither the back test's fills nor its clock; before and after
+        /// the run they reach the data manager as before.
+        /// </summary>
+        [Fact]
+        public void ABackTestTakesNoLiveDataOfAConnectedProvider()
+        {
+            var venue = new BrireTo.Tests.Controls.TestVenue(framework);
+            framework.ProviderManager.AddProvider(venue);
+            void Live(double price)
+            {
+                venue.EmitData(new Bid(DateTime.Now, venue.Id, instrument.Id, price, 100));
+                venue.EmitData(new Ask(DateTime.Now, venue.Id, instrument.Id, price + 0.02, 100));
+            }
+            framework.EventManager.Dispatcher.Bar += (s, bar) => Live(401.05);
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+            BuildResult build = Build(Strategy);
+            framework.Clear();
+            Live(400);
+            Assert.Equal(400, framework.DataManager.GetBid(instrument.Id).Price);
+
+            Global.SolutionRunner.Start(build);
+            WaitUntilStopped();
+
+            Assert.Equal(start.AddMinutes(8), framework.Clock.DateTime);
+            Assert.Equal(new double[] { 101, 102, 103, 104, 105, 106, 107, 0 }, framework.OrderManager.Orders.Select(p => p.AvgPx));
+            Live(402);
+            Assert.Equal(402, framework.DataManager.GetBid(instrument.Id).Price);
+        }
+
+        /// <summary>
         /// Sets a property of the object the properties pane shows, as its grid does, and raises the grid's change.
         /// </summary>
         private static void ChangeInPane(BrireTo.Shared.PropertiesWindow pane, System.ComponentModel.PropertyDescriptor property, object value)

@@ -64,6 +64,11 @@ namespace BrireTo.Tests.Program
                 Assert.True(ShellTestSupport.WaitFor(() => providers.GetStatusText(47) == "Connected", 5));
                 var stream = (ListView)TorleTor.Global.DockManager.GetDockControls().Single(p => p is TorleTor.QuoteMonitors.BriretoStream).Control.Controls[0];
                 Assert.True(ShellTestSupport.WaitFor(() => stream.Items.Count == 1 && stream.Items[0].SubItems[2].Text != "", 10));
+                // its row menu offers no Remove: the stream window does not remove instruments
+                stream.Items[0].Selected = true;
+                stream.ContextMenuStrip.Show(stream, System.Drawing.Point.Empty);
+                Assert.Equal(new[] { "Order Book", "Chart", "New Order" }, stream.ContextMenuStrip.Items.Cast<ToolStripItem>().Where(p => p.Visible).Select(p => p.Text));
+                stream.ContextMenuStrip.Close();
             }
             finally
             {
