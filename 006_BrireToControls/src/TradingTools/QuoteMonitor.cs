@@ -35,7 +35,7 @@ namespace BrireTo.Controls.TradingTools
             menu.Items.Add("Order Book", null, (s, e) => Raise(ViewOrderBook));
             menu.Items.Add("Chart", null, (s, e) => Raise(ViewChart));
             menu.Items.Add("New Order", null, (s, e) => OnNewOrder());
-            var remove = menu.Items.Add("Remove", null, (s, e) => { if (SelectedInstrument != null && RemoveInstrumentsEnabled) RemoveInstrument(SelectedInstrument); });
+            var remove = menu.Items.Add("Remove", null, (s, e) => { if (SelectedInstrument != null) RemoveInstrument(SelectedInstrument); });
             menu.Opening += (s, e) => { e.Cancel = SelectedInstrument == null; remove.Visible = RemoveInstrumentsEnabled; };
             listView.ContextMenuStrip = menu;
             listView.DragEnter += (s, e) => e.Effect = e.Data.GetDataPresent(typeof(Instrument)) ? DragDropEffects.Copy : DragDropEffects.None;
