@@ -78,13 +78,13 @@ namespace TorleTor
                 try
                 {
                     // The main form can be closed while the pool thread is still looping; an
-                    // Invoke after disposal throws and ends the loop.
+                    // Invoke after disposal, or once its handle is gone, throws and ends the loop.
                     if (!BrireTo.Shared.Global.MainForm.IsDisposed)
                     {
                         BrireTo.Shared.Global.MainForm.Invoke(action);
                     }
                 }
-                catch (ObjectDisposedException)
+                catch (InvalidOperationException)
                 {
                     break;
                 }

@@ -523,7 +523,8 @@ namespace DevExpress.XtraCharts
             var withX = data.SelectMany(d => d.points).Select(p => p.x).Where(x => !double.IsNaN(x)).ToList();
             if (withX.Count == 0) { TextRenderer.DrawText(g, "No data", Font, ClientRectangle, ForeColor); return; }
             double minX = withX.Min(), maxX = withX.Max();
-            if (minX == maxX) { minX -= 1; maxX += 1; }
+            // one point: a range around it that a double of its value (a date's ticks) still holds
+            if (minX == maxX) { double pad = Math.Max(1, Math.Abs(minX) * 1e-9); minX -= pad; maxX += pad; }
             bool dates = data.Any(d => d.series.ArgumentScaleType == ScaleType.DateTime);
 
             const int axisWidth = 60, axisHeight = 20;

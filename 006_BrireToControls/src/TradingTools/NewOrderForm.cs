@@ -199,7 +199,6 @@ namespace BrireTo.Controls.TradingTools
         {
             this.configuration = configuration;
 
-            instrument = framework.InstrumentManager[configuration.Symbol];
             marketDataProvider = framework.ProviderManager.GetDataProvider(configuration.ProviderId);
             executionProvider = framework.ProviderManager.GetExecutionProvider(configuration.ProviderId);
             // With no execution provider for this id, provider 56 falls back to the execution
@@ -212,7 +211,8 @@ namespace BrireTo.Controls.TradingTools
             // marketDataProvider must be set before this line.
             portfolio = framework.PortfolioManager.GetByName(portfolioName);
 
-            cbxInstrument.SelectedItem = instrument;
+            // the instrument changes through the list's handler, which unsubscribes the one before
+            cbxInstrument.SelectedItem = framework.InstrumentManager[configuration.Symbol];
             SetRoute(configuration.ProviderId);
 
             if (configuration.Type != null)

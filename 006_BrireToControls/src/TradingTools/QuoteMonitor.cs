@@ -89,12 +89,13 @@ namespace BrireTo.Controls.TradingTools
             // a strategy subscribes its own instruments
             if (!isStrategy && dataProvider != null)
                 foreach (var instrument in Instruments)
-                    dataProvider.Unsubscribe(instrument);
+                    framework.SubscriptionManager.Unsubscribe(dataProvider, instrument);
         }
 
         /// <summary>
         /// Adds a row for the instrument and, outside a strategy, subscribes it at the data
-        /// provider. The row starts with the last quote the framework holds.
+        /// provider, counted with the other windows' subscriptions (SubscriptionManager). The row
+        /// starts with the last quote the framework holds.
         /// </summary>
         public void AddInstrument(Instrument instrument)
         {
@@ -110,7 +111,7 @@ namespace BrireTo.Controls.TradingTools
                 if (bid != null) SetTick(item, 1, bid);
                 if (ask != null) SetTick(item, 3, ask);
                 if (!isStrategy)
-                    dataProvider.Subscribe(instrument);
+                    framework.SubscriptionManager.Subscribe(dataProvider, instrument);
             }
         }
 
@@ -121,7 +122,7 @@ namespace BrireTo.Controls.TradingTools
             rows.Remove(instrument.Id);
             listView.Items.Remove(item);
             if (!isStrategy && dataProvider != null)
-                dataProvider.Unsubscribe(instrument);
+                framework.SubscriptionManager.Unsubscribe(dataProvider, instrument);
         }
 
         private string InstrumentsFile => Path.Combine(AppDataFolders.Config.FullName, "QuoteMonitor_" + Name + ".txt");

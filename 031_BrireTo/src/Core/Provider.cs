@@ -275,11 +275,13 @@ namespace BrireTo
 
         /// <summary>
         /// A provider's own (external) data goes to the framework outside a simulated run: a back
-        /// test or an optimisation runs on the data simulator's series alone.
+        /// test or an optimisation runs on the data simulator's series alone, also after a Stop
+        /// until its strategy has stopped.
         /// </summary>
         public void EmitData(DataObject data, bool external = true)
         {
-            if (external && framework != null && framework.StrategyManager.IsSimulation && framework.EventManager.Status != EventManagerStatus.Stopped)
+            if (external && framework != null && framework.StrategyManager.IsSimulation
+                && (framework.EventManager.Status != EventManagerStatus.Stopped || framework.StrategyManager.Status != StrategyStatus.Stopped))
                 return;
             framework?.EventManager.OnEvent(data);
         }

@@ -120,13 +120,12 @@ namespace BrireTo
 
         /// <summary>
         /// Stops the strategies of the run: they are told, their instruments unsubscribed, and
-        /// they get no more events.
+        /// they get no more events; a simulated run's orders still working stay unfilled.
         /// </summary>
         public void Stop()
         {
             if (Status == StrategyStatus.Stopped)
                 return;
-            Status = StrategyStatus.Stopped;
             EventDispatcher dispatcher = Framework.EventManager.Dispatcher;
             dispatcher.Bid -= Dispatcher_Bid;
             dispatcher.Ask -= Dispatcher_Ask;
@@ -140,6 +139,9 @@ namespace BrireTo
                 foreach (Instrument instrument in item.Instruments)
                     Framework.SubscriptionManager.Unsubscribe(item.DataProvider, instrument);
             }
+            if (IsSimulation)
+                (Framework.ProviderManager.ExecutionSimulator as Provider)?.Clear();
+            Status = StrategyStatus.Stopped;
             Send("SolutionStatus", null, new StrategyStatusInfo(Framework.Clock.DateTime, StrategyStatusType.Completed));
         }
 

@@ -118,6 +118,29 @@ namespace BrireTo.Tests.Controls
             Assert.Empty(stream.Subscribed);
         }
 
+        /// <summary>
+        /// A quote monitor's instrument and a New Order form of it share one subscription at the
+        /// provider: the form's close leaves it, the monitor's, the last, ends it.
+        /// </summary>
+        [Fact]
+        public void AQuoteMonitorsInstrumentStaysSubscribedWhenANewOrderFormOfItCloses()
+        {
+            var monitor = new QuoteMonitor();
+            monitor.Init(framework, null);
+            monitor.Init(stream, stream, null, new BrireTo.InstrumentList { msft }, false);
+            var form = new NewOrderForm { Dock = DockStyle.Fill };
+            host.Controls.Add(form);
+            host.Show();
+            form.Init(framework, null);
+            form.SetArgs(new NewOrderFormEventArgs(msft, stream.Id) { Qty = 10 });
+            Assert.Equal(new[] { msft }, stream.Subscribed);
+
+            form.Close(new CancelEventArgs());
+            Assert.Equal(new[] { msft }, stream.Subscribed);
+            monitor.Close(new CancelEventArgs());
+            Assert.Empty(stream.Subscribed);
+        }
+
         [Fact]
         public void NewOrderFormSendsTheQuantityTypedEachTime()
         {

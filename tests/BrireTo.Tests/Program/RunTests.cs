@@ -152,18 +152,12 @@ namespace $ns
         /// <summary>
         /// A connected provider's quotes of the run's instrument, one after the framework is cleared
         /// and one at each bar, reach neither the back test's fills nor its clock; before and after
-        /// the run they reach the data manager as before.
+        /// the run they reach the data manager as before, but fill none of the run's orders.
         /// </summary>
         [Fact]
         public void ABackTestTakesNoLiveDataOfAConnectedProvider()
         {
-            var venue = new BrireTo.Tests.Controls.TestVenue(framework);
-            framework.ProviderManager.AddProvider(venue);
-            void Live(double price)
-            {
-                venue.EmitData(new Bid(DateTime.Now, venue.Id, instrument.Id, price, 100));
-                venue.EmitData(new Ask(DateTime.Now, venue.Id, instrument.Id, price + 0.02, 100));
-            }
+            Action<double> Live = LiveVenue();
             framework.EventManager.Dispatcher.Bar += (s, bar) => Live(401.05);
             framework.StrategyManager.Mode = StrategyMode.BackTesting;
             BuildResult build = Build(Strategy);
@@ -178,6 +172,23 @@ namespace $ns
             Assert.Equal(new double[] { 101, 102, 103, 104, 105, 106, 107, 0 }, framework.OrderManager.Orders.Select(p => p.AvgPx));
             Live(402);
             Assert.Equal(402, framework.DataManager.GetBid(instrument.Id).Price);
+            Assert.Equal(OrderStatus.New, framework.OrderManager.Orders.Last().Status);
+            Assert.Equal(1, framework.StrategyManager.Strategy.Portfolio.GetPosition(instrument).Amount);
+        }
+
+        /// <summary>
+        /// A connected test venue; the action it gives emits a live bid at the price and an ask
+        /// 0.02 above it for the run's instrument.
+        /// </summary>
+        private Action<double> LiveVenue()
+        {
+            var venue = new BrireTo.Tests.Controls.TestVenue(framework);
+            framework.ProviderManager.AddProvider(venue);
+            return price =>
+            {
+                venue.EmitData(new Bid(DateTime.Now, venue.Id, instrument.Id, price, 100));
+                venue.EmitData(new Ask(DateTime.Now, venue.Id, instrument.Id, price + 0.02, 100));
+            };
         }
 
         /// <summary>
@@ -245,6 +256,27 @@ namespace $ns
             Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
             Assert.Equal(EventManagerStatus.Stopped, framework.EventManager.Status);
             Assert.Equal(4, framework.OrderManager.Orders.Count);
+        }
+
+        /// <summary>
+        /// A live quote that comes once Stop has stopped the events, while the run's own thread has
+        /// yet to stop the strategy, reaches neither its clock nor its fills.
+        /// </summary>
+        [Fact]
+        public void AStoppedBackTestTakesNoLiveDataBeforeItsStrategyStops()
+        {
+            Action<double> Live = LiveVenue();
+            framework.EventManager.Dispatcher.SimulatorStop += (s, e) => Live(403);
+            framework.StrategyManager.Mode = StrategyMode.BackTesting;
+            Global.SolutionRunner.PauseEnabled = true;
+            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
+            Global.SolutionRunner.Start(Build(Strategy));
+            WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused);
+
+            Global.SolutionRunner.Stop();
+            WaitUntilStopped();
+            Assert.Equal(start.AddMinutes(4), framework.Clock.DateTime);
+            Assert.Equal(new double[] { 101, 102, 103, 0 }, framework.OrderManager.Orders.Select(p => p.AvgPx));
         }
 
         /// <summary>
