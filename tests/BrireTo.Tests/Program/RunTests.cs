@@ -239,31 +239,11 @@ namespace $ns
 
         /// <summary>
         /// Stop in the middle of a back test ends it there: the strategy is stopped and gets no
-        /// more bars.
+        /// more bars; a live quote that comes once Stop has stopped the events, while the run's
+        /// own thread has yet to stop the strategy, reaches neither its clock nor its fills.
         /// </summary>
         [Fact]
         public void StopEndsABackTestInTheMiddle()
-        {
-            framework.StrategyManager.Mode = StrategyMode.BackTesting;
-            Global.SolutionRunner.PauseEnabled = true;
-            Global.SolutionRunner.PauseDateTime = start.AddMinutes(4);
-            Global.SolutionRunner.Start(Build(Strategy));
-            WaitUntil(() => framework.EventManager.Status == EventManagerStatus.Paused);
-
-            Global.SolutionRunner.Stop();
-            WaitUntilStopped();
-            Assert.Equal(SolutionRunnerState.Stopping, states[states.Count - 2]);
-            Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
-            Assert.Equal(EventManagerStatus.Stopped, framework.EventManager.Status);
-            Assert.Equal(4, framework.OrderManager.Orders.Count);
-        }
-
-        /// <summary>
-        /// A live quote that comes once Stop has stopped the events, while the run's own thread has
-        /// yet to stop the strategy, reaches neither its clock nor its fills.
-        /// </summary>
-        [Fact]
-        public void AStoppedBackTestTakesNoLiveDataBeforeItsStrategyStops()
         {
             Action<double> Live = LiveVenue();
             framework.EventManager.Dispatcher.SimulatorStop += (s, e) => Live(403);
@@ -275,6 +255,9 @@ namespace $ns
 
             Global.SolutionRunner.Stop();
             WaitUntilStopped();
+            Assert.Equal(SolutionRunnerState.Stopping, states[states.Count - 2]);
+            Assert.Equal(StrategyStatus.Stopped, framework.StrategyManager.Status);
+            Assert.Equal(EventManagerStatus.Stopped, framework.EventManager.Status);
             Assert.Equal(start.AddMinutes(4), framework.Clock.DateTime);
             Assert.Equal(new double[] { 101, 102, 103, 0 }, framework.OrderManager.Orders.Select(p => p.AvgPx));
         }
