@@ -118,11 +118,12 @@ namespace BrireTo.Tests.Shell
             var newOrder = manager.GetDockControls().OfType<NewOrderWindow>().Single();
             Assert.Equal("MSFT", newOrder.Text.Split('#')[0]);
 
-            // the order form floats: closing its window closes the form, which gives up its quotes
+            // the order form floats: closing its window closes the form, which gives up its quotes;
+            // the monitor's row keeps the instrument subscribed
             Assert.True(framework.SubscriptionManager.IsSubscribed(venue, msft));
             newOrder.FindForm().Close();
             Assert.True(ShellTestSupport.WaitFor(() => !manager.GetDockControls().Contains(newOrder), 5));
-            Assert.False(framework.SubscriptionManager.IsSubscribed(venue, msft));
+            Assert.True(framework.SubscriptionManager.IsSubscribed(venue, msft));
         }
 
         [Fact]
