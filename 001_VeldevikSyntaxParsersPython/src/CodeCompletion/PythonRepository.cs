@@ -263,10 +263,13 @@ namespace Veldevik.Syntax.Parsers.Python.CodeCompletion
         /// <returns>The text that appears in the pop-up window when the user hovers over a symbol in source code.</returns>
         public virtual IQuickInfo GetQuickInfo(IPythonSymbol? symbol)
         {
-            // A null symbol gives index -1, but the lines below then dereference the symbol, so
-            // callers must pass a non-null symbol.
+            // A null symbol gives index -1 and a quick info with no text.
             int index = symbol != null ? GetMemberIndex(symbol) : -1;
             IQuickInfo quickInfo = new QuickInfo(index);
+            if (symbol == null)
+            {
+                return quickInfo;
+            }
 
             string text = symbol.GetDisplayName(quickInfo.UseHtmlFormatting, LexerColors);
 
