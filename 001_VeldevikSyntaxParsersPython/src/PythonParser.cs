@@ -142,6 +142,10 @@ namespace Veldevik.Syntax.Parsers.Python
         /// </summary>
         private int stringPos = -1;
         /// <summary>
+        /// Number of parenthesized and list display expressions whose contents are being parsed.
+        /// </summary>
+        private int groupDepth;
+        /// <summary>
         /// Style index returned for Byte_Literal tokens.
         /// </summary>
         private const int LexTokenByte = 10;
@@ -944,12 +948,15 @@ namespace Veldevik.Syntax.Parsers.Python
                 {
                     if (ch == startChar)
                     {
+                        currentPos++;
                         int charNumber = SkipCharNumber(ch);
                         if (charNumber == 3)
                         {
                             State = state;
                             return (int)PythonLexerToken.String_Literal;
                         }
+
+                        currentPos--;
                     }
                 }
 
@@ -2009,7 +2016,7 @@ namespace Veldevik.Syntax.Parsers.Python
             // specifier failed.
             MoveNext();
             bool parsed = true;
-            if (!ParseBaseSpecifierList())
+            if (Token != (int)PythonLexerToken.Close_parens && !ParseBaseSpecifierList())
             {
                 parsed = false;
             }
@@ -2324,12 +2331,21 @@ namespace Veldevik.Syntax.Parsers.Python
             if (!string.IsNullOrEmpty(name))
             {
                 node.Name = name;
+                // An annotation ": type" is read only for a def's parameters, since lambda
+                // parameters end at ':'.
+                if (nodeType == (int)PythonNodeType.Parameter && Token == (int)PythonLexerToken.Colon)
+                {
+                    MoveNext();
+                    ISyntaxNode? annotation = null;
+                    parsed = ParseExpression(ref annotation);
+                }
+
                 // A default value "=expr" becomes the parameter's child.
                 if (Token == (int)PythonLexerToken.Assign)
                 {
                     MoveNext();
                     ISyntaxNode? defaultValue = null;
-                    parsed = ParseExpression(ref defaultValue);
+                    parsed = ParseExpression(ref defaultValue) && parsed;
                     if (defaultValue != null)
                     {
                         node.AddChild(defaultValue);
@@ -2367,7 +2383,7 @@ namespace Veldevik.Syntax.Parsers.Python
                 node.AddAttributes(attrs);
             }
 
-            if (ParseIdentifier(out string name))
+            if (ParseQualifiedIdentifier(out string name, out _))
             {
                 node.Name = name;
                 AddNode(node);
@@ -3356,14 +3372,19 @@ namespace Veldevik.Syntax.Parsers.Python
         protected virtual bool IsLineContinuation(ISyntaxNode? node)
         {
             // Three things let an expression continue past a line break: a backslash before the
-            // break, a multi-line string, or a parenthesized or list display node among the node's
-            // parents.
+            // break, a multi-line string, or an open parenthesized or list display expression, also
+            // found as a node among the node's parents.
             if (prevValidToken == (int)PythonLexerToken.LineContinuation)
             {
                 return true;
             }
 
             if (IsMultiLineStringExpression(node))
+            {
+                return true;
+            }
+
+            if (groupDepth > 0)
             {
                 return true;
             }
@@ -3917,21 +3938,29 @@ namespace Veldevik.Syntax.Parsers.Python
             {
                 node = new SyntaxNode(TokenPosition, TokenString, (int)PythonNodeType.ParenthesizedExpression);
                 MoveNext();
-                // "(yield x)" turns the parenthesized node itself into a YieldExpression.
-                if (Token == (int)PythonLexerToken.Yield)
+                groupDepth++;
+                try
                 {
-                    node.NodeType = (int)PythonNodeType.YieldExpression;
-                    parsed = ParseYieldExpression(node);
-                }
-                else
-                {
-                    ISyntaxNode? expressions = null;
-                    parsed = ParseExpressionList(ref expressions);
-                    if (expressions != null)
+                    // "(yield x)" turns the parenthesized node itself into a YieldExpression.
+                    if (Token == (int)PythonLexerToken.Yield)
                     {
-                        node.Options |= SyntaxNodeOptions.Reference;
-                        node.AddChild(expressions);
+                        node.NodeType = (int)PythonNodeType.YieldExpression;
+                        parsed = ParseYieldExpression(node);
                     }
+                    else
+                    {
+                        ISyntaxNode? expressions = null;
+                        parsed = ParseExpressionList(ref expressions);
+                        if (expressions != null)
+                        {
+                            node.Options |= SyntaxNodeOptions.Reference;
+                            node.AddChild(expressions);
+                        }
+                    }
+                }
+                finally
+                {
+                    groupDepth--;
                 }
 
                 if (!Expected(PythonLexerToken.Close_parens))
@@ -3980,7 +4009,15 @@ namespace Veldevik.Syntax.Parsers.Python
                 if (Token != (int)PythonLexerToken.Close_bracket)
                 {
                     ISyntaxNode? expressions = null;
-                    parsed = ParseExpressionList(ref expressions);
+                    groupDepth++;
+                    try
+                    {
+                        parsed = ParseExpressionList(ref expressions);
+                    }
+                    finally
+                    {
+                        groupDepth--;
+                    }
                     if (expressions != null)
                     {
                         node.AddChild(expressions);
@@ -4207,6 +4244,9 @@ namespace Veldevik.Syntax.Parsers.Python
                     return ParseExecStatement();
                 case PythonLexerToken.Def:
                     return ParseMethodDeclaration(null);
+                case PythonLexerToken.Class:
+                case PythonLexerToken.Decorator:
+                    return ParseKnownMemberDeclaration(null);
                 default:
                     {
                         ISyntaxNode? assignment = null;
@@ -5002,27 +5042,38 @@ namespace Veldevik.Syntax.Parsers.Python
                 {
                     Point position = TokenPosition;
                     ISyntaxNode? variable = null;
-                    // The exception name is used even when it was only partly parsed.
-                    if (ParseQualifiedIdentifier(out string name, out ISyntaxNode? nameNode) || name != string.Empty)
+                    string type = string.Empty;
+                    ISyntaxNode? typeNode = null;
+                    // A parenthesized list of exception classes is parsed as an expression.
+                    if (Token == (int)PythonLexerToken.Open_parens)
                     {
-                        variable = new SyntaxNode(position, name, (int)PythonNodeType.LocalVariable,
-                            SyntaxNodeOptions.Declaration | SyntaxNodeOptions.Reference);
-                        variable.AddAttribute(new SyntaxAttribute(position, PythonNodeType.Name.ToString(), name));
-                        AddNameDeclaration(variable, position, name, nameNode);
-                        node.AddChild(variable);
+                        if (!ParseExpression(ref typeNode))
+                        {
+                            parsed = false;
+                        }
+                    }
+                    else if (!ParseType(out type, out typeNode))
+                    {
+                        parsed = false;
                     }
 
                     if (Token == (int)PythonLexerToken.As)
                     {
                         MoveNext();
-                        if (!ParseType(out string type, out ISyntaxNode? typeNode))
+                        Point namePosition = TokenPosition;
+                        if (ParseIdentifier(out string name))
+                        {
+                            variable = new SyntaxNode(namePosition, name, (int)PythonNodeType.LocalVariable,
+                                SyntaxNodeOptions.Declaration | SyntaxNodeOptions.Reference);
+                            variable.AddAttribute(new SyntaxAttribute(namePosition, PythonNodeType.Name.ToString(), name));
+                            AddNameDeclaration(variable, namePosition, name, null);
+                            // The exception class is used even when it was only partly parsed.
+                            AddTypeDeclaration(variable, position, type, typeNode);
+                            node.AddChild(variable);
+                        }
+                        else
                         {
                             parsed = false;
-                        }
-
-                        if (type != string.Empty && variable != null)
-                        {
-                            AddTypeDeclaration(variable, position, type, typeNode);
                         }
                     }
                 }
@@ -5497,11 +5548,11 @@ namespace Veldevik.Syntax.Parsers.Python
                 MoveNext();
                 Point namePosition = TokenPosition;
                 string prefix = string.Empty;
-                // One leading dot is taken as a relative prefix: "from . import x" gives the
+                // Leading dots are taken as a relative prefix: "from . import x" gives the
                 // module ".", and "from .m import x" gives ".m".
-                if (Token == (int)PythonLexerToken.Dot)
+                while (Token == (int)PythonLexerToken.Dot)
                 {
-                    prefix = TokenString;
+                    prefix += TokenString;
                     MoveNext();
                 }
 

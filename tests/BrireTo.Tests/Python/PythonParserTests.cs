@@ -85,6 +85,65 @@ namespace BrireTo.Tests.Python
             Assert.Equal(new Point(7, 14), parser.SyntaxTree.GetErrors().Skip(1).First().Position);
         }
 
+        /// <summary>
+        /// Valid code of common forms reads without errors: a relative import from the parent, a
+        /// class with empty parentheses, annotated parameters, a line starting with an operator
+        /// inside parentheses, a class and a decorated function inside a function, an except
+        /// clause listing classes and one naming its exception.
+        /// </summary>
+        [Fact]
+        public void ReadsCommonFormsOfValidCodeWithoutErrors()
+        {
+            PythonParser parser = Parse(
+                "from .. import pkg\n" +                                       // 0
+                "import functools\n" +                                         // 1
+                "class Empty():\n" +                                           // 2
+                "    pass\n" +                                                 // 3
+                "def scale(value: float, factor: float = 2.0) -> float:\n" +   // 4
+                "    total = (value\n" +                                       // 5
+                "             * factor)\n" +                                   // 6
+                "    return total\n" +                                         // 7
+                "def outer(f):\n" +                                            // 8
+                "    class Inner(object):\n" +                                 // 9
+                "        pass\n" +                                             // 10
+                "    @functools.wraps(f)\n" +                                  // 11
+                "    def inner():\n" +                                         // 12
+                "        try:\n" +                                             // 13
+                "            return f()\n" +                                   // 14
+                "        except (KeyError, IndexError):\n" +                   // 15
+                "            pass\n" +                                         // 16
+                "        except ValueError as error:\n" +                      // 17
+                "            return error\n" +                                 // 18
+                "    return inner\n");                                         // 19
+            ISyntaxNode root = parser.SyntaxTree.Root;
+
+            Assert.Empty(parser.SyntaxTree.GetErrors());
+            // the default after an annotation is the parameter's, as without one
+            ISyntaxNode parameters = root.ChildList.Single(p => p.Name == "scale").FindNode((int)PythonNodeType.Parameters);
+            Assert.Equal(new[] { "value", "factor" }, parameters.ChildList.Select(p => p.Name));
+            Assert.True(parameters.ChildList[1].HasChildren);
+            Assert.Contains(Nodes(root), p => p.NodeType == (int)PythonNodeType.Class && p.Name == "Inner");
+            // the name after 'as' is the variable the clause declares, not the class
+            ISyntaxNode error = Nodes(root).Single(p => p.NodeType == (int)PythonNodeType.LocalVariable && p.Parent.NodeType == (int)PythonNodeType.ExceptStatement);
+            Assert.Equal("error", error.Name);
+            Assert.Equal(new Point(29, 17), error.Position);
+        }
+
+        /// <summary>
+        /// A triple-quoted string ends at its third closing quote: a one-line docstring is the
+        /// class's description without quotes, and code after such a string on its line is read.
+        /// </summary>
+        [Fact]
+        public void EndsATripleQuotedStringAtItsThirdClosingQuote()
+        {
+            PythonParser parser = Parse(Module + "label = \"\"\"total\"\"\"; count = 1\n");
+
+            Assert.Contains(Nodes(parser.SyntaxTree.Root), p => p.NodeType == (int)PythonNodeType.LocalVariable && p.Name == "count");
+            var e = new CodeCompletionArgs { CompletionType = CodeCompletionType.ToolTip };
+            parser.CodeCompletion(parser.Text, null, new Point(8, 11), e);
+            Assert.EndsWith("\r\nSays hello.", ((IQuickInfo)e.Provider).Text);
+        }
+
         [Fact]
         public void FindsAMethodsDeclarationAndItsReferences()
         {
