@@ -26,8 +26,8 @@ namespace Veldevik.Syntax.Parsers.Python.SemanticModel
                 return true;
             }
 
-            //int<->float
-            if (type1 == PythonPrimitiveTypeSymbol.FloatType && type2 == PythonPrimitiveTypeSymbol.IntType)
+            //int->float
+            if (type1 == PythonPrimitiveTypeSymbol.IntType && type2 == PythonPrimitiveTypeSymbol.FloatType)
             {
                 return true;
             }
