@@ -475,6 +475,7 @@ namespace BrireTo.BBG.API
             {
                 $"{NamesEx.OrderRouteFields.LastPrice}",
                 $"{NamesEx.OrderRouteFields.LastShares}",
+                $"{NamesEx.OrderRouteFields.FillID}",
             };
 
             var subscription = new Subscription($"{OrderServiceName}/order?fields={string.Join(',', orderFieldNames)}");
