@@ -34,7 +34,7 @@ namespace BrireTo.BBG.API
             finally
             {
                 if (provider != null)
-                    TypeDescriptor.RemoveProvider(provider, keyTypeConverterType);
+                    TypeDescriptor.RemoveProvider(provider, typeof(TKey));
             }
         }
 
