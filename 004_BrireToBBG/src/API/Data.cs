@@ -316,7 +316,7 @@ namespace BrireTo.BBG.API
             Filled = message.GetInt32Value(NamesEx.OrderRouteFields.Filled),
             Working = message.GetInt32Value(NamesEx.OrderRouteFields.Working),
             Ticker = message.GetStringValue(NamesEx.OrderRouteFields.Ticker),
-            Status = message.GetElementAsString(NamesEx.OrderRouteFields.Status),
+            Status = message.GetStringValue(NamesEx.OrderRouteFields.Status),
             LimitPrice = message.GetDoubleValue(NamesEx.OrderRouteFields.LimitPrice),
             StopPrice = message.GetDoubleValue(NamesEx.OrderRouteFields.StopPrice),
             OrdRefID = message.GetStringValue(NamesEx.OrderRouteFields.OrdRefID),
