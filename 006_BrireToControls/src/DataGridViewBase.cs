@@ -261,7 +261,11 @@ namespace BrireTo.Controls
                 // ends.
                 if (dateColumn >= 0)
                 {
-                    // The cell must hold a DateTime; a null or other value throws on the cast.
+                    // The cell must hold a DateTime or null; a null row is skipped, another value throws on the cast.
+                    if (dgvRow.Cells[dateColumn].Value == null)
+                    {
+                        continue;
+                    }
                     DateTime dt = (DateTime)dgvRow.Cells[dateColumn].Value;
                     if ((dt < dateFrom) || (dt > dateTo))
                     {
@@ -328,6 +332,10 @@ namespace BrireTo.Controls
 
                 if (dateColumn >= 0)
                 {
+                    if (dgvRow.Cells[dateColumn].Value == null)
+                    {
+                        continue;
+                    }
                     DateTime dt = (DateTime)dgvRow.Cells[dateColumn].Value;
                     if ((dt < dateFrom) || (dt > dateTo))
                     {
@@ -338,9 +346,8 @@ namespace BrireTo.Controls
                 {
                     if (dgvRow.Cells[j].Value != null)
                     {
-                        // Values are written unquoted, so text containing the separator or a line
-                        // break shifts the fields.
-                        sw.Write(dgvRow.Cells[j].Value.ToString());
+                        // Values containing the separator, a quote or a line break are quoted.
+                        sw.Write(CsvField(dgvRow.Cells[j].Value.ToString(), listSeparator));
                     }
                     if (j < numCols - 1)
                     {
@@ -354,6 +361,15 @@ namespace BrireTo.Controls
             }
             // Ends the output with one extra blank line.
             sw.WriteLine();
+        }
+
+        private static string CsvField(string value, string separator)
+        {
+            if (value.Contains(separator) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+            return value;
         }
 
         /// <summary>
@@ -386,6 +402,10 @@ namespace BrireTo.Controls
 
                 if (dateColumn >= 0)
                 {
+                    if (dgvRow.Cells[dateColumn].Value == null)
+                    {
+                        continue;
+                    }
                     DateTime dt = (DateTime)dgvRow.Cells[dateColumn].Value;
                     if ((dt < dateFrom) || (dt > dateTo))
                     {
@@ -396,7 +416,7 @@ namespace BrireTo.Controls
                 {
                     if (dgvRow.Cells[j].Value != null)
                     {
-                        sb.Append(dgvRow.Cells[j].Value.ToString());
+                        sb.Append(CsvField(dgvRow.Cells[j].Value.ToString(), listSeparator));
                     }
                     if (j < numCols - 1)
                     {

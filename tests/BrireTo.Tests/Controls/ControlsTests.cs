@@ -223,5 +223,42 @@ namespace BrireTo.Tests.Controls
             // IBM falls outside the dates and leaves its row empty
             Assert.Null(sheet.GetRange(3, 1).Value);
         }
+
+        private static string Csv(Action<StreamWriter> export)
+        {
+            var stream = new MemoryStream();
+            using (var writer = new StreamWriter(stream))
+                export(writer);
+            return System.Text.Encoding.UTF8.GetString(stream.ToArray());
+        }
+
+        /// <summary>
+        /// A value holding the list separator or a quote is quoted, and the empty new row at the
+        /// bottom of a grid that allows adding rows is left out of a date-filtered export.
+        /// </summary>
+        [Fact]
+        public void GridsExportToCsvWithQuotedValuesAndWithoutTheNewRow()
+        {
+            string sep = Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
+            var date = new DateTime(2024, 1, 2);
+            string expected = "Symbol" + sep + "Date\r\n\"A" + sep + " \"\"B\"\"\"" + sep + date + "\r\n" + Environment.NewLine;
+
+            var dataGrid = new DataGridViewBase();
+            dataGrid.Columns.Add("Symbol", "Symbol");
+            dataGrid.Columns.Add("Date", "Date");
+            dataGrid.Rows.Add("A" + sep + " \"B\"", date);
+            Assert.True(dataGrid.Rows[dataGrid.RowCount - 1].IsNewRow);
+            Assert.Equal(expected, Csv(w => dataGrid.WriteDataToCsv(w, 1, date, date)));
+
+            var grid = new GridControl();
+            var view = new GridView(grid);
+            view.OptionsBehavior.AllowAddRows = DevExpress.Utils.DefaultBoolean.True;
+            grid.MainView = view;
+            view.Columns.AddVisible("Symbol");
+            view.Columns.AddVisible("Date");
+            grid.DataSource = new List<ExportRow> { new ExportRow { Symbol = "A" + sep + " \"B\"", Date = date } };
+            Assert.Equal(2, view.RowCount);
+            Assert.Equal(expected, Csv(w => view.WriteDataToCsv(w, 1, date, date)));
+        }
     }
 }
