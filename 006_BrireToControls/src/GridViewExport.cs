@@ -59,7 +59,12 @@ namespace BrireTo.Controls
                     object obj = gv.GetRowCellValue(i, gv.Columns[j]);
                     if (obj != null)
                     {
-                        sw.Write(obj.ToString());
+                        string s = obj.ToString();
+                        if (s.Contains(listSeparator) || s.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0)
+                        {
+                            s = "\"" + s.Replace("\"", "\"\"") + "\"";
+                        }
+                        sw.Write(s);
                     }
                     if (j < numCols - 1)
                     {
