@@ -30,6 +30,11 @@ namespace BrireTo.Controls
             this.insSettings.Add(symbol, settings);
         }
 
+        public void Remove(string symbol)
+        {
+            this.insSettings.Remove(symbol);
+        }
+
         public void OnPropertyValueChanged(InstrumentStrategySettings settings)
         {
             BaseProperty baseProperty = null;

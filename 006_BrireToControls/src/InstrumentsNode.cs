@@ -87,7 +87,10 @@ namespace BrireTo.Controls
         {
             this.instrumentNodes.Remove(instrumentNode);
             if (strategy != null && strategy is InstrumentStrategy)
+            {
                 this.insSettings.Remove(instrumentNode.Instrument.Symbol);
+                manager.Remove(instrumentNode.Instrument.Symbol);
+            }
 
             Nodes.Remove(instrumentNode);
             if (this.instrumentNodes.Count == 0)

@@ -180,6 +180,25 @@ namespace BrireTo.Tests.Controls
             Assert.Same(before, Console.Out);
         }
 
+        public class PerInstrumentStrategy : InstrumentStrategy
+        {
+            [Parameter]
+            public int Qty = 1;
+
+            public PerInstrumentStrategy(Framework framework) : base(framework, "PerInstrument") { }
+        }
+
+        [Fact]
+        public void AnInstrumentRemovedFromAnInstrumentStrategyCanBeAddedAgain()
+        {
+            var instruments = new InstrumentsNode(new PerInstrumentStrategy(framework));
+            instruments.Add(new InstrumentNode(msft));
+            instruments.Remove(instruments.InstrumentNodes[0]);
+
+            instruments.Add(new InstrumentNode(msft));
+            Assert.Same(msft, instruments.InstrumentNodes.Single().Instrument);
+        }
+
         public class ExportRow
         {
             public string Symbol { get; set; }
