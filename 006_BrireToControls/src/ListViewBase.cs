@@ -118,7 +118,7 @@ namespace BrireTo.Controls
                         continue;
                     }
                 }
-                // A short item writes no line end, so the next item joins the same line.
+                // A short item is ended after its last subitem, so every item gets its own line.
                 for (j = 0; j < lvi.SubItems.Count && j < numCols; j++)
                 {
                     sw.Write(lvi.SubItems[j].Text);
@@ -130,6 +130,10 @@ namespace BrireTo.Controls
                     {
                         sw.Write("\r\n");
                     }
+                }
+                if (j < numCols)
+                {
+                    sw.Write("\r\n");
                 }
             }
             sw.WriteLine();
@@ -182,6 +186,10 @@ namespace BrireTo.Controls
                     {
                         sb.Append("\r\n");
                     }
+                }
+                if (j < numCols)
+                {
+                    sb.Append("\r\n");
                 }
             }
             sb.AppendLine();

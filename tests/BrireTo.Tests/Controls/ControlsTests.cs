@@ -279,5 +279,20 @@ namespace BrireTo.Tests.Controls
             Assert.Equal(2, view.RowCount);
             Assert.Equal(expected, Csv(w => view.WriteDataToCsv(w, 1, date, date)));
         }
+
+        [Fact]
+        public void ListExportsToCsvOneLinePerItem()
+        {
+            string sep = Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
+            var list = new ListViewBase();
+            list.Columns.Add("Symbol");
+            list.Columns.Add("Price");
+            list.Columns.Add("Text");
+            list.Items.Add(new ListViewItem(new[] { "MSFT", "1.5" }));
+            list.Items.Add(new ListViewItem(new[] { "IBM", "2.5", "a" + sep + "b" }));
+
+            Assert.Equal("Symbol" + sep + "Price" + sep + "Text\r\n" + "MSFT" + sep + "1.5" + sep + "\r\n" + "IBM" + sep + "2.5" + sep + "\"a" + sep + "b\"\r\n" + Environment.NewLine,
+                Csv(w => list.WriteDataToCsv(w, -1, DateTime.MinValue, DateTime.MaxValue)));
+        }
     }
 }
