@@ -255,6 +255,11 @@ namespace BrireTo.Controls.Orders
 			// view does not pick the wrong order.
 			int index = view.GetDataSourceRowIndex(e.RowHandle);
 			int index1 = orders.Count - index - 1;
+			if (index1 < 0)
+			{
+				e.ChildList = new System.Collections.ObjectModel.ObservableCollection<BaseReportViewItem>();
+				return;
+			}
 			StreamOrder order = (StreamOrder)orders[index1];
 		
 			var list = new System.Collections.ObjectModel.ObservableCollection<BaseReportViewItem>();
@@ -278,6 +283,11 @@ namespace BrireTo.Controls.Orders
 			GridView view = sender as GridView;
 			int index = view.GetDataSourceRowIndex(e.RowHandle);
 			int index1 = orders.Count - index - 1;
+			if (index1 < 0)
+			{
+				e.IsEmpty = true;
+				return;
+			}
 			StreamOrder order = (StreamOrder)orders[index1];
 			// An order with no messages shows no expand button.
 			e.IsEmpty = order.Messages.Count == 0; ;
