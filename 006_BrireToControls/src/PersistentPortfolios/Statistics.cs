@@ -71,16 +71,16 @@ namespace BrireTo.Controls.PersistentPortfolios
                 evv.Init(ev, null, null);
                 evv.Group = ev.Category;
 
-                // Returns the index of the last row whose Group equals the category, or 0 if none
-                // does. This keeps each category's rows together after its header.
+                // Returns the index of the last row of the category, its header included. This
+                // keeps each category's rows together after its header.
                 int lastGroup = lastGroupIndex(ev.Category);
 
                 // When the category ends at the last row, the item is appended. Otherwise InsertAt
-                // puts it at the found index, ahead of the row found there.
+                // puts it just after the row found there.
                 if (lastGroup == dsStatistics.Rows.Count - 1)
                     dsStatistics.Rows.Add(evv);
                 else
-                    dsStatistics.Rows.InsertAt(evv, lastGroup);
+                    dsStatistics.Rows.InsertAt(evv, lastGroup + 1);
                 }
             }
         /// <summary>
