@@ -53,12 +53,12 @@ namespace BrireTo.Controls.Portfolios
                 for (int i = 1; i < this.series.Count; i++)
                 {
                     if (done) break;
-                    TimeSeries series1 = reference;
-                    TimeSeries series2 = this.series[i];
+                    TimeSeries series1 = GetEqualSeries(reference, this.series[i]);
+                    TimeSeries series2 = GetEqualSeries(this.series[i], series1);
                     int minLength = Math.Min(series1.Count, series2.Count);
                     // Each pass trims a longer series to the dates it shares with the other; the
-                    // loop ends once both hold the same number of points. Equal counts are taken
-                    // as aligned dates, so the cells pair values by index, not by date.
+                    // loop ends once both hold the same number of points. Both series are first
+                    // trimmed to their shared dates, so pairing values by index pairs them by date.
                     while (series1.Count != series2.Count)
                     {
                         if (series1.Count > minLength)
