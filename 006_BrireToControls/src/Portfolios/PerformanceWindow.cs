@@ -158,6 +158,7 @@ public class PerformanceWindow : UserControl {
     swiftPlotDiagram.SecondaryAxesY.Clear();
 
     // clear
+    if(portfolio != null) portfolio.Performance.Updated -= performance_Updated;
     portfolio = null;
     dataSource_Equity = null;
     dataSource_Drawdown = null;
@@ -171,6 +172,9 @@ public class PerformanceWindow : UserControl {
   {
     if(disposing && (components != null)) {
       components.Dispose();
+    }
+    if(disposing && portfolio != null) {
+      portfolio.Performance.Updated -= performance_Updated;
     }
     base.Dispose(disposing);
   }
