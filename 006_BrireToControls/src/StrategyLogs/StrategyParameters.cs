@@ -180,23 +180,27 @@ namespace BrireTo.Controls.StrategyLogs
                 // Each level is looked up by its combined path, e.g. "Alpha/Leg1" gives "Alpha",
                 // then "Alpha\Leg1". Find matches TreeNode.Name at all depths, so a node's Name
                 // must equal its full path to be reused.
-                foreach (var folder in name.Split(pathSeparators))
+                string[] folders = name.Split(pathSeparators);
+                int level = 0;
+                foreach (var folder in folders)
                 {
+                    level++;
                     _path = string.IsNullOrEmpty(_path) ? folder : Path.Combine(_path, folder);
 
                     var _nodes = this.trvParameters.Nodes.Find(_path, true);
                     if (_nodes.Length == 0)
                     {
+                        var newNode = level == folders.Length ? _node : new ParameterListNode(_path);
                         if (node == null)
                         {
-                            trvParameters.Nodes.Add(_node);
-                            node = _node;
+                            trvParameters.Nodes.Add(newNode);
+                            node = newNode;
                             isAddNode = false;
                         }
                         else
                         {
-                            node.Nodes.Add(_node);
-                            node = _node;
+                            node.Nodes.Add(newNode);
+                            node = newNode;
                             isAddNode = false;
                         }
                     }

@@ -72,5 +72,30 @@ namespace BrireTo.Tests.Controls
             Assert.Equal("Parameter\tAlpha\tQty\t20\tSystem.Int32", command);
             control.Close(new CancelEventArgs());
         }
+
+        /// <summary>
+        /// A list whose path has two levels not yet in the tree shows under a node for each.
+        /// </summary>
+        [Fact]
+        public void StrategyParametersShowANestedListUnderItsFolders()
+        {
+            var dispatcher = framework.GroupDispatcher = new GroupDispatcher(framework);
+            var group = new Group("StrategyParameters");
+            dispatcher.OnGroup(group);
+            var control = new StrategyParameters();
+            control.Init(framework, null);
+
+            var parameters = new ParameterList { name = "Alpha/Leg1/Stop" };
+            parameters.parameters.Add(new Parameter("Qty", 10));
+            dispatcher.OnGroupEvent(new GroupEvent(group, parameters));
+
+            var tree = (TreeView)control.Controls.Find("trvParameters", true).Single();
+            var alpha = tree.Nodes.Cast<TreeNode>().Single();
+            var leg = alpha.Nodes.Cast<TreeNode>().Single();
+            var node = (ParameterListNode)leg.Nodes.Cast<TreeNode>().Single();
+            Assert.Equal(new[] { "Alpha", "Leg1", "Stop" }, new[] { alpha.Text, leg.Text, node.Text });
+            Assert.Same(parameters, node.ParametersList);
+            control.Close(new CancelEventArgs());
+        }
     }
 }
