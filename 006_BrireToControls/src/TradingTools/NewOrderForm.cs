@@ -217,7 +217,7 @@ namespace BrireTo.Controls.TradingTools
 
             if (configuration.Type != null)
             {
-                cbxOrderType.SelectedItem = configuration.Type.Value;
+                cbxOrderType.SelectedItem = configuration.Type.Value.ToString();
             }
 
             if (configuration.IsTPSL)
@@ -276,14 +276,14 @@ namespace BrireTo.Controls.TradingTools
                 cbxTIFs.SelectedItem = configuration.TimeInForce.Value;
             }
 
+            // Runs before Qty is applied, so a configured quantity is kept rather than replaced by
+            // the minimum.
+            OnInstrumentChanged();
+
             if (configuration.Qty != null)
             {
                 nudQty.Value = configuration.Qty.Value;
             }
-
-            // Runs after Qty was applied, so a positive MinimumOrderSize overwrites the configured
-            // quantity with the minimum.
-            OnInstrumentChanged();
         }
 
         private void OnInstrumentChanged()
@@ -407,10 +407,9 @@ namespace BrireTo.Controls.TradingTools
             // The combo holds strings: OrderType names plus the two OCA labels. TPSL returns
             // before Enum.Parse, which would throw on it.
             string orderType = (string)cbxOrderType.SelectedItem;
-            if (orderType == NewOrderForm.TPSL) return;
+            if (orderType == NewOrderForm.TPSL || orderType == NewOrderForm.OneCancelsAll) return;
 
-            // One-Cancels-All is not handled before this point, so Enum.Parse throws when that
-            // entry is selected.
+            // One-Cancels-All also returns above, so only OrderType names reach Enum.Parse.
             switch ((OrderType)Enum.Parse(typeof(OrderType), orderType))
             {
                 case OrderType.Market:

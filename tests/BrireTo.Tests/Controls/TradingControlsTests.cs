@@ -160,6 +160,27 @@ namespace BrireTo.Tests.Controls
             Assert.Equal(new[] { 5m, 3m }, framework.OrderManager.Orders.Select(p => p.Qty));
         }
 
+        /// <summary>
+        /// The type and quantity the form is opened with are those of the order it sends, also
+        /// for an instrument with a minimum order size.
+        /// </summary>
+        [Fact]
+        public void NewOrderFormSendsTheConfiguredTypeAndQuantity()
+        {
+            msft.MinimumOrderSize = 1;
+            var form = new NewOrderForm { Dock = DockStyle.Fill };
+            host.Controls.Add(form);
+            host.Show();
+            form.Init(framework, null);
+            form.SetArgs(new NewOrderFormEventArgs(msft, stream.Id) { Type = OrderType.Limit, Qty = 10 });
+
+            form.SetPrice(101.5);
+            Find<SimpleButton>(form, "btnAsk").PerformClick();
+
+            var order = framework.OrderManager.Orders.Single();
+            Assert.Equal((OrderType.Limit, 10m, 101.5), (order.Type, order.Qty, order.Price));
+        }
+
         [Fact]
         public void PersistentPortfolioShowsPositionsTransactionsPerformanceAndStatistics()
         {
