@@ -190,9 +190,9 @@ namespace BrireTo.Controls.TradingTools
 
         private Double GetChangeDay()
         {
-            // With no stored bar, or no open or close yet, the day change is zero, which ChangeDay
-            // shows as "-".
-            if (lastPrice == null || !lastPrice.Open.HasValue || !lastPrice.Close.HasValue)
+            // With no stored bar, no open or close yet, or a zero open, the day change is zero,
+            // which ChangeDay shows as "-".
+            if (lastPrice == null || !lastPrice.Open.HasValue || !lastPrice.Close.HasValue || lastPrice.Open.Value == 0)
                 return 0d;
             else
                 return (Double)(((decimal)lastPrice.Close.Value - (decimal)lastPrice.Open.Value) / (decimal)lastPrice.Open.Value * 100);
