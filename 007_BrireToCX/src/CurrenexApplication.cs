@@ -703,9 +703,9 @@ namespace BrireTo.CX
                     case OrderType.TrailingStop:
                         message.OrdType = new OrdType('V');
                         message.StopPx = new StopPx((decimal)command.StopPx);
-                        // The replace always sends a trail amount of 1 for tag 7587. It does not
-                        // reuse the command's value.
-                        message.SetField(new DecimalField(7587, 1m));
+                        // Tag 7587 takes the command's trail amount when command[7] is a boxed
+                        // double, and 1 otherwise.
+                        message.SetField(new DecimalField(7587, command[7] is double ? Convert.ToDecimal(command[7]) : 1m));
                         break;
                     default:
                         Reject(command, "Unsupported order type - {0}", command.OrdType);
