@@ -80,6 +80,8 @@ namespace BrireTo.CX
                             if ((pos == 0) && (sl.Count > 0))
                                 objects.Add(GetBidOrAsk(side.Value, sl));
                         }
+                        else if (sl.ContainsKey(e.Price))
+                            objects.Add(new MDTrackerError(String.Format("Entry({0}) price({1}) is already held by another entry", e.Key, e.Price)));
                         else
                         {
                             pl.Add(e.Key, e.Price);
