@@ -3,6 +3,7 @@ using BrireTo.DW.REST.API.Requests;
 using BrireTo.DW.REST.API.Responses;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Timers;
@@ -356,6 +357,33 @@ namespace BrireTo.DW.REST
                 OnLoggedOut(response);
             }
 
+            // A failed create ends the order: it is no longer tracked and is reported as rejected.
+            if (reqType == API.Enums.ApiMessageType.CreateOrder
+                && response.Request.ApiTag is int reqId)
+            {
+                Order order;
+                lock (_sync)
+                {
+                    if (_ordersDict.TryGetValue(reqId, out order))
+                    {
+                        _ordersDict.Remove(reqId);
+                        _ordersIdsDict.Remove(reqId);
+                    }
+                }
+
+                if (order != null)
+                {
+                    var execReport = new ExecutionReport(order)
+                    {
+                        DateTime = response.DateTime,
+                        ExecType = ExecType.Rejected,
+                        OrdStatus = OrderStatus.Rejected,
+                        Text = error.Message
+                    };
+                    _provider.OnNewEvent(execReport);
+                }
+            }
+
             var providerError = new ProviderError(
                 response.DateTime,
                 ProviderErrorType.System,
@@ -533,8 +561,8 @@ namespace BrireTo.DW.REST
                 Instrument instrument = Framework.Current.InstrumentManager.GetBySymbol(symbol);
 
                 if (instrument != null
-                    && double.TryParse(bidStr, out double bidPrice)
-                    && double.TryParse(askStr, out double askPrice))
+                    && double.TryParse(bidStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double bidPrice)
+                    && double.TryParse(askStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double askPrice))
 
                 {
                     // The size is always 1, and all three events share the response time.

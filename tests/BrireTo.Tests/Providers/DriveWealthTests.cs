@@ -122,12 +122,22 @@ namespace BrireTo.Tests.Providers
             Connect();
             var msft = Stock("MSFT");
 
-            provider.Subscribe(msft);
+            // the quotes' dot decimals are read the same on a machine with comma decimals
+            var culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                provider.Subscribe(msft);
 
-            var first = quotes.Next();
-            Assert.Equal(msft.Id, first.Bid.InstrumentId);
-            Assert.Equal(0.02, first.Ask.Price - first.Bid.Price, 6);
-            quotes.Next();
+                var first = quotes.Next();
+                Assert.Equal(msft.Id, first.Bid.InstrumentId);
+                Assert.Equal(0.02, first.Ask.Price - first.Bid.Price, 6);
+                quotes.Next();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -175,8 +185,11 @@ namespace BrireTo.Tests.Providers
 
             Framework.OrderManager.Send(new Order(provider, new Instrument(InstrumentType.Stock, "XYZ"), OrderType.Market, OrderSide.Buy, 1));
             Assert.Equal("InstrumentId required", Errors.Next());
-            Framework.OrderManager.Send(new Order(provider, Framework.InstrumentManager["QQQ"], OrderType.Limit, OrderSide.Buy, 3, 0));
+            var unpriced = new Order(provider, Framework.InstrumentManager["QQQ"], OrderType.Limit, OrderSide.Buy, 3, 0);
+            Framework.OrderManager.Send(unpriced);
             Assert.Equal("Invalid price", Errors.Next());
+            Assert.Equal("Invalid price", Reports.Next(p => p.OrderId == unpriced.Id && p.ExecType == ExecType.Rejected).Text);
+            Assert.Equal(OrderStatus.Rejected, unpriced.Status);
         }
     }
 }
