@@ -481,8 +481,8 @@ namespace BrireTo.FIXBaseProviders
         /// </summary>
         protected virtual SessionSettings GetSettings()
         {
-            var dictionary = GetFileSettingsDictionary();
-            dictionary.Merge(GetSettingsDictionary());
+            var dictionary = GetSettingsDictionary();
+            dictionary.Merge(GetFileSettingsDictionary());
 
             var settings = new SessionSettings();
             settings.Set(dictionary);
