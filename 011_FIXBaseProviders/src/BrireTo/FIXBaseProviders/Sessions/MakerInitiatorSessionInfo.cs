@@ -78,8 +78,8 @@ namespace BrireTo.FIXBaseProviders.Sessions
             SenderCompID = string.Empty;
             TargetCompID = string.Empty;
             SocketConnectHost = string.Empty;
-            // ResetSeqNumFlag is not assigned here, so it starts false even though its
-            // DefaultValue attribute says true.
+            // ResetSeqNumFlag starts at its DefaultValue attribute value.
+            ResetSeqNumFlag = DefaultResetSeqNumFlag;
             SocketConnectPort = DefaultPort;
 		}
 
