@@ -203,7 +203,7 @@ namespace BrireTo.FIXProvider
                     {
                         list.Remove(price);
                     }
-                    else if (index >= 0)
+                    else if (index >= 0 && index < list.Count)
                     {
                         list.RemoveAt(index);
                     }
