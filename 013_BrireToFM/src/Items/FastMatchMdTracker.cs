@@ -172,9 +172,10 @@ namespace BrireTo.FM.Items
                             byIds[id] = entry;
                             // A new entry at an occupied price evicts the old entry's ID, so each
                             // level shows one quantity. For example, B at 1.10 after A at 1.10
-                            // leaves only B. If both carry the same ID, the new entry is removed
-                            // from the ID map as well.
-                            if (byPrices.TryGetValue(price, out var prevId))
+                            // leaves only B. An ID that no longer maps to the old entry is kept.
+                            if (byPrices.TryGetValue(price, out var prevId)
+                                && byIds.TryGetValue(prevId.Id, out var liveEntry)
+                                && ReferenceEquals(liveEntry, prevId))
                             {
                                 byIds.Remove(prevId.Id);
                             }
