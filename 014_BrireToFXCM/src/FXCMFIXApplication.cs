@@ -282,9 +282,9 @@ namespace BrireTo.FXCM
             var in_ordStatus = FIXTypeConverter.OrdStatus.Convert(ordStatus);
             if (in_ordStatus == null)
             {
-                // OrdStatus STOPPED is mapped to Filled only together with ExecType TRADE. In
-                // every other case it is rejected.
-                if (execType == QuickFix.Fields.ExecType.TRADE &&
+                // OrdStatus STOPPED is mapped to Filled only together with ExecType TRADE or
+                // STOPPED. In every other case it is rejected.
+                if ((execType == QuickFix.Fields.ExecType.TRADE || execType == QuickFix.Fields.ExecType.STOPPED) &&
                     ordStatus == QuickFix.Fields.OrdStatus.STOPPED)
                     in_ordStatus = OrderStatus.Filled;
                 else
