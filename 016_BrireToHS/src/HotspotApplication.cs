@@ -465,6 +465,7 @@ namespace BrireTo.HS
                 orderCancelReplaceRequest.ClOrdID = new ClOrdID(clOrdID);
                 orderCancelReplaceRequest.OrigClOrdID = new OrigClOrdID(origClOrdID);
                 orderCancelReplaceRequest.HandlInst = new HandlInst('1');
+                orderCancelReplaceRequest.Symbol = new Symbol(command.Instrument.GetSymbol(this.Provider.Id));
                 orderCancelReplaceRequest.OrderQty = new OrderQty(command.Qty);
 
                 if (command.OrdType == OrderType.Limit)
