@@ -54,12 +54,15 @@ namespace BrireTo.HS
                     this.trades.Add(new Trade(DateTime.MinValue, 0, 0, price, size, direction));
                     break;
                 case MDEntryType.BID:
-                    // SortedList.Add throws on a duplicate price, so two entries at one price
-                    // level in a snapshot would fail.
-                    this.bids.Add(price, size);
+                    // Entries at one price level in a snapshot are summed into a single level.
+                    int bidSize;
+                    this.bids.TryGetValue(price, out bidSize);
+                    this.bids[price] = bidSize + size;
                     break;
                 case MDEntryType.OFFER:
-                    this.asks.Add(price, size);
+                    int askSize;
+                    this.asks.TryGetValue(price, out askSize);
+                    this.asks[price] = askSize + size;
                     break;
             }
         }

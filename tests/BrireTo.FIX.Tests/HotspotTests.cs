@@ -70,5 +70,30 @@ namespace BrireTo.FIX.Tests
             Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
             Assert.Equal(OrderStatus.Cancelled, resting.Status);
         }
+
+        /// <summary>
+        /// Two bids at one price in a snapshot make one level holding both sizes.
+        /// </summary>
+        [Fact]
+        public void ASnapshotSumsTheEntriesAtOnePrice()
+        {
+            Assert.True(provider.Connect(15000));
+            provider.Subscribe(instrument);
+            Next(Asks);
+
+            var snapshot = new QuickFix.Message();
+            snapshot.Header.SetField(new QuickFix.Fields.MsgType(QuickFix.Fields.MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH));
+            snapshot.SetField(new QuickFix.Fields.Symbol("EUR/USD"));
+            foreach (var size in new[] { 1000m, 2000m })
+            {
+                var entry = new QuickFix.Group(QuickFix.Fields.Tags.NoMDEntries, QuickFix.Fields.Tags.MDEntryType);
+                entry.SetField(new QuickFix.Fields.MDEntryType(QuickFix.Fields.MDEntryType.BID));
+                entry.SetField(new QuickFix.Fields.MDEntryPx(0.5m));
+                entry.SetField(new QuickFix.Fields.MDEntrySize(size));
+                snapshot.AddGroup(entry);
+            }
+            QuickFix.Session.SendToTarget(snapshot, new QuickFix.SessionID("FIX.4.2", "HS", "HS_DATA"));
+            Assert.Equal(3000, Next(Bids, b => b.Price == 0.5).Size);
+        }
     }
 }
