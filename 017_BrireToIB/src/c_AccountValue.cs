@@ -67,7 +67,7 @@ namespace BrireTo.IB
 		{
 			get
 			{
-			    return this.values.Count;
+			    return this.GetList().Count;
 			}
 		}
 
