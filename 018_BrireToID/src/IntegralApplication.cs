@@ -305,7 +305,7 @@ namespace BrireTo.ID
                     // The size is truncated to int, so fractional sizes lose their fraction and
                     // sizes above int range overflow.
                     int quantity = (int)mdEntryGroup.MDEntrySize.Obj;
-                    string quoteCondition = mdEntryGroup.QuoteCondition.Obj;
+                    string quoteCondition = mdEntryGroup.IsSetQuoteCondition() ? mdEntryGroup.QuoteCondition.Obj : null;
                     mdRecord.Tracker.Add(mdEntryType, price, quantity, quoteCondition);
                 }
                 foreach (var obj in mdRecord.Tracker.EndUpdate())
