@@ -57,12 +57,11 @@ namespace BrireTo.ID
                 switch (entry.Type.Value)
                 {
                     case '0': // BID
-                        // SortedList.Add throws on a duplicate key, so two entries at the same
-                        // price on one side in one refresh fail the whole update.
-                        bids.Add(price, size);
+                        // Entries at the same price on one side in one refresh are summed into one level.
+                        AddSize(bids, price, size);
                         break;
                     case '1': // OFFER
-                        asks.Add(price, size);
+                        AddSize(asks, price, size);
                         break;
                     default:
                         objects.Add(new MDTrackerError(string.Format("Unsupported MDEntryType: {0}", entry)));
@@ -87,6 +86,13 @@ namespace BrireTo.ID
 
             // return the results
             return objects.ToArray();
+        }
+
+        private static void AddSize(SortedList<double, int> list, double price, int size)
+        {
+            int existing;
+            list.TryGetValue(price, out existing);
+            list[price] = existing + size;
         }
 
         /// <summary>

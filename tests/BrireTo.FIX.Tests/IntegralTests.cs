@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BrireTo.FIXApplication;
 using BrireTo.FIXBaseProviders.Constants;
 using BrireTo.ID;
@@ -56,6 +57,37 @@ namespace BrireTo.FIX.Tests
             Framework.OrderManager.Cancel(resting);
             Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Cancelled);
             Assert.Equal(OrderStatus.Cancelled, resting.Status);
+        }
+
+        /// <summary>
+        /// A full refresh whose entries carry no quote condition, with two bids at one price, makes
+        /// one level holding both sizes.
+        /// </summary>
+        [Fact]
+        public void AFullRefreshWithoutConditionsSumsTheEntriesAtOnePrice()
+        {
+            Assert.True(provider.Connect(15000));
+            provider.Subscribe(instrument);
+            Next(Bids);
+
+            // the request's id, which the provider keeps with its record
+            var application = typeof(QuickFIXProvider).GetField("Application", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(provider);
+            var records = (System.Collections.IDictionary)application.GetType().GetField("mdRecords", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(application);
+            var refresh = new QuickFix.Message();
+            refresh.Header.SetField(new QuickFix.Fields.MsgType(QuickFix.Fields.MsgType.MARKET_DATA_SNAPSHOT_FULL_REFRESH));
+            lock (records)
+                refresh.SetField(new QuickFix.Fields.MDReqID(records.Keys.Cast<string>().Single()));
+            refresh.SetField(new QuickFix.Fields.Symbol("USD/JPY"));
+            foreach (var size in new[] { 1000m, 2000m })
+            {
+                var entry = new QuickFix.Group(QuickFix.Fields.Tags.NoMDEntries, QuickFix.Fields.Tags.MDEntryType);
+                entry.SetField(new QuickFix.Fields.MDEntryType(QuickFix.Fields.MDEntryType.BID));
+                entry.SetField(new QuickFix.Fields.MDEntryPx(100m));
+                entry.SetField(new QuickFix.Fields.MDEntrySize(size));
+                refresh.AddGroup(entry);
+            }
+            QuickFix.Session.SendToTarget(refresh, new QuickFix.SessionID("FIX.4.3", "ID", "ID_MD"));
+            Assert.Equal(3000, Next(Bids, b => b.Price == 100).Size);
         }
     }
 }
