@@ -376,6 +376,11 @@ namespace BrireTo.KRN
                                 if (list.Count > record.Depth.Value)
                                 {
                                     var index = list.Count - 1;
+                                    if (list.Keys[index] == price)
+                                    {
+                                        list.RemoveAt(index);
+                                        return;
+                                    }
                                     levels.Add(new Level2(now, Id, record.Instrument.Id, (double)list.Keys[index], list.Values[index], side, Level2UpdateAction.Delete, index - 1));
                                     list.RemoveAt(index);
                                 }
@@ -427,6 +432,7 @@ namespace BrireTo.KRN
                 {
                     EmitAccountData(new AccountData(framework.Clock.DateTime, AccountDataType.State, string.Empty, Id, Id));
                     // Request all cash balances
+                    try
                     {
                         var response = HttpPost<RspAccountBalance>("private/Balance");
                         if (response.error.Length == 0)
@@ -440,6 +446,10 @@ namespace BrireTo.KRN
                         }
                         else
                             EmitError($@"AccountBalance: Error={string.Join(";", response.error)}");
+                    }
+                    catch (Exception ex)
+                    {
+                        EmitError(ex);
                     }
                     // Subscribe for orders updates
                     SendSocketMessage(privateSocket, new MsgSubscribe(new Subscription() { Name = "openOrders", Token = token.Value.token }));
@@ -597,8 +607,8 @@ namespace BrireTo.KRN
                 EmitError($@"AddOrderStatus: Unknown ReqId - {message.ReqId}");
         }
         /// <summary>
-        /// The order is unlinked before the status is examined. After a cancel reply, "ok" or
-        /// "error", fills for that TXID are no longer matched.
+        /// The order is unlinked only on an "ok" reply. After any other reply, fills for that TXID
+        /// are still matched.
         /// </summary>
         private void OnMessage(MsgCancelOrderStatus message)
         {
@@ -612,13 +622,15 @@ namespace BrireTo.KRN
                 lock (ordSync)
                 {
                     pendingCancelCommands.Remove(message.ReqId);
-                    // These indexers assume the order is still linked. A cancel reply arriving
-                    // after the order was already removed by a full fill throws
-                    // KeyNotFoundException.
-                    var txId = orderTXIDs[command.OrderId];
-                    tracker = orderTrackers[txId];
-                    orderTXIDs.Remove(command.OrderId);
-                    orderTrackers.Remove(txId);
+                    // A cancel reply arriving after the order was already removed by a full fill
+                    // is ignored.
+                    if (!orderTXIDs.TryGetValue(command.OrderId, out var txId) || !orderTrackers.TryGetValue(txId, out tracker))
+                        return;
+                    if (message.Status == "ok")
+                    {
+                        orderTXIDs.Remove(command.OrderId);
+                        orderTrackers.Remove(txId);
+                    }
                 }
                 switch (message.Status)
                 {
