@@ -158,7 +158,7 @@ namespace BrireTo.KRN
                 {
                     // Blocks until the send completes, so the callback passed to Emit returns only
                     // after the bytes are written.
-                    socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Binary, true, CancellationToken.None)
+                    socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Text, true, CancellationToken.None)
                     .ConfigureAwait(continueOnCapturedContext:false).GetAwaiter().GetResult();
                 }
             });
