@@ -5,9 +5,9 @@ namespace BrireTo.KRN
     class MsgArray : IncomingMessage
     {
         /// <summary>
-        /// The channel name is always second from the end, so this works for both the two-element
-        /// private and four-element public array layouts.
+        /// The channel name is last in the two-element private array layout and second from the end
+        /// in the four-element public array layout.
         /// </summary>
-        public string ChannelName => (string)container[container.Count - 2];
+        public string ChannelName => (string)container[container.Count == 2 ? 1 : container.Count - 2];
     }
 }
