@@ -14,7 +14,7 @@ namespace BrireTo.KRN
             var obj = container.Value<JToken>("subscription");
             return new Subscription
             {
-                Name = obj.HasValues ? obj.Value<string>("name") : null,
+                Name = obj != null && obj.HasValues ? obj.Value<string>("name") : null,
             };
         }
     }
