@@ -457,7 +457,7 @@ namespace BrireTo.LVX
 					var responses = new List<bidOfferChangeSinceResponseObj>();
 
 					// The page number starts at 1 and is passed as the offset. Paging stops once
-					// the collected count equals the reported total. With totalResults = 600 and
+					// the collected count reaches the reported total. With totalResults = 600 and
 					// limit = 250, three pages are read (250, 250, 100).
 					for (var pageIndex = 1; true; pageIndex++)
 					{
@@ -471,10 +471,9 @@ namespace BrireTo.LVX
 							break;
 						}
 						responses.AddRange(rsp.bidOfferChangeSince);
-						// This ends the paging only on an exact match. A page that adds no rows
-						// while the total is still not reached keeps the loop requesting further
-						// pages.
-						if (responses.Count == rsp.pageInfo.totalResults)
+						// Paging ends once the total is reached or passed, or when a page adds no
+						// rows.
+						if (!rsp.bidOfferChangeSince.Any() || responses.Count >= rsp.pageInfo.totalResults)
 							break;
 					}
 
