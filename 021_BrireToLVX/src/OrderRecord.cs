@@ -24,9 +24,8 @@ namespace BrireTo.LVX
 
             this.CumQty = order.CumQty;
 
-            // Nothing is treated as filled here: LeavesQty starts at the full order quantity even
-            // if CumQty is already nonzero.
-            this.LeavesQty = order.Qty;
+            // LeavesQty starts at the order quantity less whatever CumQty is already filled.
+            this.LeavesQty = order.Qty - this.CumQty;
         }
 
         public Guid Guid { get; }
