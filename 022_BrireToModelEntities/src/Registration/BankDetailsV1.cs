@@ -50,21 +50,21 @@ namespace BrireTo.Model.Entities.Registration
                     new Dictionary<string, string> {{"Bank Name", "Bank Name length exceeded."}});
             addressEntity.BankName = bankName;
 
-            // Bank address, amount and currency are dereferenced without a null check, so a null
-            // value throws instead of returning a failure.
-            if (bankAddress.Length > 500)
+            // Bank address, amount and currency may be null; null skips their length limits,
+            // as an empty value does.
+            if (bankAddress?.Length > 500)
                 return Result.Failure<BankDetailsV1, IReadOnlyDictionary<string, string>>(
                     new Dictionary<string, string> {{"Bank Address", "Bank Address length exceeded."}});
             addressEntity.BankAddress = bankAddress;
 
             // Amount is kept as text up to 64 characters and is not parsed as a number.
-            if (amount.Length > 64)
+            if (amount?.Length > 64)
                 return Result.Failure<BankDetailsV1, IReadOnlyDictionary<string, string>>(
                     new Dictionary<string, string> {{nameof(Amount), "Amount length exceeded."}});
             addressEntity.Amount = amount;
 
             // Any string of up to three characters passes, including empty.
-            if (currency.Length > 3)
+            if (currency?.Length > 3)
                 return Result.Failure<BankDetailsV1, IReadOnlyDictionary<string, string>>(
                     new Dictionary<string, string> {{nameof(Currency), "Invalid Currency."}});
             addressEntity.Currency = currency;
