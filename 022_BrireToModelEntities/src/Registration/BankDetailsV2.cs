@@ -62,17 +62,17 @@ namespace BrireTo.Model.Entities.Registration
 
             bankDetails.BankName = bankName;
 
-            if (bankAddress.Length > 500)
+            if (bankAddress == null || bankAddress.Length > 500)
                 return Result.Failure<BankDetailsV2, IReadOnlyDictionary<string, string>>(new Dictionary<String, string> { { "Bank Address", "Please provide your Bank Address." } });
 
             bankDetails.BankAddress = bankAddress;
 
-            if (currency.Length > 3)
+            if (currency == null || currency.Length > 3)
                 return Result.Failure<BankDetailsV2, IReadOnlyDictionary<string, string>>(new Dictionary<String, string> { { "Currency", "Invalid Bank Account Currency." } });
 
             bankDetails.Currency = currency;
 
-            if (amount.Length > 64)
+            if (amount == null || amount.Length > 64)
                 return Result.Failure<BankDetailsV2, IReadOnlyDictionary<string, string>>(new Dictionary<String, string> { { "Amount", "Amount length exceeded." } });
 
             bankDetails.Amount = amount;
