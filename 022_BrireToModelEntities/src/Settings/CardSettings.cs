@@ -28,7 +28,7 @@ namespace BrireTo.Model.Entities.Settings
             // Ensure.................................................................
             EnsureArg.IsNotNull(cardBalances, nameof(cardBalances));
             // These guards throw instead of returning a Result. Create parses every input first,
-            // so through Create they trip only when a parsed number is negative.
+            // and rejects negative numbers, so through Create they do not trip.
             EnsureArg.IsNotNull(cardFeeType, nameof(cardFeeType));
             // Zero passes, and Default relies on that for the fee, margin and markup.
             EnsureArg.IsGte(cardFee, 0, nameof(cardFee));
@@ -92,12 +92,12 @@ namespace BrireTo.Model.Entities.Settings
 
             // NumberStyles.Any with the invariant culture accepts thousands separators, signs,
             // parentheses and exponents. "1,250.5" parses to 1250.5 and "(3)" to -3. A negative
-            // result is not rejected here; it reaches the constructor guard, which throws.
+            // result is rejected here with a Failure before it reaches the constructor guard.
             if (false == decimal.TryParse(
                 cardFee,
                 NumberStyles.Any,
                 CultureInfo.InvariantCulture,
-                out var cardFeeValue)) return Result.Failure<CardSettings>(
+                out var cardFeeValue) || cardFeeValue < 0) return Result.Failure<CardSettings>(
                     "Invalid card fee");
 
             if (false == SmartEnum<FeeValueType, string>.TryFromValue(
@@ -111,16 +111,16 @@ namespace BrireTo.Model.Entities.Settings
                 cardCollateralMarginValue,
                 NumberStyles.Any,
                 CultureInfo.InvariantCulture,
-                out var cardCollateralMarginValueValue)) return Result.Failure<CardSettings>(
+                out var cardCollateralMarginValueValue) || cardCollateralMarginValueValue < 0) return Result.Failure<CardSettings>(
                     "Invalid card collateral margin value");
 
-            // A negative markup also parses here and throws in the constructor instead of
-            // producing a Failure.
+            // A negative markup also parses here and is rejected with a Failure instead of
+            // throwing in the constructor.
             if (false == decimal.TryParse(
                 cardInternalExchangeMarkup,
                 NumberStyles.Any,
                 CultureInfo.InvariantCulture,
-                out var cardInternalExchangeMarkupValue)) return Result.Failure<CardSettings>(
+                out var cardInternalExchangeMarkupValue) || cardInternalExchangeMarkupValue < 0) return Result.Failure<CardSettings>(
                     "Invalid card internal conversion markup");
 
             // Only values that parsed reach the constructor, so the null guards hold here.
