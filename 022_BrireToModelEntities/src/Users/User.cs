@@ -744,7 +744,7 @@ namespace BrireTo.Model.Entities.Users
                         Details.SumSubStatus = SumSubStatus.Succeeded;
 
                         RaiseEvent(new SumSubVerificationSucceeded(Id, DateTime.UtcNow));
-                        // This path reads settings without a null check, unlike the RED path.
+                        // A null settings object grants no trading access on this path.
                         GrantPermissionsOnSuccessfulSumSubVerification(settings);
                         break;
 
@@ -824,7 +824,7 @@ namespace BrireTo.Model.Entities.Users
 
             // Trading is granted automatically only when SumSub does not gate trading and no other
             // items are required for it.
-            if (!settings.IdentityVerification.UseSumSubForTradingAccess && settings.RequiredItemsForTradingAccess.Count == 0)
+            if (settings is not null && !settings.IdentityVerification.UseSumSubForTradingAccess && settings.RequiredItemsForTradingAccess.Count == 0)
             {
                 AddUserRoleIfNotExists(UserRoles.Trading);
             }
