@@ -77,9 +77,9 @@ namespace BrireTo.PXM
 
         var id = quoteEntriesGroup.QuoteEntryID.Obj;
         decimal? bidSize = quoteEntriesGroup.IsSetBidSize()
-          ? quoteEntriesGroup.BidSize.Obj * qtyMult : (decimal?) null;
+          ? (quoteEntriesGroup.BidSize.Obj == -1m ? -1m : quoteEntriesGroup.BidSize.Obj * qtyMult) : (decimal?) null;
         decimal? offerSize = quoteEntriesGroup.IsSetOfferSize()
-          ? quoteEntriesGroup.OfferSize.Obj * qtyMult : (decimal?) null;
+          ? (quoteEntriesGroup.OfferSize.Obj == -1m ? -1m : quoteEntriesGroup.OfferSize.Obj * qtyMult) : (decimal?) null;
         decimal? bidPrice = quoteEntriesGroup.IsSetBidSpotRate() ? quoteEntriesGroup.BidSpotRate.Obj : (decimal?) null;
         decimal? offerPrice = quoteEntriesGroup.IsSetOfferSpotRate() ? quoteEntriesGroup.OfferSpotRate.Obj : (decimal?) null;
 
