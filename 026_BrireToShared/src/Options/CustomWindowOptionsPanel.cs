@@ -178,7 +178,7 @@ namespace BrireTo.Shared.Options
                         this.ltvWindows.Selection.Count),
                         "Remove", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    foreach (TreeListNode node in this.ltvWindows.Selection)
+                    foreach (TreeListNode node in this.ltvWindows.Selection.Cast<TreeListNode>().ToList())
                     {
                         ((CustomWindowViewItem)node).Remove();
                     }
