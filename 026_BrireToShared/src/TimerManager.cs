@@ -38,15 +38,16 @@ namespace BrireTo.Shared
                     foreach (IUpdatableToolWindow window in windows)
                         window.Update();
                 }
-
-                timer.Interval = 128;
-                timer.Enabled = true;
             }
             catch(Exception ex)
             {
-                // An exception skips the restart below, so refreshing stops for good after the
-                // first failure.
+                // An exception is logged and the restart below still runs.
                 Console.WriteLine("GUI exception " + ex);
+            }
+            finally
+            {
+                timer.Interval = 128;
+                timer.Enabled = true;
             }
         }
 
