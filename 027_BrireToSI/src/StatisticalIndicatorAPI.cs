@@ -259,6 +259,7 @@ namespace BrireTo.SI
                 // Records the HTTP status of an error response so the finally block logs it. A
                 // status is null when the failure happened before any response arrived.
                 status = (ex.Response as HttpWebResponse)?.StatusCode;
+                ex.Response?.Close();
                 throw ex;
             }
             finally
@@ -1660,8 +1661,11 @@ namespace BrireTo.SI
         {
             string json = JsonConvert.SerializeObject(message);
             WriteToLog(LogType.JSON, json);
-            // The send is started but not awaited, so this returns before the frame is written.
-            socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Binary, endOfMessage: true, CancellationToken.None);
+            // Sends are serialized and waited on, so this returns once the frame is written.
+            lock (socket)
+            {
+                socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Binary, endOfMessage: true, CancellationToken.None).Wait();
+            }
         }
 
         /// <summary>
