@@ -159,10 +159,19 @@ namespace BrireTo.Skins
 
 			if (settingsString != null)
 			{
-				using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(settingsString)))
+				try
 				{
-					XmlSerializer serializer = new XmlSerializer(typeof(SkinManagerSettings));
-					settings = (SkinManagerSettings)serializer.Deserialize(stream);
+					using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(settingsString)))
+					{
+						XmlSerializer serializer = new XmlSerializer(typeof(SkinManagerSettings));
+						settings = (SkinManagerSettings)serializer.Deserialize(stream);
+					}
+				}
+				catch (Exception)
+				{
+					// Malformed content falls back to the defaults as well.
+					settings = new SkinManagerSettings();
+					settings.SetDefault();
 				}
 			}
 			else
