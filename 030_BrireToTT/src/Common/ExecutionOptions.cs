@@ -124,8 +124,8 @@ namespace BrireTo.TT.Common
 
 			foreach(var kvp in fields)
 			{
-				// Each field is one token "tag=TYPE=value", e.g. 452=INT32=3; a value holding '='
-				// will not split back into three parts.
+				// Each field is one token "tag=TYPE=value", e.g. 452=INT32=3; only the first two '='
+				// separate parts, so a value holding '=' is kept whole.
 				items.Add($"{kvp.Key}={FieldType.GetType(kvp.Value)}={kvp.Value}");
 			}
 
@@ -148,7 +148,7 @@ namespace BrireTo.TT.Common
 
 				for (int fieldIndex = 0; fieldIndex < fieldCount; ++fieldIndex)
 				{
-					var items = reader.ReadLine().Split(new[] { '=' });
+					var items = reader.ReadLine().Split(new[] { '=' }, 3);
 
 					int tag = int.Parse(items[0]);
 					string type = items[1];
