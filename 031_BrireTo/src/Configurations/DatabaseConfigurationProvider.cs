@@ -28,12 +28,11 @@ namespace BrireTo.Configurations
 				if (user == null)
 					throw new ApplicationException("User '" + username + "' does not exist");
 
-				// If the password matches
+				// If the password matches the stored hash itself, it is not a valid password
 				if (user.PasswordHash == password)
 				{
-					// SHOULD NEVER HAPPEN BUT IF ITS NOT HASHED, THEN CHECK THIS
-					userId = user.Id;
-					return;
+					// Only hashed passwords are accepted
+					throw new ApplicationException("Invalid password for user '" + username + "'");
 				}
 
 				if (new PasswordHasher().VerifyHashedPassword(user.PasswordHash, password))
