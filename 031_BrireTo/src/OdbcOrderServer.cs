@@ -290,7 +290,14 @@ namespace BrireTo
                 }
 
                 var msg = (IdMessage)queue.Dequeue();
-                Save_(msg.Message, msg.Id);
+                try
+                {
+                    Save_(msg.Message, msg.Id);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("OdbcOrderServer::Save Exception " + e);
+                }
             }
         }
 

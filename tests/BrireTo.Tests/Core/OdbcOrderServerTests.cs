@@ -126,6 +126,20 @@ namespace BrireTo.Tests.Core
         }
 
         [Fact]
+        public void Save_BeforeOpen_DoesNotStopTheWriter()
+        {
+            var server = new OdbcOrderServer(framework, ConnectionString);
+            servers.Add(server);
+            server.Save(new ExecutionCommand { OrderId = 1 });
+            Thread.Sleep(500);
+
+            server.Open();
+            server.Save(new ExecutionCommand { OrderId = 2 });
+
+            Assert.Equal(2, Assert.Single(LoadWhen(server, null, 1)).OrderId);
+        }
+
+        [Fact]
         public void Open_UpgradesTableFromBeforeVersions()
         {
             var instrument = new Instrument(InstrumentType.Stock, "XYZ", "XYZ Corp", CurrencyId.GBP);
