@@ -445,7 +445,7 @@ namespace BrireTo.XF
             var refMsgType = message.RefMsgType;
             var refTagID = message.IsSetRefTagID() ? message.RefTagID : null;
             var reason = message.SessionRejectReason;
-            var text = message.Text;
+            var text = message.IsSetText() ? message.Text.getValue() : string.Empty;
             EmitError($"MessageReject: MsgNum: {refSeqNum}, MsgType: {refMsgType}, TagNum: {refTagID}, Reason: {reason}, Text: {text}");
         }
 
@@ -479,7 +479,7 @@ namespace BrireTo.XF
             {
                 var refMsgType = message.RefMsgType;
                 var reason = message.BusinessRejectReason;
-                var text = message.Text;
+                var text = message.IsSetText() ? message.Text.getValue() : string.Empty;
                 EmitError($"BusinessMessageReject: MsgNum: {refSeqNum}, MsgType: {refMsgType}, Reason: {reason}, Text: {text}");
                 return;
             }
@@ -514,8 +514,8 @@ namespace BrireTo.XF
                 _mdRecords.Remove(mdReqId);
                 _mdReqIDs.Remove(mdRec.Instrument);
             }
-            QuickFix.Fields.MDReqRejReason reason = message.MDReqRejReason;
-            QuickFix.Fields.Text text = message.Text;
+            QuickFix.Fields.MDReqRejReason reason = message.IsSetMDReqRejReason() ? message.MDReqRejReason : null;
+            QuickFix.Fields.Text text = message.IsSetText() ? message.Text : null;
             EmitError($"MarketDataRequestReject: {mdRec.Instrument}, Reason: {reason}, Text: {text}");
         }
 
@@ -608,7 +608,7 @@ namespace BrireTo.XF
             char execType = message.GetChar(QuickFix.Fields.Tags.ExecType);
             char ordStatus = message.GetChar(QuickFix.Fields.Tags.OrdStatus);
             char side = message.GetChar(QuickFix.Fields.Tags.Side);
-            char tif = message.GetChar(QuickFix.Fields.Tags.TimeInForce);
+            char tif = message.IsSetField(QuickFix.Fields.Tags.TimeInForce) ? message.GetChar(QuickFix.Fields.Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY;
             OrderRecord rec;
             lock (_ordLockObject)
             {

@@ -78,6 +78,32 @@ namespace BrireTo.FIX.Tests
             Assert.Equal(OrderStatus.Cancelled, resting.Status);
         }
 
+        /// <summary>
+        /// Rejects without a text are told as errors all the same.
+        /// </summary>
+        [Fact]
+        public void RejectsWithoutTextAreTold()
+        {
+            Assert.True(provider.Connect(15000));
+
+            var venueSession = new QuickFix.SessionID("FIX.4.4", "XF", "XF_TRADE");
+            var reject = new QuickFix.Message();
+            reject.Header.SetField(new QuickFix.Fields.MsgType(QuickFix.Fields.MsgType.REJECT));
+            reject.SetField(new QuickFix.Fields.RefSeqNum(1));
+            reject.SetField(new QuickFix.Fields.RefMsgType("D"));
+            reject.SetField(new QuickFix.Fields.SessionRejectReason(QuickFix.Fields.SessionRejectReason.OTHER));
+            QuickFix.Session.SendToTarget(reject, venueSession);
+            Assert.EndsWith("Text: ", Next(Errors, e => e.StartsWith("MessageReject:")));
+
+            var businessReject = new QuickFix.Message();
+            businessReject.Header.SetField(new QuickFix.Fields.MsgType(QuickFix.Fields.MsgType.BUSINESS_MESSAGE_REJECT));
+            businessReject.SetField(new QuickFix.Fields.RefSeqNum(999999));
+            businessReject.SetField(new QuickFix.Fields.RefMsgType("D"));
+            businessReject.SetField(new QuickFix.Fields.BusinessRejectReason(QuickFix.Fields.BusinessRejectReason.OTHER));
+            QuickFix.Session.SendToTarget(businessReject, venueSession);
+            Assert.EndsWith("Text: ", Next(Errors, e => e.StartsWith("BusinessMessageReject:")));
+        }
+
         [Fact]
         public void ListsInstrumentsWithPipSizeAndSecondCurrency()
         {
