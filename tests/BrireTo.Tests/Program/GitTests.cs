@@ -120,6 +120,13 @@ namespace BrireTo.Tests.Program
             Click(branches, "master");
             Assert.Equal(new[] { "First" }, History);
             Assert.Equal("class A {}\n", File.ReadAllText(Path.Combine(folder.FullName, "strategy.cs")));
+
+            // staged, then edited again: both lists hold it
+            Stage("strategy.cs", "class C {}\n");
+            File.WriteAllText(Path.Combine(folder.FullName, "strategy.cs"), "class D {}\n");
+            Press("btnRescan");
+            Assert.Equal(new[] { "strategy.cs" }, Files("ltvFilesStaged"));
+            Assert.Equal(new[] { "strategy.cs" }, Files("ltvFilesUnstaged"));
         }
 
         /// <summary>

@@ -268,8 +268,8 @@ namespace TorleTor.Git.UI
                 ltvFilesStaged.Nodes.Clear();
 
                 // FileStatus is a flags value and the switch matches only single values. An entry
-                // combining flags, such as a file staged and then edited again, matches no case
-                // and appears in neither tree.
+                // combining flags, such as a file staged and then edited again, is sorted by its
+                // flags in the default case and can appear in both trees.
                 foreach (var entry in state)
                 {
                     TreeListBase ltv = null;
@@ -292,6 +292,10 @@ namespace TorleTor.Git.UI
                             ltv = ltvFilesUnstaged;
                             break;
                         default:
+                            if ((entry.State & (FileStatus.NewInIndex | FileStatus.ModifiedInIndex | FileStatus.DeletedFromIndex | FileStatus.RenamedInIndex | FileStatus.TypeChangeInIndex)) != 0)
+                                ltvFilesStaged.Nodes.Add(new StatusEntryViewItem(entry));
+                            if ((entry.State & (FileStatus.NewInWorkdir | FileStatus.ModifiedInWorkdir | FileStatus.DeletedFromWorkdir | FileStatus.RenamedInWorkdir | FileStatus.TypeChangeInWorkdir | FileStatus.Conflicted)) != 0)
+                                ltv = ltvFilesUnstaged;
                             break;
                     }
                     if (ltv != null)
