@@ -241,11 +241,11 @@ namespace TorleTor.Projects
         /// </summary>
         private String GetRelativePath(String absolutePath)
         {
-            var dir = this.File.DirectoryName.ToUpper();
+            var dir = this.File.DirectoryName.ToUpper().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
             if (absolutePath.ToUpper().StartsWith(dir))
             {
-                return absolutePath.Substring(dir.Length + 1);
+                return absolutePath.Substring(dir.Length);
             }
 
             return absolutePath;

@@ -179,6 +179,32 @@ namespace BrireTo.Tests.Program
         }
 
         /// <summary>
+        /// An existing project in a folder beside the solution's, whose name begins with the
+        /// solution folder's name, is written to the solution by its whole path.
+        /// </summary>
+        [Fact]
+        public void AnExistingProjectBesideTheSolutionFolderKeepsItsPath()
+        {
+            NewSolution("Strategy Solution");
+            Solution solution = Global.SolutionManager.ActiveSolution;
+            var beside = new DirectoryInfo(solution.File.DirectoryName + "Extra");
+            beside.Create();
+            try
+            {
+                string file = Path.Combine(beside.FullName, "Extra.csproj");
+                File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(solution.Projects.Single().File.FullName),
+                    "<ProjectGuid>.*</ProjectGuid>", "<ProjectGuid>" + Guid.NewGuid().ToString("B") + "</ProjectGuid>"));
+                AnswerFileDialog("Open", "Open", file);
+                Global.SolutionManager.AddExistingProject();
+                Assert.Equal(file, solution.Projects.Single(p => p.Name == "Extra").RelativePath);
+            }
+            finally
+            {
+                beside.Delete(true);
+            }
+        }
+
+        /// <summary>
         /// Export SellSide on a project that is not the start-up project builds the solution and
         /// copies that project's assembly, which holds a sell-side strategy, where the user saves it.
         /// </summary>
