@@ -60,6 +60,11 @@ namespace TorleTor.Projects
                         directory.Create();
                     }
 
+                    if (ActiveSolution != null)
+                    {
+                        CloseSolution();
+                    }
+
                     // Create new solution file
                     FileInfo file = new FileInfo(Path.Combine(directory.FullName, form.SolutionName + ".sln"));
                     // WriteAllBytes replaces any existing .sln of the same name in that folder.
