@@ -179,6 +179,41 @@ namespace BrireTo.Tests.Program
         }
 
         /// <summary>
+        /// Instruments > Add/Remove on a project's instruments.xml saves the dialog's selection each
+        /// time: the second time, with one instrument left out, the file holds the other alone.
+        /// </summary>
+        [Fact]
+        public void InstrumentsAddRemoveSavesTheDialogsSelection()
+        {
+            var framework = new Framework("Instruments");
+            foreach (var symbol in new[] { "AAA", "BBB" })
+                framework.InstrumentManager.Add(new Instrument(InstrumentType.Stock, symbol), false);
+            BrireTo.Shared.Global.Framework = framework;
+            NewSolution("Strategy Solution");
+            Project project = Global.SolutionManager.ActiveSolution.Projects.Single();
+            Global.SolutionManager.AddInstruments(project, new string[0]);
+            var window = (SolutionExplorerWindow)Global.DockManager.GetDockControls().Single(p => p is SolutionExplorerWindow);
+            var node = TreeNodes().OfType<TorleTor.Projects.UI.InstrumentsNode>().Single();
+            GetField<TreeListBase>(window, "trvSolution").SelectedNode = node;
+            foreach (var selected in new[] { new[] { 0, 1 }, new[] { 0 } })
+            {
+                Answer<Form>(form =>
+                {
+                    var list = GetField<ListBox>(form, "lbxItems");
+                    list.ClearSelected();
+                    foreach (int index in selected)
+                        list.SetSelected(index, true);
+                    form.DialogResult = DialogResult.OK;
+                }, form => form.Text == "Select Instruments");
+                typeof(SolutionExplorerWindow).GetMethod("ctxInstruments_AddRemove_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+            }
+            var xml = new BrireTo.StrategyXml.SymbolsXmlDocument();
+            xml.Load(node.Path);
+            Assert.Equal(new[] { "AAA" }, xml.Symbols.Cast<BrireTo.StrategyXml.SymbolXmlNode>().Select(p => p.Symbol));
+            BrireTo.Shared.Global.Framework = null;
+        }
+
+        /// <summary>
         /// An existing project in a folder beside the solution's, whose name begins with the
         /// solution folder's name, is written to the solution by its whole path.
         /// </summary>

@@ -349,6 +349,11 @@ namespace TorleTor.Projects.UI
                                 return;
                             }
                         }
+                        else if (node is PyFileNode && ((PyFileNode)node).Item == item)
+                        {
+                            ((PyFileNode)node).Remove();
+                            return;
+                        }
                     }
                     break;
                 case "Content":
@@ -760,6 +765,7 @@ namespace TorleTor.Projects.UI
 
             //Compilar dependências
             var result = Global.SolutionRunner.Build();
+            if (result == null) return;
             Thread.Sleep(100);
             // The designer output folder is a sibling of the startup assembly's directory, named
             // after this project. For example, a startup assembly in X/bin/App gives
@@ -956,8 +962,9 @@ namespace TorleTor.Projects.UI
 
             if (form.ShowDialog(this) == DialogResult.OK)
             {
-                // The dialog's selection is added to the node's list, and then the whole list is
+                // The node's list is replaced by the dialog's selection, and then the whole list is
                 // written back to the file.
+                node.Instruments.Clear();
                 foreach (Instrument inst in form.SelectedInstruments)
                     node.Instruments.Add(inst);
 
