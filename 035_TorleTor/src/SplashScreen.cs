@@ -152,9 +152,10 @@ namespace TorleTor
             {
                 // The version setting is used as a search pattern, and the highest matching
                 // version wins: with a pattern such as 3.1.*, folders 3.1.201 and 3.1.426 give
-                // 3.1.426. A folder name that is not a version makes new Version throw.
+                // 3.1.426. A folder name that is not a version is skipped.
                 var sdkDir = dotnetDir
                     .GetDirectories(sdkVersion, SearchOption.TopDirectoryOnly)
+                    .Where(p => Version.TryParse(p.Name, out _))
                     .OrderByDescending(p => new Version(p.Name)).FirstOrDefault();
                 if (sdkDir != null && sdkDir.Exists)
                 {
