@@ -115,6 +115,7 @@ namespace TorleTor
             // OpenLink fires.
             var recentSolution = (RecentSolution)gridView1.GetFocusedRow();
             Global.SolutionManager.OpenSolution(recentSolution);
+            e.Handled = true;
         }
         #endregion
 
@@ -168,7 +169,7 @@ namespace TorleTor
                 this.gridColumn3});
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
-            this.gridView1.OptionsBehavior.Editable = false;
+            this.gridView1.OptionsBehavior.Editable = true;
             this.gridView1.OptionsSelection.EnableAppearanceFocusedCell = false;
             this.gridView1.OptionsView.EnableAppearanceEvenRow = true;
             this.gridView1.OptionsView.ShowGroupPanel = false;
