@@ -14,7 +14,7 @@ namespace BrireTo.KRN
             // Throws if order.AvgPx holds no value, because the cast is to a non-nullable decimal.
             AvgPx = (decimal)order.AvgPx;
             CumQty = order.CumQty;
-            LeavesQty = order.Qty;
+            LeavesQty = order.Qty - CumQty;
             tradeIDs = new System.Collections.Generic.HashSet<string>();
         }
 
