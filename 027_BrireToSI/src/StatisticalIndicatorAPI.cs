@@ -1664,7 +1664,7 @@ namespace BrireTo.SI
             // Sends are serialized and waited on, so this returns once the frame is written.
             lock (socket)
             {
-                socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Binary, endOfMessage: true, CancellationToken.None).Wait();
+                socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Text, endOfMessage: true, CancellationToken.None).Wait();
             }
         }
 
