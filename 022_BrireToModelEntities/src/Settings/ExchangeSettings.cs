@@ -28,8 +28,7 @@ namespace BrireTo.Model.Entities.Settings
         }
 
         /// <summary>
-        /// Text that fails to parse gives a failed Result, but a parsed negative value throws from
-        /// the constructor instead.
+        /// Text that fails to parse or a negative value gives a failed Result.
         /// </summary>
         public static Result<ExchangeSettings> Create(string exchangeFee,
             bool exchangeInclusiveFees,
@@ -38,12 +37,12 @@ namespace BrireTo.Model.Entities.Settings
         {
             // Any number style is allowed with the invariant culture, so commas count as group
             // separators: "1,5" parses as 15, not 1.5. Null or empty text fails.
-            if (!decimal.TryParse(exchangeFee, NumberStyles.Any, CultureInfo.InvariantCulture, out var exchangeFeeDecimal))
+            if (!decimal.TryParse(exchangeFee, NumberStyles.Any, CultureInfo.InvariantCulture, out var exchangeFeeDecimal) || exchangeFeeDecimal < 0)
             {
                 return Result.Failure<ExchangeSettings>("Invalid exchange fee");
             }
 
-            if (!decimal.TryParse(exchangeInternalConversionMarkup, NumberStyles.Any, CultureInfo.InvariantCulture, out var exchangeInternalConversionMarkupDecimal))
+            if (!decimal.TryParse(exchangeInternalConversionMarkup, NumberStyles.Any, CultureInfo.InvariantCulture, out var exchangeInternalConversionMarkupDecimal) || exchangeInternalConversionMarkupDecimal < 0)
             {
                 return Result.Failure<ExchangeSettings>("Invalid exchange internal conversion markup");
             }
