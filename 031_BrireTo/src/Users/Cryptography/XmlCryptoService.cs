@@ -7,8 +7,8 @@ using BrireTo.Xml;
 namespace BrireTo.Users.Cryptography
 {
     /// <summary>
-    /// Encrypts chosen XML elements with AES and wraps the AES key with the RSA key held in a
-    /// machine key container; Decrypt reverses it using the same container.
+    /// Encrypts chosen XML elements with AES and wraps the AES key with the RSA key held in the
+    /// user's key container; Decrypt reverses it using the same container.
     /// </summary>
     public class XmlCryptoService : IXmlCryptoService
     {
