@@ -142,7 +142,8 @@ namespace Veldevik.Syntax.Parsers.Python
         /// </summary>
         private int stringPos = -1;
         /// <summary>
-        /// Number of parenthesized and list display expressions whose contents are being parsed.
+        /// Number of parenthesized and list display expressions and argument lists whose contents
+        /// are being parsed.
         /// </summary>
         private int groupDepth;
         /// <summary>
@@ -3372,8 +3373,8 @@ namespace Veldevik.Syntax.Parsers.Python
         protected virtual bool IsLineContinuation(ISyntaxNode? node)
         {
             // Three things let an expression continue past a line break: a backslash before the
-            // break, a multi-line string, or an open parenthesized or list display expression, also
-            // found as a node among the node's parents.
+            // break, a multi-line string, or an open parenthesized or list display expression or
+            // argument list, the first two also found as a node among the node's parents.
             if (prevValidToken == (int)PythonLexerToken.LineContinuation)
             {
                 return true;
@@ -3556,9 +3557,17 @@ namespace Veldevik.Syntax.Parsers.Python
                 while (!Eof && Token != (int)PythonLexerToken.Close_parens)
                 {
                     ISyntaxNode? argument = null;
-                    if (!ParseArgument(ref argument))
+                    groupDepth++;
+                    try
                     {
-                        parsed = false;
+                        if (!ParseArgument(ref argument))
+                        {
+                            parsed = false;
+                        }
+                    }
+                    finally
+                    {
+                        groupDepth--;
                     }
 
                     if (argument != null)
