@@ -121,7 +121,7 @@ namespace BrireTo.Controls
                 // A short item is ended after its last subitem, so every item gets its own line.
                 for (j = 0; j < lvi.SubItems.Count && j < numCols; j++)
                 {
-                    sw.Write(lvi.SubItems[j].Text);
+                    sw.Write(CsvField(lvi.SubItems[j].Text, listSeparator));
                     if (j < numCols - 1)
                     {
                         sw.Write(listSeparator);
@@ -137,6 +137,15 @@ namespace BrireTo.Controls
                 }
             }
             sw.WriteLine();
+        }
+
+        private static string CsvField(string value, string separator)
+        {
+            if (value.Contains(separator) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+            return value;
         }
 
         /// <summary>
@@ -177,7 +186,7 @@ namespace BrireTo.Controls
                 }
                 for (j = 0; j < lvi.SubItems.Count && j < numCols; j++)
                 {
-                    sb.Append(lvi.SubItems[j].Text);
+                    sb.Append(CsvField(lvi.SubItems[j].Text, listSeparator));
                     if (j < numCols - 1)
                     {
                         sb.Append(listSeparator);
