@@ -45,8 +45,14 @@ namespace BrireTo.Controls
                 // A dateColumn outside the column range turns the filter off instead of throwing.
                 if ((dateColumn >= 0) && (dateColumn < numCols))
                 {
-                    // The cell must hold a DateTime; a null value throws on the cast.
-                    DateTime dt = (DateTime)gv.GetRowCellValue(i, gv.Columns[dateColumn]);
+                    // The cell must hold a DateTime or null; a null row (such as the new item row)
+                    // is skipped, another value throws on the cast.
+                    object date = gv.GetRowCellValue(i, gv.Columns[dateColumn]);
+                    if (date == null)
+                    {
+                        continue;
+                    }
+                    DateTime dt = (DateTime)date;
                     if ((dt < dateFrom) || (dt > dateTo))
                     {
                         continue;
@@ -101,7 +107,12 @@ namespace BrireTo.Controls
             {
                 if ((dateColumn >= 0) && (dateColumn < numCols))
                 {
-                    DateTime dt = (DateTime)gv.GetRowCellValue(i, gv.Columns[dateColumn]);
+                    object date = gv.GetRowCellValue(i, gv.Columns[dateColumn]);
+                    if (date == null)
+                    {
+                        continue;
+                    }
+                    DateTime dt = (DateTime)date;
                     if ((dt < dateFrom) || (dt > dateTo))
                     {
                         continue;
