@@ -91,6 +91,10 @@ namespace BrireTo.ID
                                     objects.Add(GetBidOrAsk(item.Side, item.List));
                                 }
                             }
+                            else if (item.List.ContainsKey(entry.Price.Value))
+                            {
+                                objects.Add(new MDTrackerError(string.Format("Entry({0}) price({1}) is already held by another entry", entry.ID, entry.Price)));
+                            }
                             else
                             {
                                 // otherwise it is really an update, so first remove it
@@ -163,7 +167,11 @@ namespace BrireTo.ID
                                     break;
                             }
 
-                            if (item != null)
+                            if (item != null && item.List.ContainsKey(entry.Price.Value))
+                            {
+                                objects.Add(new MDTrackerError(string.Format("Entry({0}) price({1}) is already held by another entry", entry.ID, entry.Price)));
+                            }
+                            else if (item != null)
                             {
                                 // we are all set, so add it to our master list
                                 items.Add(entry.ID, item);
