@@ -797,13 +797,13 @@ namespace BrireTo.FIXProvider
         protected virtual ExecutionReport ParseExecutionReport(Message message)
         {
             ExecutionReport executionReport;
-            // ClOrdID, ExecType, OrdStatus, Side and TimeInForce are read with Get, so a report
-            // missing any of them throws instead of being skipped.
+            // ClOrdID, ExecType, OrdStatus and Side are read with Get, so a report missing any of
+            // them throws instead of being skipped; a missing TimeInForce means DAY.
             string clOrdID = message.GetString(Tags.ClOrdID);
             char prtExecType = message.GetChar(Tags.ExecType);
             char ordStatus = message.GetChar(Tags.OrdStatus);
             char side = message.GetChar(Tags.Side);
-            char timeInForce = message.GetChar(Tags.TimeInForce);
+            char timeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY;
             OrderRecord record;
             lock (OrdLockObject)
             {
