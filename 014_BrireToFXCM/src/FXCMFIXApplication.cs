@@ -244,7 +244,7 @@ namespace BrireTo.FXCM
             var execType = message.GetChar(Tags.ExecType);
             var ordStatus = message.GetChar(Tags.OrdStatus);
             var side = message.GetChar(Tags.Side);
-            var timeInForce = message.GetChar(Tags.TimeInForce);
+            var timeInForce = message.IsSetField(Tags.TimeInForce) ? message.GetChar(Tags.TimeInForce) : QuickFix.Fields.TimeInForce.DAY;
 
             // Check for OrderRecord
             OrderRecord orderRecord = null;
