@@ -15,7 +15,7 @@ namespace BrireTo.Tests.Program
     using Global = TorleTor.Global;
 
     /// <summary>
-    /// Issue 15's jobs: a solution made from the strategy template, its strategy and scenario
+    /// A solution made from the strategy template, its strategy and scenario
     /// written as a user would, built and run by the solution runner in each strategy mode on a
     /// framework of the test's own, over bars stored in its data manager.
     /// </summary>

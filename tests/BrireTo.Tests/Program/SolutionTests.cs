@@ -22,7 +22,7 @@ namespace BrireTo.Tests.Program
     using Global = TorleTor.Global;
 
     /// <summary>
-    /// Issue 14's jobs: solutions made from the shipped templates, changed and built through the
+    /// Solutions made from the shipped templates, changed and built through the
     /// solution manager and runner as the main form joins them, on the SDK the splash screen finds;
     /// the dialogs they open are answered as a user would.
     /// </summary>

@@ -23,7 +23,7 @@ namespace BrireTo.Tests.Shell
     using Transactions = BrireTo.Controls.PersistentPortfolios.Transactions;
 
     /// <summary>
-    /// Issue 7's jobs, each through the 026 window the dock manager opens, with the framework
+    /// The windows' jobs, each through the 026 window the dock manager opens, with the framework
     /// and the test venues; the windows refresh on the shell's timer.
     /// </summary>
     [Collection("Shell")]
