@@ -363,7 +363,11 @@ namespace BrireTo.Controls
             sw.WriteLine();
         }
 
-        private static string CsvField(string value, string separator)
+        /// <summary>
+        /// A CSV value, quoted when it holds the separator, a quote or a line break; the other
+        /// exports of this part write their values through it too.
+        /// </summary>
+        internal static string CsvField(string value, string separator)
         {
             if (value.Contains(separator) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
             {

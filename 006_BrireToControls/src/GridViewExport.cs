@@ -65,12 +65,7 @@ namespace BrireTo.Controls
                     object obj = gv.GetRowCellValue(i, gv.Columns[j]);
                     if (obj != null)
                     {
-                        string s = obj.ToString();
-                        if (s.Contains(listSeparator) || s.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0)
-                        {
-                            s = "\"" + s.Replace("\"", "\"\"") + "\"";
-                        }
-                        sw.Write(s);
+                        sw.Write(DataGridViewBase.CsvField(obj.ToString(), listSeparator));
                     }
                     if (j < numCols - 1)
                     {

@@ -121,7 +121,7 @@ namespace BrireTo.Controls
                 // A short item is ended after its last subitem, so every item gets its own line.
                 for (j = 0; j < lvi.SubItems.Count && j < numCols; j++)
                 {
-                    sw.Write(CsvField(lvi.SubItems[j].Text, listSeparator));
+                    sw.Write(DataGridViewBase.CsvField(lvi.SubItems[j].Text, listSeparator));
                     if (j < numCols - 1)
                     {
                         sw.Write(listSeparator);
@@ -137,15 +137,6 @@ namespace BrireTo.Controls
                 }
             }
             sw.WriteLine();
-        }
-
-        private static string CsvField(string value, string separator)
-        {
-            if (value.Contains(separator) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
-            {
-                return "\"" + value.Replace("\"", "\"\"") + "\"";
-            }
-            return value;
         }
 
         /// <summary>
@@ -186,7 +177,7 @@ namespace BrireTo.Controls
                 }
                 for (j = 0; j < lvi.SubItems.Count && j < numCols; j++)
                 {
-                    sb.Append(CsvField(lvi.SubItems[j].Text, listSeparator));
+                    sb.Append(DataGridViewBase.CsvField(lvi.SubItems[j].Text, listSeparator));
                     if (j < numCols - 1)
                     {
                         sb.Append(listSeparator);
