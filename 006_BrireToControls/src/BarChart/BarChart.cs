@@ -39,18 +39,22 @@ namespace BrireTo.Controls.BarChart
 
         private void Dispatcher_FrameworkCleared(object sender, FrameworkEventArgs args)
         {
-            // The selector, series and queue are touched on the UI thread, waited for as OnNewGroup
-            // does, so the next run's groups (an optimisation's next set) come after the clearing.
+            // The selector, series, queue and stored events are touched on the UI thread, waited
+            // for as OnNewGroup does, so the next run's groups (an optimisation's next set) come
+            // after the clearing.
             InvokeAndWait(() =>
             {
+                // Emptying the selector is no selection by the user: the chart is not rebuilt for it.
+                freezeUpdate = true;
                 cbxSelector.Properties.Items.Clear();
+                freezeUpdate = false;
                 Reset(true);
                 Queue.Clear();
+                eventsBySelectorKey.Clear();
+                // Re-adds the "" bucket right after clearing, otherwise events from groups without a
+                // SelectorKey would no longer be stored.
+                eventsBySelectorKey[""] = new List<GroupEvent>();
             });
-            eventsBySelectorKey.Clear();
-            // Re-adds the "" bucket right after clearing, otherwise events from groups without a
-            // SelectorKey would no longer be stored.
-            eventsBySelectorKey[""] = new List<GroupEvent>();
         }
 
         /// <summary>Init: creates the queue and registers the listeners.</summary>
@@ -89,14 +93,14 @@ namespace BrireTo.Controls.BarChart
             // and it never enters the table.
             if (group.Fields.ContainsKey("Pad"))
             {
-                // Indexer assignment, so a repeated group id replaces its item and drops any
-                // series view it had.
-                table[group.Id] = new GroupItem(group);
-
-                // Waits for the GUI, as OnNewGroupUpdate does: the group's selector key must have its
-                // bucket before UpdateGUI reads the group's first events, or they are dropped.
+                // Waits for the GUI, as OnNewGroupUpdate does: the group's item and its selector
+                // key's bucket must be there before UpdateGUI reads the group's first events, or
+                // they are dropped.
                 InvokeAndWait(() =>
                 {
+                    // Indexer assignment, so a repeated group id replaces its item and drops any
+                    // series view it had.
+                    table[group.Id] = new GroupItem(group);
                     if (group.Fields.ContainsKey("SelectorKey"))
                     {
                         string selectorKey = (string)group.Fields["SelectorKey"].Value;
