@@ -237,6 +237,14 @@ namespace BrireTo.FIX.Tests
             Assert.Equal(ExecutionCommandType.Send, command.Type);
             Assert.Equal(1000, command.Order.Qty);
 
+            // a cancel the program refuses reaches the client as a reject of that cancel request
+            Session.SendToTarget(new QuickFix.FIX44.OrderCancelRequest(new OrigClOrdID("c1"), new ClOrdID("c2"), new Symbol("EUR/USD"), new Side(Side.BUY), new TransactTime(DateTime.UtcNow)), clientSession);
+            Assert.Equal(ExecutionCommandType.Cancel, ((ExecutionCommand)Next(messages).Item2).Type);
+            maker.SendMessage(5, new ExecutionReport(command.Order) { ExecType = ExecType.CancelRejected, OrdStatus = OrderStatus.New, Text = "Too late" });
+            var cancelReject = Next(client.Messages);
+            Assert.Equal("9", cancelReject.Header.GetString(Tags.MsgType));
+            Assert.Equal(("c2", "c1"), (cancelReject.GetString(Tags.ClOrdID), cancelReject.GetString(Tags.OrigClOrdID)));
+
             maker.SendMessage(5, new ExecutionReport(command.Order) { ExecType = ExecType.Trade, OrdStatus = OrderStatus.Filled, CumQty = 1000, LastQty = 1000, LastPx = 1.2, AvgPx = 1.2, ExecId = "e1" });
             var report = Next(client.Messages);
             Assert.Equal("8", report.Header.GetString(Tags.MsgType));

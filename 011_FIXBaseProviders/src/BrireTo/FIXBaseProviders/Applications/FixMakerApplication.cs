@@ -385,25 +385,21 @@ namespace BrireTo.FIXBaseProviders.Applications {
 				// The ClOrdIDs are chosen by the switch above before these updates clear them, so
 				// the outgoing report still names the cancel or replace request. On Replaced, the
 				// replace ClOrdID becomes the order's current ClOrdID, which later requests must
-				// quote as OrigClOrdID.
+				// quote as OrigClOrdID. A rejected cancel or replace keeps its ClOrdID for the reject
+				// below, which clears it.
 				switch (report.ExecType) {
 					case ExecType.Canceled:
-					case ExecType.CancelRejected:
 						orderData.CancelId = null;
 						break;
 					case ExecType.Replaced:
 						orderData.Id = orderData.ReplaceId;
 						orderData.ReplaceId = null;
 						break;
-					case ExecType.ReplaceRejected:
-						orderData.ReplaceId = null;
-						break;
 				}
 				Message message;
 				// Cancel and replace rejections reach the client as OrderCancelReject, not as an
 				// execution report. The error reuses report.OrderId, so the reject path finds the
-				// same OrderData. ReplaceId and CancelId are already null at this point, so the
-				// ClOrdID in that reject comes out empty.
+				// same OrderData, whose ReplaceId or CancelId is the ClOrdID in that reject.
 				if (report.ExecType == ExecType.CancelRejected || report.ExecType == ExecType.ReplaceRejected) {
 					SellSideProviderErrorType errType;
 					switch (report.ExecType) {
