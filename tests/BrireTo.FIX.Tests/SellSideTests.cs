@@ -317,6 +317,7 @@ namespace BrireTo.FIX.Tests
             Assert.Equal("AE", copy.Header.GetString(Tags.MsgType));
             Assert.Equal("r1", copy.GetString(Tags.TradeReportID));
             Assert.Equal("o12", copy.GetString(Tags.ClOrdID));
+            Assert.Equal(OrdStatus.FILLED, copy.GetChar(Tags.OrdStatus));
         }
 
         [Fact]

@@ -208,10 +208,10 @@ namespace BrireTo.FIXBaseProviders.Applications
             switch (report.ExecutionReport.OrdStatus)
             {
                 case OrderStatus.Filled:
-                    ordStatus = '1';
+                    ordStatus = '2';
                     break;
                 case OrderStatus.Rejected:
-                    ordStatus = '2';
+                    ordStatus = '8';
                     break;
                 default:
                     return null;
