@@ -549,8 +549,10 @@ namespace BrireTo.FIXProvider
             Order order = null;
             lock (OrdLockObject)
             {
-                string clOrdID;
-                OrdMsgNums.TryGetValue(msgNum, out clOrdID);
+                string clOrdID = null;
+                // OrdMsgNums holds the trade session's sequence numbers; the price session numbers its own.
+                if (GetSessionInfoByID(sessionId).Type == SessionType.Trade)
+                    OrdMsgNums.TryGetValue(msgNum, out clOrdID);
                 if (clOrdID != null)
                 {
                     OrderRecord record;

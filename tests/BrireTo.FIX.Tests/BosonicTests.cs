@@ -109,6 +109,16 @@ namespace BrireTo.FIX.Tests
             Assert.Equal(ExecType.Rejected, report.ExecType);
             Assert.Equal("Unsupported OrdType - Market", report.Text);
 
+            // a session reject names an order by its sequence number on the order session alone
+            var resting = Send(1.0);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.New);
+            var reject = new QuickFix.FIX44.Reject(new QuickFix.Fields.RefSeqNum(QuickFix.Session.LookupSession(new QuickFix.SessionID("FIX.4.4", "BSN_ORDER", "BSN")).NextSenderMsgSeqNum - 1));
+            QuickFix.Session.SendToTarget(reject, new QuickFix.SessionID("FIX.4.4", "BSN", "BSN_PRICE"));
+            QuickFix.Session.SendToTarget(reject, new QuickFix.SessionID("FIX.4.4", "BSN", "BSN_ORDER"));
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Rejected);
+            Assert.False(WaitFor(() => Reports.Any(p => p.OrderId == resting.Id), 2));
+            Assert.StartsWith("MessageReject:", Next(Errors));
+
             provider.PartyID = string.Empty;
             var noParty = Send(1.0);
             Assert.Equal("PartyID is not set", Next(Reports, p => p.OrderId == noParty.Id).Text);

@@ -66,6 +66,19 @@ namespace BrireTo.FIX.Tests
             var pairs = Next(Definitions).Instruments;
             Assert.Contains(pairs, p => p.Symbol == "USD/JPY" && p.Type == InstrumentType.CurrencyPair);
             Assert.Equal(RequestResult.Success, Next(DefinitionEnds).Result);
+
+            // a business reject names an order by its sequence number on the trade session alone
+            var resting = new Order(Execution, instrument, OrderType.Limit, OrderSide.Buy, 1000, 0.5);
+            Framework.OrderManager.Send(resting);
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.New);
+            var reject = new QuickFix.FIX44.BusinessMessageReject(new QuickFix.Fields.RefMsgType("D"), new QuickFix.Fields.BusinessRejectReason(0))
+            {
+                RefSeqNum = new QuickFix.Fields.RefSeqNum(QuickFix.Session.LookupSession(new QuickFix.SessionID("FIX.4.4", "FXCM_TRADE", "FXCM")).NextSenderMsgSeqNum - 1),
+            };
+            QuickFix.Session.SendToTarget(reject, new QuickFix.SessionID("FIX.4.4", "FXCM", "FXCM_PRICE"));
+            QuickFix.Session.SendToTarget(reject, new QuickFix.SessionID("FIX.4.4", "FXCM", "FXCM_TRADE"));
+            Next(Reports, p => p.OrderId == resting.Id && p.ExecType == ExecType.Rejected);
+            Assert.False(WaitFor(() => Reports.Any(p => p.OrderId == resting.Id), 2));
         }
 
         [Fact]

@@ -417,10 +417,10 @@ namespace BrireTo.FIXBaseProviders.Applications
             switch (msgType)
             {
                 case msgTypeReject:
-                    e = OnMessageReject(message);
+                    e = OnMessageReject(message, sessionId);
                     break;
                 case msgTypeBusinessReject:
-                    e = OnBusinessMessageReject(message);
+                    e = OnBusinessMessageReject(message, sessionId);
                     break;
             }
             // Message types other than 3 and j produce no event. Overrides of the two hooks can
@@ -433,7 +433,7 @@ namespace BrireTo.FIXBaseProviders.Applications
         /// <summary>
         /// Should be called when new message is received
         /// </summary>
-        protected virtual Event OnMessageReject(Message message)
+        protected virtual Event OnMessageReject(Message message, SessionID sessionId)
         {
             return ParseMessageReject(message);
         }
@@ -441,7 +441,7 @@ namespace BrireTo.FIXBaseProviders.Applications
         /// <summary>
         /// Should be called when new message is received
         /// </summary>
-        protected virtual Event OnBusinessMessageReject(Message message)
+        protected virtual Event OnBusinessMessageReject(Message message, SessionID sessionId)
         {
             return ParseBusinessMessageReject(message);
         }

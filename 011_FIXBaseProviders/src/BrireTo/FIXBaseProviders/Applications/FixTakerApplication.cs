@@ -397,21 +397,25 @@ namespace BrireTo.FIXBaseProviders.Applications
 		}
 
 		/// <summary>
-		/// A reject that refers to a tracked NewOrderSingle becomes an order rejection. Any other
-		/// reject falls back to a generic parse.
+		/// A reject on the order session that refers to a tracked NewOrderSingle becomes an order
+		/// rejection. Any other reject falls back to a generic parse.
 		/// </summary>
-		protected override Event OnMessageReject(QuickFix.Message message)
+		protected override Event OnMessageReject(QuickFix.Message message, SessionID sessionId)
 		{
-			return (Event)GetExecutionReportFromReject(message) ?? ParseMessageReject(message);
+			return (Event)GetExecutionReportFromReject(message, sessionId) ?? ParseMessageReject(message);
 		}
 
-		protected override Event OnBusinessMessageReject(QuickFix.Message message)
+		protected override Event OnBusinessMessageReject(QuickFix.Message message, SessionID sessionId)
 		{
-			return (Event)GetExecutionReportFromReject(message) ?? ParseBusinessMessageReject(message);
+			return (Event)GetExecutionReportFromReject(message, sessionId) ?? ParseBusinessMessageReject(message);
 		}
 
-		private ExecutionReport GetExecutionReportFromReject(Message message)
+		private ExecutionReport GetExecutionReportFromReject(Message message, SessionID sessionId)
 		{
+			// OrdMsgNums holds the order session's sequence numbers; the price session numbers its own.
+			if ((GetSessionInfo(sessionId) as ITakerSessionInfo)?.Type != SessionType.Order)
+				return null;
+
 			Dictionary<int, string> fields = Parse(message, new[] { Tags.RefSeqNum, Tags.Text });
 			// A missing or non-numeric RefSeqNum parses as 0. That value is only found in
 			// OrdMsgNums if a message with sequence number 0 was recorded.
