@@ -78,6 +78,9 @@ namespace BrireTo.Model.DataAccess.DbContexts
 
 		private void SaveUnhandledDomainEvents(CancellationToken cancellationToken)
 		{
+			// Cancellation is checked before any event is copied: once copied and cleared, every
+			// entity's events are added for the save.
+			cancellationToken.ThrowIfCancellationRequested();
 			// Events are cleared on each entity as soon as they are copied. A second save of the
 			// same context therefore does not store them twice.
 			var entitiesWithUnhandledEvents = ListEntitiesWithRaisedEvents()
@@ -107,11 +110,6 @@ namespace BrireTo.Model.DataAccess.DbContexts
 
 					Set<UnhandledDomainEvent>().Add(unhandledEvent);
 				}
-
-				// Cancellation is checked only between entities. An entity's events are all added
-				// together, and any events added are discarded with the thrown exception before
-				// the base save.
-				cancellationToken.ThrowIfCancellationRequested();
 			}
 		}
 

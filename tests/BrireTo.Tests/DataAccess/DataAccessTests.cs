@@ -95,6 +95,21 @@ namespace BrireTo.Tests.DataAccess
                 Assert.Equal(paymentId, approved.PaymentId);
                 Assert.Equal(approved.RaisedAt, row.RaisedAt);
             }
+
+            // a save cancelled before it starts leaves every entity's events to the next save
+            using (var context = new BrireToDbContext(ConnectionString))
+            {
+                var account = context.omUsers.Single();
+                foreach (var order in new[] { "ORD-8", "ORD-9" })
+                {
+                    var payment = new Payment("u1", account.Id, PaymentType.Deposit, new Money(50m, Currency.GBP), 50m, "Deposit", order);
+                    payment.Approve();
+                    context.Payments.Add(payment);
+                }
+                Assert.ThrowsAny<OperationCanceledException>(() => context.SaveChangesAsync(new CancellationToken(true)).GetAwaiter().GetResult());
+                context.SaveChanges();
+                Assert.Equal(3, context.Set<UnhandledDomainEvent>().Count());
+            }
         }
 
         [Fact]
