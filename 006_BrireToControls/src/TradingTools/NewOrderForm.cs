@@ -887,6 +887,13 @@ namespace BrireTo.Controls.TradingTools
             stopLoss.LTP = ltpOrder;
             stopLoss.Text = ltpOrder ? "SL LTP " + oca : "SL " + oca;
 
+            // A data provider without an execution side (other than 56) has no one to send to.
+            if (executionProvider == null)
+            {
+                XtraMessageBox.Show(this, "Cannot send the order, " + marketDataProvider.Name + " does not execute orders.", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                return;
+            }
+
             if (executionProvider.Status != ProviderStatus.Connected)
             {
                 bool isConnected = false;
@@ -1025,6 +1032,13 @@ namespace BrireTo.Controls.TradingTools
             if (!string.IsNullOrEmpty(configuration.OrderText))
             {
                 order.Text = configuration.OrderText;
+            }
+
+            // A data provider without an execution side (other than 56) has no one to send to.
+            if (executionProvider == null)
+            {
+                XtraMessageBox.Show(this, "Cannot send the order, " + marketDataProvider.Name + " does not execute orders.", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                return;
             }
 
             if (executionProvider.Status != ProviderStatus.Connected)

@@ -179,6 +179,16 @@ namespace BrireTo.Tests.Controls
 
             var order = framework.OrderManager.Orders.Single();
             Assert.Equal((OrderType.Limit, 10m, 101.5), (order.Type, order.Qty, order.Price));
+
+            // a data provider that executes no orders sends none and says so
+            var feed = new BrireTo.FIN.FinancialsAPI(framework);
+            framework.ProviderManager.AddProvider(feed);
+            var feedForm = new NewOrderForm { Dock = DockStyle.Fill };
+            host.Controls.Add(feedForm);
+            feedForm.Init(framework, null);
+            feedForm.SetArgs(new NewOrderFormEventArgs(msft, feed.Id) { Type = OrderType.Limit, Qty = 10 });
+            Assert.StartsWith("Cannot send the order", BrireTo.Tests.Shell.ShellTestSupport.AnswerMessageBox(() => Find<SimpleButton>(feedForm, "btnAsk").PerformClick()));
+            Assert.Single(framework.OrderManager.Orders);
         }
 
         [Fact]
